@@ -1,0 +1,44 @@
+using System;
+using System.Web;
+using System.Web.Services;
+using Ixdenex.EShop.BusinessLogic;
+using Ixdenex.EShop.Controller.DataAccess;
+using Ixdenex.EShop.Controller.NormalController.DataAccess;
+using Ixdenex.EShop.Controller.NormalController.ServiceController;
+using Ixdenex.EShop.Entity;
+using Ixdenex.EShop.Library;
+using IxdenexCommon.Common;
+namespace Ixdenex.EShop.Controller.NormalController
+{
+    /// <summary>
+    /// A single entry point for all logic behind the FormMessageBox.aspx facade.
+    /// </summary>
+    public class FormMessageBoxController : BaseNormalController
+    {  
+        /// <summary>
+        /// 款消息列表
+        /// </summary>
+        public CustomerDS.MessageBoxRow[] MessageBox
+        {
+            get
+            {
+                CustomerDS ds = CustomerLogicManager.Instance.GetDSStatus(CustomerGuid, PromotionCode, CurrentMarketID);
+                return (CustomerDS.MessageBoxRow[])ds.MessageBox.Select("status<>'X'", "CreateDate");
+            }
+        }
+        /// <summary>
+        /// 阅览信息
+        /// </summary>
+        public void ReadMessage(System.Guid messageSequenceGUID)
+        {
+            CustomerLogicManager.Instance.SetMessageStatus(CustomerGuid, messageSequenceGUID, "Y", this.CurrentMarketID);
+        }
+        /// <summary>
+        /// 删除信息
+        /// </summary>
+        public void DeleteMessage(System.Guid messageSequenceGUID)
+        {
+            CustomerLogicManager.Instance.SetMessageStatus(this.CustomerGuid, messageSequenceGUID, "X", this.CurrentMarketID);
+        }
+    }
+}

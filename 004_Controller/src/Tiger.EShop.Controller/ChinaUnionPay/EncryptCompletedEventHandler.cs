@@ -1,0 +1,7 @@
+namespace Tiger.EShop.Controller.ChinaUnionPay
+{
+    using System.CodeDom.Compiler;
+
+    [GeneratedCode("System.Web.Services", "4.0.30319.1")]
+    public delegate void DecryptCompletedEventHandler(object sender, DecryptCompletedEventArgs e);
+}
