@@ -4,7 +4,7 @@ using System.Reflection;
 using Microsoft.Practices.EnterpriseLibrary.Caching;
 using Microsoft.Practices.EnterpriseLibrary.Caching.Expirations;
 
-namespace Ixdenex.EShop.Entity
+namespace Tiger.EShop.Entity
 {    
     public class XAdapter
     {
@@ -21,7 +21,7 @@ namespace Ixdenex.EShop.Entity
             string sTableName = sTableType.Substring(iStartIndex, iEndIndex - iStartIndex);
             string sNameSpace = sTableType.Substring(0, iStartIndex - 1);
             string sType = sNameSpace + "TableAdapters." + sTableName + "TableAdapter";
-            Type t = Type.GetType(sType+",Ixdenex.EShop.Entity");
+            Type t = Type.GetType(sType+",Tiger.EShop.Entity");
 
             object instance = Activator.CreateInstance(t);
             MethodInfo method = t.GetMethod("GetDataByID");

@@ -7,9 +7,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using Ixdenex.EShop.Entity;
+using Tiger.EShop.Entity;
 
-namespace Ixdenex.EShop.BusinessLogic
+namespace Tiger.EShop.BusinessLogic
 {
     public partial class ProductManager : BusinessLogicManager
     {
@@ -146,38 +146,38 @@ namespace Ixdenex.EShop.BusinessLogic
             return dt;
         }
 
-        public ProductDS.ColorsInIxdenexSystemDataTable GetColorsByStyleIDAndLangID(int langID, string styleID)
+        public ProductDS.ColorsInTigerSystemDataTable GetColorsByStyleIDAndLangID(int langID, string styleID)
         {
             string cacheKey = ClassKey + ".GetColorsByStyleIDAndLangID__" + langID + "__" + styleID; 
-            ProductDS.ColorsInIxdenexSystemDataTable dt = (ProductDS.ColorsInIxdenexSystemDataTable)LoadObjFromCache(cacheKey);
+            ProductDS.ColorsInTigerSystemDataTable dt = (ProductDS.ColorsInTigerSystemDataTable)LoadObjFromCache(cacheKey);
 
             if (dt == null)
             {
-                ProductDSTableAdapters.ColorsInIxdenexSystemTableAdapter ta=new ProductDSTableAdapters.ColorsInIxdenexSystemTableAdapter();
+                ProductDSTableAdapters.ColorsInTigerSystemTableAdapter ta=new ProductDSTableAdapters.ColorsInTigerSystemTableAdapter();
                 try
                 {
                     dt = ta.GetDataByStyleIDAndLangID(styleID, langID);
                     SaveObjToCache(cacheKey, dt);
                 }
-                catch { dt = new ProductDS.ColorsInIxdenexSystemDataTable(); }
+                catch { dt = new ProductDS.ColorsInTigerSystemDataTable(); }
             }
             return dt;
         }
 
-        public ProductDS.SizesInIxdenexSystemDataTable GetSizesByStyleIDAndLangID(int langID, string styleID)
+        public ProductDS.SizesInTigerSystemDataTable GetSizesByStyleIDAndLangID(int langID, string styleID)
         {
             string cacheKey = ClassKey + ".GetSizesByStyleIDAndLangID__" + langID + "__" + styleID; 
-            ProductDS.SizesInIxdenexSystemDataTable dt = (ProductDS.SizesInIxdenexSystemDataTable)LoadObjFromCache(cacheKey);
+            ProductDS.SizesInTigerSystemDataTable dt = (ProductDS.SizesInTigerSystemDataTable)LoadObjFromCache(cacheKey);
 
             if (dt == null)
             {
-                ProductDSTableAdapters.SizesInIxdenexSystemTableAdapter ta=new ProductDSTableAdapters.SizesInIxdenexSystemTableAdapter();
+                ProductDSTableAdapters.SizesInTigerSystemTableAdapter ta=new ProductDSTableAdapters.SizesInTigerSystemTableAdapter();
                 try
                 {
                     dt = ta.GetDataByStyleIDAndLangID(styleID, langID);
                     SaveObjToCache(cacheKey, dt);
                 }
-                catch { dt = new ProductDS.SizesInIxdenexSystemDataTable(); }
+                catch { dt = new ProductDS.SizesInTigerSystemDataTable(); }
             }
             return dt;
         }
@@ -234,7 +234,7 @@ namespace Ixdenex.EShop.BusinessLogic
         public decimal GetGPPercent(string style, decimal price)
         {
             string strcmd = "es_tigerpos_crm01_GetStyleGPP '" + SqlText(style) + "'," + price.ToString();
-            System.Data.DataSet ds = Ixdenex.Common.DBClient.GetDBData(strcmd);
+            System.Data.DataSet ds = Tiger.Common.DBClient.GetDBData(strcmd);
             decimal gpPercent = 0;
             if (ds.Tables[0].Rows.Count > 0) {
                 gpPercent = Convert.ToDecimal(ds.Tables[0].Rows[0][0]);
@@ -245,7 +245,7 @@ namespace Ixdenex.EShop.BusinessLogic
         public decimal GetGPPercent(string style, decimal price,int qty,string shopid)
         {
             string strcmd = "es_tigerpos_crm01_GetStyleGPP '" + SqlText(style) + "'," + price.ToString() + "," + qty +",'" + SqlText(shopid) + "'" ;
-            System.Data.DataSet ds = Ixdenex.Common.DBClient.GetDBData(strcmd);
+            System.Data.DataSet ds = Tiger.Common.DBClient.GetDBData(strcmd);
             decimal gpPercent = 0;
             if (ds.Tables[0].Rows.Count > 0)
             {
@@ -258,7 +258,7 @@ namespace Ixdenex.EShop.BusinessLogic
         public decimal GetPrice(string shopcode, string style, int bitn)
         {
             string strcmd = "es_tigerpos_crm01_GetPrcie '" + SqlText(shopcode) + "','" + SqlText(style)  + "',"  + bitn ;
-            decimal price = decimal.Parse(Ixdenex.Common.DBClient.GetScalar(strcmd).ToString());
+            decimal price = decimal.Parse(Tiger.Common.DBClient.GetScalar(strcmd).ToString());
 
 
             return price;
@@ -266,7 +266,7 @@ namespace Ixdenex.EShop.BusinessLogic
         public string GetExpressSku(string skun)
         {
             string strcmd = "es_tigerpos_crm01_ChkExpressSku '" + SqlText(skun) +"'";
-            System.Data.DataSet ds = Ixdenex.Common.DBClient.GetDBData(strcmd);
+            System.Data.DataSet ds = Tiger.Common.DBClient.GetDBData(strcmd);
             string expf = "N";
             if (ds.Tables[0].Rows.Count > 0)
             {

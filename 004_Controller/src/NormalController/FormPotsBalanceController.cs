@@ -1,9 +1,9 @@
-namespace Ixdenex.EShop.Controller.NormalController
+namespace Tiger.EShop.Controller.NormalController
 {
     using System;
-    using Ixdenex.EShop.BusinessLogic;
-    using Ixdenex.EShop.Entity;
-    using Ixdenex.EShop.Controller.NormalController.ServiceController;
+    using Tiger.EShop.BusinessLogic;
+    using Tiger.EShop.Entity;
+    using Tiger.EShop.Controller.NormalController.ServiceController;
 
     public class FormPotsBalanceController : BaseNormalController
     {

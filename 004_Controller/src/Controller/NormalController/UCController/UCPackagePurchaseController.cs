@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Ixdenex.EShop.Controller.NormalController.ServiceController;
-using Ixdenex.EShop.Entity;
-using Ixdenex.EShop.BusinessLogic;
+using Tiger.EShop.Controller.NormalController.ServiceController;
+using Tiger.EShop.Entity;
+using Tiger.EShop.BusinessLogic;
 
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     public class UCPackagePurchaseController : BaseNormalController
     {

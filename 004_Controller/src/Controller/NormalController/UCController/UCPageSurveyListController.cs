@@ -1,8 +1,8 @@
 using System;
-using Ixdenex.EShop.Entity;
-using Ixdenex.EShop.BusinessLogic;
+using Tiger.EShop.Entity;
+using Tiger.EShop.BusinessLogic;
 
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     public class UCPageSurveyListController : BaseNormalController
     {

@@ -1,13 +1,13 @@
 #region
 
 using System;
-using Ixdenex.EShop.BusinessLogic;
-using Ixdenex.EShop.Controller.NormalController.ServiceController;
-using Ixdenex.EShop.Entity;
+using Tiger.EShop.BusinessLogic;
+using Tiger.EShop.Controller.NormalController.ServiceController;
+using Tiger.EShop.Entity;
 
 #endregion
 
-namespace Ixdenex.EShop.Controller.NormalController
+namespace Tiger.EShop.Controller.NormalController
 {
     public class FormShoppingHistoryController : BaseNormalController
     {

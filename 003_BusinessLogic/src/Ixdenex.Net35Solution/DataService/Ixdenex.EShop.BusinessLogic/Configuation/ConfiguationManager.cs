@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
-using Ixdenex.EShop.Entity;
+using Tiger.EShop.Entity;
 using System.Configuration;
-using Ixdenex.EShop.BusinessLogic.Properties;
-using Ixdenex.EShop.Entity.Common;
-using TableAdapters = Ixdenex.EShop.Entity.ConfiguationDSTableAdapters;
+using Tiger.EShop.BusinessLogic.Properties;
+using Tiger.EShop.Entity.Common;
+using TableAdapters = Tiger.EShop.Entity.ConfiguationDSTableAdapters;
 
 
-namespace Ixdenex.EShop.BusinessLogic
+namespace Tiger.EShop.BusinessLogic
 {
     public class ConfiguationManager : BusinessLogicManager
     {
@@ -46,7 +46,7 @@ namespace Ixdenex.EShop.BusinessLogic
                 _dtDomain = adapter.GetData(market);
             }
             string sql = "insert syilog(func,hostname,cdate)values('Load domain levels: " + strLevels.Replace("'", "''") + "',HOST_NAME(),GETDATE())";
-            Ixdenex.Common.DBClient.NonQuery(sql);
+            Tiger.Common.DBClient.NonQuery(sql);
 
             ConfiguationDS.DomainReferenceDataTable domainTable = null;
             if (loadAllDomain)
@@ -128,7 +128,7 @@ namespace Ixdenex.EShop.BusinessLogic
             }
 
             sql = "insert syilog(func,hostname,cdate)values('End Load Domain',HOST_NAME(),GETDATE())";
-            Ixdenex.Common.DBClient.NonQuery(sql);
+            Tiger.Common.DBClient.NonQuery(sql);
         }
         #endregion
         #region publish ixdenexEC3.0

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
-using Ixdenex.EShop.Entity;
-namespace Ixdenex.EShop.BusinessLogic
+using Tiger.EShop.Entity;
+namespace Tiger.EShop.BusinessLogic
 {
     public class PocketEShopOfficeManager : BusinessLogicManager
     {
@@ -74,7 +74,7 @@ namespace Ixdenex.EShop.BusinessLogic
         public EShopOfficeDS GetConShop()
         {
             EShopOfficeDS eshopTransferInDS = new EShopOfficeDS();
-            EShopOfficeDSTableAdapters.InventoryConsolidationShopTableAdapter ad = new Ixdenex.EShop.Entity.EShopOfficeDSTableAdapters.InventoryConsolidationShopTableAdapter();
+            EShopOfficeDSTableAdapters.InventoryConsolidationShopTableAdapter ad = new Tiger.EShop.Entity.EShopOfficeDSTableAdapters.InventoryConsolidationShopTableAdapter();
             ad.Fill(eshopTransferInDS.InventoryConsolidationShop);
  
          
@@ -84,11 +84,11 @@ namespace Ixdenex.EShop.BusinessLogic
         public EShopOfficeDS GetOrderReuestByShop(string shop, string sku, string txnt)
         {
             EShopOfficeDS eshopTransferInDS = new EShopOfficeDS();
-            EShopOfficeDSTableAdapters.EShopOrderReuestTableAdapter ad = new Ixdenex.EShop.Entity.EShopOfficeDSTableAdapters.EShopOrderReuestTableAdapter();
+            EShopOfficeDSTableAdapters.EShopOrderReuestTableAdapter ad = new Tiger.EShop.Entity.EShopOfficeDSTableAdapters.EShopOrderReuestTableAdapter();
             EShopOfficeDS.EShopOrderReuestDataTable dt = new EShopOfficeDS.EShopOrderReuestDataTable();
             dt = ad.GetData(shop, sku,txnt);
 
-            EShopOfficeDSTableAdapters.EShopConTableAdapter al = new Ixdenex.EShop.Entity.EShopOfficeDSTableAdapters.EShopConTableAdapter();
+            EShopOfficeDSTableAdapters.EShopConTableAdapter al = new Tiger.EShop.Entity.EShopOfficeDSTableAdapters.EShopConTableAdapter();
             EShopOfficeDS.EShopConDataTable conshop = new EShopOfficeDS.EShopConDataTable();
             conshop = al.GetData(shop);
 
@@ -99,25 +99,25 @@ namespace Ixdenex.EShop.BusinessLogic
         }
         public void updateEshopConRequest(string shop, string txnt, string skun, int quty, string type)
         {
-            EShopOfficeDSTableAdapters.EShopOrderReuestTableAdapter al = new Ixdenex.EShop.Entity.EShopOfficeDSTableAdapters.EShopOrderReuestTableAdapter();
+            EShopOfficeDSTableAdapters.EShopOrderReuestTableAdapter al = new Tiger.EShop.Entity.EShopOfficeDSTableAdapters.EShopOrderReuestTableAdapter();
             al.updateEshopConRequest(shop, txnt, type, skun, quty);
         }
 
          public void ConStartWork(string shop)
         {
-            EShopOfficeDSTableAdapters.EShopOrderReuestTableAdapter al = new Ixdenex.EShop.Entity.EShopOfficeDSTableAdapters.EShopOrderReuestTableAdapter();
+            EShopOfficeDSTableAdapters.EShopOrderReuestTableAdapter al = new Tiger.EShop.Entity.EShopOfficeDSTableAdapters.EShopOrderReuestTableAdapter();
             al.ConStartWork(shop);
         }
 
          public string GenNewTransferOut(string shop, string toshop)
         {
-            EShopOfficeDSTableAdapters.EShopTransferOutTableAdapter ad = new Ixdenex.EShop.Entity.EShopOfficeDSTableAdapters.EShopTransferOutTableAdapter();
+            EShopOfficeDSTableAdapters.EShopTransferOutTableAdapter ad = new Tiger.EShop.Entity.EShopOfficeDSTableAdapters.EShopTransferOutTableAdapter();
             string txnt = ad.GetNewskotxnt(shop, toshop, string.Empty).ToString();
             return txnt;
         }
         public void InsertTransferOut(string shop, string txnt, string cart, string skun, int oqty, int iqty, decimal cost)
         {
-            EShopOfficeDSTableAdapters.EShopTransferOutDetailsTableAdapter ad = new Ixdenex.EShop.Entity.EShopOfficeDSTableAdapters.EShopTransferOutDetailsTableAdapter();
+            EShopOfficeDSTableAdapters.EShopTransferOutDetailsTableAdapter ad = new Tiger.EShop.Entity.EShopOfficeDSTableAdapters.EShopTransferOutDetailsTableAdapter();
             ad.InsertTransferOut(shop, txnt, cart, skun, oqty, iqty, cost);
         }
 
@@ -146,7 +146,7 @@ namespace Ixdenex.EShop.BusinessLogic
         public EShopOfficeDS.ProductLocationDataTable GetDTProductLocation(string shopID, string transferID)
         {
             EShopOfficeDS.ProductLocationDataTable productLocationDT = new EShopOfficeDS.ProductLocationDataTable();
-            EShopOfficeDSTableAdapters.ProductLocationTableAdapter adapter = new Ixdenex.EShop.Entity.EShopOfficeDSTableAdapters.ProductLocationTableAdapter();
+            EShopOfficeDSTableAdapters.ProductLocationTableAdapter adapter = new Tiger.EShop.Entity.EShopOfficeDSTableAdapters.ProductLocationTableAdapter();
             productLocationDT = adapter.GetDataByTransferID(shopID, transferID);
             return productLocationDT;
         }
@@ -630,7 +630,7 @@ namespace Ixdenex.EShop.BusinessLogic
         public int AddLockProduct(string productID, string holdReference,  int holdQty, DateTime orderTime)
         {
             int i= 0;
-            Ixdenex.EShop.Entity.EShopOfficeDSTableAdapters.WareHouseHoldTableAdapter ad = new EShopOfficeDSTableAdapters.WareHouseHoldTableAdapter();
+            Tiger.EShop.Entity.EShopOfficeDSTableAdapters.WareHouseHoldTableAdapter ad = new EShopOfficeDSTableAdapters.WareHouseHoldTableAdapter();
 
             try
             {

@@ -6,7 +6,7 @@ using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Controller.NormalController;
 using Tiger.EShop.Controller.NormalController.ServiceController;
 using Tiger.EShop.Entity;
-using Tiger.EShop.UIDLogin;
+using Tiger.UIDLogin;
 
 namespace Tiger.EShop.Controller.NormalController.ServiceController
 {

@@ -5,7 +5,7 @@ using System.Text;
 using System.Data;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
-using Tiger.EShop.UIDLogin;
+using Tiger.UIDLogin;
 
 namespace Tiger.EShop.Controller.NormalController.UCController
 {

@@ -1,7 +1,7 @@
 using System;
-using Ixdenex.EShop.BusinessLogic;
-using Ixdenex.EShop.Controller.NormalController.ServiceController;
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+using Tiger.EShop.BusinessLogic;
+using Tiger.EShop.Controller.NormalController.ServiceController;
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     /// <summary>
     /// UCComparingCartController 的彙總說明。

@@ -1,7 +1,7 @@
-using Ixdenex.EShop.BusinessLogic;
+using Tiger.EShop.BusinessLogic;
 using ESUtilities;
-using Ixdenex.EShop.Entity;
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+using Tiger.EShop.Entity;
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     /// <summary>
     /// UCCreditCardController 的摘要描述

@@ -1,8 +1,8 @@
 using System;
-using Ixdenex.EShop.BusinessLogic;
+using Tiger.EShop.BusinessLogic;
 using ESUtilities;
-using Ixdenex.EShop.Entity;
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+using Tiger.EShop.Entity;
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     /// <summary>
     /// UCCritiquesAndDesignListController 的摘要描述

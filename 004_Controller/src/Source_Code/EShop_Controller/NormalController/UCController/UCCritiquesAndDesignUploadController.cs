@@ -1,11 +1,11 @@
 using System;
-using Ixdenex.EShop.BusinessLogic;
+using Tiger.EShop.BusinessLogic;
 using ESUtilities;
-using Ixdenex.EShop.Entity;
+using Tiger.EShop.Entity;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     /// <summary>
     /// UCCritiquesAndDesignUploadController 的摘要描述

@@ -1,10 +1,10 @@
 using System;
-using Ixdenex.EShop.BusinessLogic;
-using Ixdenex.IxdenexPadSecurity;
+using Tiger.EShop.BusinessLogic;
+using Tiger.TigerPadSecurity;
 using ESUtilities;
-using Ixdenex.EShop.Entity;
+using Tiger.EShop.Entity;
 using System.Data;
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     /// <summary>
     /// UCCustMessageController 的摘要描述(聯盟會員訊息控制器)
@@ -17,7 +17,7 @@ namespace Ixdenex.EShop.Controller.NormalController.UCController
         /// <returns></returns>
         public CustomerDS GetCustMessage(Guid cust)
         {
-            CustomerDS _CustomerDS = Ixdenex.EShop.BusinessLogic.CustomerLogicManager.Instance.GetCustMessage2(cust,
+            CustomerDS _CustomerDS = Tiger.EShop.BusinessLogic.CustomerLogicManager.Instance.GetCustMessage2(cust,
                                                                                                             CurrentMarketID, CurrentBrandID, PromotionCode);
             return _CustomerDS;
         }

@@ -1,8 +1,8 @@
 using System;
 using ESUtilities;
-using Ixdenex.EShop.BusinessLogic;
-using Ixdenex.EShop.Entity;
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+using Tiger.EShop.BusinessLogic;
+using Tiger.EShop.Entity;
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     /// <summary>
     /// UCCustmoerRemarkController 的摘要描述

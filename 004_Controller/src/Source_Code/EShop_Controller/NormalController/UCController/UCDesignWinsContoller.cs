@@ -1,9 +1,9 @@
 using System;
 using System.Data;
-using Ixdenex.EShop.BusinessLogic;
+using Tiger.EShop.BusinessLogic;
 using ESUtilities;
-using Ixdenex.EShop.Entity;
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+using Tiger.EShop.Entity;
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     /// <summary>
     /// UCDesignWinsContoller 的摘要說明。

@@ -1,6 +1,6 @@
-using Ixdenex.EShop.Entity;
-using Ixdenex.EShop.BusinessLogic;
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+using Tiger.EShop.Entity;
+using Tiger.EShop.BusinessLogic;
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     /// <summary>
     /// UCEMoneyHistoryController 的摘要描述

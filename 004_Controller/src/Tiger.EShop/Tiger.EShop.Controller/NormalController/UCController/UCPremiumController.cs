@@ -4,7 +4,7 @@ using Tiger.EShop.BusinessLogic;
 
 using Tiger.EShop.Controller.NormalController.ServiceController;
 using Tiger.EShop.Entity.Constants;
-using Tiger.EShop.UIDLogin;
+using Tiger.UIDLogin;
 
 namespace Tiger.EShop.Controller.NormalController.UCController
 {

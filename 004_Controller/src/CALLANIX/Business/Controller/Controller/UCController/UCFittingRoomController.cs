@@ -1,16 +1,16 @@
 using System;
 using System.Data;
-using Ixdenex.EShop.Entity;
-using Ixdenex.EShop.BusinessLogic;
+using Tiger.EShop.Entity;
+using Tiger.EShop.BusinessLogic;
 using System.IO;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Collections;
 using System.Collections.Generic;
-using Ixdenex.EShop.Controller.NormalController.ServiceController;
+using Tiger.EShop.Controller.NormalController.ServiceController;
 
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     /// <summary>
     /// The class handle UI Logic for Fitting Room page.

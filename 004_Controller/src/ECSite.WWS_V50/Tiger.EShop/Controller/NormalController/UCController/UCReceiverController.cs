@@ -5,7 +5,7 @@ using System.Data;
 
 using Tiger.EShop.Entity;
 using Tiger.EShop.BusinessLogic;
-using Tiger.EShop.UIDLogin;
+using Tiger.UIDLogin;
 using Tiger.EShop.Controller.NormalController.ServiceController;
 using Tiger.Common;
 

@@ -6,7 +6,7 @@ using System.Text;
 
 using Tiger.EShop.Entity;
 using Tiger.EShop.BusinessLogic;
-using Tiger.EShop.UIDLogin;
+using Tiger.UIDLogin;
 
 namespace Tiger.EShop.Controller.NormalController.UCController
 {

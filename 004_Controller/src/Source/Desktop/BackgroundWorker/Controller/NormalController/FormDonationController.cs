@@ -1,14 +1,14 @@
 using System;
 using System.Web;
 using System.Web.Services;
-using Ixdenex.EShop.BusinessLogic;
-using Ixdenex.EShop.Controller.DataAccess;
-using Ixdenex.EShop.Controller.NormalController.DataAccess;
-using Ixdenex.EShop.Controller.NormalController.ServiceController;
-using Ixdenex.EShop.Entity;
-using Ixdenex.EShop.Library;
-using IxdenexCommon.Common;
-namespace Ixdenex.EShop.Controller.NormalController
+using Tiger.EShop.BusinessLogic;
+using Tiger.EShop.Controller.DataAccess;
+using Tiger.EShop.Controller.NormalController.DataAccess;
+using Tiger.EShop.Controller.NormalController.ServiceController;
+using Tiger.EShop.Entity;
+using Tiger.EShop.Library;
+using TigerCommon.Common;
+namespace Tiger.EShop.Controller.NormalController
 {
     /// <summary>
     /// A single entry point for all logic behind the FormDonation.aspx facade.

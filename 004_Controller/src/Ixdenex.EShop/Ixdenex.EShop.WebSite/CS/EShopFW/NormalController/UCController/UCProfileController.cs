@@ -2,12 +2,12 @@
 using System;
 #endregion
 #region User NameSpaces
-using Ixdenex.EShop.Entity;
-using Ixdenex.EShop.BusinessLogic;
-using Ixdenex.EShop.Controller.NormalController.ServiceController;
+using Tiger.EShop.Entity;
+using Tiger.EShop.BusinessLogic;
+using Tiger.EShop.Controller.NormalController.ServiceController;
 #endregion
 
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     public class UCProfileController : BaseNormalController
     {

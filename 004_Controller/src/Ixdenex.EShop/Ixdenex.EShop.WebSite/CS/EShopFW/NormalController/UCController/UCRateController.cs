@@ -3,11 +3,11 @@ using System;
 #endregion
 
 #region User NameSpaces
-using Ixdenex.EShop.Entity;
-using Ixdenex.EShop.BusinessLogic;
+using Tiger.EShop.Entity;
+using Tiger.EShop.BusinessLogic;
 #endregion
 
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     public class UCRateController : BaseNormalController
     {

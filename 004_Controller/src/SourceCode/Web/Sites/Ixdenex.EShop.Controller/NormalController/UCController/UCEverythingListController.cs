@@ -3,18 +3,18 @@ using System.Collections.Generic;
 using System.Text;
 using System.Data;
 
-using Ixdenex.EShop.Entity;
-using EverythingListRow = Ixdenex.EShop.Entity.TDesignDS.EverythingListRow;
-using EverythingListDataTable = Ixdenex.EShop.Entity.TDesignDS.EverythingListDataTable;
-using WatchDataTable = Ixdenex.EShop.Entity.TDesignDS.WatchDataTable;
-using WatchRow = Ixdenex.EShop.Entity.TDesignDS.WatchRow;
-using StyleAttributeRow = Ixdenex.EShop.Entity.ProductDS.StyleAttributeRow;
-using MEReportDataTable = Ixdenex.EShop.Entity.ReportDS.MEReportDataTable;
-using MEReportRow = Ixdenex.EShop.Entity.ReportDS.MEReportRow;
+using Tiger.EShop.Entity;
+using EverythingListRow = Tiger.EShop.Entity.TDesignDS.EverythingListRow;
+using EverythingListDataTable = Tiger.EShop.Entity.TDesignDS.EverythingListDataTable;
+using WatchDataTable = Tiger.EShop.Entity.TDesignDS.WatchDataTable;
+using WatchRow = Tiger.EShop.Entity.TDesignDS.WatchRow;
+using StyleAttributeRow = Tiger.EShop.Entity.ProductDS.StyleAttributeRow;
+using MEReportDataTable = Tiger.EShop.Entity.ReportDS.MEReportDataTable;
+using MEReportRow = Tiger.EShop.Entity.ReportDS.MEReportRow;
 
-using Ixdenex.EShop.BusinessLogic;
+using Tiger.EShop.BusinessLogic;
 
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     public class UCEverythingListController : BaseNormalController
     {

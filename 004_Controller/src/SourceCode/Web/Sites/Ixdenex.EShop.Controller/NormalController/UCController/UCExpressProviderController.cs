@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 
-using Ixdenex.Common;
-using Ixdenex.EShop.Entity;
-using Ixdenex.EShop.BusinessLogic;
-using NoTransferListDataTable = Ixdenex.EShop.Entity.ProductDS.NoTransferListDataTable;
-using NoTransferListRow = Ixdenex.EShop.Entity.ProductDS.NoTransferListRow;
+using Tiger.Common;
+using Tiger.EShop.Entity;
+using Tiger.EShop.BusinessLogic;
+using NoTransferListDataTable = Tiger.EShop.Entity.ProductDS.NoTransferListDataTable;
+using NoTransferListRow = Tiger.EShop.Entity.ProductDS.NoTransferListRow;
 
-namespace Ixdenex.EShop.Controller.NormalController.UCController
+namespace Tiger.EShop.Controller.NormalController.UCController
 {
     public class UCExpressProviderController : BaseNormalController
     {
@@ -194,7 +194,7 @@ namespace Ixdenex.EShop.Controller.NormalController.UCController
                 string stmpstyle = style;
                 if (style.Length > 11)
                     stmpstyle = SystemFunction.Left(style, 11);
-                Ixdenex.EShop.Entity.ProductDS.PriceDataTable dt = ProductManager.Instance.GetDTPriceByUserLevel(stmpstyle, this.CurrentMarketID, this.CustomerLevelID);
+                Tiger.EShop.Entity.ProductDS.PriceDataTable dt = ProductManager.Instance.GetDTPriceByUserLevel(stmpstyle, this.CurrentMarketID, this.CustomerLevelID);
                 if (dt.Count == 0) continue;
 
                 if(dt[0].NoTransferCost.ToUpper() =="Y")

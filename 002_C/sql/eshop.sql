@@ -1,0 +1,1 @@
+-- The shop database: the tables behind the typed DataSets of Tiger.EShop.Entity, and their queries.
