@@ -31,7 +31,7 @@ namespace Tiger.EShop.Entity
             return cmd;
         }
 
-        protected int Fill(DataTable table, string sql, params object[] values)
+        protected int FillTable(DataTable table, string sql, params object[] values)
         {
             using (MySqlConnection connection = NewConnection())
             using (MySqlDataAdapter adapter = new MySqlDataAdapter(Command(connection, sql, values)))
@@ -42,10 +42,10 @@ namespace Tiger.EShop.Entity
             }
         }
 
-        protected T GetData<T>(string sql, params object[] values) where T : DataTable, new()
+        protected T Query<T>(string sql, params object[] values) where T : DataTable, new()
         {
             T table = new T();
-            Fill(table, sql, values);
+            FillTable(table, sql, values);
             return table;
         }
 
