@@ -17,7 +17,12 @@ namespace Tiger.EShop.Entity.Properties
         [System.Configuration.DefaultSettingValue("Server=127.0.0.1;Database=eshop;User ID=eshop;Password=eshop;Character Set=utf8mb4")]
         public string EshopDBConnectionString
         {
-            get { return (string)this["EshopDBConnectionString"]; }
+            get
+            {
+                // Mono's settings provider does not read connectionStrings: take it from there as .NET does
+                System.Configuration.ConnectionStringSettings setting = System.Configuration.ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"];
+                return setting != null ? setting.ConnectionString : (string)this["EshopDBConnectionString"];
+            }
         }
     }
 }
