@@ -69,24 +69,24 @@ namespace Tiger.EShop.Entity
         }
 
         /// <summary>
-        /// 把表中的新增、修改和删除写回同名的数据库表
+        /// 把表中的新增、修改和删除写回数据库表 (缺省为同名的表)
         /// </summary>
-        protected int UpdateTable(DataTable table)
+        protected int UpdateTable(DataTable table, string dbTable = null)
         {
             using (MySqlConnection connection = NewConnection())
-            using (MySqlDataAdapter adapter = new MySqlDataAdapter("SELECT * FROM " + table.TableName, connection))
+            using (MySqlDataAdapter adapter = new MySqlDataAdapter("SELECT * FROM " + (dbTable ?? table.TableName), connection))
             using (MySqlCommandBuilder builder = new MySqlCommandBuilder(adapter))
             {
                 return adapter.Update(table);
             }
         }
 
-        protected int UpdateRows(DataRow[] rows)
+        protected int UpdateRows(DataRow[] rows, string dbTable = null)
         {
             if (rows.Length == 0)
                 return 0;
             using (MySqlConnection connection = NewConnection())
-            using (MySqlDataAdapter adapter = new MySqlDataAdapter("SELECT * FROM " + rows[0].Table.TableName, connection))
+            using (MySqlDataAdapter adapter = new MySqlDataAdapter("SELECT * FROM " + (dbTable ?? rows[0].Table.TableName), connection))
             using (MySqlCommandBuilder builder = new MySqlCommandBuilder(adapter))
             {
                 return adapter.Update(rows);
