@@ -1,0 +1,29 @@
+using System.IO;
+using System.Web;
+using Tiger.EShop.Web;
+using Xunit;
+
+namespace Tiger.EShop.Tests
+{
+    /// <summary>The start: EShop.ashx as ASP.NET calls it.</summary>
+    public class EShopHandlerTests
+    {
+        /// <summary>Calls the handler with a query string, as the host does; returns the status and the text.</summary>
+        internal static (int Status, string Text) Get(string query)
+        {
+            StringWriter output = new StringWriter();
+            HttpContext context = new HttpContext(new HttpRequest("EShop.ashx", "http://127.0.0.1/EShop.ashx", query), new HttpResponse(output));
+            new EShopHandler().ProcessRequest(context);
+            return (context.Response.StatusCode, output.ToString());
+        }
+
+        [Fact]
+        public void UnknownController_Answers400()
+        {
+            var answer = Get("controller=NoSuchController&method=Run");
+
+            Assert.Equal(400, answer.Status);
+            Assert.Contains("unknown controller: NoSuchController", answer.Text);
+        }
+    }
+}
