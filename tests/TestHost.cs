@@ -2,6 +2,9 @@ using System;
 using System.Configuration;
 using System.Reflection;
 
+// The tests share one process-wide configuration and cache, as the site does: they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace System.Runtime.CompilerServices
 {
     [AttributeUsage(AttributeTargets.Method)]
@@ -26,6 +29,7 @@ namespace Tiger.EShop.Tests
                 return;
             object clientConfig = field.GetValue(null);
             System.Web.Caching.Cache cache = System.Web.HttpRuntime.Cache;
+            System.Collections.Specialized.NameValueCollection settings = System.Web.Configuration.WebConfigurationManager.AppSettings;
             field.SetValue(null, clientConfig);
         }
     }
