@@ -1,5 +1,6 @@
 using System;
 using Tiger.EShop.Entity;
+using IPRangDSTableAdapters = Tiger.EShop.Entity.IPRangDSTableAdapters;
 
 namespace Tiger.EShop.BusinessLogic
 {

@@ -9,7 +9,6 @@ using Tiger.Common;
 using Tiger.EShop.Common;
 using Tiger.EShop.Entity;
 using Tiger.EShop.Entity.ProductDSTableAdapters;
-using Tiger.EShop.Entity.QQGameDSTableAdapters;
 
 namespace Tiger.EShop.BusinessLogic
 {

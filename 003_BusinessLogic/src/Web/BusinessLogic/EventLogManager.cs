@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using Tiger.EShop.Entity;
 using Tiger.EShop.Entity.BrowserEventLogDSTableAdapters;
+using BrowserEventLogDSTableAdapters = Tiger.EShop.Entity.BrowserEventLogDSTableAdapters;
 using System.Web;
 using System.Data;
 using System.Messaging;
