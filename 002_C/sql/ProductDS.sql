@@ -102,7 +102,7 @@ CREATE TABLE ColorsInEshop (
     CreateDate DATETIME,
     FittingRoom TEXT,
     MouseOver TEXT,
-    IsNew TINYINT(1),
+    IsNew VARCHAR(20) DEFAULT 'N',
     PRIMARY KEY (MarketID, StyleID, ColorID)
 );
 
@@ -136,9 +136,9 @@ CREATE TABLE Favor (
     MarketID VARCHAR(20) NOT NULL,
     StyleID VARCHAR(20) NOT NULL,
     ColorID VARCHAR(20) NOT NULL,
-    Place VARCHAR(200),
+    Place VARCHAR(20),
     `Rank` INT,
-    Sex VARCHAR(200) NOT NULL DEFAULT '',
+    Sex VARCHAR(20) NOT NULL DEFAULT '',
     CityID INT NOT NULL DEFAULT 0,
     PRIMARY KEY (MarketID, StyleID, ColorID, Sex, CityID)
 );
@@ -224,7 +224,7 @@ CREATE TABLE NoTransferList (
 CREATE TABLE OldSizeChart (
     StyleID VARCHAR(20) NOT NULL,
     `Size` VARCHAR(20) NOT NULL,
-    `Type` VARCHAR(200) NOT NULL,
+    `Type` VARCHAR(20) NOT NULL,
     MetricValue VARCHAR(200),
     BritishValue VARCHAR(200),
     PRIMARY KEY (StyleID, `Size`, `Type`)
@@ -318,8 +318,8 @@ CREATE TABLE Price (
     BackOrderPrice DECIMAL(18,2),
     Point INT,
     Promotion INT,
-    NoDiscount VARCHAR(200),
-    NoTransferCost VARCHAR(200),
+    NoDiscount VARCHAR(20),
+    NoTransferCost VARCHAR(20),
     PRIMARY KEY (StyleID, MarketID, UserLevelID)
 );
 
@@ -489,7 +489,7 @@ CREATE TABLE SimilarStyle (
 CREATE TABLE SizeChart (
     StyleID VARCHAR(20) NOT NULL,
     `Size` VARCHAR(20) NOT NULL,
-    `Type` VARCHAR(200) NOT NULL,
+    `Type` VARCHAR(20) NOT NULL,
     MetricValue DECIMAL(18,2),
     BritishValue DECIMAL(18,2),
     Sequence INT,
@@ -537,7 +537,7 @@ CREATE TABLE StyleAttribute (
     StyleID VARCHAR(20) NOT NULL,
     Brand VARCHAR(200),
     Category VARCHAR(200),
-    Gender VARCHAR(200),
+    Gender VARCHAR(20),
     Place SMALLINT,
     PRIMARY KEY (StyleID)
 );

@@ -23,13 +23,12 @@ CREATE TABLE Property (
     PropertyTypeID TINYINT UNSIGNED,
     `Name` VARCHAR(200),
     NameLKey VARCHAR(200),
-    `Type` VARCHAR(200),
-    Must VARCHAR(200),
+    `Type` VARCHAR(20),
+    Must VARCHAR(20),
     Priority INT,
     Regex TEXT,
     `Error` TEXT,
-    Visible TINYINT(1) DEFAULT 1,
-    Light TINYINT(1) DEFAULT 0,
+    Visible VARCHAR(20) DEFAULT 'Y',
     PRIMARY KEY (PropertyID)
 );
 
@@ -49,8 +48,7 @@ CREATE TABLE PropertyOption (
     `Name` VARCHAR(200),
     NameLKey VARCHAR(200),
     LinkTo VARCHAR(200),
-    Visible TINYINT(1) DEFAULT 1,
-    Light TINYINT(1) DEFAULT 0,
+    Visible VARCHAR(20) DEFAULT 'Y',
     PRIMARY KEY (PropertyID, OptionID)
 );
 

@@ -55,7 +55,7 @@ namespace Tiger.EShop.Entity
         /// <summary>属性</summary>
         public class PropertyDataTable : EntityTable<PropertyRow>
         {
-            public PropertyDataTable() : base("Property", "PropertyID:int PropertyTypeID:byte Name NameLKey Type Must Priority:int Regex Error Visible:bool Light:bool", "PropertyID") { }
+            public PropertyDataTable() : base("Property", "PropertyID:int PropertyTypeID:byte Name NameLKey Type Must Priority:int Regex Error Visible", "PropertyID") { }
             public PropertyRow FindByPropertyID(int propertyID) { return FindRow(propertyID); }
         }
 
@@ -83,7 +83,7 @@ namespace Tiger.EShop.Entity
         /// <summary>属性选项</summary>
         public class PropertyOptionDataTable : EntityTable<PropertyOptionRow>
         {
-            public PropertyOptionDataTable() : base("PropertyOption", "PropertyID:int OptionID:int Name NameLKey LinkTo Visible:bool Light:bool", "PropertyID OptionID") { }
+            public PropertyOptionDataTable() : base("PropertyOption", "PropertyID:int OptionID:int Name NameLKey LinkTo Visible", "PropertyID OptionID") { }
             public PropertyOptionRow FindByPropertyIDOptionID(int propertyID, int optionID) { return FindRow(propertyID, optionID); }
         }
 
@@ -93,7 +93,7 @@ namespace Tiger.EShop.Entity
             public int PropertyID { get { return Get<int>("PropertyID"); } set { this["PropertyID"] = value; } }
             public string NameLKey { get { return Get<string>("NameLKey"); } set { this["NameLKey"] = value; } }
             public string LinkTo { get { return Get<string>("LinkTo"); } set { this["LinkTo"] = value; } }
-            public bool Visible { get { return Get<bool>("Visible"); } set { this["Visible"] = value; } }
+            public string Visible { get { return Get<string>("Visible"); } set { this["Visible"] = value; } }
         }
 
         /// <summary>属性类型</summary>
@@ -161,13 +161,14 @@ namespace Tiger.EShop.Entity.ProductExtensionTableAdapters
     public class PropertyOptionTableAdapter : EntityTableAdapter
     {
         /// <summary>新增属性选项, 编号为 maxOptionID + 1</summary>
-        public int AddPropertyOption(int propertyID, string name, string linkTo, int maxOptionID) { return Execute("INSERT INTO PropertyOption (PropertyID, OptionID, Name, NameLKey, LinkTo, Visible, Light) VALUES (@p0, @p3 + 1, @p1, CONCAT('PropertyOption_', @p0, '_', @p3 + 1), @p2, 1, 0)", propertyID, name, linkTo, maxOptionID); }
+        public int AddPropertyOption(int propertyID, string name, string linkTo, int maxOptionID) { return Execute("INSERT INTO PropertyOption (PropertyID, OptionID, Name, NameLKey, LinkTo, Visible) VALUES (@p0, @p3 + 1, @p1, CONCAT('PropertyOption_', @p0, '_', @p3 + 1), @p2, 'Y')", propertyID, name, linkTo, maxOptionID); }
         public ProductExtension.PropertyOptionDataTable GetData() { return Query<ProductExtension.PropertyOptionDataTable>("SELECT * FROM PropertyOption"); }
-        public ProductExtension.PropertyOptionDataTable GetDataByLight() { return Query<ProductExtension.PropertyOptionDataTable>("SELECT * FROM PropertyOption WHERE Light = 1"); }
+        /// <summary>所有属性选项, 只有常用的列</summary>
+        public ProductExtension.PropertyOptionDataTable GetDataByLight() { return Query<ProductExtension.PropertyOptionDataTable>("SELECT PropertyID, OptionID, NameLKey, LinkTo, Visible FROM PropertyOption"); }
         public ProductExtension.PropertyOptionDataTable GetDataByOptionID(int propertyID) { return Query<ProductExtension.PropertyOptionDataTable>("SELECT * FROM PropertyOption WHERE PropertyID = @p0", propertyID); }
         /// <summary>款式列表 (以 ',' 隔开) 的属性选项</summary>
         public ProductExtension.PropertyOptionDataTable GetDataByStyleList(string styleList) { return Query<ProductExtension.PropertyOptionDataTable>("SELECT DISTINCT o.* FROM PropertyOption o JOIN ExtensionProperty e ON e.PropertyID = o.PropertyID AND e.OptionID = o.OptionID WHERE FIND_IN_SET(e.StyleID, @p0) > 0", styleList); }
-        public ProductExtension.PropertyOptionDataTable GetDataByVisible() { return Query<ProductExtension.PropertyOptionDataTable>("SELECT * FROM PropertyOption WHERE Visible = 1"); }
+        public ProductExtension.PropertyOptionDataTable GetDataByVisible() { return Query<ProductExtension.PropertyOptionDataTable>("SELECT * FROM PropertyOption WHERE Visible = 'Y'"); }
         public int Update(ProductExtension.PropertyOptionDataTable dataTable) { return UpdateTable(dataTable); }
         public int Update(DataRow dataRow) { return UpdateRows(new[] { dataRow }); }
     }
@@ -176,12 +177,13 @@ namespace Tiger.EShop.Entity.ProductExtensionTableAdapters
     public class PropertyTableAdapter : EntityTableAdapter
     {
         /// <summary>新增属性, 编号为 maxPropertyID + 1</summary>
-        public int AddProperty(string name, int propertyTypeID, string regex, string error, string must, int maxPropertyID) { return Execute("INSERT INTO Property (PropertyID, PropertyTypeID, Name, NameLKey, Type, Must, Priority, Regex, Error, Visible, Light) VALUES (@p5 + 1, @p1, @p0, CONCAT('Property_', @p5 + 1), '', @p4, 0, @p2, @p3, 1, 0)", name, propertyTypeID, regex, error, must, maxPropertyID); }
+        public int AddProperty(string name, int propertyTypeID, string regex, string error, string must, int maxPropertyID) { return Execute("INSERT INTO Property (PropertyID, PropertyTypeID, Name, NameLKey, Type, Must, Priority, Regex, Error, Visible) VALUES (@p5 + 1, @p1, @p0, CONCAT('Property_', @p5 + 1), '', @p4, 0, @p2, @p3, 'Y')", name, propertyTypeID, regex, error, must, maxPropertyID); }
         public ProductExtension.PropertyDataTable GetData() { return Query<ProductExtension.PropertyDataTable>("SELECT * FROM Property"); }
         /// <summary>网店使用的属性 (可见的)</summary>
-        public ProductExtension.PropertyDataTable GetDataByEshopProperties() { return Query<ProductExtension.PropertyDataTable>("SELECT * FROM Property WHERE Visible = 1 ORDER BY Priority"); }
-        public ProductExtension.PropertyDataTable GetDataByLight() { return Query<ProductExtension.PropertyDataTable>("SELECT * FROM Property WHERE Light = 1"); }
-        public ProductExtension.PropertyDataTable GetDataByVisible() { return Query<ProductExtension.PropertyDataTable>("SELECT * FROM Property WHERE Visible = 1"); }
+        public ProductExtension.PropertyDataTable GetDataByEshopProperties() { return Query<ProductExtension.PropertyDataTable>("SELECT * FROM Property WHERE Visible = 'Y' ORDER BY Priority"); }
+        /// <summary>所有属性, 只有常用的列</summary>
+        public ProductExtension.PropertyDataTable GetDataByLight() { return Query<ProductExtension.PropertyDataTable>("SELECT PropertyID, PropertyTypeID, NameLKey, Type, Must, Priority FROM Property"); }
+        public ProductExtension.PropertyDataTable GetDataByVisible() { return Query<ProductExtension.PropertyDataTable>("SELECT * FROM Property WHERE Visible = 'Y'"); }
         public int Update(ProductExtension.PropertyDataTable dataTable) { return UpdateTable(dataTable); }
         public int Update(DataRow dataRow) { return UpdateRows(new[] { dataRow }); }
     }
