@@ -525,7 +525,7 @@ namespace Tiger.EShop.Entity
         public class PriceDataTable : EntityTable<PriceRow>
         {
             public PriceDataTable() : base("Price", "StyleID MarketID UserLevelID OriPrice:decimal CurPrice:decimal WWSPrice:decimal AlipayPrice:decimal BackOrderPrice:decimal Point:int Promotion:int NoDiscount NoTransferCost", "StyleID MarketID UserLevelID") { }
-            public PriceRow FindByStyleIDMarketID(string styleID, string marketID) { return Rows.Cast<PriceRow>().FirstOrDefault(r => r.StyleID == styleID && r.MarketID == marketID && ((string)r["UserLevelID"]) == "") ?? Rows.Cast<PriceRow>().FirstOrDefault(r => r.StyleID == styleID && r.MarketID == marketID); }
+            public PriceRow FindByStyleIDMarketID(string styleID, string marketID) { return FindRow(styleID, marketID, "") ?? Rows.Cast<PriceRow>().FirstOrDefault(r => r.StyleID == styleID && r.MarketID == marketID); }
         }
 
         public class PriceRow : EntityRow
@@ -1318,7 +1318,8 @@ namespace Tiger.EShop.Entity.ProductDSTableAdapters
     /// <summary>各地区收货时间</summary>
     public class ProductReceiveTimeTableAdapter : EntityTableAdapter
     {
-        public int Fill(ProductDS.ProductReceiveTimeDataTable dataTable, string styleID, string region) { return FillTable(dataTable, "SELECT * FROM ProductReceiveTime WHERE StyleID = @p0 AND Region = @p1", styleID, region); }
+        /// <summary>某款式 (或其 SKU) 在某地区 (空为所有地区) 的收货时间</summary>
+        public int Fill(ProductDS.ProductReceiveTimeDataTable dataTable, string styleID, string region) { return FillTable(dataTable, "SELECT * FROM ProductReceiveTime WHERE StyleID = LEFT(@p0, 11) AND (@p1 = '' OR Region = @p1)", styleID, region); }
     }
 
     /// <summary>商品 SKU</summary>

@@ -128,7 +128,8 @@ namespace Tiger.EShop.Entity.ProductExtensionTableAdapters
     /// <summary>类别可用的属性</summary>
     public class CategoryPropertyTableAdapter : EntityTableAdapter
     {
-        public ProductExtension.CategoryPropertyDataTable GetDataByCategoryID(string categoryID) { return Query<ProductExtension.CategoryPropertyDataTable>("SELECT * FROM CategoryProperty WHERE CategoryID = @p0", categoryID); }
+        /// <summary>类别可用的属性: 该类别及其所有上层类别的属性</summary>
+        public ProductExtension.CategoryPropertyDataTable GetDataByCategoryID(string categoryID) { return Query<ProductExtension.CategoryPropertyDataTable>("WITH RECURSIVE up (CategoryID, ParentCategoryID) AS (SELECT CategoryID, ParentCategoryID FROM Category WHERE CategoryID = @p0 UNION ALL SELECT c.CategoryID, c.ParentCategoryID FROM Category c JOIN up ON c.CategoryID = up.ParentCategoryID) SELECT DISTINCT cp.* FROM CategoryProperty cp WHERE cp.CategoryID = @p0 OR cp.CategoryID IN (SELECT CategoryID FROM up)", categoryID); }
         public ProductExtension.CategoryPropertyDataTable GetDataByPropertyID(int propertyID) { return Query<ProductExtension.CategoryPropertyDataTable>("SELECT * FROM CategoryProperty WHERE PropertyID = @p0", propertyID); }
         /// <summary>addordelete 为 "add" 时加入类别的属性, 否则删除</summary>
         public int UpdateCategoryProperty(int propertyID, string categoryID, string addordelete)
@@ -146,7 +147,13 @@ namespace Tiger.EShop.Entity.ProductExtensionTableAdapters
         public ProductExtension.ExtensionPropertyDataTable GetData() { return Query<ProductExtension.ExtensionPropertyDataTable>("SELECT * FROM ExtensionProperty"); }
         public ProductExtension.ExtensionPropertyDataTable GetDataByOnHand(string marketID) { return Query<ProductExtension.ExtensionPropertyDataTable>("SELECT e.* FROM ExtensionProperty e WHERE EXISTS (SELECT 1 FROM ProductOnhand o WHERE o.MarketID = @p0 AND o.StyleID = e.StyleID AND o.Onhand > 0)", marketID); }
         public ProductExtension.ExtensionPropertyDataTable GetDataByStyleID(string styleID) { return Query<ProductExtension.ExtensionPropertyDataTable>("SELECT * FROM ExtensionProperty WHERE StyleID = @p0", styleID); }
-        public int SaveExtensionProperty(string styleID, int propertyID, int optionID, string value) { return Execute("REPLACE INTO ExtensionProperty (StyleID, PropertyID, OptionID, Value) VALUES (@p0, @p1, @p2, @p3)", styleID, propertyID, optionID, value); }
+        /// <summary>保存款式的属性值; 值为空时删除该行</summary>
+        public int SaveExtensionProperty(string styleID, int propertyID, int optionID, string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return DeleteExtensionProperty(styleID, propertyID, optionID);
+            return Execute("REPLACE INTO ExtensionProperty (StyleID, PropertyID, OptionID, Value) VALUES (@p0, @p1, @p2, @p3)", styleID, propertyID, optionID, value);
+        }
         public int Update(ProductExtension.ExtensionPropertyDataTable dataTable) { return UpdateTable(dataTable); }
     }
 
