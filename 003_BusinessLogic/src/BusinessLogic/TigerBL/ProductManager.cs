@@ -6,7 +6,6 @@ using System.Web.Caching;
 using System.Data.SqlClient;
 
 using Tiger.Common;
-using Tiger.EShop.Common;
 using Tiger.EShop.Entity;
 using Tiger.EShop.Entity.ProductDSTableAdapters;
 using Tiger.EShop.Entity.QQGameDSTableAdapters;

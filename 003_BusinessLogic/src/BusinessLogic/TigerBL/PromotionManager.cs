@@ -3,7 +3,6 @@ using System.Data;
 using System.Web;
 using System.Data.SqlClient;
 
-using Tiger.EShop.Common;
 using Tiger.EShop.Entity;
 using Tiger.EShop.Entity.PromotionDSTableAdapters;
 

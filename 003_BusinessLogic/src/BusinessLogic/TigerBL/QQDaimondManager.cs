@@ -5,7 +5,6 @@ using System.Web.Security;
 using System.Data.SqlClient;
 
 using Tiger.Common;
-using Tiger.EShop.Common;
 using Tiger.EShop.Entity;
 using Tiger.EShop.Entity.QQDaimondDSTableAdapters;
 namespace Tiger.EShop.BusinessLogic

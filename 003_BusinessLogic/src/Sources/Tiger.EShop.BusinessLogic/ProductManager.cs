@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Tiger.EShop.CacheFactory;
 using Tiger.EShop.Entity;
 
 namespace Tiger.EShop.BusinessLogic

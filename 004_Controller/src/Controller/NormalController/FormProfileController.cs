@@ -2,7 +2,6 @@ using System;
 using Tiger.EShop.Controller.NormalController.ServiceController;
 using Tiger.EShop.Entity;
 using Tiger.EShop.BusinessLogic;
-using TigerCommon;
 
 namespace Tiger.EShop.Controller.NormalController
 {

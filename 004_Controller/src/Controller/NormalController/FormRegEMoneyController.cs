@@ -1,7 +1,6 @@
 using Tiger.EShop.Controller.NormalController.ServiceController;
 using Tiger.EShop.Entity;
 using Tiger.EShop.BusinessLogic;
-using TigerCommon;
 
 namespace Tiger.EShop.Controller.NormalController
 {

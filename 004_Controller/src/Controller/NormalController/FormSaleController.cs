@@ -3,7 +3,6 @@ using Tiger.EShop.Controller.NormalController;
 using Tiger.EShop.Controller.NormalController.ServiceController;
 using Tiger.EShop.Entity;
 using Tiger.EShop.BusinessLogic;
-using TigerCommon;
 
 namespace Tiger.EShop.Controller.NormalController
 {

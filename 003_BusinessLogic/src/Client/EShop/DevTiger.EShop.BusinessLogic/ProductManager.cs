@@ -6,7 +6,6 @@ using System.Web.Security;
 using Tiger.EShop.Entity;
 using System.Web.Caching;
 using Tiger.Common;
-using Tiger.Security;
 
 namespace Tiger.EShop.BusinessLogic
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Web;
-using TigerCommon;
 using System.Data;
 using Tiger.EShop.Entity;
 

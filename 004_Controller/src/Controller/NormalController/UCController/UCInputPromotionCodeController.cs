@@ -4,7 +4,6 @@ using System.Web.Services;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
 using Tiger.EShop.Controller.NormalController.ServiceController;
-using Tiger.EShop.BusinessLogic.Utilities;
 
 namespace Tiger.EShop.Controller.NormalController.UCController
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Tiger.EShop.BusinessLogic;
-using Tiger.EShop.BusinessLogic.Utilities;
 using Tiger.EShop.Entity;
 
 namespace Tiger.EShop.Controller.NormalController.UCController

@@ -1,7 +1,6 @@
 using System;
 using Tiger.EShop.Entity;
 using Tiger.EShop.BusinessLogic;
-using Tiger.EShop.Entity.Utilities;
 
 namespace Tiger.EShop.Controller.NormalController.UCController
 {

@@ -7,7 +7,6 @@ using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
 using System.Text;
 using Tiger.Common;
-using Tiger.EShop.BusinessLogic.Utilities;
 using Tiger.EShop.Controller.NormalController.ServiceController;
 
 namespace Tiger.EShop.Controller.NormalController.UCController

@@ -3,7 +3,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Controller;
-using Tiger.EShop.Common;
 using Tiger.EShop.Entity;
 using Tiger.EShop.Controller.NormalController.ServiceController;
 

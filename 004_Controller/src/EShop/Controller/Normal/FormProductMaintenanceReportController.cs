@@ -4,8 +4,6 @@ using Tiger.EShop.Controller.NormalController;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Controller;
 using Tiger.EShop.Entity;
-using Tiger.EShop.Entity.ExceptionLogger;
-using Tiger.EShop.Exceptions;
 
 namespace Tiger.EShop.Controller.NormalController
 {

@@ -5,10 +5,8 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using Tiger.EShop.Controller;
-using Tiger.EShop.Common;
 using Tiger.EShop.Entity;
 using Tiger.EShop.BusinessLogic;
-using Tiger.EShop.Trans;
 using Tiger.EShop.Controller.NormalController.ServiceController;
 
 namespace Tiger.EShop.Controller.NormalController

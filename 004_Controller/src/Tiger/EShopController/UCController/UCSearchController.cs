@@ -1,6 +1,5 @@
 using Tiger.EShop.Controller.NormalController.ServiceController;
 using Tiger.EShop.BusinessLogic;
-using Tiger.EShop.Controller.NormalController.BOController;
 
 namespace Tiger.EShop.Controller.NormalController.UCController
 {

@@ -2,7 +2,6 @@ using System;
 using Tiger.EShop.Controller.NormalController.ServiceController;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
-using BetterImageProcessorQuantization;
 using System.Drawing.Imaging;
 
 namespace Tiger.EShop.Controller.NormalController.UCController

@@ -2,7 +2,6 @@ using System;
 
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
-using Tiger.EShop.Common;
 
 namespace Tiger.EShop.Controller.NormalController.ServiceController
 {

@@ -1,5 +1,4 @@
 using Tiger.EShop.BusinessLogic;
-using ESUtilities;
 using Tiger.EShop.Entity;
 namespace Tiger.EShop.Controller.NormalController.UCController
 {

@@ -1,6 +1,5 @@
 using System;
 using Tiger.EShop.BusinessLogic;
-using ESUtilities;
 using Tiger.EShop.Entity;
 namespace Tiger.EShop.Controller.NormalController.UCController
 {

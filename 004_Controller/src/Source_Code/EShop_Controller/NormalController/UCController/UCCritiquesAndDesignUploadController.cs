@@ -1,6 +1,5 @@
 using System;
 using Tiger.EShop.BusinessLogic;
-using ESUtilities;
 using Tiger.EShop.Entity;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;

@@ -1,7 +1,5 @@
 using System;
 using Tiger.EShop.BusinessLogic;
-using Tiger.TigerPadSecurity;
-using ESUtilities;
 using Tiger.EShop.Entity;
 using System.Data;
 namespace Tiger.EShop.Controller.NormalController.UCController

@@ -1,5 +1,4 @@
 using System;
-using ESUtilities;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
 namespace Tiger.EShop.Controller.NormalController.UCController

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Tiger.EShop.BusinessLogic;
-using ESUtilities;
 using Tiger.EShop.Entity;
 namespace Tiger.EShop.Controller.NormalController.UCController
 {

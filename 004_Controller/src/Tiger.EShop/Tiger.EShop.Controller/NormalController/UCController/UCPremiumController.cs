@@ -3,7 +3,6 @@ using Tiger.EShop.Entity;
 using Tiger.EShop.BusinessLogic;
 
 using Tiger.EShop.Controller.NormalController.ServiceController;
-using Tiger.EShop.Entity.Constants;
 using Tiger.UIDLogin;
 
 namespace Tiger.EShop.Controller.NormalController.UCController

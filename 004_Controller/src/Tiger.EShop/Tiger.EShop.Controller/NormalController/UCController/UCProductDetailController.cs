@@ -3,7 +3,6 @@ using System.Linq;
 using Tiger.EShop.Controller.NormalController.ServiceController;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
-using Tiger.EShop.Entity.Constants;
 
 namespace Tiger.EShop.Controller.NormalController.UCController
 {

@@ -2,12 +2,8 @@ using System;
 using System.Web;
 using System.Web.Services;
 using Tiger.EShop.BusinessLogic;
-using Tiger.EShop.Controller.DataAccess;
-using Tiger.EShop.Controller.NormalController.DataAccess;
 using Tiger.EShop.Controller.NormalController.ServiceController;
 using Tiger.EShop.Entity;
-using Tiger.EShop.Library;
-using TigerCommon.Common;
 
 namespace Tiger.EShop.Controller.NormalController
 {

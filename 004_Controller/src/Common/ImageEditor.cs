@@ -1,0 +1,53 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using System.IO;
+
+namespace Tiger.EShop.Controller
+{
+    /// <summary>
+    /// 图片处理: 由原图生成指定大小的图片 (预览图、缩略图)
+    /// </summary>
+    public class ImageEditor
+    {
+        /// <summary>
+        /// 把 source 缩放为 width x height 存为 target (格式按 target 的扩展名: jpg/gif/png/bmp);
+        /// keepRatio 为 true 时保持原图比例, 缩放到不超过 width x height
+        /// </summary>
+        public void Edit(string source, string target, int width, int height, bool keepRatio)
+        {
+            using (Image original = Image.FromFile(source))
+            {
+                if (keepRatio)
+                {
+                    double scale = Math.Min((double)width / original.Width, (double)height / original.Height);
+                    width = Math.Max(1, (int)Math.Round(original.Width * scale));
+                    height = Math.Max(1, (int)Math.Round(original.Height * scale));
+                }
+                using (Bitmap bitmap = new Bitmap(width, height))
+                {
+                    using (Graphics g = Graphics.FromImage(bitmap))
+                    {
+                        g.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                        g.SmoothingMode = SmoothingMode.HighQuality;
+                        g.Clear(Color.White);
+                        g.DrawImage(original, new Rectangle(0, 0, width, height));
+                    }
+                    bitmap.Save(target, FormatOf(target));
+                }
+            }
+        }
+
+        private static ImageFormat FormatOf(string fileName)
+        {
+            switch (Path.GetExtension(fileName).ToLowerInvariant())
+            {
+                case ".gif": return ImageFormat.Gif;
+                case ".png": return ImageFormat.Png;
+                case ".bmp": return ImageFormat.Bmp;
+                default: return ImageFormat.Jpeg;
+            }
+        }
+    }
+}
