@@ -62,6 +62,24 @@ namespace Tiger.EShop.Tests
         }
     }
 
+    /// <summary>Tiger.EShop.Entity.Common.IPAddress: the city of an IPv4 address from the ranges in IPCity.</summary>
+    public class IPAddressTests
+    {
+        [Fact]
+        public void GetCityID_FindsTheRangeHoldingTheAddress()
+        {
+            // 203.0.113.0 - 203.0.113.127 (TEST-NET-3)
+            DBClient.NonQuery("DELETE FROM IPCity WHERE FromValue = 3405803776");
+            DBClient.NonQuery("INSERT INTO IPCity (FromValue, ToValue, CityID) VALUES (3405803776, 3405803903, 4401)");
+            Tiger.EShop.Entity.Common.IPAddress ip = new Tiger.EShop.Entity.Common.IPAddress();
+            Assert.Equal(4401, ip.GetCityID("203.0.113.0"));
+            Assert.Equal(4401, ip.GetCityID(" 203.0.113.127 "));
+            Assert.Equal(0, ip.GetCityID("203.0.113.128"));
+            Assert.Equal(0, ip.GetCityID("not an ip"));
+            Assert.Equal(0, ip.GetCityID(null));
+        }
+    }
+
     /// <summary>Tiger.Common.SystemFunction and SysUtil.</summary>
     public class SystemFunctionTests
     {
