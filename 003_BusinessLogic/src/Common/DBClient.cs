@@ -55,7 +55,7 @@ namespace Tiger.Common
         }
 
         /// <summary>执行查询, 每个结果集一个表 (Table, Table1 ...)</summary>
-        public static DataSet GetDBData(string sql, SqlParameter[] parameters, string connectionString)
+        private static DataSet GetDBData(string sql, SqlParameter[] parameters, string connectionString)
         {
             DataSet ds = new DataSet();
             using (MySqlConnection connection = new MySqlConnection(connectionString))
