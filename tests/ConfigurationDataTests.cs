@@ -102,7 +102,7 @@ namespace Tiger.EShop.Tests
 
             GetDiamondRecordTableAdapter records = new GetDiamondRecordTableAdapter();
             Guid machine = Guid.NewGuid(), user = Guid.NewGuid();
-            QQDaimondDS.GetDiamondRecordDataTable key = records.GetDataByGenKey(open, (int)QQDaimondGetObjectRefType.Free, machine.ToString());
+            QQDaimondDS.GetDiamondRecordDataTable key = records.GetDataByGenKey(open, 0, machine.ToString());
             Assert.Equal(1, key.Count);
             Assert.Equal(key[0].KeyID, records.GetDataByGenKey(open, 0, machine.ToString())[0].KeyID);   // same ref, same key
             Assert.Equal(0, records.GetDataByGenKey(expired, 0, machine.ToString()).Count);

@@ -4,19 +4,6 @@ using System.Data;
 namespace Tiger.EShop.Entity
 {
     /// <summary>
-    /// 领取钻石的依据 (GetDiamondRecord.RefType)
-    /// </summary>
-    public enum QQDaimondGetObjectRefType
-    {
-        /// <summary>免费领取, RefKey 为机器 GUID</summary>
-        Free = 0,
-        /// <summary>购物, RefKey 为订单号</summary>
-        Order = 1,
-        /// <summary>注册, RefKey 为客户 GUID</summary>
-        Register = 2
-    }
-
-    /// <summary>
     /// QQ 钻石: 可领的钻石, 领取记录 (钥匙 KeyID), 游戏搜索词
     /// </summary>
     public partial class QQDaimondDS : EntityDataSet
