@@ -104,7 +104,6 @@ CREATE TABLE CashBalanceHead (
 
 CREATE TABLE CashBalanceDetail (
     TxntID VARCHAR(20) NOT NULL,
-    Seq INT NOT NULL,
     Type VARCHAR(3) NULL,
     OrderID VARCHAR(20) NULL,
     ProductID VARCHAR(20) NULL,
@@ -112,7 +111,7 @@ CREATE TABLE CashBalanceDetail (
     Amount DECIMAL(18,2) NULL,
     TtlAmount DECIMAL(18,2) NULL,
     Remark VARCHAR(256) NULL,
-    PRIMARY KEY (TxntID, Seq)
+    KEY (TxntID)
 );
 
 CREATE TABLE OrderReason (

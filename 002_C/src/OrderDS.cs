@@ -216,7 +216,7 @@ namespace Tiger.EShop.Entity
 
         public class CashBalanceDetailDataTable : EntityTable<CashBalanceDetailRow>
         {
-            public CashBalanceDetailDataTable() : base("CashBalanceDetail", "TxntID Seq:int Type OrderID ProductID Qty:int Amount:decimal TtlAmount:decimal Remark")
+            public CashBalanceDetailDataTable() : base("CashBalanceDetail", "TxntID Type OrderID ProductID Qty:int Amount:decimal TtlAmount:decimal Remark")
             {
             }
         }
@@ -228,7 +228,6 @@ namespace Tiger.EShop.Entity
             }
 
             public string TxntID { get { return Get<string>("TxntID"); } set { this["TxntID"] = value; } }
-            public int Seq { get { return Get<int>("Seq"); } set { this["Seq"] = value; } }
             public string Type { get { return Get<string>("Type"); } set { this["Type"] = value; } }
             public string OrderID { get { return Get<string>("OrderID"); } set { this["OrderID"] = value; } }
             public string ProductID { get { return Get<string>("ProductID"); } set { this["ProductID"] = value; } }
@@ -286,9 +285,9 @@ namespace Tiger.EShop.Entity
         public class OrderDetailDataTable : EntityTable<OrderDetailRow>
         {
             public OrderDetailDataTable() : base("OrderDetail",
-                "OrderID Seq:int ProductID Type SaleOrReturn Qty:int OriginPrice:decimal NewPrice:decimal FinialPrice:decimal " +
+                "OrderID ProductID Type SaleOrReturn Qty:int OriginPrice:decimal NewPrice:decimal FinialPrice:decimal " +
                 "PackagePrice:decimal SubTotalAmount:decimal AlipayAmount:decimal UnitPoint:decimal SubTotalPoint:decimal " +
-                "PromotionID MemberDiscountEnable ShipID Brand Market", "OrderID Seq")
+                "PromotionID MemberDiscountEnable ShipID Brand Market")
             {
             }
 
@@ -302,7 +301,6 @@ namespace Tiger.EShop.Entity
             }
 
             public string OrderID { get { return Get<string>("OrderID"); } set { this["OrderID"] = value; } }
-            public int Seq { get { return Get<int>("Seq"); } set { this["Seq"] = value; } }
             public string ProductID { get { return Get<string>("ProductID"); } set { this["ProductID"] = value; } }
             public string Type { get { return Get<string>("Type"); } set { this["Type"] = value; } }
             public string SaleOrReturn { get { return Get<string>("SaleOrReturn"); } set { this["SaleOrReturn"] = value; } }
