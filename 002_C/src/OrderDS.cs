@@ -241,11 +241,9 @@ namespace Tiger.EShop.Entity
 
         public class CashBalanceHeadDataTable : EntityTable<CashBalanceHeadRow>
         {
-            public CashBalanceHeadDataTable() : base("CashBalanceHead", "TxntID CustomerGUID:Guid Status OrderID NewOrderID CreateDate:DateTime", "TxntID")
+            public CashBalanceHeadDataTable() : base("CashBalanceHead", "TxntID CustomerGUID:Guid Status OrderID NewOrderID CreateDate:DateTime")
             {
             }
-
-            public CashBalanceHeadRow FindByTxntID(string txntID) { return FindRow(txntID); }
         }
 
         public class CashBalanceHeadRow : EntityRow
@@ -287,7 +285,7 @@ namespace Tiger.EShop.Entity
             public OrderDetailDataTable() : base("OrderDetail",
                 "OrderID ProductID Type SaleOrReturn Qty:int OriginPrice:decimal NewPrice:decimal FinialPrice:decimal " +
                 "PackagePrice:decimal SubTotalAmount:decimal AlipayAmount:decimal UnitPoint:decimal SubTotalPoint:decimal " +
-                "PromotionID MemberDiscountEnable ShipID Brand Market")
+                "PromotionID MemberDiscountEnable ShipID Brand Market", "OrderID ProductID Type SaleOrReturn")
             {
             }
 
@@ -361,10 +359,9 @@ namespace Tiger.EShop.Entity
 
         public class OrderStatusDataTable : EntityTable<OrderStatusRow>
         {
-            public OrderStatusDataTable() : base("OrderStatus", "Status Description", "Status")
+            public OrderStatusDataTable() : base("OrderStatus", "Status Description")
             {
             }
-
         }
 
         public class OrderStatusRow : EntityRow

@@ -117,9 +117,10 @@ namespace Tiger.EShop.Entity
 
         public class PromotionDetailDataTable : EntityTable<PromotionDetailRow>
         {
-            public PromotionDetailDataTable() : base("PromotionDetail", "BrandID MarketID PromotionID ProductID DiscountPrice:decimal")
+            public PromotionDetailDataTable() : base("PromotionDetail", "BrandID MarketID PromotionID ProductID DiscountPrice:decimal", "BrandID MarketID PromotionID ProductID")
             {
             }
+
         }
 
         public class PromotionDetailRow : EntityRow
@@ -137,9 +138,10 @@ namespace Tiger.EShop.Entity
 
         public class ScopeDataTable : EntityTable<ScopeRow>
         {
-            public ScopeDataTable() : base("Scope", "ScopeID PromotionID ScopeType ScopeValue")
+            public ScopeDataTable() : base("Scope", "ScopeID PromotionID ScopeType ScopeValue", "ScopeID")
             {
             }
+
         }
 
         public class ScopeRow : EntityRow
@@ -156,9 +158,10 @@ namespace Tiger.EShop.Entity
 
         public class UsedPromotionCodeLogDataTable : EntityTable<UsedPromotionCodeLogRow>
         {
-            public UsedPromotionCodeLogDataTable() : base("UsedPromotionCodeLog", "CustomerGUID:Guid PromotionCode OrderID UsedDate:DateTime")
+            public UsedPromotionCodeLogDataTable() : base("UsedPromotionCodeLog", "CustomerGUID:Guid PromotionCode OrderID UsedDate:DateTime", "CustomerGUID PromotionCode OrderID")
             {
             }
+
         }
 
         public class UsedPromotionCodeLogRow : EntityRow
