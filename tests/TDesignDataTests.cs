@@ -79,8 +79,8 @@ namespace Tiger.EShop.Tests
         public void DesignResult_ScoresEndedCampaignsFromVotesBeforeTheEnd()
         {
             int ended = NewCampaign(-1), running = NewCampaign(5);
-            int bit1 = new Random().Next(1, 1000) * 8, bit2 = bit1 * 2, multi = bit1 * 4;
-            Sql("INSERT INTO RateOption (OptionID, ObjectType, NameLKey, RateBit, ScoreValue, SingleOrMulti) VALUES (@p0, 'B', 'a', @p0, 3, 'S'), (@p1, 'B', 'b', @p1, 5, 'S'), (@p2, 'B', 'buy', @p2, 100, 'M')",
+            const int bit1 = 1 << 20, bit2 = 1 << 21, multi = 1 << 22;
+            Sql("REPLACE INTO RateOption (OptionID, ObjectType, NameLKey, RateBit, ScoreValue, SingleOrMulti) VALUES (@p0, 'B', 'a', @p0, 3, 'S'), (@p1, 'B', 'b', @p1, 5, 'S'), (@p2, 'B', 'buy', @p2, 100, 'M')",
                 bit1, bit2, multi);
             Guid scored = NewDesign(ended, Guid.NewGuid()), unrated = NewDesign(ended, Guid.NewGuid()), live = NewDesign(running, Guid.NewGuid());
             Rate(scored, Guid.NewGuid(), Empty, bit1 | multi, DateTime.Now.AddDays(-3));
