@@ -742,10 +742,10 @@ namespace Tiger.EShop.Entity.TDesignDSTableAdapters
         private const string Select =
             "SELECT i.*, '00000000-0000-0000-0000-000000000000' AS SeriesID, CAST(DATE(i.CreateDate) + INTERVAL IFNULL(s.AddDate, 0) DAY AS DATETIME) AS SortDate, IFNULL(s.`Index`, 0) AS SortIndex, IFNULL(s.Value, 0) AS SortValue, " +
             "DATE_FORMAT(i.CreateDate, '%H:%i:%s') AS SortTime, (SELECT COUNT(*) FROM Watch w WHERE w.ReferenceObjectGuid = i.ItemID AND IFNULL(w.Cancel, '') <> 'Y') AS WatchCount FROM (" +
-            "SELECT t.TopicPostGuid AS ItemID, 'B' AS ItemType, IFNULL(t.ReferenceStyle, '') AS StyleID, '' AS NewStyleID, '' AS Color, t.Subject AS Title, t.Content, t.Author AS AuthorGUID, t.CreateDate, t.Status, IFNULL(t.Selected, 'N') AS Selected, t.TopicCategoryID FROM TopicPost t " +
-            "UNION ALL SELECT p.LifePhotoGuid, 'P', IFNULL(p.StyleID, ''), IFNULL(p.NewStyleID, ''), IFNULL(p.ColorID, ''), p.Title, p.Description, p.AuthorGUID, p.CreateDate, p.Status, IFNULL(p.Selected, 'N'), 0 FROM StyleLifePhoto p " +
-            "UNION ALL SELECT d.DesignGuid, d.CritiqueOrDesign, '', '', '', d.Title, d.Description, d.AuthorGUID, d.CreateDate, d.Status, 'N', 0 FROM Design d " +
-            "UNION ALL SELECT h.ShopPhotoGuid, 'S', '', '', '', h.Title, h.Description, h.AuthorGUID, h.CreateDate, h.Status, IFNULL(h.Selected, 'N'), 0 FROM ShopPhoto h" +
+            "SELECT t.TopicPostGuid AS ItemID, 'B' AS ItemType, IFNULL(t.ReferenceStyle, '') AS StyleID, '' AS NewStyleID, '' AS Color, IFNULL(t.Subject, '') AS Title, IFNULL(t.Content, '') AS Content, IFNULL(t.Author, '00000000-0000-0000-0000-000000000000') AS AuthorGUID, t.CreateDate, IFNULL(t.Status, '') AS Status, IFNULL(t.Selected, 'N') AS Selected, IFNULL(t.TopicCategoryID, 0) AS TopicCategoryID FROM TopicPost t " +
+            "UNION ALL SELECT p.LifePhotoGuid, 'P', IFNULL(p.StyleID, ''), IFNULL(p.NewStyleID, ''), IFNULL(p.ColorID, ''), IFNULL(p.Title, ''), IFNULL(p.Description, ''), IFNULL(p.AuthorGUID, '00000000-0000-0000-0000-000000000000'), p.CreateDate, IFNULL(p.Status, ''), IFNULL(p.Selected, 'N'), 0 FROM StyleLifePhoto p " +
+            "UNION ALL SELECT d.DesignGuid, d.CritiqueOrDesign, '', '', '', IFNULL(d.Title, ''), IFNULL(d.Description, ''), IFNULL(d.AuthorGUID, '00000000-0000-0000-0000-000000000000'), d.CreateDate, IFNULL(d.Status, ''), 'N', 0 FROM Design d " +
+            "UNION ALL SELECT h.ShopPhotoGuid, 'S', '', '', '', IFNULL(h.Title, ''), IFNULL(h.Description, ''), IFNULL(h.AuthorGUID, '00000000-0000-0000-0000-000000000000'), h.CreateDate, IFNULL(h.Status, ''), IFNULL(h.Selected, 'N'), 0 FROM ShopPhoto h" +
             ") i LEFT JOIN ObjectSortIndex s ON s.ObjectID = i.ItemID WHERE ";
 
         private static string Where()
