@@ -69,13 +69,13 @@ namespace Tiger.EShop.Entity
         }
 
         /// <summary>
-        /// 把表中的新增、修改和删除写回数据库表 (缺省为同名的表)
+        /// 把表中的新增、修改和删除写回数据库表 (缺省为同名的表); 行按主键写回
         /// </summary>
         protected int UpdateTable(DataTable table, string dbTable = null)
         {
             using (MySqlConnection connection = NewConnection())
             using (MySqlDataAdapter adapter = new MySqlDataAdapter("SELECT * FROM " + (dbTable ?? table.TableName), connection))
-            using (MySqlCommandBuilder builder = new MySqlCommandBuilder(adapter))
+            using (MySqlCommandBuilder builder = new MySqlCommandBuilder(adapter) { ConflictOption = ConflictOption.OverwriteChanges })
             {
                 return adapter.Update(table);
             }
@@ -87,7 +87,7 @@ namespace Tiger.EShop.Entity
                 return 0;
             using (MySqlConnection connection = NewConnection())
             using (MySqlDataAdapter adapter = new MySqlDataAdapter("SELECT * FROM " + (dbTable ?? rows[0].Table.TableName), connection))
-            using (MySqlCommandBuilder builder = new MySqlCommandBuilder(adapter))
+            using (MySqlCommandBuilder builder = new MySqlCommandBuilder(adapter) { ConflictOption = ConflictOption.OverwriteChanges })
             {
                 return adapter.Update(rows);
             }
