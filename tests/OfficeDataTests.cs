@@ -9,6 +9,19 @@ using Xunit;
 
 namespace Tiger.EShop.Tests
 {
+    internal static class OfficeDataTestsSetup
+    {
+        /// <summary>
+        /// Mono's ConfigurationManager loads connectionStrings unsafely when two test classes read it first at the same time
+        /// (LocalUserManagerTests then find none): load it once, before any test runs.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void LoadConnectionStrings()
+        {
+            GC.KeepAlive(ConfigurationManager.ConnectionStrings);
+        }
+    }
+
     /// <summary>EShopOfficeDS (transfers, picking, consolidation) and ReportDS (reports by date range) queries.</summary>
     public class OfficeDataTests
     {
