@@ -12,13 +12,17 @@ namespace Tiger.EShop.Tests
     internal static class OfficeDataTestsSetup
     {
         /// <summary>
-        /// Mono's ConfigurationManager loads connectionStrings unsafely when two test classes read it first at the same time
-        /// (LocalUserManagerTests then find none): load it once, before any test runs.
+        /// Mono loads configuration sections unsafely when test classes running at once read them first (LocalUserManagerTests then
+        /// find no connection string or provider): load what the tests read (connectionStrings, DbProviderFactories, the entity settings) up front.
         /// </summary>
         [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void LoadConnectionStrings()
+        internal static void LoadConfiguration()
         {
             GC.KeepAlive(ConfigurationManager.ConnectionStrings);
+            GC.KeepAlive(System.Data.Common.DbProviderFactories.GetFactoryClasses());
+            Type settings = typeof(EntityTableAdapter).Assembly.GetType("Tiger.EShop.Entity.Properties.Settings");
+            object instance = settings.GetProperty("Default").GetValue(null);
+            GC.KeepAlive(settings.GetProperty("EshopDBConnectionString").GetValue(instance));
         }
     }
 
