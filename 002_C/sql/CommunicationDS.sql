@@ -33,3 +33,7 @@ CREATE TABLE StatmentChat (
     Words TEXT,
     PRIMARY KEY (StatementGuid, Time)
 );
+
+-- The communication that a statement belongs to (UCStatementController reads its InReference through DBClient).
+CREATE PROCEDURE Entiyt_CommunicationDS_GetCommunicationByStatmentGuid(IN pStatementGuid CHAR(36))
+    SELECT * FROM Communication WHERE StatementGuid = pStatementGuid;

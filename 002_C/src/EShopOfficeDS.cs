@@ -565,7 +565,7 @@ namespace Tiger.EShop.Entity.EShopOfficeDSTableAdapters
     /// <summary>仓库为订单保留的商品</summary>
     public class WareHouseHoldTableAdapter : EntityTableAdapter
     {
-        /// <summary>为订单 (holdReference) 在仓库保留商品; 同一订单同一商品再次保留时改为新数量</summary>
+        /// <summary>为订单 (holdReference) 在仓库保留商品; 同一订单同一商品再次保留时改为新数量 (返回 1 为新保留, 2 为改数量)</summary>
         public int LoadProduct(string wareHouseID, int holdType, string holdReference, string productID, int holdQty, DateTime orderTime)
         {
             return Execute("INSERT INTO WareHouseHold (WareHouseID, HoldType, HoldReference, ProductID, HoldQty, OrderTime) VALUES (@p0, @p1, @p2, @p3, @p4, @p5) " +
