@@ -9,23 +9,6 @@ using Xunit;
 
 namespace Tiger.EShop.Tests
 {
-    internal static class OfficeDataTestsSetup
-    {
-        /// <summary>
-        /// Mono loads configuration sections unsafely when test classes running at once read them first (LocalUserManagerTests then
-        /// find no connection string or provider): load what the tests read (connectionStrings, DbProviderFactories, the entity settings) up front.
-        /// </summary>
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void LoadConfiguration()
-        {
-            GC.KeepAlive(ConfigurationManager.ConnectionStrings);
-            GC.KeepAlive(System.Data.Common.DbProviderFactories.GetFactoryClasses());
-            Type settings = typeof(EntityTableAdapter).Assembly.GetType("Tiger.EShop.Entity.Properties.Settings");
-            object instance = settings.GetProperty("Default").GetValue(null);
-            GC.KeepAlive(settings.GetProperty("EshopDBConnectionString").GetValue(instance));
-        }
-    }
-
     /// <summary>EShopOfficeDS (transfers, picking, consolidation) and ReportDS (reports by date range) queries.</summary>
     public class OfficeDataTests
     {
