@@ -9,6 +9,8 @@ using Tiger.EShop.Entity.IPRangDSTableAdapters;
 using Tiger.EShop.Entity.QQDaimondDSTableAdapters;
 using Xunit;
 
+using static Tiger.EShop.Tests.TestDb;
+
 namespace Tiger.EShop.Tests
 {
     /// <summary>The configuration and logging DataSets' queries that compute (ConfiguationDS, IPRangDS, BrowserEventLogDS, QQDaimondDS).</summary>
@@ -16,18 +18,6 @@ namespace Tiger.EShop.Tests
     {
         private static readonly Random Rnd = new Random();
 
-        private static void Sql(string sql, params object[] values)
-        {
-            string cs = ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"].ConnectionString;
-            using (MySqlConnection connection = new MySqlConnection(cs))
-            {
-                connection.Open();
-                MySqlCommand cmd = new MySqlCommand(sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                cmd.ExecuteNonQuery();
-            }
-        }
 
         [Fact]
         public void IPRange_IsFoundByAddress_NarrowestFirst()

@@ -7,21 +7,13 @@ using Tiger.EShop.Entity.ContactDSTableAdapters;
 using Tiger.EShop.Entity.ReceiverDSTableAdapters;
 using Xunit;
 
+using static Tiger.EShop.Tests.TestDb;
+
 namespace Tiger.EShop.Tests
 {
     /// <summary>The receiver of an order written through the adapters' Update, as UCOrderController saves it.</summary>
     public class CustomerDataTests
     {
-        private static object ScalarSql(string sql, Guid id)
-        {
-            using (MySqlConnection connection = new MySqlConnection(ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"].ConnectionString))
-            {
-                connection.Open();
-                MySqlCommand cmd = new MySqlCommand(sql, connection);
-                cmd.Parameters.AddWithValue("@id", id);
-                return cmd.ExecuteScalar();
-            }
-        }
 
         [Fact]
         public void Update_InsertsThenChangesReceiverAddressAndContact()
@@ -67,11 +59,11 @@ namespace Tiger.EShop.Tests
             Assert.Equal(1, receivers.Update(receiver));
             Assert.Equal(0, receivers.Update(receiver));
 
-            Assert.Equal("下午送", ScalarSql("SELECT Remark FROM Receiver WHERE ReceiverGUID = @id", receiverID));
-            Assert.Equal(contactID, ScalarSql("SELECT ContactGUID FROM Receiver WHERE ReceiverGUID = @id", receiverID));
-            Assert.Equal(21, ScalarSql("SELECT CityID FROM Address WHERE AddressID = @id", addressID));
-            Assert.Equal(7, ScalarSql("SELECT DistrictID FROM AddressDistrict WHERE AddressID = @id", addressID));
-            Assert.Equal("13800000000", ScalarSql("SELECT Mobile FROM Contact WHERE ContactGUID = @id", contactID));
+            Assert.Equal("下午送", Scalar("SELECT Remark FROM Receiver WHERE ReceiverGUID = @p0", receiverID));
+            Assert.Equal(contactID, Scalar("SELECT ContactGUID FROM Receiver WHERE ReceiverGUID = @p0", receiverID));
+            Assert.Equal(21, Scalar("SELECT CityID FROM Address WHERE AddressID = @p0", addressID));
+            Assert.Equal(7, Scalar("SELECT DistrictID FROM AddressDistrict WHERE AddressID = @p0", addressID));
+            Assert.Equal("13800000000", Scalar("SELECT Mobile FROM Contact WHERE ContactGUID = @p0", contactID));
         }
     }
 }

@@ -7,6 +7,8 @@ using Tiger.EShop.Entity.EShopOfficeDSTableAdapters;
 using Tiger.EShop.Entity.ReportDSTableAdapters;
 using Xunit;
 
+using static Tiger.EShop.Tests.TestDb;
+
 namespace Tiger.EShop.Tests
 {
     /// <summary>EShopOfficeDS (transfers, picking, consolidation) and ReportDS (reports by date range) queries.</summary>
@@ -17,19 +19,6 @@ namespace Tiger.EShop.Tests
             return prefix + Guid.NewGuid().ToString("N").Substring(0, length - prefix.Length);
         }
 
-        /// <summary>Runs SQL on the test database; sql_mode '' lets rows leave out NOT NULL columns of other DataSets' tables.</summary>
-        private static void Sql(string sql, params object[] values)
-        {
-            string cs = ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"].ConnectionString;
-            using (var connection = new MySqlConnection(cs))
-            {
-                connection.Open();
-                var cmd = new MySqlCommand("SET SESSION sql_mode = ''; " + sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                cmd.ExecuteNonQuery();
-            }
-        }
 
         [Fact]
         public void RecentTransfers_ArePendingRecentOnesToTheEShop_UntilConfirmed()

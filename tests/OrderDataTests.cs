@@ -9,6 +9,8 @@ using Tiger.EShop.Entity.OrderDSTableAdapters;
 using Tiger.EShop.Entity.PromotionDSTableAdapters;
 using Xunit;
 
+using static Tiger.EShop.Tests.TestDb;
+
 namespace Tiger.EShop.Tests
 {
     /// <summary>The query rules of OrderDS, PromotionDS, InventoryDS and FittingRoomDS on MariaDB (loaded by setup-db.sh).</summary>
@@ -19,18 +21,6 @@ namespace Tiger.EShop.Tests
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 12);
         }
 
-        private static void Sql(string sql, params object[] values)
-        {
-            string cs = ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"].ConnectionString;
-            using (MySqlConnection connection = new MySqlConnection(cs))
-            using (MySqlCommand cmd = new MySqlCommand(sql, connection))
-            {
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                connection.Open();
-                cmd.ExecuteNonQuery();
-            }
-        }
 
         [Fact]
         public void SystemInventory_SumsLocations_AndControllingTakesOffTheKeptQuantity()

@@ -6,23 +6,13 @@ using Tiger.EShop.Entity;
 using Tiger.EShop.Entity.ProductDSTableAdapters;
 using Xunit;
 
+using static Tiger.EShop.Tests.TestDb;
+
 namespace Tiger.EShop.Tests
 {
     /// <summary>ProductDS queries that compute: on hand, date range, level price, split products.</summary>
     public class ProductDataTests
     {
-        private static void Sql(string sql, params object[] values)
-        {
-            string cs = ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"].ConnectionString;
-            using (MySqlConnection connection = new MySqlConnection(cs))
-            {
-                connection.Open();
-                MySqlCommand cmd = new MySqlCommand(sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                cmd.ExecuteNonQuery();
-            }
-        }
 
         /// <summary>a new id of the given length (a style is 11 characters)</summary>
         private static string NewID(int length)

@@ -6,6 +6,8 @@ using Tiger.EShop.Entity;
 using Tiger.EShop.Entity.TDesignDSTableAdapters;
 using Xunit;
 
+using static Tiger.EShop.Tests.TestDb;
+
 namespace Tiger.EShop.Tests
 {
     /// <summary>TDesignDS queries that compute: vote counts and results, winners, the activity list and its sort, watches.</summary>
@@ -13,18 +15,6 @@ namespace Tiger.EShop.Tests
     {
         private static readonly Guid Empty = Guid.Empty;
 
-        private static void Sql(string sql, params object[] values)
-        {
-            string cs = ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"].ConnectionString;
-            using (MySqlConnection connection = new MySqlConnection(cs))
-            {
-                connection.Open();
-                MySqlCommand cmd = new MySqlCommand(sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                cmd.ExecuteNonQuery();
-            }
-        }
 
         private static void Rate(Guid obj, Guid customer, Guid machine, int rate, DateTime date)
         {
