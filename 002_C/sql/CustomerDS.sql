@@ -116,6 +116,7 @@ CREATE TABLE Level (
     DefaultPayment INT,
     ShowDefaultPayment INT,
     Payments INT,
+    PermitID INT,
     PRIMARY KEY (LevelID, MarketID, BrandID)
 );
 
@@ -198,6 +199,9 @@ CREATE TABLE ShoppingHistoryAtWebRegister (
     Crid VARCHAR(50) NOT NULL,
     Invoice INT NOT NULL,
     CustomerGUID CHAR(36),
+    Iden VARCHAR(50),
+    MarketID VARCHAR(50),
+    RegisterDate DATETIME,
     PRIMARY KEY (TransactionDate, Shop, Crid, Invoice)
 );
 
@@ -248,4 +252,59 @@ CREATE TABLE WWSStudentCardInfo (
     StudentCardID VARCHAR(50),
     GradeDate DATETIME,
     PRIMARY KEY (WWSCardID)
+);
+
+-- 网店会员所绑定的 WWS 会员 (每市场一个)
+CREATE TABLE CustomerWWS (
+    CustomerGUID CHAR(36) NOT NULL,
+    MarketID VARCHAR(50) NOT NULL,
+    WWSCustomerGUID CHAR(36) NOT NULL,
+    AttachDate DATETIME,
+    PRIMARY KEY (CustomerGUID, MarketID)
+);
+
+-- 电子币卡: 会员以序号登记后其金额记入电子币
+CREATE TABLE EMoneyCard (
+    EMoneySerial VARCHAR(50) NOT NULL,
+    BrandID VARCHAR(50),
+    MarketID VARCHAR(50),
+    Amount DECIMAL(18,2),
+    CustomerGUID CHAR(36),
+    RegisterDate DATETIME,
+    PRIMARY KEY (EMoneySerial)
+);
+
+-- 邮件列表的登记
+CREATE TABLE MailList (
+    MarketID VARCHAR(50) NOT NULL,
+    EmailAddress VARCHAR(100) NOT NULL,
+    RegistDate DATETIME,
+    PRIMARY KEY (MarketID, EmailAddress)
+);
+
+-- 推广码所给的会员级别
+CREATE TABLE PromotionUserLevel (
+    BrandID VARCHAR(50) NOT NULL,
+    MarketID VARCHAR(50) NOT NULL,
+    PromotionCode VARCHAR(50) NOT NULL,
+    LevelID VARCHAR(50),
+    PRIMARY KEY (BrandID, MarketID, PromotionCode)
+);
+
+-- 会员档案的扩展项 (键值)
+CREATE TABLE CustomerProfileExtension (
+    CustomerGUID CHAR(36) NOT NULL,
+    PropertyKey VARCHAR(50) NOT NULL,
+    PropertyValue VARCHAR(500),
+    PRIMARY KEY (CustomerGUID, PropertyKey)
+);
+
+-- 会员档案的可选项 (称谓、婚姻、职业、教育程度 ...), 按国家
+CREATE TABLE CustomerProperties (
+    CountryID VARCHAR(50) NOT NULL,
+    PropertyType VARCHAR(50) NOT NULL,
+    PropertyID VARCHAR(50) NOT NULL,
+    Description VARCHAR(200),
+    Sort INT,
+    PRIMARY KEY (CountryID, PropertyType, PropertyID)
 );
