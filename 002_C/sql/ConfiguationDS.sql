@@ -49,7 +49,7 @@ CREATE TABLE DomainFilterInfo (
 CREATE TABLE DomainReference (
     DomainID INT NOT NULL,
     MarketID VARCHAR(10) NOT NULL,
-    CategoryID VARCHAR(50),
+    CategoryID VARCHAR(50) NOT NULL DEFAULT '',
     OrderID VARCHAR(50),
     Preload VARCHAR(1),
     PRIMARY KEY (DomainID, MarketID)
@@ -76,10 +76,10 @@ CREATE TABLE HtmlContent (
     MarketID VARCHAR(10) NOT NULL,
     `Key` VARCHAR(200) NOT NULL,
     `Level` VARCHAR(50) NOT NULL DEFAULT '',
-    Title VARCHAR(500),
-    Content MEDIUMTEXT,
-    `Right` INT,
-    CreateDate DATETIME,
+    Title VARCHAR(500) NOT NULL DEFAULT '',
+    Content MEDIUMTEXT NOT NULL DEFAULT '',
+    `Right` INT NOT NULL DEFAULT 0,
+    CreateDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
     PRIMARY KEY (BrandID, MarketID, `Key`, `Level`)
 );
 
@@ -158,3 +158,29 @@ CREATE TABLE WebsiteCurrency (
     Sequence INT,
     PRIMARY KEY (MarketID, Currency)
 );
+
+-- the system log that ConfiguationManager and LoadEntityManager write with SQL Server's
+-- "insert syilog(func,hostname,cdate)values('...',HOST_NAME(),GETDATE())": the table, and the two functions for MariaDB
+CREATE TABLE syilog (
+    id BIGINT NOT NULL AUTO_INCREMENT,
+    func VARCHAR(2000),
+    hostname VARCHAR(255),
+    cdate DATETIME,
+    PRIMARY KEY (id)
+);
+
+DELIMITER //
+
+-- SQL Server's HOST_NAME(): the host the client connects from
+CREATE FUNCTION HOST_NAME() RETURNS VARCHAR(255) NOT DETERMINISTIC NO SQL
+BEGIN
+    RETURN SUBSTRING_INDEX(USER(), '@', -1);
+END //
+
+-- SQL Server's GETDATE(): the current date and time
+CREATE FUNCTION GETDATE() RETURNS DATETIME NOT DETERMINISTIC NO SQL
+BEGIN
+    RETURN NOW();
+END //
+
+DELIMITER ;

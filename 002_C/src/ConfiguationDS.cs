@@ -474,7 +474,7 @@ namespace Tiger.EShop.Entity.ConfiguationDSTableAdapters
             if (cancel == "Y")
                 return Execute("DELETE FROM HtmlContent WHERE BrandID = @p0 AND MarketID = @p1 AND `Key` = @p2 AND `Level` = @p3", brandID, marketID, key, level ?? "");
             return Execute("INSERT INTO HtmlContent (BrandID, MarketID, `Key`, `Level`, Title, Content, `Right`, CreateDate) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, 0, NOW()) " +
-                "ON DUPLICATE KEY UPDATE Title = @p4, Content = @p5, CreateDate = NOW()", brandID, marketID, key, level ?? "", title, content);
+                "ON DUPLICATE KEY UPDATE Title = @p4, Content = @p5, CreateDate = NOW()", brandID, marketID, key, level ?? "", title ?? "", content ?? "");
         }
     }
 
