@@ -10,6 +10,11 @@ CREATE TABLE BrandMarketConfig (
     WWSAmountCondition DECIMAL(18,2),
     LifePhotoUpload DECIMAL(18,2),
     LifePhotoSelected DECIMAL(18,2),
+    EMoneyAmountAtLeast DECIMAL(18,2),
+    EMoneyCanUse DECIMAL(18,2),
+    PointsAmountAtLeast DECIMAL(18,2),
+    PointsCanUse DECIMAL(18,2),
+    PointExchangeRate DECIMAL(18,4),
     PRIMARY KEY (BrandID, Market)
 );
 

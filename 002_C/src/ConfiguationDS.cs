@@ -25,11 +25,12 @@ namespace Tiger.EShop.Entity
         public MarketDataTable Market { get { return (MarketDataTable)Tables["Market"]; } }
         public TabMenuDataTable TabMenu { get { return (TabMenuDataTable)Tables["TabMenu"]; } }
 
-        /// <summary>品牌在各市场的配置 (语言、货币、发货店铺、WWS 与晒照积分)</summary>
+        /// <summary>品牌在各市场的配置 (语言、货币、发货店铺、WWS 与晒照积分、订单可用电子币与积分的门槛与上限、积分兑换率)</summary>
         public class BrandMarketConfigDataTable : EntityTable<BrandMarketConfigRow>
         {
             public BrandMarketConfigDataTable() : base("BrandMarketConfig",
-                "BrandID Market LangID Currency PostShop WWSLinkEnable WWSAmountCondition:decimal LifePhotoUpload:decimal LifePhotoSelected:decimal", "Market")
+                "BrandID Market LangID Currency PostShop WWSLinkEnable WWSAmountCondition:decimal LifePhotoUpload:decimal LifePhotoSelected:decimal " +
+                "EMoneyAmountAtLeast:decimal EMoneyCanUse:decimal PointsAmountAtLeast:decimal PointsCanUse:decimal PointExchangeRate:decimal", "Market")
             {
             }
 
@@ -50,6 +51,11 @@ namespace Tiger.EShop.Entity
             public decimal WWSAmountCondition { get { return Get<decimal>("WWSAmountCondition"); } set { this["WWSAmountCondition"] = value; } }
             public decimal LifePhotoUpload { get { return Get<decimal>("LifePhotoUpload"); } set { this["LifePhotoUpload"] = value; } }
             public decimal LifePhotoSelected { get { return Get<decimal>("LifePhotoSelected"); } set { this["LifePhotoSelected"] = value; } }
+            public decimal EMoneyAmountAtLeast { get { return Get<decimal>("EMoneyAmountAtLeast"); } set { this["EMoneyAmountAtLeast"] = value; } }
+            public decimal EMoneyCanUse { get { return Get<decimal>("EMoneyCanUse"); } set { this["EMoneyCanUse"] = value; } }
+            public decimal PointsAmountAtLeast { get { return Get<decimal>("PointsAmountAtLeast"); } set { this["PointsAmountAtLeast"] = value; } }
+            public decimal PointsCanUse { get { return Get<decimal>("PointsCanUse"); } set { this["PointsCanUse"] = value; } }
+            public decimal PointExchangeRate { get { return Get<decimal>("PointExchangeRate"); } set { this["PointExchangeRate"] = value; } }
         }
 
         /// <summary>各市场各品牌的品牌菜单</summary>
