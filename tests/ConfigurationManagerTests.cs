@@ -7,6 +7,8 @@ using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
 using Xunit;
 
+using static Tiger.EShop.Tests.TestDb;
+
 namespace Tiger.EShop.Tests
 {
     /// <summary>The rules of the configuration and logging managers (ConfiguationManager, IPRangeManager, LanguageResourceManager,
@@ -15,27 +17,7 @@ namespace Tiger.EShop.Tests
     {
         private static readonly Random Rnd = new Random();
 
-        private static object Sql(string sql, params object[] values)
-        {
-            using (MySqlConnection connection = new MySqlConnection(ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"].ConnectionString))
-            {
-                connection.Open();
-                MySqlCommand cmd = new MySqlCommand(sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                return cmd.ExecuteScalar();
-            }
-        }
-
         private static string NewID(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
-
-        /// <summary>Drops a manager's whole-table caches (they were maybe filled before this test's rows went in).</summary>
-        private static void Evict(string classID)
-        {
-            foreach (DictionaryEntry e in System.Web.HttpRuntime.Cache.Cast<DictionaryEntry>().ToList())
-                if (e.Key.ToString().Contains("." + classID + "."))
-                    System.Web.HttpRuntime.Cache.Remove(e.Key.ToString());
-        }
 
         // ---- ConfiguationManager
 

@@ -59,11 +59,11 @@ namespace Tiger.EShop.Tests
             Assert.Equal(1, receivers.Update(receiver));
             Assert.Equal(0, receivers.Update(receiver));
 
-            Assert.Equal("下午送", Scalar("SELECT Remark FROM Receiver WHERE ReceiverGUID = @p0", receiverID));
-            Assert.Equal(contactID, Scalar("SELECT ContactGUID FROM Receiver WHERE ReceiverGUID = @p0", receiverID));
-            Assert.Equal(21, Scalar("SELECT CityID FROM Address WHERE AddressID = @p0", addressID));
-            Assert.Equal(7, Scalar("SELECT DistrictID FROM AddressDistrict WHERE AddressID = @p0", addressID));
-            Assert.Equal("13800000000", Scalar("SELECT Mobile FROM Contact WHERE ContactGUID = @p0", contactID));
+            Assert.Equal("下午送", Sql("SELECT Remark FROM Receiver WHERE ReceiverGUID = @p0", receiverID));
+            Assert.Equal(contactID, Sql("SELECT ContactGUID FROM Receiver WHERE ReceiverGUID = @p0", receiverID));
+            Assert.Equal(21, Sql("SELECT CityID FROM Address WHERE AddressID = @p0", addressID));
+            Assert.Equal(7, Sql("SELECT DistrictID FROM AddressDistrict WHERE AddressID = @p0", addressID));
+            Assert.Equal("13800000000", Sql("SELECT Mobile FROM Contact WHERE ContactGUID = @p0", contactID));
         }
     }
 }

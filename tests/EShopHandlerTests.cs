@@ -18,12 +18,17 @@ namespace Tiger.EShop.Tests
         }
 
         [Fact]
-        public void UnknownController_Answers400()
+        public void UnknownControllerMethodOrParameter_Answers400()
         {
             var answer = Get("controller=NoSuchController&method=Run");
-
             Assert.Equal(400, answer.Status);
             Assert.Contains("unknown controller: NoSuchController", answer.Text);
+
+            answer = Get("controller=UCMenuController&method=GetDSMenu&marketID=CN");
+            Assert.Equal(400, answer.Status);
+            Assert.Contains("no public method GetDSMenu of UCMenuController takes (marketID)", answer.Text);
+
+            Assert.Equal(400, Get("controller=UCQQDiamondController&method=GenKey&diamondID=x&type=0&refKey=r").Status);
         }
     }
 }

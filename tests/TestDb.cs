@@ -1,4 +1,7 @@
+using System.Collections;
 using System.Configuration;
+using System.Linq;
+using System.Web;
 using MySqlConnector;
 
 namespace Tiger.EShop.Tests
@@ -22,16 +25,19 @@ namespace Tiger.EShop.Tests
             return connection;
         }
 
-        internal static void Sql(string sql, params object[] values)
-        {
-            using (MySqlConnection connection = Open())
-                Command(connection, sql, values).ExecuteNonQuery();
-        }
-
-        internal static object Scalar(string sql, params object[] values)
+        /// <summary>Runs the SQL; returns the first value it selects, if any.</summary>
+        internal static object Sql(string sql, params object[] values)
         {
             using (MySqlConnection connection = Open())
                 return Command(connection, sql, values).ExecuteScalar();
+        }
+
+        /// <summary>Drops a manager's cached tables (they were maybe filled before the test's rows went in).</summary>
+        internal static void Evict(string classID)
+        {
+            foreach (DictionaryEntry e in HttpRuntime.Cache.Cast<DictionaryEntry>().ToList())
+                if (e.Key.ToString().Contains("." + classID + "."))
+                    HttpRuntime.Cache.Remove(e.Key.ToString());
         }
     }
 }
