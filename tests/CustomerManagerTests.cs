@@ -94,15 +94,15 @@ namespace Tiger.EShop.Tests
         public void CheckCustomerLock_LocksAfterTooManyInvoicesInADay()
         {
             Guid customer = Guid.NewGuid();
-            string market = NewMarket(), iden = Guid.NewGuid().ToString("N").Substring(0, 12);
+            string market = NewMarket(), iden = Guid.NewGuid().ToString("N").Substring(0, 12), shop = "S" + iden;
 
             for (int i = 1; i <= 5; i++)
             {
-                Manager.RegisterInvoice(DateTime.Today, "S1", "001", i, iden + i, customer, market);
+                Manager.RegisterInvoice(DateTime.Today, shop, "001", i, iden + i, customer, market);
                 Assert.False(Manager.CheckCustomerLock(customer, market));
             }
             Assert.Equal(0, Manager.GetDSStatus(customer, "", market).CustomerInEshop.Count);
-            Manager.RegisterInvoice(DateTime.Today, "S1", "001", 6, iden + 6, customer, market);
+            Manager.RegisterInvoice(DateTime.Today, shop, "001", 6, iden + 6, customer, market);
             Assert.True(Manager.CheckCustomerLock(customer, market));
             Assert.Equal("Y", Manager.GetDSStatus(customer, "", market).CustomerInEshop[0].Lock);
 
@@ -157,6 +157,25 @@ namespace Tiger.EShop.Tests
             Assert.Equal("W", Manager.GetCustomerType("001", market));
             Assert.Equal(2, Manager.GetCustomerPermitID("001", market));
             Assert.Equal("R", Manager.GetCustomerType("999", market));
+        }
+
+        [Fact]
+        public void SavePasswordQuestion_GoesThroughTheUIDAccountWithTheOriginalAnswer()
+        {
+            Guid customer = new Tiger.UIDLogin.LocalUserManager().CreateUser("u" + Guid.NewGuid().ToString("N").Substring(0, 12), "pw");
+            Sql("INSERT INTO PasswordQuestion (CustomerGUID, Question, Answer) VALUES (@p0, 'q0', 'a0')", customer);
+
+            CustomerDS.PasswordQuestionRow row = Manager.GetDSProfile(customer, "CN").PasswordQuestion[0];
+            row.Question = "q1";
+            row.Answer = "a1";
+            Assert.True(Manager.SavePasswordQuestion(customer));                           // UID had no answer yet
+            row = Manager.GetDSProfile(customer, "CN").PasswordQuestion[0];
+            row.Answer = "a2";
+            Assert.True(Manager.SavePasswordQuestion(customer));                           // original a1 matches UID's
+            Sql("UPDATE uid_user SET PasswordAnswer = 'other' WHERE UIDGuid = @p0", customer);
+            row.Answer = "a3";
+            Assert.False(Manager.SavePasswordQuestion(customer));
+            Assert.Equal("a2", Manager.GetDSProfile(customer, "CN").PasswordQuestion[0].Answer);
         }
     }
 }
