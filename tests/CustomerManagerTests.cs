@@ -177,5 +177,28 @@ namespace Tiger.EShop.Tests
             Assert.False(Manager.SavePasswordQuestion(customer));
             Assert.Equal("a2", Manager.GetDSProfile(customer, "CN").PasswordQuestion[0].Answer);
         }
+
+        [Fact]
+        public void WWSCardNo_IsFoundByLinkNumberPasswordAndBirthdayAndThePasswordIsSetOnce()
+        {
+            string card = "C" + Guid.NewGuid().ToString("N").Substring(0, 10), mobile = "139" + card.Substring(1, 8);
+            Guid wws = NewWWSCard(card, "R1", "L1");
+            Sql("INSERT INTO Customer (CustomerGUID, FirstName, LastName, BirthDay) VALUES (@p0, 'A', 'B', '1990-03-07')", wws);
+            Sql("INSERT INTO CustomerWWSCardLinks (WWSCardNo, LinkType, LinkNumber) VALUES (@p0, 1, @p1)", card, mobile);
+
+            Assert.Equal("", Manager.GetWWSCardNo(1, mobile, "pw1"));                     // no password yet
+            Assert.True(Manager.SaveWWSPassword(card, "pw1"));
+            Assert.False(Manager.SaveWWSPassword(card, "pw2"));                           // only a card without one
+            Assert.True(Manager.VerifyWWSPassword(card, "CN", "pw1"));
+            Assert.Equal(card, Manager.GetWWSCardNo(1, mobile, "pw1"));
+            Assert.Equal("", Manager.GetWWSCardNo(2, mobile, "pw1"));
+            Assert.Equal(card, Manager.GetWWSCardNo(1, mobile, "0307", "pw1"));
+            Assert.Equal(card, Manager.GetWWSCardNo(1, mobile, "19900307", "pw1"));
+            Assert.Equal("", Manager.GetWWSCardNo(1, mobile, "0308", "pw1"));
+
+            Guid customer = Guid.NewGuid();
+            Manager.AttachWWSCard(card, 0m, customer, "CN");
+            Assert.Equal(mobile, Manager.GetDSStatus(customer, "", "CN").CustomerWWSCardLinks.Single().LinkNumber);
+        }
     }
 }

@@ -97,20 +97,16 @@ namespace Tiger.EShop.BusinessLogic
                     if (wwsGuid != Guid.Empty)
                     {
                         new WWSCardTableAdapter().FillByCustomerGUID(ds.WWSCard, wwsGuid);
-                        WWSCardLinksAdapter.ClearBeforeFill = false;
+                        CustomerWWSCardLinksTableAdapter links = new CustomerWWSCardLinksTableAdapter();
+                        links.ClearBeforeFill = false;
                         foreach (CustomerDS.WWSCardRow card in ds.WWSCard)
-                            WWSCardLinksAdapter.FillByWWSCardNo(ds.CustomerWWSCardLinks, card.WWSCardNo);
+                            links.FillByWWSCardNo(ds.CustomerWWSCardLinks, card.WWSCardNo);
                     }
                 }
                 ds.AcceptChanges();
                 SaveObjToCache(cacheKey, ds);
             }
             return ds;
-        }
-
-        private CustomerWWSCardLinksTableAdapter WWSCardLinksAdapter
-        {
-            get { return new CustomerWWSCardLinksTableAdapter(); }
         }
 
         /// <summary>
