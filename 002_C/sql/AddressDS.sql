@@ -49,8 +49,4 @@ CREATE TABLE Province (
     PRIMARY KEY (ProvinceID)
 );
 
--- 有店铺的市
-CREATE TABLE ShopCity (
-    CityID INT NOT NULL,
-    PRIMARY KEY (CityID)
-);
+-- 有店铺的市 (ShopCity) 不是表: 由 ShopDS_Shop 中未关闭店铺的市算出

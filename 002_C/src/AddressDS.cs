@@ -194,18 +194,75 @@ namespace Tiger.EShop.Entity
 namespace Tiger.EShop.Entity.AddressDSTableAdapters
 {
     /// <summary>
-    /// 地址: 写回新增和修改的地址
+    /// 地址: 按地址、按会员读出, 写回新增和修改的地址
     /// </summary>
     public class AddressTableAdapter : EntityTableAdapter
     {
+        /// <summary>会员的所有地址: 档案上的地址及其收件人的地址</summary>
+        internal const string CustomerAddressIDs = "SELECT AddressID FROM Customer WHERE CustomerGUID = @p0 UNION SELECT AddressGUID FROM Receiver WHERE ReceiverGUID IN ("
+            + ReceiverDSTableAdapters.ReceiverTableAdapter.CustomerReceiverGUIDs + ")";
+
+        public int FillByAddressID(AddressDS.AddressDataTable table, Guid addressID)
+        {
+            return FillTable(table, "SELECT * FROM Address WHERE AddressID = @p0", addressID);
+        }
+
+        public int FillByCustomerGUID(AddressDS.AddressDataTable table, Guid customerGUID)
+        {
+            return FillTable(table, "SELECT * FROM Address WHERE AddressID IN (" + CustomerAddressIDs + ")", customerGUID);
+        }
+
         public int Update(AddressDS.AddressDataTable table) { return UpdateTable(table); }
     }
 
     /// <summary>
-    /// 地址所在的区: 写回
+    /// 地址所在的区: 按地址、按会员读出, 写回
     /// </summary>
     public class AddressDistrictTableAdapter : EntityTableAdapter
     {
+        public int FillByAddressID(AddressDS.AddressDistrictDataTable table, Guid addressID)
+        {
+            return FillTable(table, "SELECT * FROM AddressDistrict WHERE AddressID = @p0", addressID);
+        }
+
+        public int FillByCustomerGUID(AddressDS.AddressDistrictDataTable table, Guid customerGUID)
+        {
+            return FillTable(table, "SELECT * FROM AddressDistrict WHERE AddressID IN (" + AddressTableAdapter.CustomerAddressIDs + ")", customerGUID);
+        }
+
         public int Update(AddressDS.AddressDistrictDataTable table) { return UpdateTable(table); }
+    }
+
+    /// <summary>国家</summary>
+    public class CountryTableAdapter : EntityTableAdapter
+    {
+        public int Fill(AddressDS.CountryDataTable table) { return FillTable(table, "SELECT * FROM Country ORDER BY CountryID"); }
+    }
+
+    /// <summary>省</summary>
+    public class ProvinceTableAdapter : EntityTableAdapter
+    {
+        public int Fill(AddressDS.ProvinceDataTable table) { return FillTable(table, "SELECT * FROM Province ORDER BY ProvinceID"); }
+    }
+
+    /// <summary>市</summary>
+    public class CityTableAdapter : EntityTableAdapter
+    {
+        public int Fill(AddressDS.CityDataTable table) { return FillTable(table, "SELECT * FROM City ORDER BY CityID"); }
+    }
+
+    /// <summary>区 (按市内顺序)</summary>
+    public class DistrictTableAdapter : EntityTableAdapter
+    {
+        public int Fill(AddressDS.DistrictDataTable table) { return FillTable(table, "SELECT * FROM District ORDER BY CityID, Sequence, DistrictID"); }
+    }
+
+    /// <summary>有店铺的市: 有未关闭店铺的市</summary>
+    public class ShopCityTableAdapter : EntityTableAdapter
+    {
+        public int Fill(AddressDS.ShopCityDataTable table)
+        {
+            return FillTable(table, "SELECT DISTINCT CityID FROM ShopDS_Shop WHERE CityID IS NOT NULL AND IFNULL(IsCancel, 0) = 0 ORDER BY CityID");
+        }
     }
 }

@@ -34,3 +34,14 @@ namespace Tiger.EShop.Entity
         }
     }
 }
+
+namespace Tiger.EShop.Entity.BrandDSTableAdapters
+{
+    /// <summary>
+    /// 品牌
+    /// </summary>
+    public class BrandTableAdapter : EntityTableAdapter
+    {
+        public int Fill(BrandDS.BrandDataTable table) { return FillTable(table, "SELECT * FROM Brand ORDER BY BitNumber, BrandID"); }
+    }
+}

@@ -59,10 +59,22 @@ namespace Tiger.EShop.Entity
 namespace Tiger.EShop.Entity.ContactDSTableAdapters
 {
     /// <summary>
-    /// 联系方式: 写回
+    /// 联系方式: 按联系方式、按会员读出, 写回
     /// </summary>
     public class ContactTableAdapter : EntityTableAdapter
     {
+        public int FillByContactGUID(ContactDS.ContactDataTable table, Guid contactGUID)
+        {
+            return FillTable(table, "SELECT * FROM Contact WHERE ContactGUID = @p0", contactGUID);
+        }
+
+        /// <summary>会员的所有联系方式: 档案上的联系方式及其收件人的联系方式</summary>
+        public int FillByCustomerGUID(ContactDS.ContactDataTable table, Guid customerGUID)
+        {
+            return FillTable(table, "SELECT * FROM Contact WHERE ContactGUID IN (SELECT ContactID FROM Customer WHERE CustomerGUID = @p0 "
+                + "UNION SELECT ContactGUID FROM Receiver WHERE ReceiverGUID IN (" + ReceiverDSTableAdapters.ReceiverTableAdapter.CustomerReceiverGUIDs + "))", customerGUID);
+        }
+
         public int Update(ContactDS.ContactDataTable table) { return UpdateTable(table); }
     }
 }

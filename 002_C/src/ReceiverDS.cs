@@ -73,10 +73,43 @@ namespace Tiger.EShop.Entity
 namespace Tiger.EShop.Entity.ReceiverDSTableAdapters
 {
     /// <summary>
-    /// 收件人: 写回
+    /// 网店可送货的国家: 按品牌和市场
+    /// </summary>
+    public class EshopShippingCountryTableAdapter : EntityTableAdapter
+    {
+        public int Fill(ReceiverDS.EshopShippingCountryDataTable table, string brandID, string marketID)
+        {
+            return FillTable(table, "SELECT * FROM EshopShippingCountry WHERE BrandID = @p0 AND MarketID = @p1 ORDER BY CountryID", brandID, marketID);
+        }
+    }
+
+    /// <summary>
+    /// 收件人: 按收件人、按会员读出, 写回
     /// </summary>
     public class ReceiverTableAdapter : EntityTableAdapter
     {
+        /// <summary>会员 (@p0) 的收件人: 地址簿中的, 及其订单上的收货人和账单收件人</summary>
+        internal const string CustomerReceiverGUIDs = "SELECT ReceiverGUID FROM AddressBook WHERE CustomerGuid = @p0 "
+            + "UNION SELECT GoodsReceiverGUID FROM OrderHeader WHERE CustomerGUID = @p0 "
+            + "UNION SELECT BillReceiverGUID FROM OrderHeader WHERE CustomerGUID = @p0";
+
+        public int FillByReceiverGUID(ReceiverDS.ReceiverDataTable table, Guid receiverGUID)
+        {
+            return FillTable(table, "SELECT * FROM Receiver WHERE ReceiverGUID = @p0", receiverGUID);
+        }
+
+        /// <summary>
+        /// 会员的收件人: 地址簿中的, 该市场 (空为所有市场) 订单上的, 以及订单 orderID (不为空时) 上的
+        /// </summary>
+        public int FillByCustomerGUID(ReceiverDS.ReceiverDataTable table, Guid customerGUID, string orderID, string marketID)
+        {
+            const string orders = "FROM OrderHeader h WHERE h.CustomerGUID = @p0 AND (h.OrderID = @p1 OR @p2 = '' "
+                + "OR EXISTS (SELECT 1 FROM OrderDetail d WHERE d.OrderID = h.OrderID AND d.Market = @p2))";
+            return FillTable(table, "SELECT * FROM Receiver WHERE ReceiverGUID IN (SELECT ReceiverGUID FROM AddressBook WHERE CustomerGuid = @p0 "
+                + "UNION SELECT h.GoodsReceiverGUID " + orders + " UNION SELECT h.BillReceiverGUID " + orders + ") ORDER BY LastName, FirstName, ReceiverGUID",
+                customerGUID, orderID ?? string.Empty, marketID ?? string.Empty);
+        }
+
         public int Update(ReceiverDS.ReceiverDataTable table) { return UpdateTable(table); }
     }
 }
