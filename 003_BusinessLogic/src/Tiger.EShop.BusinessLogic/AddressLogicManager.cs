@@ -14,6 +14,8 @@ namespace Tiger.EShop.BusinessLogic
         private static AddressLogicManager instance = null;
         private static readonly object padlock = new object();
         private static string _classid = "AddressLogicManager";
+        /// <summary>重新读取后仍没有的市, 不再为它们重新读取</summary>
+        private static readonly HashSet<int> _missingCities = new HashSet<int>();
 
         /// <summary>
         /// AddressLogicManager的实例
@@ -175,15 +177,21 @@ namespace Tiger.EShop.BusinessLogic
         }
 
         /// <summary>
-        /// 市; 缓存中没有时重新读取所有的国家、省、市和区
+        /// 市; 缓存中没有时重新读取一次所有的国家、省、市和区 (新加的市)
         /// </summary>
         private AddressDS.CityRow FindCity(int cityID)
         {
             AddressDS.CityRow city = GetDSEntireCountriesProvincesAndCities().City.FindByCityID(cityID);
-            if (city == null)
+            lock (_missingCities)
             {
-                RemoveObjFromCache(ClassKey + ".Entire");
-                city = GetDSEntireCountriesProvincesAndCities().City.FindByCityID(cityID);
+                if (city == null && !_missingCities.Contains(cityID))
+                {
+                    RemoveObjFromCache(ClassKey + ".Entire");
+                    _missingCities.Clear();
+                    city = GetDSEntireCountriesProvincesAndCities().City.FindByCityID(cityID);
+                    if (city == null)
+                        _missingCities.Add(cityID);
+                }
             }
             return city;
         }
