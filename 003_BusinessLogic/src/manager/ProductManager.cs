@@ -8,6 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Tiger.EShop.Entity;
+using ProductDSTableAdapters = Tiger.EShop.Entity.ProductDSTableAdapters;
 
 namespace Tiger.EShop.BusinessLogic
 {

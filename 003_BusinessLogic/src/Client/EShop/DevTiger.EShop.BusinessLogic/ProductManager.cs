@@ -4,6 +4,7 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.Web.Security;
 using Tiger.EShop.Entity;
+using ProductDSTableAdapters = Tiger.EShop.Entity.ProductDSTableAdapters;
 using System.Web.Caching;
 using Tiger.Common;
 
