@@ -635,3 +635,67 @@ CREATE TABLE TogetherPrice (
     UpdateDiscount DECIMAL(18,2),
     PRIMARY KEY (PrimaryStyle, TogetherStyle)
 );
+
+-- 商品缓存数据 (EShopOffice 预先序列化的 ProductDS / 类别表, 按键取出)
+CREATE TABLE EShopOffice_CacheData (
+    CacheKey VARCHAR(200) NOT NULL,
+    Data LONGBLOB,
+    UpdateDate DATETIME,
+    PRIMARY KEY (CacheKey)
+);
+
+-- 系统日志 (LoadEntityManager 预加载结束时写入)
+CREATE TABLE IF NOT EXISTS syilog (
+    ID INT NOT NULL AUTO_INCREMENT,
+    func VARCHAR(200),
+    hostname VARCHAR(200),
+    cdate DATETIME,
+    PRIMARY KEY (ID)
+);
+
+DELIMITER //
+
+-- SQL Server 的 GETDATE() 与 HOST_NAME(), 供直接传给 DBClient 的 SQL 使用
+CREATE FUNCTION IF NOT EXISTS GETDATE() RETURNS DATETIME NOT DETERMINISTIC RETURN NOW() //
+CREATE FUNCTION IF NOT EXISTS HOST_NAME() RETURNS VARCHAR(200) NOT DETERMINISTIC RETURN @@hostname //
+
+-- 能否把款式颜色 (pcOldStyl, pcOldColr) 拆分为新款式颜色 (pcStyle, pcColor): 'Y' 可以, 'N' 不可以.
+-- 不可以: 新旧相同; 原款式颜色没有 SKU; 原 SKU 已拆分过; 新款式颜色已是商品或已是拆分的目标.
+CREATE PROCEDURE EshopOffice_Check_SplitProduct(pcStyle VARCHAR(20), pcColor VARCHAR(20), pcOldStyl VARCHAR(20), pcOldColr VARCHAR(20))
+BEGIN
+    SELECT CASE
+        WHEN CONCAT(TRIM(pcStyle), TRIM(pcColor)) = CONCAT(TRIM(pcOldStyl), TRIM(pcOldColr)) THEN 'N'
+        WHEN NOT EXISTS (SELECT 1 FROM ProductSkun WHERE StyleID = TRIM(pcOldStyl) AND ColorID = TRIM(pcOldColr)) THEN 'N'
+        WHEN EXISTS (SELECT 1 FROM ProductSkun k JOIN SplitedProduct sp ON sp.OriginalSku = k.ProductID WHERE k.StyleID = TRIM(pcOldStyl) AND k.ColorID = TRIM(pcOldColr)) THEN 'N'
+        WHEN EXISTS (SELECT 1 FROM ProductSkun WHERE StyleID = TRIM(pcStyle) AND ColorID = TRIM(pcColor)) THEN 'N'
+        WHEN EXISTS (SELECT 1 FROM SplitedProduct WHERE PresentSku LIKE CONCAT(TRIM(pcStyle), TRIM(pcColor), '%')) THEN 'N'
+        ELSE 'Y' END AS Result;
+END //
+
+-- 把款式颜色 (pcStyle, pcColor) 的每个 SKU 拆分为新款式颜色 (pcNewStyle, pcNewColor) 的同尺码 SKU;
+-- 记录在 SplitedProduct (原 SKU -> 现 SKU), 返回这次拆分的记录
+CREATE PROCEDURE EShopOffice_SplitProduct(pcStyle VARCHAR(20), pcColor VARCHAR(20), pcNewStyle VARCHAR(20), pcNewColor VARCHAR(20))
+BEGIN
+    INSERT INTO SplitedProduct (OriginalSku, PresentSku, StyleID, SplitedStyleID)
+    SELECT k.ProductID, CONCAT(pcNewStyle, pcNewColor, IFNULL(k.SizeID, SUBSTRING(k.ProductID, 14))), pcStyle, pcNewStyle
+    FROM ProductSkun k WHERE k.StyleID = pcStyle AND k.ColorID = pcColor
+    ON DUPLICATE KEY UPDATE PresentSku = VALUES(PresentSku), StyleID = VALUES(StyleID), SplitedStyleID = VALUES(SplitedStyleID);
+    SELECT sp.* FROM SplitedProduct sp JOIN ProductSkun k ON k.ProductID = sp.OriginalSku WHERE k.StyleID = pcStyle AND k.ColorID = pcColor;
+END //
+
+-- EShopOffice 预先序列化的缓存数据 (一行一列: 数据)
+CREATE PROCEDURE EShopOffice_LoadCacheData(pcKey VARCHAR(200))
+BEGIN
+    SELECT Data FROM EShopOffice_CacheData WHERE CacheKey = pcKey;
+END //
+
+-- 款式查询所有门店的库存: 条码 pcskun 所属款式 (前 11 位) 在各门店的各 SKU 库存, 查询的门店 pcshop 排在最前
+CREATE PROCEDURE es_StyleEnquiry(pcshop VARCHAR(20), pcskun VARCHAR(20))
+BEGIN
+    SELECT s.ShopID, s.ShopName, s.Skun, SUBSTRING(s.Skun, 12, 2) AS ColorID, SUBSTRING(s.Skun, 14, 2) AS SizeID, s.Qty
+    FROM ShopInventory s
+    WHERE s.Skun LIKE CONCAT(LEFT(TRIM(pcskun), 11), '%') AND IFNULL(s.Qty, 0) <> 0
+    ORDER BY s.ShopID = TRIM(pcshop) DESC, s.ShopID, s.Skun;
+END //
+
+DELIMITER ;
