@@ -130,6 +130,24 @@ namespace Tiger.EShop.Tests
         }
 
         [Fact]
+        public void PosCrm_ShopPriceExpressSkuAndGrossProfit()
+        {
+            string market = NewID(8), shop = NewID(5), style = NewID(11), split = NewID(11);
+            Sql("INSERT INTO ShopDS_Shop (ShopID, MarketID) VALUES (@p0, @p1)", shop, market);
+            Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, CurPrice, WWSPrice) VALUES (@p0, @p1, '', 100, 90), (@p0, 'ZZ', '', 70, 60), (@p0, @p1, 'V1', 50, 50)", style, market);
+            Sql("INSERT INTO ProductWegtcost VALUES (@p0, @p1, 1, 40)", market, style);
+            Sql("INSERT INTO ProductOnhand VALUES (@p0, @p1, '01', 'S1', 2), (@p0, @p1, '01', 'M1', 0)", market, style);
+            Sql("INSERT INTO SplitedProduct VALUES (@p0, @p1, @p2, @p3)", style + "01S1", split + "01S1", style, split);
+
+            Assert.Equal(100m, ProductManager.Instance.GetPrice(shop, style, 0));
+            Assert.Equal(90m, ProductManager.Instance.GetPrice(shop, style + "01S1", 1));   // member price
+            Assert.Equal("Y", ProductManager.Instance.GetExpressSku(split + "01S1"));       // a split SKU: its original's stock
+            Assert.Equal("N", ProductManager.Instance.GetExpressSku(style + "01M1"));
+            Assert.Equal(60m, ProductManager.Instance.GetGPPercent(style, 100m, 1, shop));
+            Assert.Equal(0m, ProductManager.Instance.GetGPPercent(NewID(11), 100m, 1, shop));
+        }
+
+        [Fact]
         public void StyleEnquiry_AllShopsStockOfTheStyleAskingShopFirst()
         {
             string style = NewID(11), shopA = NewID(5), shopB = NewID(5);

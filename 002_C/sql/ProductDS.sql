@@ -698,4 +698,29 @@ BEGIN
     ORDER BY s.ShopID = TRIM(pcshop) DESC, s.ShopID, s.Skun;
 END //
 
+-- POS CRM: 款式在门店的售价: 门店所在市场 (ShopDS_Shop) 的基本价 (UserLevelID ''), piBitn 非 0 时取会员价 (WWSPrice, 没有时取现价); 没有价格时 0
+CREATE PROCEDURE es_tigerpos_crm01_GetPrcie(pcShop VARCHAR(50), pcStyle VARCHAR(20), piBitn INT)
+BEGIN
+    SELECT IFNULL((SELECT IF(IFNULL(piBitn, 0) <> 0, IFNULL(p.WWSPrice, p.CurPrice), p.CurPrice)
+        FROM Price p LEFT JOIN ShopDS_Shop s ON s.ShopID = TRIM(pcShop)
+        WHERE p.StyleID = LEFT(TRIM(pcStyle), 11) AND p.UserLevelID = '' AND (s.MarketID IS NULL OR p.MarketID = s.MarketID)
+        ORDER BY p.MarketID = s.MarketID DESC LIMIT 1), 0) AS Price;
+END //
+
+-- POS CRM: SKU 能否快递 (网店仓库有现货, 拆分出的 SKU 按其原 SKU): 'Y' / 'N'
+CREATE PROCEDURE es_tigerpos_crm01_ChkExpressSku(pcSkun VARCHAR(20))
+BEGIN
+    SELECT IF(EXISTS (SELECT 1 FROM ProductOnhand o
+        WHERE CONCAT(o.StyleID, o.ColorID, o.SizeID) = IFNULL((SELECT OriginalSku FROM SplitedProduct WHERE PresentSku = TRIM(pcSkun)), TRIM(pcSkun)) AND o.Onhand > 0), 'Y', 'N') AS Express;
+END //
+
+-- POS CRM: 按售价 pnPrice 卖出款式的毛利率 (%): (售价 - 成本) / 售价 * 100, 成本为门店所在市场的 ProductWegtcost.Cost; 没有成本或售价时 0
+CREATE PROCEDURE es_tigerpos_crm01_GetStyleGPP(pcStyle VARCHAR(20), pnPrice DECIMAL(18,2), piQty INT, pcShop VARCHAR(50))
+BEGIN
+    SELECT IFNULL((SELECT IF(pnPrice > 0, ROUND((pnPrice - w.Cost) / pnPrice * 100, 2), 0)
+        FROM ProductWegtcost w LEFT JOIN ShopDS_Shop s ON s.ShopID = TRIM(pcShop)
+        WHERE w.StyleID = LEFT(TRIM(pcStyle), 11) AND w.Cost IS NOT NULL AND (s.MarketID IS NULL OR w.MarketID = s.MarketID)
+        ORDER BY w.MarketID = s.MarketID DESC LIMIT 1), 0) AS GPPercent;
+END //
+
 DELIMITER ;
