@@ -24,6 +24,7 @@ CREATE TABLE BeforeAfterPackage (
     StyleID VARCHAR(20) NOT NULL,
     ColorID VARCHAR(20),
     Sequence INT,
+    TopicID CHAR(36),
     PRIMARY KEY (PackageID, StyleID)
 );
 

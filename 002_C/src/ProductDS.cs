@@ -144,7 +144,7 @@ namespace Tiger.EShop.Entity
         /// <summary>套装前后搭配</summary>
         public class BeforeAfterPackageDataTable : EntityTable<BeforeAfterPackageRow>
         {
-            public BeforeAfterPackageDataTable() : base("BeforeAfterPackage", "PackageID StyleID ColorID Sequence:int", "PackageID StyleID") { }
+            public BeforeAfterPackageDataTable() : base("BeforeAfterPackage", "PackageID StyleID ColorID Sequence:int TopicID:Guid", "PackageID StyleID") { }
         }
 
         public class BeforeAfterPackageRow : EntityRow
