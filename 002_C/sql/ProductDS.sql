@@ -645,20 +645,7 @@ CREATE TABLE EShopOffice_CacheData (
     PRIMARY KEY (CacheKey)
 );
 
--- 系统日志 (LoadEntityManager 预加载结束时写入)
-CREATE TABLE IF NOT EXISTS syilog (
-    ID INT NOT NULL AUTO_INCREMENT,
-    func VARCHAR(200),
-    hostname VARCHAR(200),
-    cdate DATETIME,
-    PRIMARY KEY (ID)
-);
-
 DELIMITER //
-
--- SQL Server 的 GETDATE() 与 HOST_NAME(), 供直接传给 DBClient 的 SQL 使用
-CREATE FUNCTION IF NOT EXISTS GETDATE() RETURNS DATETIME NOT DETERMINISTIC RETURN NOW() //
-CREATE FUNCTION IF NOT EXISTS HOST_NAME() RETURNS VARCHAR(200) NOT DETERMINISTIC RETURN @@hostname //
 
 -- 能否把款式颜色 (pcOldStyl, pcOldColr) 拆分为新款式颜色 (pcStyle, pcColor): 'Y' 可以, 'N' 不可以.
 -- 不可以: 新旧相同; 原款式颜色没有 SKU; 原 SKU 已拆分过; 新款式颜色已是商品或已是拆分的目标.
