@@ -24,6 +24,7 @@ CREATE TABLE BeforeAfterPackage (
     StyleID VARCHAR(20) NOT NULL,
     ColorID VARCHAR(20),
     Sequence INT,
+    TopicID CHAR(36),
     PRIMARY KEY (PackageID, StyleID)
 );
 
@@ -635,3 +636,79 @@ CREATE TABLE TogetherPrice (
     UpdateDiscount DECIMAL(18,2),
     PRIMARY KEY (PrimaryStyle, TogetherStyle)
 );
+
+-- 商品缓存数据 (EShopOffice 预先序列化的 ProductDS / 类别表, 按键取出)
+CREATE TABLE EShopOffice_CacheData (
+    CacheKey VARCHAR(200) NOT NULL,
+    Data LONGBLOB,
+    UpdateDate DATETIME,
+    PRIMARY KEY (CacheKey)
+);
+
+DELIMITER //
+
+-- 能否把款式颜色 (pcOldStyl, pcOldColr) 拆分为新款式颜色 (pcStyle, pcColor): 'Y' 可以, 'N' 不可以.
+-- 不可以: 新旧相同; 原款式颜色没有 SKU; 原 SKU 已拆分过; 新款式颜色已是商品或已是拆分的目标.
+CREATE PROCEDURE EshopOffice_Check_SplitProduct(pcStyle VARCHAR(20), pcColor VARCHAR(20), pcOldStyl VARCHAR(20), pcOldColr VARCHAR(20))
+BEGIN
+    SELECT CASE
+        WHEN CONCAT(TRIM(pcStyle), TRIM(pcColor)) = CONCAT(TRIM(pcOldStyl), TRIM(pcOldColr)) THEN 'N'
+        WHEN NOT EXISTS (SELECT 1 FROM ProductSkun WHERE StyleID = TRIM(pcOldStyl) AND ColorID = TRIM(pcOldColr)) THEN 'N'
+        WHEN EXISTS (SELECT 1 FROM ProductSkun k JOIN SplitedProduct sp ON sp.OriginalSku = k.ProductID WHERE k.StyleID = TRIM(pcOldStyl) AND k.ColorID = TRIM(pcOldColr)) THEN 'N'
+        WHEN EXISTS (SELECT 1 FROM ProductSkun WHERE StyleID = TRIM(pcStyle) AND ColorID = TRIM(pcColor)) THEN 'N'
+        WHEN EXISTS (SELECT 1 FROM SplitedProduct WHERE PresentSku LIKE CONCAT(TRIM(pcStyle), TRIM(pcColor), '%')) THEN 'N'
+        ELSE 'Y' END AS Result;
+END //
+
+-- 把款式颜色 (pcStyle, pcColor) 的每个 SKU 拆分为新款式颜色 (pcNewStyle, pcNewColor) 的同尺码 SKU;
+-- 记录在 SplitedProduct (原 SKU -> 现 SKU), 返回这次拆分的记录
+CREATE PROCEDURE EShopOffice_SplitProduct(pcStyle VARCHAR(20), pcColor VARCHAR(20), pcNewStyle VARCHAR(20), pcNewColor VARCHAR(20))
+BEGIN
+    INSERT INTO SplitedProduct (OriginalSku, PresentSku, StyleID, SplitedStyleID)
+    SELECT k.ProductID, CONCAT(pcNewStyle, pcNewColor, IFNULL(k.SizeID, SUBSTRING(k.ProductID, 14))), pcStyle, pcNewStyle
+    FROM ProductSkun k WHERE k.StyleID = pcStyle AND k.ColorID = pcColor
+    ON DUPLICATE KEY UPDATE PresentSku = VALUES(PresentSku), StyleID = VALUES(StyleID), SplitedStyleID = VALUES(SplitedStyleID);
+    SELECT sp.* FROM SplitedProduct sp JOIN ProductSkun k ON k.ProductID = sp.OriginalSku WHERE k.StyleID = pcStyle AND k.ColorID = pcColor;
+END //
+
+-- EShopOffice 预先序列化的缓存数据 (一行一列: 数据)
+CREATE PROCEDURE EShopOffice_LoadCacheData(pcKey VARCHAR(200))
+BEGIN
+    SELECT Data FROM EShopOffice_CacheData WHERE CacheKey = pcKey;
+END //
+
+-- 款式查询所有门店的库存: 条码 pcskun 所属款式 (前 11 位) 在各门店的各 SKU 库存, 查询的门店 pcshop 排在最前
+CREATE PROCEDURE es_StyleEnquiry(pcshop VARCHAR(20), pcskun VARCHAR(20))
+BEGIN
+    SELECT s.ShopID, s.ShopName, s.Skun, SUBSTRING(s.Skun, 12, 2) AS ColorID, SUBSTRING(s.Skun, 14, 2) AS SizeID, s.Qty
+    FROM ShopInventory s
+    WHERE s.Skun LIKE CONCAT(LEFT(TRIM(pcskun), 11), '%') AND IFNULL(s.Qty, 0) <> 0
+    ORDER BY s.ShopID = TRIM(pcshop) DESC, s.ShopID, s.Skun;
+END //
+
+-- POS CRM: 款式在门店的售价: 门店所在市场 (ShopDS_Shop) 的基本价 (UserLevelID ''), piBitn 非 0 时取会员价 (WWSPrice, 没有时取现价); 没有价格时 0
+CREATE PROCEDURE es_tigerpos_crm01_GetPrcie(pcShop VARCHAR(50), pcStyle VARCHAR(20), piBitn INT)
+BEGIN
+    SELECT IFNULL((SELECT IF(IFNULL(piBitn, 0) <> 0, IFNULL(p.WWSPrice, p.CurPrice), p.CurPrice)
+        FROM Price p LEFT JOIN ShopDS_Shop s ON s.ShopID = TRIM(pcShop)
+        WHERE p.StyleID = LEFT(TRIM(pcStyle), 11) AND p.UserLevelID = '' AND (s.MarketID IS NULL OR p.MarketID = s.MarketID)
+        ORDER BY p.MarketID = s.MarketID DESC LIMIT 1), 0) AS Price;
+END //
+
+-- POS CRM: SKU 能否快递 (网店仓库有现货, 拆分出的 SKU 按其原 SKU): 'Y' / 'N'
+CREATE PROCEDURE es_tigerpos_crm01_ChkExpressSku(pcSkun VARCHAR(20))
+BEGIN
+    SELECT IF(EXISTS (SELECT 1 FROM ProductOnhand o
+        WHERE CONCAT(o.StyleID, o.ColorID, o.SizeID) = IFNULL((SELECT OriginalSku FROM SplitedProduct WHERE PresentSku = TRIM(pcSkun)), TRIM(pcSkun)) AND o.Onhand > 0), 'Y', 'N') AS Express;
+END //
+
+-- POS CRM: 按售价 pnPrice 卖出款式的毛利率 (%): (售价 - 成本) / 售价 * 100, 成本为门店所在市场的 ProductWegtcost.Cost; 没有成本或售价时 0
+CREATE PROCEDURE es_tigerpos_crm01_GetStyleGPP(pcStyle VARCHAR(20), pnPrice DECIMAL(18,2), piQty INT, pcShop VARCHAR(50))
+BEGIN
+    SELECT IFNULL((SELECT IF(pnPrice > 0, ROUND((pnPrice - w.Cost) / pnPrice * 100, 2), 0)
+        FROM ProductWegtcost w LEFT JOIN ShopDS_Shop s ON s.ShopID = TRIM(pcShop)
+        WHERE w.StyleID = LEFT(TRIM(pcStyle), 11) AND w.Cost IS NOT NULL AND (s.MarketID IS NULL OR w.MarketID = s.MarketID)
+        ORDER BY w.MarketID = s.MarketID DESC LIMIT 1), 0) AS GPPercent;
+END //
+
+DELIMITER ;
