@@ -14,5 +14,7 @@ CREATE TABLE ShippingCost (
     AdditionCostByAmount DECIMAL(18,2) NULL,
     BelowAmount DECIMAL(18,2) NULL,
     BelowAmountCost DECIMAL(18,2) NULL,
+    MarketID VARCHAR(10) NOT NULL DEFAULT '',
+    LevelID VARCHAR(20) NOT NULL DEFAULT '',
     PRIMARY KEY (ProvinceID, ProviderID, RetailOrWholeSale)
 );

@@ -203,3 +203,9 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- the last order number given out per order-id prefix (brand + market + kind)
+CREATE TABLE OrderIDSequence (
+    Prefix VARCHAR(10) NOT NULL PRIMARY KEY,
+    LastNo BIGINT NOT NULL
+);

@@ -547,6 +547,43 @@ namespace Tiger.EShop.Entity.OrderDSTableAdapters
         {
             return Scalar("CALL es_order_AfterGenOrder(@p0, @p1, @p2)", orderID, wwsID, market);
         }
+
+        public OrderDS.OrderHeaderDataTable GetDataByOrderID(string orderID)
+        {
+            return Query<OrderDS.OrderHeaderDataTable>("SELECT * FROM OrderHeader WHERE OrderID = @p0", orderID);
+        }
+
+        /// <summary>某顾客在某市场 (订单号第 4、5 位) 的订单, 未确认的草稿 (N) 除外, 新的在前</summary>
+        public int FillByCustomerGUID(OrderDS.OrderHeaderDataTable table, Guid customerGUID, string marketID)
+        {
+            return FillTable(table, "SELECT * FROM OrderHeader WHERE CustomerGUID = @p0 AND SUBSTRING(OrderID, 4, 2) = @p1 AND IFNULL(Status, '') <> 'N' ORDER BY CreateDateTime DESC", customerGUID, marketID);
+        }
+
+        /// <summary>经某推荐号 (订单来源以它结尾) 下的某市场的订单, 草稿 (N) 和取消的 (X) 除外</summary>
+        public int FillByLinkFrom(OrderDS.OrderHeaderDataTable table, string marketID, string linkFrom)
+        {
+            return FillTable(table, "SELECT * FROM OrderHeader WHERE @p1 <> '' AND OrderCameForm LIKE CONCAT('%', @p1) AND SUBSTRING(OrderID, 4, 2) = @p0 AND IFNULL(Status, '') NOT IN ('N', 'X') ORDER BY CreateDateTime DESC", marketID, linkFrom);
+        }
+
+        /// <summary>带某来源单号 (属性 CREFE) 的最近一张订单的单号; 来源 (属性 CFROM) 不同的除外</summary>
+        public object GetOrderIDByReference(string cameFrom, string reference)
+        {
+            return Scalar("SELECT h.OrderID FROM OrderHeader h JOIN OrderProperty r ON r.OrderID = h.OrderID AND r.`Key` = 'CREFE' AND r.Value = @p1 " +
+                "LEFT JOIN OrderProperty f ON f.OrderID = h.OrderID AND f.`Key` = 'CFROM' WHERE f.Value IS NULL OR f.Value = @p0 OR @p0 = '' " +
+                "ORDER BY h.CreateDateTime DESC, h.OrderID DESC LIMIT 1", cameFrom, reference);
+        }
+
+        /// <summary>某前缀的下一个订单流水号 (从 1 起, 每个前缀各自计数)</summary>
+        public long NextOrderNumber(string prefix)
+        {
+            return Convert.ToInt64(Scalar("INSERT INTO OrderIDSequence (Prefix, LastNo) VALUES (@p0, LAST_INSERT_ID(1)) " +
+                "ON DUPLICATE KEY UPDATE LastNo = LAST_INSERT_ID(LastNo + 1); SELECT LAST_INSERT_ID();", prefix));
+        }
+
+        public int UpdateStatus(string orderID, string status)
+        {
+            return Execute("UPDATE OrderHeader SET Status = @p1 WHERE OrderID = @p0", orderID, status);
+        }
     }
 
     /// <summary>
@@ -555,6 +592,25 @@ namespace Tiger.EShop.Entity.OrderDSTableAdapters
     public class OrderDetailTableAdapter : EntityTableAdapter
     {
         public int Update(OrderDS.OrderDetailDataTable table) { return UpdateTable(table); }
+
+        public OrderDS.OrderDetailDataTable GetDataByOrderID(string orderID)
+        {
+            return Query<OrderDS.OrderDetailDataTable>("SELECT * FROM OrderDetail WHERE OrderID = @p0 ORDER BY ProductID", orderID);
+        }
+
+        /// <summary>某顾客在某市场的订单 (草稿除外) 的明细</summary>
+        public int FillByCustomerGUID(OrderDS.OrderDetailDataTable table, Guid customerGUID, string marketID)
+        {
+            return FillTable(table, "SELECT d.* FROM OrderDetail d JOIN OrderHeader h ON h.OrderID = d.OrderID WHERE h.CustomerGUID = @p0 AND SUBSTRING(h.OrderID, 4, 2) = @p1 AND IFNULL(h.Status, '') <> 'N'", customerGUID, marketID);
+        }
+
+        /// <summary>商品的现价: 会员级别的价格优先, 没有时取通用价格 (款号取 ProductSkun 的, 没有时取 SKU 前 11 位); 没有价格时为 null</summary>
+        public object GetCurrentPrice(string productID, string marketID, string levelID)
+        {
+            return Scalar("SELECT COALESCE(pl.CurPrice, p.CurPrice, pl.OriPrice, p.OriPrice) FROM (SELECT COALESCE((SELECT StyleID FROM ProductSkun WHERE ProductID = @p0), LEFT(@p0, 11)) AS StyleID) s " +
+                "LEFT JOIN Price p ON p.StyleID = s.StyleID AND p.MarketID = @p1 AND p.UserLevelID = '' " +
+                "LEFT JOIN Price pl ON pl.StyleID = s.StyleID AND pl.MarketID = @p1 AND pl.UserLevelID = @p2 AND @p2 <> ''", productID, marketID, levelID ?? string.Empty);
+        }
     }
 
     /// <summary>
@@ -563,5 +619,182 @@ namespace Tiger.EShop.Entity.OrderDSTableAdapters
     public class BillTableAdapter : EntityTableAdapter
     {
         public int Update(OrderDS.BillDataTable table) { return UpdateTable(table); }
+
+        public OrderDS.BillDataTable GetDataByOrderID(string orderID)
+        {
+            return Query<OrderDS.BillDataTable>("SELECT * FROM Bill WHERE OrderID = @p0", orderID);
+        }
+
+        public int FillByCustomerGUID(OrderDS.BillDataTable table, Guid customerGUID, string marketID)
+        {
+            return FillTable(table, "SELECT b.* FROM Bill b JOIN OrderHeader h ON h.OrderID = b.OrderID WHERE h.CustomerGUID = @p0 AND SUBSTRING(h.OrderID, 4, 2) = @p1 AND IFNULL(h.Status, '') <> 'N'", customerGUID, marketID);
+        }
+    }
+
+    /// <summary>
+    /// 订单属性
+    /// </summary>
+    public class OrderPropertyTableAdapter : EntityTableAdapter
+    {
+        public int Update(OrderDS.OrderPropertyDataTable table) { return UpdateTable(table); }
+
+        public OrderDS.OrderPropertyDataTable GetDataByOrderID(string orderID)
+        {
+            return Query<OrderDS.OrderPropertyDataTable>("SELECT * FROM OrderProperty WHERE OrderID = @p0", orderID);
+        }
+
+        public int FillByCustomerGUID(OrderDS.OrderPropertyDataTable table, Guid customerGUID, string marketID)
+        {
+            return FillTable(table, "SELECT p.* FROM OrderProperty p JOIN OrderHeader h ON h.OrderID = p.OrderID WHERE h.CustomerGUID = @p0 AND SUBSTRING(h.OrderID, 4, 2) = @p1 AND IFNULL(h.Status, '') <> 'N'", customerGUID, marketID);
+        }
+
+        /// <summary>写入 (或改写) 订单的一个属性</summary>
+        public int Save(string orderID, string key, string value)
+        {
+            return Execute("INSERT INTO OrderProperty (OrderID, `Key`, Value) VALUES (@p0, @p1, @p2) ON DUPLICATE KEY UPDATE Value = @p2", orderID, key, value);
+        }
+    }
+
+    /// <summary>
+    /// 订单的选项: 支付方式、礼盒、贺卡、订单状态
+    /// </summary>
+    public class PayMethodTableAdapter : EntityTableAdapter
+    {
+        /// <summary>未停用的支付方式, 按顺序</summary>
+        public OrderDS.PayMethodDataTable GetData()
+        {
+            return Query<OrderDS.PayMethodDataTable>("SELECT * FROM PayMethod WHERE IFNULL(Cancel, '') <> 'X' ORDER BY Sort, PayMethodID");
+        }
+    }
+
+    public class BoxesTableAdapter : EntityTableAdapter
+    {
+        public OrderDS.BoxesDataTable GetData() { return Query<OrderDS.BoxesDataTable>("SELECT * FROM Boxes ORDER BY BoxID"); }
+    }
+
+    public class CardsTableAdapter : EntityTableAdapter
+    {
+        public OrderDS.CardsDataTable GetData() { return Query<OrderDS.CardsDataTable>("SELECT * FROM Cards ORDER BY CardID"); }
+    }
+
+    public class OrderStatusTableAdapter : EntityTableAdapter
+    {
+        public OrderDS.OrderStatusDataTable GetData() { return Query<OrderDS.OrderStatusDataTable>("SELECT * FROM OrderStatus ORDER BY Status"); }
+    }
+
+    /// <summary>
+    /// 现金余额 (交易头与明细)
+    /// </summary>
+    public class CashBalanceHeadTableAdapter : EntityTableAdapter
+    {
+        public int Update(OrderDS.CashBalanceHeadDataTable table) { return UpdateTable(table); }
+
+        public OrderDS.CashBalanceHeadDataTable GetDataByCustomerGUID(Guid customerGUID)
+        {
+            return Query<OrderDS.CashBalanceHeadDataTable>("SELECT * FROM CashBalanceHead WHERE CustomerGUID = @p0 ORDER BY CreateDate, TxntID", customerGUID);
+        }
+
+        public OrderDS.CashBalanceHeadDataTable GetDataByTxntID(string txntID)
+        {
+            return Query<OrderDS.CashBalanceHeadDataTable>("SELECT * FROM CashBalanceHead WHERE TxntID = @p0", txntID);
+        }
+
+        /// <summary>某订单付款用的现金余额交易置为无效 (订单取消时)</summary>
+        public int CancelByNewOrderID(string orderID)
+        {
+            return Execute("UPDATE CashBalanceHead SET Status = 'N' WHERE NewOrderID = @p0 AND TxntID IN (SELECT TxntID FROM CashBalanceDetail WHERE Type = 'PAY')", orderID);
+        }
+
+        /// <summary>用到或退到某订单的现金余额交易的顾客</summary>
+        public object GetCustomerGUIDByOrderID(string orderID)
+        {
+            return Scalar("SELECT CustomerGUID FROM CashBalanceHead WHERE OrderID = @p0 OR NewOrderID = @p0 UNION SELECT CustomerGUID FROM OrderHeader WHERE OrderID = @p0 LIMIT 1", orderID);
+        }
+    }
+
+    public class CashBalanceDetailTableAdapter : EntityTableAdapter
+    {
+        public int Update(OrderDS.CashBalanceDetailDataTable table) { return UpdateTable(table); }
+
+        public OrderDS.CashBalanceDetailDataTable GetDataByCustomerGUID(Guid customerGUID)
+        {
+            return Query<OrderDS.CashBalanceDetailDataTable>("SELECT d.* FROM CashBalanceDetail d JOIN CashBalanceHead h ON h.TxntID = d.TxntID WHERE h.CustomerGUID = @p0 ORDER BY d.TxntID", customerGUID);
+        }
+
+        public OrderDS.CashBalanceDetailDataTable GetDataByTxntID(string txntID)
+        {
+            return Query<OrderDS.CashBalanceDetailDataTable>("SELECT * FROM CashBalanceDetail WHERE TxntID = @p0", txntID);
+        }
+    }
+
+    /// <summary>
+    /// 订单处理日志 (备注)
+    /// </summary>
+    public class ProcessLogTableAdapter : EntityTableAdapter
+    {
+        public OrderDS.ProcessLogDataTable GetDataByOrderID(string marketID, string brandID, string orderID)
+        {
+            return Query<OrderDS.ProcessLogDataTable>("SELECT * FROM ProcessLog WHERE MarketID = @p0 AND BrandID = @p1 AND OrderID = @p2 ORDER BY CreateDate", marketID, brandID, orderID);
+        }
+
+        public int Insert(string marketID, string brandID, string orderID, string content, string operatorName, string isShow)
+        {
+            return Execute("INSERT INTO ProcessLog (MarketID, BrandID, OrderID, Content, Operator, IsShow, CreateDate) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, NOW())", marketID, brandID, orderID, content, operatorName, isShow);
+        }
+    }
+
+    /// <summary>
+    /// 订单的物流进度、拣货、批次、合并发货信息、原因
+    /// </summary>
+    public class OrderProcessInfoTableAdapter : EntityTableAdapter
+    {
+        public OrderDS.OrderProcessInfoDataTable GetDataByOrderID(string orderID)
+        {
+            return Query<OrderDS.OrderProcessInfoDataTable>("SELECT step, info, date FROM OrderProcessInfo WHERE OrderID = @p0 ORDER BY date", orderID);
+        }
+    }
+
+    public class OrderPickingTableAdapter : EntityTableAdapter
+    {
+        public OrderDS.OrderPickingDataTable GetDataByOrderID(string orderID)
+        {
+            return Query<OrderDS.OrderPickingDataTable>("SELECT * FROM OrderPicking WHERE OrderID = @p0 ORDER BY Location, ProductID", orderID);
+        }
+    }
+
+    public class OrderBatchTableAdapter : EntityTableAdapter
+    {
+        public OrderDS.OrderBatchDataTable GetDataByOrderID(string orderID)
+        {
+            return Query<OrderDS.OrderBatchDataTable>("SELECT * FROM OrderBatch WHERE OrderID = @p0", orderID);
+        }
+    }
+
+    public class es_office_order_conShow1TableAdapter : EntityTableAdapter
+    {
+        public OrderDS.es_office_order_conShow1DataTable GetDataByOrderID(string orderID)
+        {
+            return Query<OrderDS.es_office_order_conShow1DataTable>("SELECT * FROM es_office_order_conShow1 WHERE OrderID = @p0", orderID);
+        }
+    }
+
+    public class OrderReasonTableAdapter : EntityTableAdapter
+    {
+        public OrderDS.OrderReasonDataTable GetDataByReasonID(long reasonID)
+        {
+            return Query<OrderDS.OrderReasonDataTable>("SELECT * FROM OrderReason WHERE ReasonID = @p0", reasonID);
+        }
+    }
+
+    /// <summary>
+    /// 用过生日折扣的订单
+    /// </summary>
+    public class BirthDayOrdersTableAdapter : EntityTableAdapter
+    {
+        /// <summary>某顾客近一年内用过生日折扣的订单</summary>
+        public OrderDS.BirthDayOrdersDataTable GetDataByCustomerGUID(Guid customerGUID)
+        {
+            return Query<OrderDS.BirthDayOrdersDataTable>("SELECT * FROM BirthDayOrders WHERE CustomerGUID = @p0 AND CreateDateTime >= DATE_SUB(NOW(), INTERVAL 1 YEAR) ORDER BY CreateDateTime", customerGUID);
+        }
     }
 }

@@ -260,6 +260,11 @@ namespace Tiger.EShop.Entity.PromotionDSTableAdapters
         {
             return Query<PromotionDS.UsedPromotionCodeLogDataTable>("SELECT * FROM UsedPromotionCodeLog WHERE CustomerGUID = @p0", customerGUID);
         }
+        /// <summary>记下顾客在某订单用了某推广码 (同一订单只记一次)</summary>
+        public int Insert(Guid customerGUID, string promotionCode, string orderID)
+        {
+            return Execute("INSERT IGNORE INTO UsedPromotionCodeLog (CustomerGUID, PromotionCode, OrderID, UsedDate) VALUES (@p0, @p1, @p2, NOW())", customerGUID, promotionCode, orderID);
+        }
 
         public int Update(PromotionDS.UsedPromotionCodeLogDataTable table) { return UpdateTable(table); }
     }

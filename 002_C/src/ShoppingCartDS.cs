@@ -139,3 +139,112 @@ namespace Tiger.EShop.Entity
         }
     }
 }
+
+namespace Tiger.EShop.Entity.ShoppingCartDSTableAdapters
+{
+    /// <summary>
+    /// 购物车: 行连同按市场、会员级别算出的价格、积分和缺货标记
+    /// </summary>
+    public class ShoppingCartTableAdapter : EntityTableAdapter
+    {
+        // 价格: 先取会员级别的价格, 没有时取通用价格 (级别为空); 款号取 ProductSkun 的, 没有时取 SKU 的前 11 位
+        private const string Priced =
+            "SELECT c.MachineGUID, c.MarketID, c.BrandID, c.Sequence, c.ProductID, c.Type, c.Qty, c.ShipTo, " +
+            "IFNULL(COALESCE(pl.OriPrice, p.OriPrice), 0) AS OriginPrice, " +
+            "IFNULL(CASE WHEN c.Type IN ('P', 'T', 'C') THEN 0 " +
+            "WHEN @p3 = 1 AND COALESCE(pl.WWSPrice, p.WWSPrice) IS NOT NULL THEN COALESCE(pl.WWSPrice, p.WWSPrice) " +
+            "WHEN c.Type = 'B' AND COALESCE(pl.BackOrderPrice, p.BackOrderPrice) IS NOT NULL THEN COALESCE(pl.BackOrderPrice, p.BackOrderPrice) " +
+            "ELSE COALESCE(pl.CurPrice, p.CurPrice, pl.OriPrice, p.OriPrice) END, 0) AS NewPrice, " +
+            "NULL AS SubTotalAmount, " +
+            "IFNULL(CASE WHEN c.Type IN ('P', 'T', 'C') THEN 0 ELSE COALESCE(pl.AlipayPrice, p.AlipayPrice, pl.CurPrice, p.CurPrice, pl.OriPrice, p.OriPrice) END, 0) * c.Qty AS AlipaySubTotalAmount, " +
+            "CASE WHEN c.Type IN ('T', 'C') THEN IFNULL(COALESCE(pl.Point, p.Point), 0) * c.Qty ELSE 0 END AS SubTotalPoint, " +
+            "'' AS PromationID, " +
+            "CASE WHEN c.Type IN ('G', 'X') AND IFNULL(o.Onhand, 0) < c.Qty THEN 'Y' ELSE 'N' END AS SoldOut, c.Cancel " +
+            "FROM ShoppingCart c LEFT JOIN ProductSkun s ON s.ProductID = c.ProductID " +
+            "LEFT JOIN Price p ON p.StyleID = COALESCE(s.StyleID, LEFT(c.ProductID, 11)) AND p.MarketID = c.MarketID AND p.UserLevelID = '' " +
+            "LEFT JOIN Price pl ON pl.StyleID = COALESCE(s.StyleID, LEFT(c.ProductID, 11)) AND pl.MarketID = c.MarketID AND pl.UserLevelID = @p2 AND @p2 <> '' " +
+            "LEFT JOIN ProductOnhand o ON o.MarketID = c.MarketID AND o.StyleID = s.StyleID AND o.ColorID = s.ColorID AND o.SizeID = s.SizeID " +
+            "WHERE c.MachineGUID = @p0 AND c.MarketID = @p1 ORDER BY c.Sequence";
+
+        /// <summary>某浏览器在某市场的购物车 (算好价格; 小计由调用方在用了推广码之后再算)</summary>
+        public ShoppingCartDS.ShoppingCartDataTable GetDataByMachineGUID(Guid machineGUID, string marketID, string levelID, bool isWWS)
+        {
+            return Query<ShoppingCartDS.ShoppingCartDataTable>(Priced, machineGUID, marketID, levelID ?? string.Empty, isWWS ? 1 : 0);
+        }
+
+        /// <summary>购物车中最大的顺序号 (空车为 0)</summary>
+        public int GetMaxSequence(Guid machineGUID, string marketID)
+        {
+            return Convert.ToInt32(Scalar("SELECT IFNULL(MAX(Sequence), 0) FROM ShoppingCart WHERE MachineGUID = @p0 AND MarketID = @p1", machineGUID, marketID));
+        }
+
+        /// <summary>同一商品、同一类型、同一收件人已在车中时加数量, 否则加一行; 返回该行的顺序号</summary>
+        public int AddOrMerge(Guid machineGUID, string marketID, string brandID, int sequence, string productID, string type, int qty, string shipTo, string promotionID)
+        {
+            object seq = Scalar("SELECT Sequence FROM ShoppingCart WHERE MachineGUID = @p0 AND MarketID = @p1 AND ProductID = @p2 AND Type = @p3 " +
+                "AND IFNULL(ShipTo, '') = IFNULL(@p4, '') AND IFNULL(PromationID, '') = IFNULL(@p5, '') AND IFNULL(Cancel, '') <> 'X' ORDER BY Sequence LIMIT 1",
+                machineGUID, marketID, productID, type, shipTo, promotionID);
+            if (seq != null)
+            {
+                Execute("UPDATE ShoppingCart SET Qty = Qty + @p3 WHERE MachineGUID = @p0 AND MarketID = @p1 AND Sequence = @p2", machineGUID, marketID, seq, qty);
+                return Convert.ToInt32(seq);
+            }
+            int max = GetMaxSequence(machineGUID, marketID);
+            if (sequence <= max)
+                sequence = max + 1;
+            Execute("INSERT INTO ShoppingCart (MachineGUID, MarketID, BrandID, Sequence, ProductID, Type, Qty, ShipTo, PromationID, SoldOut, Cancel) " +
+                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, 'N', '')", machineGUID, marketID, brandID, sequence, productID, type, qty, shipTo, promotionID);
+            return sequence;
+        }
+
+        public int Update(ShoppingCartDS.ShoppingCartDataTable table) { return UpdateTable(table); }
+
+        public int DeleteByMachineGUID(Guid machineGUID, string marketID)
+        {
+            return Execute("DELETE FROM ShoppingCart WHERE MachineGUID = @p0 AND MarketID = @p1", machineGUID, marketID);
+        }
+    }
+
+    /// <summary>
+    /// 购物车里输入的推广码
+    /// </summary>
+    public class PromotionCodeInShoppingCartTableAdapter : EntityTableAdapter
+    {
+        public ShoppingCartDS.PromotionCodeInShoppingCartDataTable GetDataByMachineGUID(Guid machineGUID, string marketID)
+        {
+            return Query<ShoppingCartDS.PromotionCodeInShoppingCartDataTable>("SELECT * FROM PromotionCodeInShoppingCart WHERE MachineGUID = @p0 AND MarketID = @p1 ORDER BY CreateDate DESC", machineGUID, marketID);
+        }
+
+        /// <summary>某浏览器 (不分市场) 最近输入的推广码, 没有时为 null</summary>
+        public object GetLastPromotionCode(Guid machineGUID)
+        {
+            return Scalar("SELECT PromotionCode FROM PromotionCodeInShoppingCart WHERE MachineGUID = @p0 ORDER BY CreateDate DESC LIMIT 1", machineGUID);
+        }
+
+        public int Update(ShoppingCartDS.PromotionCodeInShoppingCartDataTable table) { return UpdateTable(table); }
+
+        public int DeleteByMachineGUID(Guid machineGUID, string marketID)
+        {
+            return Execute("DELETE FROM PromotionCodeInShoppingCart WHERE MachineGUID = @p0 AND MarketID = @p1", machineGUID, marketID);
+        }
+    }
+
+    /// <summary>
+    /// Tigerpos 企划书 (门店为顾客配好的购物车) 与其商品
+    /// </summary>
+    public class TigerposCatalogCartTableAdapter : EntityTableAdapter
+    {
+        public ShoppingCartDS.TigerposCatalogCartDataTable GetDataByShopCode(string shopCode)
+        {
+            return Query<ShoppingCartDS.TigerposCatalogCartDataTable>("SELECT * FROM TigerposCatalogCart WHERE ShopCode = @p0 ORDER BY Time DESC", shopCode);
+        }
+    }
+
+    public class TigerposCatalogCartDataTableAdapter : EntityTableAdapter
+    {
+        public ShoppingCartDS.TigerposCatalogCartDataDataTable GetDataByPurchaseGuid(Guid purchaseGuid)
+        {
+            return Query<ShoppingCartDS.TigerposCatalogCartDataDataTable>("SELECT * FROM TigerposCatalogCartData WHERE PurchaseGuid = @p0 ORDER BY ProductID", purchaseGuid);
+        }
+    }
+}

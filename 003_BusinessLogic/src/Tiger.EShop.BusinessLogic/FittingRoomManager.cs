@@ -1,5 +1,6 @@
 using System;
 using Tiger.EShop.Entity;
+using FittingRoomDSTableAdapters = Tiger.EShop.Entity.FittingRoomDSTableAdapters;
 using Tiger.EShop.BusinessLogic;
 namespace Tiger.EShop.BusinessLogic
 {

@@ -1,5 +1,6 @@
 using System;
 using Tiger.EShop.Entity;
+using InventoryDSTableAdapters = Tiger.EShop.Entity.InventoryDSTableAdapters;
 namespace Tiger.EShop.BusinessLogic
 {
 	public class InventoryManager : BusinessLogicManager
