@@ -158,7 +158,7 @@ namespace Tiger.EShop.Entity.ShoppingCartDSTableAdapters
             "NULL AS SubTotalAmount, " +
             "IFNULL(CASE WHEN c.Type IN ('P', 'T', 'C') THEN 0 ELSE COALESCE(pl.AlipayPrice, p.AlipayPrice, pl.CurPrice, p.CurPrice, pl.OriPrice, p.OriPrice) END, 0) * c.Qty AS AlipaySubTotalAmount, " +
             "CASE WHEN c.Type IN ('T', 'C') THEN IFNULL(COALESCE(pl.Point, p.Point), 0) * c.Qty ELSE 0 END AS SubTotalPoint, " +
-            "'' AS PromationID, " +
+            "IFNULL(c.PromationID, '') AS PromationID, " +
             "CASE WHEN c.Type IN ('G', 'X') AND IFNULL(o.Onhand, 0) < c.Qty THEN 'Y' ELSE 'N' END AS SoldOut, c.Cancel " +
             "FROM ShoppingCart c LEFT JOIN ProductSkun s ON s.ProductID = c.ProductID " +
             "LEFT JOIN Price p ON p.StyleID = COALESCE(s.StyleID, LEFT(c.ProductID, 11)) AND p.MarketID = c.MarketID AND p.UserLevelID = '' " +
