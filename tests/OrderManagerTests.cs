@@ -74,6 +74,9 @@ namespace Tiger.EShop.Tests
             Assert.Equal("N", q.MemberDiscountEnable);
             Assert.Equal(0m, order.OrderDetail.First(r => r.ProductID == gift).SubTotalAmount);
             Assert.Equal(600m, order.Bill[0].BillTotalAmount);
+            OrderDS wholeSale = OrderManager.Instance.GetDSWholeSaleOrderDetail(machine, Guid.Empty, 10, "CN", code, "GAL", false, "");
+            Assert.Equal(270m, wholeSale.OrderDetail.First(r => r.ProductID == promoted).FinialPrice);   // no promotion code, discount on all goods
+            Assert.Equal(630m, wholeSale.Bill[0].BillTotalAmount);
 
             // saved as a draft, then worked out again for the same order (another pay method, no discount)
             OrderManager.Instance.UpdateOrderInformation(order, "CN");
@@ -107,7 +110,6 @@ namespace Tiger.EShop.Tests
             Assert.Single(PromotionManager.Instance.GetPromotionDS("x", customer, "CN").UsedPromotionCodeLog.Select("OrderID = '" + orderID + "'"));
             OrderDS cash = OrderManager.Instance.GetDSCashBalanceByCustomerID(customer);
             Assert.Equal(-50m, cash.CashBalanceDetail.Where(r => r.OrderID == orderID).Sum(r => r.TtlAmount));
-            Assert.Empty(OrderManager.Instance.GetDSOrder(orderID, Guid.NewGuid(), "").OrderHeader);
 
             // an order already confirmed holds no more; cancelling releases the stock and the cash balance payment
             OrderManager.Instance.UpdateOrderStatus("GIO", "CN", orderID, "P");

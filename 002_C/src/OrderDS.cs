@@ -604,10 +604,10 @@ namespace Tiger.EShop.Entity.OrderDSTableAdapters
             return FillTable(table, "SELECT d.* FROM OrderDetail d JOIN OrderHeader h ON h.OrderID = d.OrderID WHERE h.CustomerGUID = @p0 AND SUBSTRING(h.OrderID, 4, 2) = @p1 AND IFNULL(h.Status, '') <> 'N'", customerGUID, marketID);
         }
 
-        /// <summary>商品的现价: 会员级别的价格优先, 没有时取通用价格 (款号取 ProductSkun 的, 没有时取 SKU 前 11 位); 没有价格时为 null</summary>
+        /// <summary>商品 (按 SKU 前 11 位的款色) 的现价: 会员级别的价格优先, 没有时取通用价格; 没有价格时为 null</summary>
         public object GetCurrentPrice(string productID, string marketID, string levelID)
         {
-            return Scalar("SELECT COALESCE(pl.CurPrice, p.CurPrice, pl.OriPrice, p.OriPrice) FROM (SELECT COALESCE((SELECT StyleID FROM ProductSkun WHERE ProductID = @p0), LEFT(@p0, 11)) AS StyleID) s " +
+            return Scalar("SELECT COALESCE(pl.CurPrice, p.CurPrice, pl.OriPrice, p.OriPrice) FROM (SELECT LEFT(@p0, 11) AS StyleID) s " +
                 "LEFT JOIN Price p ON p.StyleID = s.StyleID AND p.MarketID = @p1 AND p.UserLevelID = '' " +
                 "LEFT JOIN Price pl ON pl.StyleID = s.StyleID AND pl.MarketID = @p1 AND pl.UserLevelID = @p2 AND @p2 <> ''", productID, marketID, levelID ?? string.Empty);
         }

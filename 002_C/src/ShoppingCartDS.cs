@@ -147,7 +147,7 @@ namespace Tiger.EShop.Entity.ShoppingCartDSTableAdapters
     /// </summary>
     public class ShoppingCartTableAdapter : EntityTableAdapter
     {
-        // 价格: 先取会员级别的价格, 没有时取通用价格 (级别为空); 款号取 ProductSkun 的, 没有时取 SKU 的前 11 位
+        // 价格 (按 SKU 前 11 位的款色): 先取会员级别的价格, 没有时取通用价格 (级别为空); 缺货: 销售商品的在库数 (ProductOnhand) 不够
         private const string Priced =
             "SELECT c.MachineGUID, c.MarketID, c.BrandID, c.Sequence, c.ProductID, c.Type, c.Qty, c.ShipTo, " +
             "IFNULL(COALESCE(pl.OriPrice, p.OriPrice), 0) AS OriginPrice, " +
@@ -160,10 +160,10 @@ namespace Tiger.EShop.Entity.ShoppingCartDSTableAdapters
             "CASE WHEN c.Type IN ('T', 'C') THEN IFNULL(COALESCE(pl.Point, p.Point), 0) * c.Qty ELSE 0 END AS SubTotalPoint, " +
             "IFNULL(c.PromationID, '') AS PromationID, " +
             "CASE WHEN c.Type IN ('G', 'X') AND IFNULL(o.Onhand, 0) < c.Qty THEN 'Y' ELSE 'N' END AS SoldOut, c.Cancel " +
-            "FROM ShoppingCart c LEFT JOIN ProductSkun s ON s.ProductID = c.ProductID " +
-            "LEFT JOIN Price p ON p.StyleID = COALESCE(s.StyleID, LEFT(c.ProductID, 11)) AND p.MarketID = c.MarketID AND p.UserLevelID = '' " +
-            "LEFT JOIN Price pl ON pl.StyleID = COALESCE(s.StyleID, LEFT(c.ProductID, 11)) AND pl.MarketID = c.MarketID AND pl.UserLevelID = @p2 AND @p2 <> '' " +
-            "LEFT JOIN ProductOnhand o ON o.MarketID = c.MarketID AND o.StyleID = s.StyleID AND o.ColorID = s.ColorID AND o.SizeID = s.SizeID " +
+            "FROM ShoppingCart c " +
+            "LEFT JOIN Price p ON p.StyleID = LEFT(c.ProductID, 11) AND p.MarketID = c.MarketID AND p.UserLevelID = '' " +
+            "LEFT JOIN Price pl ON pl.StyleID = LEFT(c.ProductID, 11) AND pl.MarketID = c.MarketID AND pl.UserLevelID = @p2 AND @p2 <> '' " +
+            "LEFT JOIN ProductOnhand o ON o.MarketID = c.MarketID AND CONCAT(o.StyleID, o.ColorID, o.SizeID) = c.ProductID " +
             "WHERE c.MachineGUID = @p0 AND c.MarketID = @p1 ORDER BY c.Sequence";
 
         /// <summary>某浏览器在某市场的购物车 (算好价格; 小计由调用方在用了推广码之后再算)</summary>

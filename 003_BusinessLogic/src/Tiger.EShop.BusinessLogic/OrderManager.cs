@@ -98,7 +98,7 @@ namespace Tiger.EShop.BusinessLogic
         }
 
         /// <summary>
-        /// 得到一张订单 (头、明细、账单、属性); 指定了顾客时, 别人的订单得到空的数据集
+        /// 得到一张订单 (头、明细、账单、属性) 和订单状态表 (顾客与推广码不影响结果: 后台人员也用它查别人的订单)
         /// </summary>
         public OrderDS GetDSOrder(string orderID, Guid customerGuid, string promotionCode)
         {
@@ -108,11 +108,6 @@ namespace Tiger.EShop.BusinessLogic
             {
                 ds = LoadOrder(orderID);
                 SaveObjToCache(k, ds);
-            }
-            if (customerGuid != Guid.Empty && ds.OrderHeader.Count > 0 && !ds.OrderHeader[0].IsNull("CustomerGUID")
-                && ds.OrderHeader[0].CustomerGUID != Guid.Empty && ds.OrderHeader[0].CustomerGUID != customerGuid)
-            {
-                return new OrderDS();
             }
             return (OrderDS)ds.Copy();
         }
@@ -179,7 +174,7 @@ namespace Tiger.EShop.BusinessLogic
         }
 
         /// <summary>
-        /// 订单本身的明细 (不含合并进来的订单); 指定了顾客时, 别人的订单没有明细
+        /// 订单本身的明细 (不含合并进来的订单)
         /// </summary>
         public OrderDS.OrderDetailDataTable GetDTOrderDetailByOrderIDWithoutMergeOrder(string orderID, Guid customerGuid)
         {
