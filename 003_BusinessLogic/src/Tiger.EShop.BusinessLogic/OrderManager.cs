@@ -148,11 +148,16 @@ namespace Tiger.EShop.BusinessLogic
         public OrderDS GetDSOrdersByLinkFrom(string marketID, Guid customerGuid, string simpleID, string promotionCode)
         {
             OrderDS ds = new OrderDS();
+            ds.OrderStatus.Merge(GetDSOptions(marketID).OrderStatus);
             OrderDS.OrderHeaderDataTable headers = new OrderDS.OrderHeaderDataTable();
             new OrderDSTableAdapters.OrderHeaderTableAdapter().FillByLinkFrom(headers, marketID, simpleID ?? string.Empty);
             foreach (OrderDS.OrderHeaderRow header in headers)
             {
-                ds.Merge(LoadOrder(header.OrderID));
+                OrderDS order = LoadOrder(header.OrderID);
+                ds.OrderHeader.Merge(order.OrderHeader);
+                ds.OrderDetail.Merge(order.OrderDetail);
+                ds.Bill.Merge(order.Bill);
+                ds.OrderProperty.Merge(order.OrderProperty);
             }
             return ds;
         }
