@@ -5,7 +5,9 @@ CREATE TABLE Communication (
     StatementGuid CHAR(36),
     Status VARCHAR(1),
     InReference VARCHAR(200),
-    CreateTime DATETIME
+    CreateTime DATETIME,
+    Email VARCHAR(100),
+    EmailStatus VARCHAR(10)
 );
 
 CREATE TABLE OnlineReception (
@@ -31,7 +33,8 @@ CREATE TABLE StatmentChat (
     `InOut` VARCHAR(1),
     OperatorID SMALLINT,
     Words TEXT,
-    PRIMARY KEY (StatementGuid, Time)
+    TransactionID CHAR(36) NOT NULL,
+    PRIMARY KEY (StatementGuid, Time, TransactionID)
 );
 
 -- The communication that a statement belongs to (UCStatementController reads its InReference through DBClient).

@@ -51,3 +51,11 @@ CREATE TABLE ShoppingExperienceSurvey (
     CustomerGUID CHAR(36),
     PRIMARY KEY (TransactionDate, Shop, Crid, Invoice)
 );
+
+-- Open surveys: questionnaires that a customer filled in outside a transaction or order (SurveyLogicManager.SaveOpenSurvey).
+CREATE TABLE OpenSurvey (
+    QuestionnaireResultGUID CHAR(36) NOT NULL PRIMARY KEY,
+    QuestionnaireGUID CHAR(36),
+    CustomerGUID CHAR(36),
+    Date DATETIME
+);

@@ -44,3 +44,28 @@ namespace Tiger.EShop.Entity
         }
     }
 }
+
+namespace Tiger.EShop.Entity.EmployeeDSTableAdapters
+{
+    /// <summary>
+    /// 员工
+    /// </summary>
+    public class EmployeeTableAdapter : EntityTableAdapter
+    {
+        public int Fill(EmployeeDS.EmployeeDataTable table)
+        {
+            return FillTable(table, "SELECT * FROM Employee ORDER BY OperatorID");
+        }
+    }
+
+    /// <summary>
+    /// 权限
+    /// </summary>
+    public class PermissionTableAdapter : EntityTableAdapter
+    {
+        public EmployeeDS.PermissionDataTable GetData()
+        {
+            return Query<EmployeeDS.PermissionDataTable>("SELECT * FROM Permission");
+        }
+    }
+}

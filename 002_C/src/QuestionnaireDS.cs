@@ -68,3 +68,71 @@ namespace Tiger.EShop.Entity
         }
     }
 }
+
+namespace Tiger.EShop.Entity.QuestionnaireDSTableAdapters
+{
+    /// <summary>
+    /// 问卷的答案选项
+    /// </summary>
+    public class AnswersTableAdapter : EntityTableAdapter
+    {
+        /// <summary>某问卷的所有答案选项, 按题目与位排列</summary>
+        public QuestionnaireDS.AnswersDataTable GetDataByQuestionnaireGUID(Guid questionnaireGUID)
+        {
+            return Query<QuestionnaireDS.AnswersDataTable>("SELECT * FROM Answers WHERE QuestionnaireGUID = @p0 ORDER BY QuestionID, Bit", questionnaireGUID);
+        }
+    }
+
+    /// <summary>
+    /// 填写结果
+    /// </summary>
+    public class QuestionnaireResultTableAdapter : EntityTableAdapter
+    {
+        public QuestionnaireDS.QuestionnaireResultDataTable GetDataByQuestionnaireResultGUID(Guid questionnaireResultGUID)
+        {
+            return Query<QuestionnaireDS.QuestionnaireResultDataTable>("SELECT * FROM QuestionnaireResult WHERE QuestionnaireResultGUID = @p0", questionnaireResultGUID);
+        }
+
+        /// <summary>某调查目的 (任一市场) 所用问卷的所有结果</summary>
+        public QuestionnaireDS.QuestionnaireResultDataTable GetDataByQuestionnairePurposeID(string questionnairePurposeID)
+        {
+            return Query<QuestionnaireDS.QuestionnaireResultDataTable>(
+                "SELECT * FROM QuestionnaireResult WHERE QuestionnaireGUID IN (SELECT QuestionnaireFormID FROM QuestionnairePurpose WHERE QuestionnairePurposeID = @p0)",
+                questionnairePurposeID);
+        }
+
+        public int Update(QuestionnaireDS.QuestionnaireResultDataTable table) { return UpdateTable(table); }
+
+        public int Delete(Guid questionnaireResultGUID)
+        {
+            return Execute("DELETE FROM QuestionnaireResult WHERE QuestionnaireResultGUID = @p0", questionnaireResultGUID);
+        }
+    }
+
+    /// <summary>
+    /// 结果中每题的回答
+    /// </summary>
+    public class QuestionnaireResultDetailsTableAdapter : EntityTableAdapter
+    {
+        public QuestionnaireDS.QuestionnaireResultDetailsDataTable GetDataByQuestionnaireResultGUID(Guid questionnaireResultGUID)
+        {
+            return Query<QuestionnaireDS.QuestionnaireResultDetailsDataTable>(
+                "SELECT * FROM QuestionnaireResultDetails WHERE QuestionnaireResultGUID = @p0 ORDER BY QuestionID", questionnaireResultGUID);
+        }
+
+        /// <summary>某调查目的 (任一市场) 所用问卷的所有结果的回答</summary>
+        public QuestionnaireDS.QuestionnaireResultDetailsDataTable GetDataByQuestionnairePurposeID(string questionnairePurposeID)
+        {
+            return Query<QuestionnaireDS.QuestionnaireResultDetailsDataTable>(
+                "SELECT d.* FROM QuestionnaireResultDetails d JOIN QuestionnaireResult r ON r.QuestionnaireResultGUID = d.QuestionnaireResultGUID " +
+                "WHERE r.QuestionnaireGUID IN (SELECT QuestionnaireFormID FROM QuestionnairePurpose WHERE QuestionnairePurposeID = @p0)", questionnairePurposeID);
+        }
+
+        public int Update(QuestionnaireDS.QuestionnaireResultDetailsDataTable table) { return UpdateTable(table); }
+
+        public int Delete(Guid questionnaireResultGUID)
+        {
+            return Execute("DELETE FROM QuestionnaireResultDetails WHERE QuestionnaireResultGUID = @p0", questionnaireResultGUID);
+        }
+    }
+}

@@ -89,3 +89,54 @@ namespace Tiger.EShop.Entity
         }
     }
 }
+
+namespace Tiger.EShop.Entity.SalesTransactionDSTableAdapters
+{
+    /// <summary>
+    /// 交易 (交易日期按日比较)
+    /// </summary>
+    public class SalesTransactionTableAdapter : EntityTableAdapter
+    {
+        /// <summary>以日期、店、收银机、发票号标识的交易</summary>
+        public int FillByIdentity(SalesTransactionDS.SalesTransactionDataTable table, DateTime transactionDate, string shop, string crid, int invoice)
+        {
+            return FillTable(table, "SELECT * FROM SalesTransaction WHERE DATE(TransactionDate) = DATE(@p0) AND Shop = @p1 AND Crid = @p2 AND Invoice = @p3",
+                transactionDate, shop, crid, invoice);
+        }
+
+        /// <summary>
+        /// 顾客在网上登记的发票号码 (收据上印的: 发票号, 或收银机号接发票号) 所对应的某日某店的交易
+        /// </summary>
+        public int FillByWebRegisterIden(SalesTransactionDS.SalesTransactionDataTable table, DateTime transactionDate, string shop, string iden)
+        {
+            return FillTable(table,
+                "SELECT * FROM SalesTransaction WHERE DATE(TransactionDate) = DATE(@p0) AND Shop = @p1 " +
+                "AND (CAST(Invoice AS CHAR) = TRIM(LEADING '0' FROM @p2) OR CONCAT(TRIM(Crid), LPAD(Invoice, 6, '0')) = @p2 OR CONCAT(TRIM(Crid), Invoice) = @p2)",
+                transactionDate, shop, (iden ?? string.Empty).Trim());
+        }
+    }
+
+    /// <summary>
+    /// 交易明细
+    /// </summary>
+    public class SalesTransactionDetailsTableAdapter : EntityTableAdapter
+    {
+        public int FillByIdentity(SalesTransactionDS.SalesTransactionDetailsDataTable table, DateTime transactionDate, string shop, string crid, int invoice)
+        {
+            return FillTable(table, "SELECT * FROM SalesTransactionDetails WHERE TransactionDate = @p0 AND Shop = @p1 AND Crid = @p2 AND Invoice = @p3 ORDER BY Sequence",
+                transactionDate, shop, crid, invoice);
+        }
+    }
+
+    /// <summary>
+    /// 交易属性
+    /// </summary>
+    public class SalesTransactionPropertyTableAdapter : EntityTableAdapter
+    {
+        public int FillByIdentity(SalesTransactionDS.SalesTransactionPropertyDataTable table, DateTime transactionDate, string shop, string crid, int invoice)
+        {
+            return FillTable(table, "SELECT * FROM SalesTransactionProperty WHERE TransactionDate = @p0 AND Shop = @p1 AND Crid = @p2 AND Invoice = @p3",
+                transactionDate, shop, crid, invoice);
+        }
+    }
+}

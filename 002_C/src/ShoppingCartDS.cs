@@ -139,3 +139,32 @@ namespace Tiger.EShop.Entity
         }
     }
 }
+
+namespace Tiger.EShop.Entity.ShoppingCartDSTableAdapters
+{
+    /// <summary>
+    /// Tigerpos 的企劃書 (门店电子目录交给收银的购物袋): 由浏览机器的购物车生成 (ECatalogueManager.Exchange)
+    /// </summary>
+    public class TigerposCatalogCartTableAdapter : EntityTableAdapter
+    {
+        private const string CartLines = "FROM ShoppingCart WHERE MachineGUID = @p1 AND MarketID = @p2 AND (@p3 = '' OR BrandID IS NULL OR BrandID = @p3) " +
+            "AND Type IN ('G', 'X', 'B') AND IFNULL(Cancel, '') <> 'Y' AND IFNULL(SoldOut, '') <> 'Y'";
+
+        /// <summary>
+        /// 把机器购物车中的有效商品 (G、X、B, 未取消、未售完) 记为某店的企劃書: 明细按商品合计, 其余行 (赠品) 记入 Gift; 返回明细行数
+        /// </summary>
+        public int InsertFromShoppingCart(Guid purchaseGuid, Guid machineGUID, string marketID, string brandID, string shopCode, Guid deliveryGuid, DateTime time)
+        {
+            object[] values = { purchaseGuid, machineGUID, marketID, brandID ?? string.Empty, shopCode, deliveryGuid, time };
+            int lines = Execute("INSERT INTO TigerposCatalogCartData (PurchaseGuid, ProductID, Qty, Price, OPrice) " +
+                "SELECT @p0, ProductID, SUM(Qty), MAX(NewPrice), MAX(OriginPrice) " + CartLines + " GROUP BY ProductID", values);
+            if (lines == 0)
+                return 0;
+            Execute("INSERT INTO TigerposCatalogCart (PurchaseGuid, ShopCode, DeliveryGuid, Time, Qty, Amount, OrignAmount, Gift) " +
+                "SELECT @p0, @p4, @p5, @p6, SUM(Qty), SUM(IFNULL(SubTotalAmount, NewPrice * Qty)), SUM(OriginPrice * Qty), " +
+                "(SELECT IFNULL(GROUP_CONCAT(g.ProductID ORDER BY g.Sequence), '') FROM ShoppingCart g WHERE g.MachineGUID = @p1 AND g.MarketID = @p2 " +
+                "AND g.Type NOT IN ('G', 'X', 'B') AND IFNULL(g.Cancel, '') <> 'Y') " + CartLines, values);
+            return lines;
+        }
+    }
+}

@@ -30,7 +30,9 @@ namespace Tiger.EShop.Entity
         public class OnlineReceptionSurveyRow : EntityRow
         {
             internal OnlineReceptionSurveyRow(DataRowBuilder builder) : base(builder) { }
+            public Guid QuestionnaireResultGUID { get { return Get<Guid>("QuestionnaireResultGUID"); } set { this["QuestionnaireResultGUID"] = value; } }
             public Guid CommunicationGUID { get { return Get<Guid>("CommunicationGUID"); } set { this["CommunicationGUID"] = value; } }
+            public int OperatorID { get { return Get<int>("OperatorID"); } set { this["OperatorID"] = value; } }
             public int Choice { get { return Get<int>("Choice"); } set { this["Choice"] = value; } }
             public DateTime Date { get { return Get<DateTime>("Date"); } set { this["Date"] = value; } }
         }
@@ -124,6 +126,140 @@ namespace Tiger.EShop.Entity
             public int Invoice { get { return Get<int>("Invoice"); } set { this["Invoice"] = value; } }
             public Guid QuestionnaireResultGUID { get { return Get<Guid>("QuestionnaireResultGUID"); } set { this["QuestionnaireResultGUID"] = value; } }
             public Guid CustomerGUID { get { return Get<Guid>("CustomerGUID"); } set { this["CustomerGUID"] = value; } }
+        }
+    }
+}
+
+namespace Tiger.EShop.Entity.SurveyDSTableAdapters
+{
+    /// <summary>
+    /// 在线接待的满意度调查 (接线员为 0 或负数时不限接线员)
+    /// </summary>
+    public class OnlineReceptionSurveyTableAdapter : EntityTableAdapter
+    {
+        private const string ByOperator = "(@p0 <= 0 OR OperatorID = @p0)";
+
+        /// <summary>某接线员的所有调查</summary>
+        public SurveyDS.OnlineReceptionSurveyDataTable GetDataByOperatorID(int operatorID)
+        {
+            return Query<SurveyDS.OnlineReceptionSurveyDataTable>("SELECT * FROM OnlineReceptionSurvey WHERE " + ByOperator, operatorID);
+        }
+
+        /// <summary>调查日期在 [fromDate, toDate] 内的调查</summary>
+        public SurveyDS.OnlineReceptionSurveyDataTable GetDataByDate(DateTime fromDate, DateTime toDate)
+        {
+            return Query<SurveyDS.OnlineReceptionSurveyDataTable>("SELECT * FROM OnlineReceptionSurvey WHERE Date >= @p0 AND Date <= @p1", fromDate, toDate);
+        }
+
+        /// <summary>某接线员在 [fromDate, toDate] 内所得的调查</summary>
+        public SurveyDS.OnlineReceptionSurveyDataTable GetDataByOperatorIDAndDate(int operatorID, DateTime fromDate, DateTime toDate)
+        {
+            return Query<SurveyDS.OnlineReceptionSurveyDataTable>(
+                "SELECT * FROM OnlineReceptionSurvey WHERE " + ByOperator + " AND Date >= @p1 AND Date <= @p2", operatorID, fromDate, toDate);
+        }
+
+        /// <summary>某接线员在 [fromDate, toDate] 内的接待 (按接待日期) 所得的调查, 不论调查何时填写</summary>
+        public SurveyDS.OnlineReceptionSurveyDataTable GetDataByOperatorIDAndReceptionDate(int operatorID, DateTime fromDate, DateTime toDate)
+        {
+            return Query<SurveyDS.OnlineReceptionSurveyDataTable>(
+                "SELECT s.* FROM OnlineReceptionSurvey s JOIN OnlineReception r ON r.CommunicationGuid = s.CommunicationGUID " +
+                "WHERE (@p0 <= 0 OR s.OperatorID = @p0) AND r.Date >= @p1 AND r.Date <= @p2", operatorID, fromDate, toDate);
+        }
+
+        /// <summary>某次接待已有的调查数</summary>
+        public int GetCountByCommunicationGUID(Guid communicationGUID)
+        {
+            return Convert.ToInt32(Scalar("SELECT COUNT(*) FROM OnlineReceptionSurvey WHERE CommunicationGUID = @p0", communicationGUID));
+        }
+
+        public int Insert(Guid questionnaireResultGUID, Guid communicationGUID, int operatorID, int choice, DateTime date)
+        {
+            return Execute("REPLACE INTO OnlineReceptionSurvey (QuestionnaireResultGUID, CommunicationGUID, OperatorID, Choice, Date) VALUES (@p0, @p1, @p2, @p3, @p4)",
+                questionnaireResultGUID, communicationGUID, operatorID, choice, date);
+        }
+    }
+
+    /// <summary>
+    /// 订单结账调查
+    /// </summary>
+    public class OrderCheckOutSurveyTableAdapter : EntityTableAdapter
+    {
+        public SurveyDS.OrderCheckOutSurveyDataTable GetDataByCustomerGUID(Guid customerGUID)
+        {
+            return Query<SurveyDS.OrderCheckOutSurveyDataTable>("SELECT * FROM OrderCheckOutSurvey WHERE CustomerGUID = @p0", customerGUID);
+        }
+
+        /// <summary>某客户对某订单的结账调查</summary>
+        public SurveyDS.OrderCheckOutSurveyDataTable GetDataByOrderIDAndCustomerGUID(string orderID, Guid customerGUID)
+        {
+            return Query<SurveyDS.OrderCheckOutSurveyDataTable>("SELECT * FROM OrderCheckOutSurvey WHERE OrderID = @p0 AND CustomerGUID = @p1", orderID, customerGUID);
+        }
+
+        public int Insert(Guid questionnaireResultGUID, string orderID, Guid customerGUID)
+        {
+            return Execute("REPLACE INTO OrderCheckOutSurvey (QuestionnaireResultGUID, OrderID, CustomerGUID) VALUES (@p0, @p1, @p2)", questionnaireResultGUID, orderID, customerGUID);
+        }
+    }
+
+    /// <summary>
+    /// 订单对应的门店交易 (发票)
+    /// </summary>
+    public class OrderInvoiceTableAdapter : EntityTableAdapter
+    {
+        public SurveyDS.OrderInvoiceDataTable GetDataByOrderID(string orderID)
+        {
+            return Query<SurveyDS.OrderInvoiceDataTable>("SELECT * FROM OrderInvoice WHERE OrderID = @p0 ORDER BY TransactionDate", orderID);
+        }
+    }
+
+    /// <summary>
+    /// 商品质量调查
+    /// </summary>
+    public class ProductQualitySurveyTableAdapter : EntityTableAdapter
+    {
+        public SurveyDS.ProductQualitySurveyDataTable GetDataByCustomerGUID(Guid customerGUID)
+        {
+            return Query<SurveyDS.ProductQualitySurveyDataTable>("SELECT * FROM ProductQualitySurvey WHERE CustomerGUID = @p0", customerGUID);
+        }
+
+        public int Update(SurveyDS.ProductQualitySurveyDataTable table) { return UpdateTable(table); }
+    }
+
+    /// <summary>
+    /// 购物体验调查
+    /// </summary>
+    public class ShoppingExperienceSurveyTableAdapter : EntityTableAdapter
+    {
+        public SurveyDS.ShoppingExperienceSurveyDataTable GetDataByCustomerGUID(Guid customerGUID)
+        {
+            return Query<SurveyDS.ShoppingExperienceSurveyDataTable>("SELECT * FROM ShoppingExperienceSurvey WHERE CustomerGUID = @p0", customerGUID);
+        }
+
+        public int Update(SurveyDS.ShoppingExperienceSurveyDataTable table) { return UpdateTable(table); }
+    }
+
+    /// <summary>
+    /// 调查目的所用的问卷
+    /// </summary>
+    public class QuestionnairePurposeTableAdapter : EntityTableAdapter
+    {
+        /// <summary>某调查目的在某市场所用的问卷</summary>
+        public SurveyDS.QuestionnairePurposeDataTable GetDataByPurposeIDAndMarketID(string questionnairePurposeID, string marketID)
+        {
+            return Query<SurveyDS.QuestionnairePurposeDataTable>(
+                "SELECT * FROM QuestionnairePurpose WHERE QuestionnairePurposeID = @p0 AND MarketID = @p1", questionnairePurposeID, marketID);
+        }
+    }
+
+    /// <summary>
+    /// 开放调查: 客户填写的不属于某交易或订单的问卷 (只写)
+    /// </summary>
+    public class OpenSurveyTableAdapter : EntityTableAdapter
+    {
+        public int Insert(Guid questionnaireGUID, Guid questionnaireResultGUID, Guid customerGUID, DateTime date)
+        {
+            return Execute("REPLACE INTO OpenSurvey (QuestionnaireResultGUID, QuestionnaireGUID, CustomerGUID, Date) VALUES (@p1, @p0, @p2, @p3)",
+                questionnaireGUID, questionnaireResultGUID, customerGUID, date);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using Tiger.EShop.Entity;
+using EShopOfficeDSTableAdapters = Tiger.EShop.Entity.EShopOfficeDSTableAdapters;
 namespace Tiger.EShop.BusinessLogic
 {
     public class PocketEShopOfficeManager : BusinessLogicManager
