@@ -158,3 +158,38 @@ CREATE TABLE WareHouseTransferOutDetails (
     Cost DECIMAL(18,2),
     PRIMARY KEY (WareHouseID, TransferID, Carton, ProductID)
 );
+
+-- The office's cached data: serialized DataSets or tables under a key, read by EShopOffice_LoadCacheData
+-- (ProductManager.GetPreviewDataFromDB / GetPreviewCategory, through DBClient as "EShopOffice_LoadCacheData @key").
+CREATE TABLE EShopOfficeCacheData (
+    CacheKey VARCHAR(200) NOT NULL PRIMARY KEY,
+    Data LONGBLOB,
+    UpdateTime DATETIME
+);
+
+-- 取办公室缓存的数据 (一个值: 序列化后的数据; 没有时无行)
+CREATE PROCEDURE EShopOffice_LoadCacheData(IN pKey VARCHAR(200))
+    SELECT Data FROM EShopOfficeCacheData WHERE CacheKey = pKey;
+
+-- 款式所在的网店类别 (ProductManager.searchGapCatgByStyle, "eo_GetGAPCatg 'style'")
+CREATE PROCEDURE eo_GetGAPCatg(IN pStyle VARCHAR(20))
+    SELECT p.CategoryID, c.`Name`, c.ParentCategoryID, p.MarketID, p.Sequence
+    FROM ProductCategoryInEshop p LEFT JOIN Category c ON c.CategoryID = p.CategoryID
+    WHERE p.StyleID = pStyle
+    ORDER BY p.CategoryID;
+
+-- 款式查询: 条码 (商品编号或条码) 所属款式在所有门店的库存, 查询的门店排在最前
+-- (FormReceiveTransferController.StyleEnquiry, "es_StyleEnquiry" with @pcshop, @pcskun)
+CREATE PROCEDURE es_StyleEnquiry(IN pcshop VARCHAR(20), IN pcskun VARCHAR(200))
+    SELECT i.ShopID, i.ShopName, k.StyleID, k.ColorID, k.SizeID, i.Skun, i.Qty
+    FROM ShopInventory i
+    JOIN ProductSkun k ON k.ProductID = i.Skun
+    WHERE k.StyleID = (SELECT s.StyleID FROM ProductSkun s WHERE s.ProductID = TRIM(pcskun) OR s.Barcode = TRIM(pcskun) LIMIT 1)
+      AND IFNULL(i.Qty, 0) <> 0
+    ORDER BY i.ShopID <> TRIM(pcshop), i.ShopID, k.ColorID, k.SizeID;
+
+-- 调整单的店铺: 中国市场未撤销的门店 (FormReceiveTransferController.GetCNTGRShop, "es_GetCNTGRShop")
+CREATE PROCEDURE es_GetCNTGRShop()
+    SELECT ShopID, LocalName FROM ShopDS_Shop
+    WHERE MarketID = 'CN' AND IFNULL(IsCancel, 0) = 0
+    ORDER BY ShopID;

@@ -15,6 +15,7 @@ namespace Tiger.EShop.Entity
         }
 
         private const string Key = "TransactionDate Shop Crid Invoice";
+        private const string KeyColumns = "TransactionDate:DateTime Shop Crid Invoice:int";
 
         public SalesTransactionDataTable SalesTransaction { get { return (SalesTransactionDataTable)Tables["SalesTransaction"]; } }
         public SalesTransactionDetailsDataTable SalesTransactionDetails { get { return (SalesTransactionDetailsDataTable)Tables["SalesTransactionDetails"]; } }
@@ -24,7 +25,7 @@ namespace Tiger.EShop.Entity
         public class SalesTransactionDataTable : EntityTable<SalesTransactionRow>
         {
             public SalesTransactionDataTable() : base("SalesTransaction",
-                Key + " TransactionTime:DateTime ShopAssistantEmployeeID TotalQty:int Amount:decimal WWSCardID", Key) { }
+                KeyColumns + " TransactionTime:DateTime ShopAssistantEmployeeID TotalQty:int Amount:decimal WWSCardID", Key) { }
 
             public SalesTransactionRow FindByTransactionDateShopCridInvoice(DateTime transactionDate, string shop, string crid, int invoice)
             {
@@ -60,7 +61,7 @@ namespace Tiger.EShop.Entity
         public class SalesTransactionDetailsDataTable : EntityTable<SalesTransactionDetailsRow>
         {
             public SalesTransactionDetailsDataTable() : base("SalesTransactionDetails",
-                Key + " Sequence:int ProductID Qty:int SalePric:decimal SubTotal:decimal Discount:decimal SaleOrReturn PromotionID", Key + " Sequence") { }
+                KeyColumns + " Sequence:int ProductID Qty:int SalePric:decimal SubTotal:decimal Discount:decimal SaleOrReturn PromotionID", Key + " Sequence") { }
         }
 
         public class SalesTransactionDetailsRow : EntityRow
@@ -78,7 +79,7 @@ namespace Tiger.EShop.Entity
         /// <summary>交易属性 (如 NOWWSPOINT、NOSTORHIST、ISNEWUSER)</summary>
         public class SalesTransactionPropertyDataTable : EntityTable<SalesTransactionPropertyRow>
         {
-            public SalesTransactionPropertyDataTable() : base("SalesTransactionProperty", Key + " Key Value", Key + " Key") { }
+            public SalesTransactionPropertyDataTable() : base("SalesTransactionProperty", KeyColumns + " Key Value", Key + " Key") { }
         }
 
         public class SalesTransactionPropertyRow : EntityRow
