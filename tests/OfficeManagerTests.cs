@@ -81,6 +81,18 @@ namespace Tiger.EShop.Tests
             Assert.Empty(office.GetDTRemain(t));
         }
 
+        [Fact]
+        public void Office_StyleEnquiryListsTheStyleInEveryShop_AskingShopFirst()
+        {
+            string style = Id("Y", 12), p1 = Id("P", 15), p2 = Id("P", 15), other = Id("P", 15);
+            Sql("INSERT INTO ProductSkun (ProductID, StyleID, ColorID, SizeID, Barcode) VALUES (@p0, @p3, 'C1', 'S', @p4), (@p1, @p3, 'C2', 'M', ''), (@p2, @p5, 'C1', 'S', '')",
+                p1, p2, other, style, "BC" + p1, Id("Z", 12));
+            Sql("INSERT INTO ShopInventory (ShopID, Skun, Qty) VALUES ('A01', @p0, 2), ('Z99', @p1, 1), ('A01', @p2, 5), ('B02', @p1, 0)", p1, p2, other);
+            var parameters = new[] { new System.Data.SqlClient.SqlParameter("@pcshop", "Z99"), new System.Data.SqlClient.SqlParameter("@pcskun", "BC" + p1) };
+            var rows = Tiger.Common.DBClient.GetDBData("es_StyleEnquiry", parameters).Tables[0].Rows.Cast<System.Data.DataRow>();
+            Assert.Equal(new[] { "Z99 " + p2, "A01 " + p1 }, rows.Select(r => r["ShopID"] + " " + r["Skun"]));
+        }
+
         // SurveyLogicManager
 
         [Fact]
