@@ -146,15 +146,5 @@ namespace Tiger.EShop.Tests
             Assert.Equal(60m, ProductManager.Instance.GetGPPercent(style, 100m, 1, shop));
             Assert.Equal(0m, ProductManager.Instance.GetGPPercent(NewID(11), 100m, 1, shop));
         }
-
-        [Fact]
-        public void StyleEnquiry_AllShopsStockOfTheStyleAskingShopFirst()
-        {
-            string style = NewID(11), shopA = NewID(5), shopB = NewID(5);
-            Sql("INSERT INTO ShopInventory (ShopID, ShopName, Skun, Qty) VALUES (@p0, 'A', @p2, 1), (@p1, 'B', @p3, 4), (@p1, 'B', @p4, 0), (@p1, 'B', @p5, 7)",
-                shopA, shopB, style + "01S1", style + "02M1", style + "02L1", NewID(11) + "01S1");
-            DataTable dt = DBClient.GetDBData("es_StyleEnquiry", new[] { new System.Data.SqlClient.SqlParameter("@pcshop", shopB), new System.Data.SqlClient.SqlParameter("@pcskun", style + "01S1") }).Tables[0];
-            Assert.Equal(new[] { shopB + ":4", shopA + ":1" }, dt.Rows.Cast<DataRow>().Select(r => r["ShopID"] + ":" + r["Qty"]).ToArray());
-        }
     }
 }

@@ -637,14 +637,6 @@ CREATE TABLE TogetherPrice (
     PRIMARY KEY (PrimaryStyle, TogetherStyle)
 );
 
--- 商品缓存数据 (EShopOffice 预先序列化的 ProductDS / 类别表, 按键取出)
-CREATE TABLE EShopOffice_CacheData (
-    CacheKey VARCHAR(200) NOT NULL,
-    Data LONGBLOB,
-    UpdateDate DATETIME,
-    PRIMARY KEY (CacheKey)
-);
-
 DELIMITER //
 
 -- 能否把款式颜色 (pcOldStyl, pcOldColr) 拆分为新款式颜色 (pcStyle, pcColor): 'Y' 可以, 'N' 不可以.
@@ -669,21 +661,6 @@ BEGIN
     FROM ProductSkun k WHERE k.StyleID = pcStyle AND k.ColorID = pcColor
     ON DUPLICATE KEY UPDATE PresentSku = VALUES(PresentSku), StyleID = VALUES(StyleID), SplitedStyleID = VALUES(SplitedStyleID);
     SELECT sp.* FROM SplitedProduct sp JOIN ProductSkun k ON k.ProductID = sp.OriginalSku WHERE k.StyleID = pcStyle AND k.ColorID = pcColor;
-END //
-
--- EShopOffice 预先序列化的缓存数据 (一行一列: 数据)
-CREATE PROCEDURE EShopOffice_LoadCacheData(pcKey VARCHAR(200))
-BEGIN
-    SELECT Data FROM EShopOffice_CacheData WHERE CacheKey = pcKey;
-END //
-
--- 款式查询所有门店的库存: 条码 pcskun 所属款式 (前 11 位) 在各门店的各 SKU 库存, 查询的门店 pcshop 排在最前
-CREATE PROCEDURE es_StyleEnquiry(pcshop VARCHAR(20), pcskun VARCHAR(20))
-BEGIN
-    SELECT s.ShopID, s.ShopName, s.Skun, SUBSTRING(s.Skun, 12, 2) AS ColorID, SUBSTRING(s.Skun, 14, 2) AS SizeID, s.Qty
-    FROM ShopInventory s
-    WHERE s.Skun LIKE CONCAT(LEFT(TRIM(pcskun), 11), '%') AND IFNULL(s.Qty, 0) <> 0
-    ORDER BY s.ShopID = TRIM(pcshop) DESC, s.ShopID, s.Skun;
 END //
 
 -- POS CRM: 款式在门店的售价: 门店所在市场 (ShopDS_Shop) 的基本价 (UserLevelID ''), piBitn 非 0 时取会员价 (WWSPrice, 没有时取现价); 没有价格时 0

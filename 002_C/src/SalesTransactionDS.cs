@@ -15,6 +15,7 @@ namespace Tiger.EShop.Entity
         }
 
         private const string Key = "TransactionDate Shop Crid Invoice";
+        private const string KeyColumns = "TransactionDate:DateTime Shop Crid Invoice:int";
 
         public SalesTransactionDataTable SalesTransaction { get { return (SalesTransactionDataTable)Tables["SalesTransaction"]; } }
         public SalesTransactionDetailsDataTable SalesTransactionDetails { get { return (SalesTransactionDetailsDataTable)Tables["SalesTransactionDetails"]; } }
@@ -24,7 +25,7 @@ namespace Tiger.EShop.Entity
         public class SalesTransactionDataTable : EntityTable<SalesTransactionRow>
         {
             public SalesTransactionDataTable() : base("SalesTransaction",
-                Key + " TransactionTime:DateTime ShopAssistantEmployeeID TotalQty:int Amount:decimal WWSCardID", Key) { }
+                KeyColumns + " TransactionTime:DateTime ShopAssistantEmployeeID TotalQty:int Amount:decimal WWSCardID", Key) { }
 
             public SalesTransactionRow FindByTransactionDateShopCridInvoice(DateTime transactionDate, string shop, string crid, int invoice)
             {
@@ -60,7 +61,7 @@ namespace Tiger.EShop.Entity
         public class SalesTransactionDetailsDataTable : EntityTable<SalesTransactionDetailsRow>
         {
             public SalesTransactionDetailsDataTable() : base("SalesTransactionDetails",
-                Key + " Sequence:int ProductID Qty:int SalePric:decimal SubTotal:decimal Discount:decimal SaleOrReturn PromotionID", Key + " Sequence") { }
+                KeyColumns + " Sequence:int ProductID Qty:int SalePric:decimal SubTotal:decimal Discount:decimal SaleOrReturn PromotionID", Key + " Sequence") { }
         }
 
         public class SalesTransactionDetailsRow : EntityRow
@@ -78,7 +79,7 @@ namespace Tiger.EShop.Entity
         /// <summary>交易属性 (如 NOWWSPOINT、NOSTORHIST、ISNEWUSER)</summary>
         public class SalesTransactionPropertyDataTable : EntityTable<SalesTransactionPropertyRow>
         {
-            public SalesTransactionPropertyDataTable() : base("SalesTransactionProperty", Key + " Key Value", Key + " Key") { }
+            public SalesTransactionPropertyDataTable() : base("SalesTransactionProperty", KeyColumns + " Key Value", Key + " Key") { }
         }
 
         public class SalesTransactionPropertyRow : EntityRow
@@ -86,6 +87,57 @@ namespace Tiger.EShop.Entity
             internal SalesTransactionPropertyRow(DataRowBuilder builder) : base(builder) { }
             public string Key { get { return Get<string>("Key"); } set { this["Key"] = value; } }
             public string Value { get { return Get<string>("Value"); } set { this["Value"] = value; } }
+        }
+    }
+}
+
+namespace Tiger.EShop.Entity.SalesTransactionDSTableAdapters
+{
+    /// <summary>
+    /// 交易 (交易日期按日比较)
+    /// </summary>
+    public class SalesTransactionTableAdapter : EntityTableAdapter
+    {
+        /// <summary>以日期、店、收银机、发票号标识的交易</summary>
+        public int FillByIdentity(SalesTransactionDS.SalesTransactionDataTable table, DateTime transactionDate, string shop, string crid, int invoice)
+        {
+            return FillTable(table, "SELECT * FROM SalesTransaction WHERE DATE(TransactionDate) = DATE(@p0) AND Shop = @p1 AND Crid = @p2 AND Invoice = @p3",
+                transactionDate, shop, crid, invoice);
+        }
+
+        /// <summary>
+        /// 顾客在网上登记的发票号码 (收据上印的: 发票号, 或收银机号接发票号) 所对应的某日某店的交易
+        /// </summary>
+        public int FillByWebRegisterIden(SalesTransactionDS.SalesTransactionDataTable table, DateTime transactionDate, string shop, string iden)
+        {
+            return FillTable(table,
+                "SELECT * FROM SalesTransaction WHERE DATE(TransactionDate) = DATE(@p0) AND Shop = @p1 " +
+                "AND (CAST(Invoice AS CHAR) = TRIM(LEADING '0' FROM @p2) OR CONCAT(TRIM(Crid), LPAD(Invoice, 6, '0')) = @p2 OR CONCAT(TRIM(Crid), Invoice) = @p2)",
+                transactionDate, shop, (iden ?? string.Empty).Trim());
+        }
+    }
+
+    /// <summary>
+    /// 交易明细
+    /// </summary>
+    public class SalesTransactionDetailsTableAdapter : EntityTableAdapter
+    {
+        public int FillByIdentity(SalesTransactionDS.SalesTransactionDetailsDataTable table, DateTime transactionDate, string shop, string crid, int invoice)
+        {
+            return FillTable(table, "SELECT * FROM SalesTransactionDetails WHERE TransactionDate = @p0 AND Shop = @p1 AND Crid = @p2 AND Invoice = @p3 ORDER BY Sequence",
+                transactionDate, shop, crid, invoice);
+        }
+    }
+
+    /// <summary>
+    /// 交易属性
+    /// </summary>
+    public class SalesTransactionPropertyTableAdapter : EntityTableAdapter
+    {
+        public int FillByIdentity(SalesTransactionDS.SalesTransactionPropertyDataTable table, DateTime transactionDate, string shop, string crid, int invoice)
+        {
+            return FillTable(table, "SELECT * FROM SalesTransactionProperty WHERE TransactionDate = @p0 AND Shop = @p1 AND Crid = @p2 AND Invoice = @p3",
+                transactionDate, shop, crid, invoice);
         }
     }
 }

@@ -148,7 +148,7 @@ namespace Tiger.EShop.Entity.ShoppingCartDSTableAdapters
     public class ShoppingCartTableAdapter : EntityTableAdapter
     {
         // 价格 (按 SKU 前 11 位的款色): 先取会员级别的价格, 没有时取通用价格 (级别为空); 缺货: 销售商品的在库数 (ProductOnhand) 不够
-        private const string Priced =
+        internal const string Priced =
             "SELECT c.MachineGUID, c.MarketID, c.BrandID, c.Sequence, c.ProductID, c.Type, c.Qty, c.ShipTo, " +
             "IFNULL(COALESCE(pl.OriPrice, p.OriPrice), 0) AS OriginPrice, " +
             "IFNULL(CASE WHEN c.Type IN ('P', 'T', 'C') THEN 0 " +
@@ -237,6 +237,27 @@ namespace Tiger.EShop.Entity.ShoppingCartDSTableAdapters
         public ShoppingCartDS.TigerposCatalogCartDataTable GetDataByShopCode(string shopCode)
         {
             return Query<ShoppingCartDS.TigerposCatalogCartDataTable>("SELECT * FROM TigerposCatalogCart WHERE ShopCode = @p0 ORDER BY Time DESC", shopCode);
+        }
+
+        // 机器购物车中有效的商品 (G、X、B, 未取消、未售完), 按通用价格算价
+        private const string CartLines = "FROM (" + ShoppingCartTableAdapter.Priced + ") c WHERE (@p5 = '' OR c.BrandID IS NULL OR c.BrandID = @p5) " +
+            "AND c.Type IN ('G', 'X', 'B') AND IFNULL(c.Cancel, '') <> 'X' AND c.SoldOut <> 'Y'";
+
+        /// <summary>
+        /// 把机器购物车中的有效商品记为某店的企劃書 (ECatalogueManager.Exchange): 明细按商品合计, 其余行 (赠品) 记入 Gift; 返回明细行数
+        /// </summary>
+        public int InsertFromShoppingCart(Guid purchaseGuid, Guid machineGUID, string marketID, string brandID, string shopCode, Guid deliveryGuid, DateTime time)
+        {
+            object[] values = { machineGUID, marketID, string.Empty, 0, purchaseGuid, brandID ?? string.Empty, shopCode, deliveryGuid, time };
+            int lines = Execute("INSERT INTO TigerposCatalogCartData (PurchaseGuid, ProductID, Qty, Price, OPrice) " +
+                "SELECT @p4, ProductID, SUM(Qty), MAX(NewPrice), MAX(OriginPrice) " + CartLines + " GROUP BY ProductID", values);
+            if (lines == 0)
+                return 0;
+            Execute("INSERT INTO TigerposCatalogCart (PurchaseGuid, ShopCode, DeliveryGuid, Time, Qty, Amount, OrignAmount, Gift) " +
+                "SELECT @p4, @p6, @p7, @p8, SUM(Qty), SUM(NewPrice * Qty), SUM(OriginPrice * Qty), " +
+                "(SELECT IFNULL(GROUP_CONCAT(g.ProductID ORDER BY g.Sequence), '') FROM ShoppingCart g WHERE g.MachineGUID = @p0 AND g.MarketID = @p1 " +
+                "AND g.Type NOT IN ('G', 'X', 'B') AND IFNULL(g.Cancel, '') <> 'X') " + CartLines, values);
+            return lines;
         }
     }
 
