@@ -10,7 +10,7 @@ using static Tiger.EShop.Tests.TestDb;
 
 namespace Tiger.EShop.Tests
 {
-    /// <summary>The rules of TDesignManager: votes and their counts, winners, points for the authors of life photos, audits, sort indexes.
+    /// <summary>The rules of TDesignManager: votes and their counts, winners, points for the authors of life photos, audits, watches, sort indexes.
     /// Points go through CustomerLogicManager.AccountBalanceAddPoints, expected to write one AccountBalance row per call.</summary>
     public class TDesignManagerTests
     {
@@ -151,6 +151,22 @@ namespace Tiger.EShop.Tests
             Assert.True(M.PostStyleTopic(topics));                                // deleted topic: its audit cancelled
             Assert.Equal("N", Audit(topic.TopicPostGuid).Passed);
             Assert.Empty(new TopicPostTableAdapter().GetDataPublishedByTopicID(topic.TopicPostGuid));
+        }
+
+        [Fact]
+        public void Watches_OnOffAndOnAgain_OnePerMemberAndObject()
+        {
+            Guid topic = Guid.NewGuid(), design = Guid.NewGuid(), member = Guid.NewGuid();
+            Sql("INSERT INTO TopicPost (TopicPostGuid, Subject, Content, Author, CreateDate, Status) VALUES (@p0, 's', 'c', @p1, NOW(), 'Y')", topic, Guid.NewGuid());
+            Assert.True(M.WatchObject(topic, "C", member, true));
+            Assert.True(M.WatchObject(topic, "C", member, true));                 // again: still one watch
+            Assert.Single(M.GetDTWatch(topic, member));
+            Assert.True(M.WatchObject(topic, "C", member, false));
+            Assert.Empty(M.GetDTWatch(topic, member));
+            Assert.True(M.WatchObject(topic, "C", member, true));
+            Assert.True(M.WatchObject(design, "B", member, true));
+            Assert.True(M.WatchObject(design, "B", member, true));
+            Assert.Equal(new[] { topic, design }.OrderBy(g => g), M.GetWatchByCustomer(member).Watch.Select(r => r.ReferenceObjectGuid).OrderBy(g => g));
         }
 
         [Fact]

@@ -1050,7 +1050,19 @@ namespace Tiger.EShop.Entity.TDesignDSTableAdapters
         }
 
         public int DeleteCustomerWatch(Guid customerGuid, Guid objectGuid) { return Execute("DELETE FROM Watch WHERE CustomerGuid = @p0 AND ReferenceObjectGuid = @p1", customerGuid, objectGuid); }
-        public int Update(TDesignDS.WatchDataTable table) { return UpdateTable(table); }
+        /// <summary>写回关注; 新的关注若已有 (再次关注) 则改写那一条</summary>
+        public int Update(TDesignDS.WatchDataTable table)
+        {
+            int count = 0;
+            foreach (DataRow row in table.Select(null, null, DataViewRowState.Added))
+            {
+                count += Math.Sign(Execute("INSERT INTO Watch (ReferenceObjectGuid, CustomerGuid, ReferenceObjectType, CreateDate, Cancel) VALUES (@p0, @p1, @p2, @p3, @p4) " +
+                    "ON DUPLICATE KEY UPDATE ReferenceObjectType = @p2, CreateDate = @p3, Cancel = @p4", row["ReferenceObjectGuid"], row["CustomerGuid"], row["ReferenceObjectType"], row["CreateDate"], row["Cancel"]));
+                row.AcceptChanges();
+            }
+            return count + UpdateTable(table);
+        }
+
         public int Update(DataRow row) { return UpdateRows(new[] { row }); }
     }
 }

@@ -400,6 +400,7 @@ namespace Tiger.EShop.BusinessLogic
                 RemoveObjFromCache(key);
                 key = ClassKey + ".DTWatch__GetByCustomer__" + customerID.ToString();
                 RemoveObjFromCache(key);
+                RemoveObjFromCache(ClassKey + ".GetDTWatchByForumAndStyleOnHand");
                 if (objectType == "B")
                 {
                     key = ClassKeyDS + ".GetDSDesignsByWatch__D__" + customerID.ToString();
