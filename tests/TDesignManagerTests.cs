@@ -176,7 +176,9 @@ namespace Tiger.EShop.Tests
             Sql("INSERT INTO TopicPost (TopicPostGuid, Subject, Content, ReferenceStyle, Author, CreateDate, Status) VALUES (@p0, 's', 'c', 'S9', @p1, NOW(), 'Y')", topic, Guid.NewGuid());
             Sql("INSERT INTO ObjectAudit (ReferenceObjectGuid, ReferenceObjectType, CreateDate, Passed) VALUES (@p0, 'C', NOW(), 'Y')", topic);
 
+            Assert.Empty(M.GetSortValue(topic).ObjectSortIndex);
             Assert.True(M.UpdateObjectSortIndex(topic, 5, 9, 3));
+            Assert.Equal(9, M.GetSortValue(topic).ObjectSortIndex.Single().Value);
             Assert.Equal("S9", Scalar("SELECT ReferenceStyle FROM TopicPost WHERE TopicPostGuid = @p0", topic));
             Assert.True(M.UpdateObjectSortIndex(topic, 4, 1, -2));                // updated, not added
             TDesignDS.ObjectSortIndexRow index = M.GetSortValue(topic).ObjectSortIndex.Single();

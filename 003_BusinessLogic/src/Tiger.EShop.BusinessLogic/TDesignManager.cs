@@ -330,6 +330,7 @@ namespace Tiger.EShop.BusinessLogic
                 dt.AcceptChanges();
                 String key = ClassKey + ".DTObjectSortIndex__Get__" + objcetID.ToString();
                 RemoveObjFromCache(key);
+                RemoveObjFromCache(ClassKeyDS + ".GetSortValue__" + objcetID.ToString());
             }
             if (adddate < 0)
     {
