@@ -137,6 +137,15 @@ namespace Tiger.EShop.Tests
             Assert.True(M.PostComment(comments));                                 // comment: passed at once
             Assert.Equal("D/Y", Audit(comment.CommentGuid).ReferenceObjectType + "/" + Audit(comment.CommentGuid).Passed);
 
+            Guid group = Guid.NewGuid(), groupPhoto = Guid.NewGuid();
+            Sql("INSERT INTO StyleLifePhoto (LifePhotoGuid, AuthorGUID, CreateDate, Status, StyleGroupID) VALUES (@p0, @p1, NOW(), 'Y', @p2)", groupPhoto, customer, group);
+            TDesignDS.StyleLifePhotoDataTable photos = new TDesignDS.StyleLifePhotoDataTable();
+            TDesignDS.StyleLifePhotoRow photo = photos.NewStyleLifePhotoRow();
+            photo.LifePhotoGuid = Guid.NewGuid(); photo.AuthorGUID = customer; photo.CreateDate = DateTime.Now; photo.Status = "Y"; photo.StyleGroupID = group;
+            photos.AddStyleLifePhotoRow(photo);
+            Assert.True(M.PostLifePhoto(photos, "NOCONFIG"));                     // life photo: it and the photos of its style group wait for the audit
+            Assert.Equal("G/N G/N", string.Join(" ", new[] { photo.LifePhotoGuid, groupPhoto }.Select(g => Audit(g).ReferenceObjectType + "/" + Audit(g).Passed)));
+
             TDesignDS.TopicPostDataTable topics = new TDesignDS.TopicPostDataTable();
             TDesignDS.TopicPostRow topic = topics.NewTopicPostRow();
             topic.TopicPostGuid = Guid.NewGuid(); topic.Subject = "s"; topic.Content = "please <b>"; topic.Author = customer; topic.CreateDate = DateTime.Now; topic.Status = "Y";
