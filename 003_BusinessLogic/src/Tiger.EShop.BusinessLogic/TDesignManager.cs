@@ -330,6 +330,7 @@ namespace Tiger.EShop.BusinessLogic
                 dt.AcceptChanges();
                 String key = ClassKey + ".DTObjectSortIndex__Get__" + objcetID.ToString();
                 RemoveObjFromCache(key);
+                RemoveObjFromCache(ClassKeyDS + ".GetSortValue__" + objcetID.ToString());
             }
             if (adddate < 0)
     {
@@ -400,6 +401,7 @@ namespace Tiger.EShop.BusinessLogic
                 RemoveObjFromCache(key);
                 key = ClassKey + ".DTWatch__GetByCustomer__" + customerID.ToString();
                 RemoveObjFromCache(key);
+                RemoveObjFromCache(ClassKey + ".GetDTWatchByForumAndStyleOnHand");
                 if (objectType == "B")
                 {
                     key = ClassKeyDS + ".GetDSDesignsByWatch__D__" + customerID.ToString();
