@@ -102,7 +102,7 @@ namespace Tiger.EShop.Tests
             photo.Status = "Y"; photo["Selected"] = DBNull.Value;
             Assert.True(M.SaveDTStyleLifePhoto(photos, market, true));            // diploid: 300 for the upload, the pick doubled
             Assert.Equal("-70:-10.00 -72:-20.00 -72:-40.00 70:10.00 72:20.00 74:300.00", points());
-            Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM AccountBalance WHERE CustomerGUID = @p0 AND (Market <> @p1 OR Kind <> '02')", author, market)));
+            Assert.Equal(0L, Convert.ToInt64(Sql("SELECT COUNT(*) FROM AccountBalance WHERE CustomerGUID = @p0 AND (Market <> @p1 OR Kind <> '02')", author, market)));
 
             photo.Title = "t";
             Assert.True(M.SaveDTStyleLifePhoto(photos, "NOCONFIG"));             // a market without points: none
@@ -188,11 +188,11 @@ namespace Tiger.EShop.Tests
             Assert.Empty(M.GetSortValue(topic).ObjectSortIndex);
             Assert.True(M.UpdateObjectSortIndex(topic, 5, 9, 3));
             Assert.Equal(9, M.GetSortValue(topic).ObjectSortIndex.Single().Value);
-            Assert.Equal("S9", Scalar("SELECT ReferenceStyle FROM TopicPost WHERE TopicPostGuid = @p0", topic));
+            Assert.Equal("S9", Sql("SELECT ReferenceStyle FROM TopicPost WHERE TopicPostGuid = @p0", topic));
             Assert.True(M.UpdateObjectSortIndex(topic, 4, 1, -2));                // updated, not added
             TDesignDS.ObjectSortIndexRow index = M.GetSortValue(topic).ObjectSortIndex.Single();
             Assert.Equal(new[] { 4, 1, -2 }, new[] { index.Index, index.Value, index.AddDate });
-            Assert.Equal("", Scalar("SELECT ReferenceStyle FROM TopicPost WHERE TopicPostGuid = @p0", topic));
+            Assert.Equal("", Sql("SELECT ReferenceStyle FROM TopicPost WHERE TopicPostGuid = @p0", topic));
         }
     }
 
