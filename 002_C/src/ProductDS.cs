@@ -293,7 +293,7 @@ namespace Tiger.EShop.Entity
         /// <summary>推荐商品 (按客户资料排名)</summary>
         public class FavorDataTable : EntityTable<FavorRow>
         {
-            public FavorDataTable() : base("Favor", "MarketID StyleID ColorID Place Rank:int Sex CityID:int") { }
+            public FavorDataTable() : base("Favor", "MarketID StyleID ColorID Place:short Rank:int Sex CityID:int") { }
         }
 
         public class FavorRow : EntityRow
@@ -301,7 +301,7 @@ namespace Tiger.EShop.Entity
             internal FavorRow(DataRowBuilder builder) : base(builder) { }
             public string StyleID { get { return Get<string>("StyleID"); } set { this["StyleID"] = value; } }
             public string ColorID { get { return Get<string>("ColorID"); } set { this["ColorID"] = value; } }
-            public string Place { get { return Get<string>("Place"); } set { this["Place"] = value; } }
+            public short Place { get { return Get<short>("Place"); } set { this["Place"] = value; } }
             public int Rank { get { return Get<int>("Rank"); } set { this["Rank"] = value; } }
             public ColorsInEshopRow ColorsInEshopRowParent { get { return (ColorsInEshopRow)GetParentRow("FK_ColorsInEshop_Favor"); } }
         }

@@ -5,6 +5,7 @@ using System.Web;
 using System.Web.Services;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
+using InventoryDSTableAdapters = Tiger.EShop.Entity.InventoryDSTableAdapters;
 using System.Text;
 using Tiger.Common;
 using Tiger.EShop.Controller.NormalController.ServiceController;

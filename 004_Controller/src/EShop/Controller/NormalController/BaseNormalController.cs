@@ -25,6 +25,16 @@ namespace Tiger.EShop.Controller.NormalController
         }
         #endregion
 
+        private static readonly CacheEntity _cache = new CacheEntity();
+
+        /// <summary>
+        /// 控制器共用的缓存
+        /// </summary>
+        protected CacheEntity Cache
+        {
+            get { return _cache; }
+        }
+
         /// <summary>
         /// 控制器的运行标识, 用于缓存 key
         /// </summary>

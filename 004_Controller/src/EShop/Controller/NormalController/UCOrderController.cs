@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
+using AddressDSTableAdapters = Tiger.EShop.Entity.AddressDSTableAdapters;
+using ContactDSTableAdapters = Tiger.EShop.Entity.ContactDSTableAdapters;
+using ReceiverDSTableAdapters = Tiger.EShop.Entity.ReceiverDSTableAdapters;
+using OrderDSTableAdapters = Tiger.EShop.Entity.OrderDSTableAdapters;
 
 namespace Tiger.EShop.Controller.NormalController
 {
