@@ -17,6 +17,14 @@ namespace Tiger.EShop.Tests
             return (context.Response.StatusCode, output.ToString());
         }
 
+        /// <summary>Reads a DataSet that the handler answered as XML into a new T.</summary>
+        internal static T Xml<T>(string text) where T : System.Data.DataSet, new()
+        {
+            T ds = new T();
+            ds.ReadXml(new StringReader(text));
+            return ds;
+        }
+
         [Fact]
         public void UnknownControllerMethodOrParameter_Answers400()
         {
