@@ -15,7 +15,7 @@ using Tiger.EShop.Controller.NormalController;
 namespace Tiger.EShop.Web
 {
     /// <summary>
-    /// 站点入口: EShop.ashx?controller=类名&amp;method=公共方法&amp;参数名=值...
+    /// 站点入口: EShop.ashx?controller=类名&amp;method=公共方法&amp;参数名=值... (先要 Init 的控制器: init.参数名=值)
     /// 控制器只通过 NormalControllerFactory 创建 (market, lang, customer, promotion 为其设置), 如同页面所做
     /// </summary>
     public class EShopHandler : IHttpHandler, IRequiresSessionState
@@ -57,23 +57,28 @@ namespace Tiger.EShop.Web
             if (type == null)
                 throw new ArgumentException("unknown controller: " + controllerName);
 
-            string[] given = query.AllKeys.Where(k => k != null && !SettingNames.Contains(k)).ToArray();
-            MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).FirstOrDefault(m =>
-                (m.Name == methodName || m.Name == "get_" + methodName) && m.DeclaringType != typeof(object)
-                && m.GetParameters().Where(p => !p.IsOut).Select(p => p.Name).OrderBy(n => n).SequenceEqual(given.OrderBy(n => n)));
+            string[] keys = query.AllKeys.Where(k => k != null && !SettingNames.Contains(k)).ToArray();
+            string[] given = keys.Where(k => k != "init" && !k.StartsWith("init.")).ToArray();
+            MethodInfo method = Find(type, new[] { methodName, "get_" + methodName }, given);
             if (method == null)
                 throw new ArgumentException("no public method " + methodName + " of " + controllerName + " takes (" + string.Join(", ", given) + ")");
+            object[] args = Arguments(method, query, "");
 
-            ParameterInfo[] parameters = method.GetParameters();
-            object[] args = new object[parameters.Length];
-            for (int i = 0; i < parameters.Length; i++)
+            // 页面先调用 Init 再调用其他方法: init.参数名=值 (无参数的 Init: init)
+            string[] initGiven = keys.Where(k => k.StartsWith("init.")).Select(k => k.Substring(5)).ToArray();
+            MethodInfo init = null;
+            if (initGiven.Length > 0 || keys.Contains("init"))
             {
-                if (!parameters[i].IsOut)
-                    args[i] = Parse(query[parameters[i].Name], parameters[i].ParameterType);
+                init = Find(type, new[] { "Init" }, initGiven);
+                if (init == null)
+                    throw new ArgumentException("no Init of " + controllerName + " takes (" + string.Join(", ", initGiven) + ")");
             }
 
             using (INormalControllerSettings controller = Create(type, query))
             {
+                if (init != null)
+                    init.Invoke(controller, Arguments(init, query, "init."));
+                ParameterInfo[] parameters = method.GetParameters();
                 StringBuilder answer = new StringBuilder(Format(method.Invoke(controller, args)));
                 for (int i = 0; i < parameters.Length; i++)
                 {
@@ -82,6 +87,28 @@ namespace Tiger.EShop.Web
                 }
                 return answer.ToString();
             }
+        }
+
+        /// <summary>
+        /// 名称之一、且 (非 out 的) 参数名恰为给出的参数名的公共方法
+        /// </summary>
+        private static MethodInfo Find(Type type, string[] names, string[] given)
+        {
+            return type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).FirstOrDefault(m =>
+                names.Contains(m.Name) && m.DeclaringType != typeof(object)
+                && m.GetParameters().Where(p => !p.IsOut).Select(p => p.Name).OrderBy(n => n).SequenceEqual(given.OrderBy(n => n)));
+        }
+
+        private static object[] Arguments(MethodInfo method, NameValueCollection query, string prefix)
+        {
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] args = new object[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                if (!parameters[i].IsOut)
+                    args[i] = Parse(query[prefix + parameters[i].Name], parameters[i].ParameterType);
+            }
+            return args;
         }
 
         /// <summary>
