@@ -6,6 +6,8 @@ using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
 using Xunit;
 
+using static Tiger.EShop.Tests.TestDb;
+
 namespace Tiger.EShop.Tests
 {
     /// <summary>The rules of AddressLogicManager, ContactLogicManager, ReceiverManager and ShopLogicManager that jobs rest on.</summary>
@@ -13,29 +15,7 @@ namespace Tiger.EShop.Tests
     {
         private static readonly Random random = new Random();
 
-        private static void Sql(string sql, params object[] values)
-        {
-            using (MySqlConnection connection = new MySqlConnection(ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"].ConnectionString))
-            {
-                connection.Open();
-                MySqlCommand cmd = new MySqlCommand(sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                cmd.ExecuteNonQuery();
-            }
-        }
 
-        private static object Scalar(string sql, params object[] values)
-        {
-            using (MySqlConnection connection = new MySqlConnection(ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"].ConnectionString))
-            {
-                connection.Open();
-                MySqlCommand cmd = new MySqlCommand(sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                return cmd.ExecuteScalar();
-            }
-        }
 
         /// <summary>A new country, province, city and district; returns the city and district ids.</summary>
         private static int[] NewPlace()
@@ -88,7 +68,7 @@ namespace Tiger.EShop.Tests
             again.ReadXml(new System.IO.StringReader(ds.GetXml()));
             again.Address[0].DetailAddress = "南京路 2 号";
             AddressLogicManager.Instance.SaveAddressDS(again);
-            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM Address WHERE AddressID = @p0", id)));
+            Assert.Equal(1L, Convert.ToInt64(Sql("SELECT COUNT(*) FROM Address WHERE AddressID = @p0", id)));
 
             AddressDS read = AddressLogicManager.Instance.GetAddressDSByAddressGUID(id);
             AddressDS.AddressRow row = read.Address.FindByAddressID(id);

@@ -6,6 +6,8 @@ using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
 using Xunit;
 
+using static Tiger.EShop.Tests.TestDb;
+
 namespace Tiger.EShop.Tests
 {
     /// <summary>CustomerLogicManager: points and e-money with their balances, locking, WWS cards and the student card audit states, levels.</summary>
@@ -13,17 +15,6 @@ namespace Tiger.EShop.Tests
     {
         private static CustomerLogicManager Manager { get { return CustomerLogicManager.Instance; } }
 
-        private static void Sql(string sql, params object[] values)
-        {
-            using (MySqlConnection connection = new MySqlConnection(ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"].ConnectionString))
-            {
-                connection.Open();
-                MySqlCommand cmd = new MySqlCommand(sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                cmd.ExecuteNonQuery();
-            }
-        }
 
         private static string NewMarket() { return "M" + Guid.NewGuid().ToString("N").Substring(0, 8); }
 

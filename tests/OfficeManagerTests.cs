@@ -6,6 +6,8 @@ using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
 using Xunit;
 
+using static Tiger.EShop.Tests.TestDb;
+
 namespace Tiger.EShop.Tests
 {
     /// <summary>The office and service managers' rules: transfers and picking, surveys, questionnaires, online reception, sales transactions, e-catalogue.</summary>
@@ -16,18 +18,6 @@ namespace Tiger.EShop.Tests
             return prefix + Guid.NewGuid().ToString("N").Substring(0, length - prefix.Length);
         }
 
-        private static void Sql(string sql, params object[] values)
-        {
-            string cs = ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"].ConnectionString;
-            using (var connection = new MySqlConnection(cs))
-            {
-                connection.Open();
-                var cmd = new MySqlCommand("SET SESSION sql_mode = ''; " + sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                cmd.ExecuteNonQuery();
-            }
-        }
 
         // PocketEShopOfficeManager
 

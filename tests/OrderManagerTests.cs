@@ -6,6 +6,8 @@ using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
 using Xunit;
 
+using static Tiger.EShop.Tests.TestDb;
+
 namespace Tiger.EShop.Tests
 {
     /// <summary>The rules of OrderManager, ShoppingCartManager, ComparingCartManager and ExpressProviderManager on MariaDB (loaded by setup-db.sh).</summary>
@@ -16,18 +18,6 @@ namespace Tiger.EShop.Tests
             return (prefix + Guid.NewGuid().ToString("N").ToUpper()).Substring(0, length);
         }
 
-        private static object Sql(string sql, params object[] values)
-        {
-            string cs = ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"].ConnectionString;
-            using (MySqlConnection connection = new MySqlConnection(cs))
-            using (MySqlCommand cmd = new MySqlCommand(sql, connection))
-            {
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                connection.Open();
-                return cmd.ExecuteScalar();
-            }
-        }
 
         /// <summary>A product (SKU = style of 11 + size of 4) with a price in CN and stock in the system inventory.</summary>
         private static string Product(decimal oriPrice, decimal curPrice, int onHand)

@@ -8,23 +8,13 @@ using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
 using Xunit;
 
+using static Tiger.EShop.Tests.TestDb;
+
 namespace Tiger.EShop.Tests
 {
     /// <summary>ProductManager: the rules its jobs rest on (on hand and stock control, level prices, packages, splitting, new arrivals).</summary>
     public class ProductManagerTests
     {
-        private static void Sql(string sql, params object[] values)
-        {
-            string cs = ConfigurationManager.ConnectionStrings["Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString"].ConnectionString;
-            using (MySqlConnection connection = new MySqlConnection(cs))
-            {
-                connection.Open();
-                MySqlCommand cmd = new MySqlCommand(sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                cmd.ExecuteNonQuery();
-            }
-        }
 
         /// <summary>a new id of the given length (a style is 11 characters)</summary>
         private static string NewID(int length)

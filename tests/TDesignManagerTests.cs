@@ -17,14 +17,6 @@ namespace Tiger.EShop.Tests
         private static readonly Guid Empty = Guid.Empty;
         private static TDesignManager M { get { return TDesignManager.Instance; } }
 
-        /// <summary>Drops a manager's caches (whole-table ones may have been filled before this test's rows went in).</summary>
-        private static void Evict(string classID)
-        {
-            foreach (DictionaryEntry e in System.Web.HttpRuntime.Cache.Cast<DictionaryEntry>().ToList())
-                if (e.Key.ToString().Contains("." + classID))
-                    System.Web.HttpRuntime.Cache.Remove(e.Key.ToString());
-        }
-
         private static TDesignDS.ObjectAuditRow Audit(Guid id) { return new ObjectAuditTableAdapter().GetDataByObjectID(id).SingleOrDefault(); }
 
         [Fact]

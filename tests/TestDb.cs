@@ -36,7 +36,7 @@ namespace Tiger.EShop.Tests
         internal static void Evict(string classID)
         {
             foreach (DictionaryEntry e in HttpRuntime.Cache.Cast<DictionaryEntry>().ToList())
-                if (e.Key.ToString().Contains("." + classID + "."))
+                if (e.Key.ToString().Contains("." + classID))
                     HttpRuntime.Cache.Remove(e.Key.ToString());
         }
     }
