@@ -730,7 +730,7 @@ namespace Tiger.EShop.Entity.TDesignDSTableAdapters
     {
         public TDesignDS.DesignWinnerDataTable GetData()
         {
-            return Query<TDesignDS.DesignWinnerDataTable>("SELECT w.*, c.Description FROM DesignWinner w LEFT JOIN DesignCampaign c ON c.ID = w.ID ORDER BY w.ID DESC, w.Date DESC");
+            return Query<TDesignDS.DesignWinnerDataTable>("SELECT w.*, IFNULL(c.Description, '') AS Description FROM DesignWinner w LEFT JOIN DesignCampaign c ON c.ID = w.ID ORDER BY w.ID DESC, w.Date DESC");
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
@@ -37,6 +38,18 @@ namespace Tiger.EShop.Controller
                     bitmap.Save(target, FormatOf(target));
                 }
             }
+        }
+
+        /// <summary>
+        /// 上传文件夹 (appSettings 的 UploadFolder, 相对路径以站点目录为准) 中的文件: 页面给出的文件名为其中的相对路径
+        /// </summary>
+        public static string UploadFile(string fileName)
+        {
+            string folder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["UploadFolder"] ?? ""));
+            string path = Path.GetFullPath(Path.Combine(folder, fileName.TrimStart('/', '\\')));
+            if (!path.StartsWith(folder.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar))
+                throw new ArgumentException("not in the upload folder: " + fileName);
+            return path;
         }
 
         private static ImageFormat FormatOf(string fileName)

@@ -15,7 +15,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
             QuestionnaireDS dsQuestionnaireResult = QuestionnaireLogicManager.Instance.GetDSQuestionnaireResult(PURPOSE);
 
             // Get TDesignDS.ObjectAuditDataTable
-            TDesignDS.ObjectAuditDataTable dtObjectAudit = TDesignManager.Instance.GetDTObjectAudit(PURPOSE);
+            TDesignDS.ObjectAuditDataTable dtObjectAudit = TDesignManager.Instance.GetDTObjectAudit("P"); // 页面调查结果审核时的类型为 P (TDesignManager.ConfirmPageSubmit)
 
             // build UCPageSurveyListDS
             UCPageSurveyListDS ucPageSurveyListDS = new UCPageSurveyListDS();

@@ -52,6 +52,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
         {
 
             ImageEditor editor = new ImageEditor();   
+            sourceLifePhotofileName = ImageEditor.UploadFile(sourceLifePhotofileName);
             editor.Edit(sourceLifePhotofileName, sourceLifePhotofileName.Replace(".jpg", "_0.jpg"), 40, 30, false);
             editor.Edit(sourceLifePhotofileName, sourceLifePhotofileName.Replace(".jpg", "_1.jpg"), 80, 60, false);
             editor.Edit(sourceLifePhotofileName, sourceLifePhotofileName.Replace(".jpg", "_2.jpg"), 100, 75, false);

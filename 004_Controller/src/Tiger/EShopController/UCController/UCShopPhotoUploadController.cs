@@ -28,6 +28,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
         public void GenPreviewPhotos(string sourceLifePhotofileName)
         {
             ImageEditor ie = new ImageEditor();
+            sourceLifePhotofileName = ImageEditor.UploadFile(sourceLifePhotofileName);
             
             //SHOP_THUMBNAIL_BIG_WIDTH：192；SHOP_THUMBNAIL_BIG_HEIGHT：144
             ie.Edit(sourceLifePhotofileName, sourceLifePhotofileName.Replace(".jpg", "_1.jpg"),  80,  60, false);

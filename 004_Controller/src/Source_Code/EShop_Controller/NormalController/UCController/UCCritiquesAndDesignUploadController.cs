@@ -75,6 +75,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
         public void GenPreviewPhotos(string sourceLifePhotofileName, bool isThumbFile)
         {
             ImageEditor ie = new ImageEditor();
+            sourceLifePhotofileName = ImageEditor.UploadFile(sourceLifePhotofileName);
             if (isThumbFile)
             {
                 sourceLifePhotofileName = System.IO.Path.ChangeExtension(sourceLifePhotofileName, ".gif");

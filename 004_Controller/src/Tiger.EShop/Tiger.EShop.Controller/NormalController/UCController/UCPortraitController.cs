@@ -19,6 +19,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
         public void GenPreviewPortrait(string sourcePortraitFileName)
         {
             ImageEditor ie = new ImageEditor();
+            sourcePortraitFileName = ImageEditor.UploadFile(sourcePortraitFileName);
 
             string extension = sourcePortraitFileName.Substring(sourcePortraitFileName.LastIndexOf(".") + 1);
 
