@@ -711,7 +711,7 @@ namespace Tiger.EShop.Tests
             Guid selected = G(), first = G();
             ShopPhoto(G(), shop, "N");
             ShopPhoto(selected, shop, "Y");
-            ShopPhoto(first, plain, "N");
+            ShopPhoto(first, plain, null);
             Fresh();
             Assert.Equal(selected, Ds("controller=UCAlsoCanBuyAtController&method=GetShopPhotoSelected&shopID=" + shop).ShopPhoto.Single().ShopPhotoGuid);
             Assert.Equal(first, Ds("controller=UCAlsoCanBuyAtController&method=GetShopPhotoSelected&shopID=" + plain).ShopPhoto.Single().ShopPhotoGuid);

@@ -891,7 +891,8 @@ namespace Tiger.EShop.Entity.TDesignDSTableAdapters
     /// <summary>门店照片</summary>
     public class ShopPhotoTableAdapter : EntityTableAdapter
     {
-        public TDesignDS.ShopPhotoDataTable GetDataByPublished() { return Query<TDesignDS.ShopPhotoDataTable>("SELECT * FROM ShopPhoto s WHERE " + Sql.Published("s.ShopPhotoGuid", "s.Status") + " ORDER BY s.CreateDate DESC"); }
+        /// <summary>已发布的门店照片, 新近的在前; 未标记 Selected 的为 N</summary>
+        public TDesignDS.ShopPhotoDataTable GetDataByPublished() { return Query<TDesignDS.ShopPhotoDataTable>("SELECT s.ShopPhotoGuid, s.ShopID, s.AuthorGUID, s.CreateDate, s.Status, IFNULL(s.Selected, 'N') AS Selected, s.Title, s.Description FROM ShopPhoto s WHERE " + Sql.Published("s.ShopPhotoGuid", "s.Status") + " ORDER BY s.CreateDate DESC"); }
         public TDesignDS.ShopPhotoDataTable GetDataByShopPhotoGuid(Guid shopPhotoGuid) { return Query<TDesignDS.ShopPhotoDataTable>("SELECT * FROM ShopPhoto WHERE ShopPhotoGuid = @p0", shopPhotoGuid); }
         public int FillByAuditData(TDesignDS.ShopPhotoDataTable table, string only7days) { return FillTable(table, "SELECT * FROM ShopPhoto s WHERE " + Sql.Audited("s.ShopPhotoGuid", "@p0"), only7days); }
         public int FillByAuditByDate(TDesignDS.ShopPhotoDataTable table, DateTime from, DateTime to) { return FillTable(table, "SELECT * FROM ShopPhoto s WHERE " + Sql.AuditedBetween("s.ShopPhotoGuid", "@p0", "@p1"), from, to); }
