@@ -152,6 +152,14 @@ namespace Tiger.EShop.Web
                     return Enum.Parse(type, text, true);
                 if (type == typeof(List<string>))
                     return text.Split(',').ToList();
+                // 字典: 键=值, 以逗号分开 (如 SortedDictionary<string, string>)
+                if (type.IsGenericType && typeof(IDictionary).IsAssignableFrom(type))
+                {
+                    IDictionary dictionary = (IDictionary)Activator.CreateInstance(type);
+                    foreach (string item in text.Split(','))
+                        dictionary[Parse(item.Substring(0, item.IndexOf('=')), type.GetGenericArguments()[0])] = Parse(item.Substring(item.IndexOf('=') + 1), type.GetGenericArguments()[1]);
+                    return dictionary;
+                }
                 if (type.IsArray)
                 {
                     string[] items = text.Split(',');
@@ -172,6 +180,10 @@ namespace Tiger.EShop.Web
                     table.ReadXml(new StringReader(text));
                     return table;
                 }
+                // 其他的类: 其构造函数的参数, 以 | 分开 (如 SCMailController.ActiveMailItem)
+                ConstructorInfo constructor = type.GetConstructors().FirstOrDefault(c => text.Contains("|") && c.GetParameters().Length == text.Split('|').Length);
+                if (constructor != null)
+                    return constructor.Invoke(constructor.GetParameters().Select((p, i) => Parse(text.Split('|')[i], p.ParameterType)).ToArray());
                 return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
             }
             catch (Exception e) when (!(e is ArgumentException))
