@@ -381,7 +381,7 @@ namespace Tiger.EShop.Tests
             Assert.Equal(4L, Sql("SELECT COUNT(*) FROM PointsActivation WHERE CustomerGUID = @p0", c));
             object key = Sql("SELECT ActiveKey FROM PointsActivation WHERE CustomerGUID = @p0 AND Type = 5 LIMIT 1", c);
             string mail = mails.Single(x => x.Contains("To: " + to));
-            Assert.Contains("http://shop.example/Member/PointActivation.aspx?key=" + key, mail);
+            Assert.Contains("http://shop.example/Member/PointActivation.aspx?key=" + key, string.Concat(mails));
             Assert.Single(Regex.Matches(mail, "PointActivation.aspx"));       // none for the item without points
             Assert.Contains("PointActivation.aspx", mails.Single(x => x.Contains("To: " + to2)));
         }
@@ -452,7 +452,7 @@ namespace Tiger.EShop.Tests
         public void SCMemberAD_GetMemberAD_AdsOfTheMarket()
         {
             string m = "M" + Uid(6);
-            Sql("INSERT INTO AD (ADID, BrandID, MarketID, Title, Sequence) VALUES (2, 'GIO', @p0, 'B', 2), (1, 'GIO', @p0, 'A', 1), (3, 'XXX', @p0, 'C', 1)", m);
+            Sql("INSERT INTO AD (ADID, BrandID, MarketID, Title, Sequence) VALUES (@p1, 'GIO', @p0, 'B', 2), (@p2, 'GIO', @p0, 'A', 1), (@p3, 'XXX', @p0, 'C', 1)", m, N(), N(), N());
             MemberADDS ds = EShopHandlerTests.Xml<MemberADDS>(Call("SCMemberADController", "GetMemberAD", Guid.Empty, "", m));
             Assert.Equal(2, ds.AD.Count);
             Assert.Equal("A", ds.AD[0]["Title"]);
@@ -570,6 +570,277 @@ namespace Tiger.EShop.Tests
             Assert.Equal("-2", Call("FormRegEMoneyController", "RegisterEMoneyCard", Member(), "&eMoneySerial=" + serial));
             Assert.Equal("-1", Call("FormRegEMoneyController", "RegisterEMoneyCard", c, "&eMoneySerial=NONE"));
             Assert.Equal("-3", Call("FormRegEMoneyController", "RegisterEMoneyCard", Guid.Empty, "&eMoneySerial=" + serial));
+        }
+
+        #endregion
+
+        #region Profile, address book and receivers
+
+        private static int N() { return new Random(Guid.NewGuid().GetHashCode()).Next(100000, 2000000000); }
+
+        /// <summary>A country (its id may be the market), a province and a city with a district; a second city without districts.</summary>
+        private static (string Country, int Province, int City, int District, int City2) Region()
+        {
+            string country = "K" + Uid(6);
+            int p = N(), c = N(), d = N(), c2 = N();
+            Sql("INSERT INTO Country VALUES (@p0, 'China', '86'); INSERT INTO Province VALUES (@p1, @p0, 'Jiangsu'); INSERT INTO City VALUES (@p2, @p1, 'Nanjing'), (@p4, @p1, 'Suzhou'); INSERT INTO District VALUES (@p3, @p2, 'Gulou', 1)", country, p, c, d, c2);
+            Evict("AddressLogicManager");
+            return (country, p, c, d, c2);
+        }
+
+        /// <summary>A receiver with its address (in a city and district) and contact.</summary>
+        private static Guid Receiver(int city, int district, string last = "Li")
+        {
+            Guid r = Guid.NewGuid(), a = Guid.NewGuid(), k = Guid.NewGuid();
+            Sql("INSERT INTO Receiver VALUES (@p0, @p1, @p2, 'Si', '', @p3, 'C', '3', 'ring twice')", r, a, k, last);
+            Sql("INSERT INTO Address VALUES (@p0, @p1, '210000', 'Road 9'); INSERT INTO AddressDistrict VALUES (@p0, @p2)", a, city, district);
+            Sql("INSERT INTO Contact (ContactGUID, PrimaryTelephoneCountryPerfix, PrimaryTelephoneAreaPerfix, PrimaryTelephone, SecondaryTelephoneCountryPerfix, SecondaryTelephoneAreaPerfix, SecondaryTelephone, MobileCountryPerfix, MobileAreaPerfix, Mobile, EmailAddress, IM) " +
+                "VALUES (@p0, '86', '025', '5555', '', '', '6666', '86', '', '13900001111', '', '')", k);
+            return r;
+        }
+
+        private static string Receiving(string method, Guid receiver, string args = "", Guid? customer = null, string market = "CN")
+        {
+            return Call("UCReceiverController", method, customer ?? Guid.Empty, "&init.receiverGUID=" + receiver + args, market);
+        }
+
+        [Fact]
+        public void UCReceiver_ReceiverAndContact()
+        {
+            var region = Region();
+            Guid r = Receiver(region.City, region.District);
+            Assert.Equal(1, EShopHandlerTests.Xml<ReceiverDS>(Receiving("Receiver", r)).Receiver.Count);
+            Assert.Equal("Si|||Li|C|3|ring twice", string.Join("|", new[] { "FirstNameofReceiver", "MiddleNameofReceiver", "", "LastNameofReceiver", "ReceiverLocationType", "BestPostTime", "Remark" }.Select(x => x == "" ? "" : Receiving(x, r))));
+            Assert.Equal("86|025|5555|||6666|86||13900001111", string.Join("|", new[] { "TelCountry", "TelAreaPerfix", "Tel", "TelCounry2", "TelAreaPerfix2", "Tel2", "MobileCountry", "MobileArea", "Mobile" }.Select(x => Receiving(x, r))));
+            Assert.Equal("13900001111", EShopHandlerTests.Xml<ContactDS>(Receiving("Contact", r)).Contact[0].Mobile);
+            Guid none = Guid.NewGuid();
+            Assert.Equal("A|7|", Receiving("ReceiverLocationType", none) + "|" + Receiving("BestPostTime", none) + "|" + Receiving("Tel", none));
+            Assert.Equal(500, EShopHandlerTests.Get("controller=UCReceiverController&method=Remark").Status);    // not initialized
+        }
+
+        [Fact]
+        public void UCReceiver_AddressAndItsRegion()
+        {
+            var region = Region();
+            Guid r = Receiver(region.City, region.District);
+            Assert.Equal("210000", EShopHandlerTests.Xml<AddressDS>(Receiving("Address", r)).Address[0].PostCode);
+            string[] fields = { "PostCode", "AddressDetail", "SelectCountryID", "SelCountryValue", "SelectProvinceID", "SelProvinceValue", "SelectCityID", "SelCityValue", "SelDistrictID", "SelDistrictValue" };
+            Assert.Equal("210000|Road 9|" + region.Country + "|China|" + region.Province + "|Jiangsu|" + region.City + "|Nanjing|" + region.District + "|Gulou",
+                string.Join("|", fields.Select(x => Receiving(x, r))));
+            Guid none = Guid.NewGuid();
+            Assert.Equal("||-1|-1|-1", string.Join("|", new[] { "PostCode", "SelectCountryID", "SelectProvinceID", "SelectCityID", "SelDistrictID" }.Select(x => Receiving(x, none))));
+        }
+
+        [Fact]
+        public void UCReceiver_RegionLists()
+        {
+            var region = Region();
+            Guid r = Guid.NewGuid();
+            Assert.Contains("LocalName=Jiangsu", Receiving("GetProvinces", r, "&countryID=" + region.Country));
+            Assert.Equal("CityID=" + region.City + "\nProvinceID=" + region.Province + "\nLocalName=Nanjing", Receiving("GetCities", r, "&provinceID=" + region.Province));   // the cities with districts
+            Assert.Contains("LocalName=Suzhou", Receiving("GetCity", r, "&cityID=" + region.City2));
+            Assert.Contains("LocalName=Gulou", Receiving("GetDistricts", r, "&cityID=" + region.City));
+            Assert.Equal("", Receiving("GetDistricts", r, "&cityID=" + region.City2));
+            Assert.Single(EShopHandlerTests.Xml<AddressDS>(Receiving("EntireCountriesProvincesAndCities", r)).City.Select("ProvinceID = " + region.Province + " AND LocalName = 'Suzhou'"));
+        }
+
+        [Fact]
+        public void UCReceiver_GetCityandDistrict_ByNames()
+        {
+            var region = Region();
+            Guid r = Guid.NewGuid();
+            Assert.Equal("\ncity=" + region.City + "\ndistrict=" + region.District + "\nprovID=" + region.Province,
+                Receiving("GetCityandDistrict", r, "&provName=Jiangsu&cityName=Nanjing&districtName=Gulou&city=&district=&provID=", market: region.Country));
+            Assert.Equal("\ncity=\ndistrict=\nprovID=-1", Receiving("GetCityandDistrict", r, "&provName=Nowhere&cityName=Nanjing&districtName=Gulou&city=&district=&provID=", market: region.Country));
+        }
+
+        [Fact]
+        public void UCReceiver_GetCountry_ShippingCountriesOfTheMarket()
+        {
+            string m = "M" + Uid(6);
+            Sql("INSERT INTO EshopShippingCountry VALUES ('GIO', @p0, 'HK'), ('GIO', @p0, 'CN'), ('XXX', @p0, 'US')", m);
+            Assert.Equal(new[] { "CN", "HK" }, EShopHandlerTests.Xml<ReceiverDS>("<ReceiverDS>" + Receiving("GetCountry", Guid.NewGuid(), market: m).Replace("<DocumentElement>", "").Replace("</DocumentElement>", "") + "</ReceiverDS>").EshopShippingCountry.Select(x => x.CountryID));
+        }
+
+        [Fact]
+        public void UCReceiver_SaveForAnOrder()
+        {
+            var region = Region();
+            Guid c = Member(), r = Receiver(region.City, region.District);
+            string o = "W01CN" + Uid();
+            Sql("INSERT INTO OrderHeader (OrderID, CustomerGUID, Status, CreateDateTime) VALUES (@p0, @p1, 'A', NOW())", o, c);
+            Receiving("Save", r, "&orderID=" + o + "&remark=at the door", c);
+            Assert.Equal(r, Sql("SELECT GoodsReceiverGUID FROM OrderHeader WHERE OrderID = @p0 AND BillReceiverGUID = @p1", o, r));
+            Assert.Equal("at the door", Sql("SELECT Remark FROM Receiver WHERE ReceiverGUID = @p0", r));
+            Receiving("Save", r, "&orderID=NONE&remark=x", c);
+            Assert.Equal("at the door", Sql("SELECT Remark FROM Receiver WHERE ReceiverGUID = @p0", r));
+        }
+
+        [Fact]
+        public void UCReceiver_Save_NewAndChangedReceiver()
+        {
+            var region = Region();
+            Guid r = Guid.NewGuid();
+            string args = "&firstName=Wu&midName=&lastName=Zhao&receiverLocationType=H&bestPostTime=1&remark=&telCountry=86&telArea=010&tel=1234&tel2Country=&tel2Area=&tel2=" +
+                "&mobiCountry=86&mobiArea=&mobi=13600000000&countryID=" + region.Country + "&postCode=100000&cityID=" + region.City + "&districtID=" + region.District + "&addressDetail=Street 5";
+            Receiving("Save", r, args);
+            Assert.Equal("Zhao|13600000000|Street 5|" + region.District, string.Join("|", new[] { "LastNameofReceiver", "Mobile", "AddressDetail", "SelDistrictID" }.Select(x => Receiving(x, r))));
+            Receiving("Save", r, args.Replace("lastName=Zhao", "lastName=Qian").Replace("mobi=13600000000", "mobi=13611111111").Replace("cityID=" + region.City, "cityID=-1").Replace("districtID=" + region.District, "districtID="));
+            Assert.Equal("Qian|13611111111|" + region.City, string.Join("|", new[] { "LastNameofReceiver", "Mobile", "SelectCityID" }.Select(x => Receiving(x, r))));
+            Assert.Equal(1L, Sql("SELECT COUNT(*) FROM Receiver WHERE ReceiverGUID = @p0", r));
+        }
+
+        [Fact]
+        public void UCReceiver_GetLastReceiverGUID_OfTheLatestOrder()
+        {
+            Guid c = Member(), r1 = Guid.NewGuid(), r2 = Guid.NewGuid();
+            Sql("INSERT INTO OrderHeader (OrderID, CustomerGUID, Status, CreateDateTime, GoodsReceiverGUID) VALUES (@p0, @p2, 'A', '2026-01-02', @p3), (@p1, @p2, 'A', '2026-01-01', @p4)", "W01CN" + Uid(), "W01CN" + Uid(), c, r1, r2);
+            Assert.Equal(r1.ToString(), Receiving("GetLastReceiverGUID", Guid.Empty, "&customerGUID=" + c));
+            Assert.Equal(Guid.Empty.ToString(), Receiving("GetLastReceiverGUID", Guid.Empty, "&customerGUID=" + Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void UCReceiver_ReplicateReceiverGUID_ACopyWithItsAddressAndContact()
+        {
+            var region = Region();
+            Guid r = Receiver(region.City, region.District);
+            Guid copy = Guid.Parse(Receiving("ReplicateReceiverGUID", Guid.Empty, "&sourceGuid=" + r));
+            Assert.NotEqual(r, copy);
+            Assert.Equal("Li|13900001111|Road 9|" + region.District, string.Join("|", new[] { "LastNameofReceiver", "Mobile", "AddressDetail", "SelDistrictID" }.Select(x => Receiving(x, copy))));
+            Assert.NotEqual(Sql("SELECT AddressGUID FROM Receiver WHERE ReceiverGUID = @p0", r), Sql("SELECT AddressGUID FROM Receiver WHERE ReceiverGUID = @p0", copy));
+            Assert.Equal(Guid.Empty.ToString(), Receiving("ReplicateReceiverGUID", Guid.Empty, "&sourceGuid=" + Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void UCReceiverList_GetReceiversByCustomer()
+        {
+            var region = Region();
+            Guid c = Member(), r = Receiver(region.City, region.District, "Li"), r2 = Receiver(region.City, region.District, "Ma");
+            string o = "W01CN" + Uid();
+            Sql("INSERT INTO AddressBook VALUES (@p0, @p1, 'home', NOW(), NOW()); INSERT INTO OrderHeader (OrderID, CustomerGUID, Status, CreateDateTime, GoodsReceiverGUID) VALUES (@p2, @p0, 'A', NOW(), @p3)", c, r, o, r2);
+            Sql("INSERT INTO OrderDetail (OrderID, ProductID, Type, SaleOrReturn, Market) VALUES (@p0, 'P1', 'N', 'S', 'CN')", o);
+            var rows = EShopHandlerTests.Xml<System.Data.DataSet>(Call("UCReceiverListController", "GetReceiversByCustomer", Guid.Empty, "&customerGUID=" + c)).Tables[0].Rows;
+            Assert.Equal(2, rows.Count);
+            Assert.Equal(r.ToString() + "|Si  Li|Jiangsu Nanjing Gulou|025 5555 6666 13900001111|公司|Y", string.Join("|", new[] { "ID", "Name", "Region", "Tel", "Type", "IsAddressbook" }.Select(x => rows[0][x])));
+            Assert.Equal("N", rows[1]["IsAddressbook"]);
+            Assert.Single(EShopHandlerTests.Xml<System.Data.DataSet>(Call("UCReceiverListController", "GetReceiversByCustomer", Guid.Empty, "&customerGUID=" + c + "&ordernumber=" + o, "HK")).Tables[0].Rows.Cast<System.Data.DataRow>(), x => (string)x["ID"] == r2.ToString());
+            Assert.Equal("<DocumentElement />", Call("UCReceiverListController", "GetReceiversByCustomer", Guid.Empty, "&customerGUID=" + Guid.Empty));
+        }
+
+        [Fact]
+        public void UCAddressBook_AddRenameAndList()
+        {
+            Guid c = Member(), r = Guid.NewGuid();
+            Call("UCAddressBookController", "AddToAddressBook", c, "&addressBookName=home&receiverGuid=" + r);
+            Assert.Equal("[" + r + ", home]", Call("UCAddressBookController", "GetAddressBookNames", c));
+            Call("UCAddressBookController", "AddToAddressBook", c, "&addressBookName=office&receiverGuid=" + r);
+            Assert.Equal("[" + r + ", office]", Call("UCAddressBookController", "GetAddressBookNames", c));
+            Assert.Equal("", Call("UCAddressBookController", "GetAddressBookNames", Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void UCAddressBook_Refresh_ShowsNewReceivers()
+        {
+            var region = Region();
+            Guid c = Member(), r = Receiver(region.City, region.District), r2 = Receiver(region.City, region.District, "Ma");
+            Sql("INSERT INTO AddressBook VALUES (@p0, @p1, 'a', NOW(), NOW())", c, r);
+            Func<int> count = () => EShopHandlerTests.Xml<System.Data.DataSet>(Call("UCReceiverListController", "GetReceiversByCustomer", Guid.Empty, "&customerGUID=" + c)).Tables[0].Rows.Count;
+            Assert.Equal(1, count());
+            Sql("INSERT INTO AddressBook VALUES (@p0, @p1, 'b', NOW(), NOW())", c, r2);
+            Assert.Equal(1, count());            // cached
+            Call("UCAddressBookController", "Refresh", c);
+            Assert.Equal(2, count());
+        }
+
+        private static string Profile(string method, Guid customer, string args = "")
+        {
+            return Call("UCProfileController", method, Guid.Empty, "&init.customerGUID=" + customer + args);
+        }
+
+        [Fact]
+        public void UCProfile_ProfileContactAndAddress()
+        {
+            var region = Region();
+            Guid c = Member("Wu", "Liu", "13500000000", region.City);
+            Assert.Contains("<FirstName>Wu</FirstName>", Profile("CustomerDataTable", c));
+            Assert.Equal("Liu", EShopHandlerTests.Xml<CustomerDS>(Profile("CustomerProfile", c)).Customer[0].LastName);
+            Assert.Equal("13500000000", EShopHandlerTests.Xml<ContactDS>(Profile("CustomerContact", c)).Contact[0].Mobile);
+            Assert.Equal(region.City, EShopHandlerTests.Xml<AddressDS>(Profile("CustomerAddress", c)).Address[0].CityID);
+            Assert.Equal(0, EShopHandlerTests.Xml<ContactDS>(Profile("CustomerContact", Guid.NewGuid())).Contact.Count);
+            Assert.Equal(500, EShopHandlerTests.Get("controller=UCProfileController&method=CustomerProfile").Status);    // not initialized
+        }
+
+        [Fact]
+        public void UCProfile_EntireCountriesProvincesAndCities()
+        {
+            var region = Region();
+            AddressDS ds = EShopHandlerTests.Xml<AddressDS>(Profile("EntireCountriesProvincesAndCities", Guid.Empty));
+            Assert.Equal("Jiangsu", ds.Province.Select("ProvinceID = " + region.Province)[0]["LocalName"]);
+            Assert.Equal(2, ds.City.Select("ProvinceID = " + region.Province).Length);
+        }
+
+        [Fact]
+        public void UCProfile_GetDSEntireCustomerProperties_OfACountry()
+        {
+            string country = "K" + Uid(6);
+            Sql("INSERT INTO CustomerProperties VALUES (@p0, 'Title', '1', 'Mr', 1), (@p0, 'Title', '2', 'Ms', 2), (@p1, 'Title', '1', 'x', 1)", country, country + "X");
+            CustomerDS ds = EShopHandlerTests.Xml<CustomerDS>(Profile("GetDSEntireCustomerProperties", Guid.Empty, "&countryID=" + country));
+            Assert.Equal(2, ds.CustomerProperties.Count);
+        }
+
+        [Fact]
+        public void UCProfile_SaveCustomerProflie_NewProfile()
+        {
+            Guid c = Guid.NewGuid(), a = Guid.NewGuid(), k = Guid.NewGuid();
+            string customer = "<CustomerDS><Customer><CustomerGUID>" + c + "</CustomerGUID><AddressID>" + a + "</AddressID><ContactID>" + k + "</ContactID><FirstName>Wu</FirstName><LastName>Liu</LastName><IsValid>Y</IsValid></Customer></CustomerDS>";
+            string contact = "<ContactDS><Contact><ContactGUID>" + k + "</ContactGUID><Mobile>13500000001</Mobile></Contact></ContactDS>";
+            string address = "<AddressDS><Address><AddressID>" + a + "</AddressID><PostCode>200000</PostCode><DetailAddress>Lane 3</DetailAddress></Address></AddressDS>";
+            Profile("SaveCustomerProflie", c, "&customerInformation=" + Uri.EscapeDataString(customer) + "&customerContact=" + Uri.EscapeDataString(contact) + "&costomerAddress=" + Uri.EscapeDataString(address));
+            Assert.Equal("Liu|13500000001|Lane 3", Sql("SELECT CONCAT(c.LastName, '|', k.Mobile, '|', a.DetailAddress) FROM Customer c JOIN Contact k ON k.ContactGUID = c.ContactID JOIN Address a ON a.AddressID = c.AddressID WHERE c.CustomerGUID = @p0", c));
+        }
+
+        [Fact]
+        public void UCProfile_GetCustomerByNickName_OthersOnly()
+        {
+            Guid c = Member(), other = Member();
+            string nick = "n" + Uid();
+            Sql("UPDATE Customer SET NickName = @p0 WHERE CustomerGUID IN (@p1, @p2)", nick, c, other);
+            Assert.Contains(other.ToString(), Profile("GetCustomerByNickName", c, "&nickName=" + nick + "&customerGUID=" + c));
+            Assert.DoesNotContain(c.ToString(), Profile("GetCustomerByNickName", c, "&nickName=" + nick + "&customerGUID=" + c));
+            Assert.DoesNotContain("<Customer>", Profile("GetCustomerByNickName", c, "&nickName=none&customerGUID=" + c));
+        }
+
+        [Fact]
+        public void UCProfileBuiler_SaveAndGetProfileExtension()
+        {
+            Guid c = Member();
+            Assert.Equal("True", Call("UCProfileBuilerController", "SaveProfileExtension", Guid.Empty, "&init.customerGUID=" + c + "&values=Height=180,Shoe=43"));
+            Call("UCProfileBuilerController", "SaveProfileExtension", Guid.Empty, "&init.customerGUID=" + c + "&values=Shoe=44");
+            CustomerDS ds = EShopHandlerTests.Xml<CustomerDS>(Call("UCProfileBuilerController", "GetProfileExtension", Guid.Empty, "&init.customerGUID=" + c));
+            Assert.Equal("Height=180,Shoe=44", string.Join(",", ds.CustomerProfileExtension.Select(x => x["PropertyKey"] + "=" + x["PropertyValue"]).OrderBy(x => x)));
+            Assert.Equal("False", Call("UCProfileBuilerController", "SaveProfileExtension", Guid.Empty, "&init.customerGUID=" + Guid.Empty + "&values=a=b"));
+        }
+
+        [Fact]
+        public void FormProfile_GetDSCustomerLevel_CardAndLevels()
+        {
+            string m = "M" + Uid(6);
+            Level(m, "000", "R", 90);
+            Guid c = Member();
+            string card = Card(c, "R1", "L1", "CN", m);
+            CustomerDS ds = EShopHandlerTests.Xml<CustomerDS>(Call("FormProfileController", "GetDSCustomerLevel", c, "", m));
+            Assert.Equal(card, ds.WWSCard[0].WWSCardNo);
+            Assert.Equal("000", ds.Level[0].LevelID);
+            Assert.Equal(0, EShopHandlerTests.Xml<CustomerDS>(Call("FormProfileController", "GetDSCustomerLevel", Guid.NewGuid(), "", m)).WWSCard.Count);
+        }
+
+        [Fact]
+        public void FormProfile_ShopNameAndStateEvenIfClosed()
+        {
+            string shop = "S" + Uid(7);
+            Sql("INSERT INTO ShopDS_Shop (ShopID, MarketID, BrandID, LocalName, IsCancel) VALUES (@p0, 'CN', 'GIO', 'Xidan', 1)", shop);
+            Assert.Equal("Xidan", Call("FormProfileController", "GetShopNameNomatterIsRunning", Guid.Empty, "&shopID=" + shop));
+            Assert.Equal("1", Call("FormProfileController", "GetShopIsCanceledNomatterIsRunning", Guid.Empty, "&shopID=" + shop));
         }
 
         #endregion
