@@ -160,6 +160,7 @@ namespace Tiger.EShop.Tests
             // running shops of the city with the item on hand, most first
             Assert.Equal(new[] { p + "B", p + "A" }, ShopLogicManager.Instance.GetDTShopInventoryByCity(p, city).Select(s => s.ShopID));
             Assert.Empty(ShopLogicManager.Instance.GetDTShopInventoryByCity(p, city2));
+            Evict("AddressLogicManager");
             Assert.Contains(AddressLogicManager.Instance.GetDTShopCity(), c => c.CityID == city2 || c.CityID == city);
 
             ShopLogicManager.Instance.SaveShopLocation(p + "A", 121.5m, 31.2m);
