@@ -1,4 +1,5 @@
 using System;
+using Tiger.EShop.Controller.NormalController;
 using Tiger.EShop.Entity;
 using Xunit;
 using static Tiger.EShop.Tests.TestDb;
@@ -154,6 +155,134 @@ namespace Tiger.EShop.Tests
             Guid cust = Guid.NewGuid();
             Get("controller=UCWWSStudentCardPost&method=AddEMoney&customID=" + cust + "&wwscardno=CNU1");
             Assert.Equal("GIO CN 5.00 CNU1", Sql("SELECT CONCAT(BrandID, ' ', MarketID, ' ', Amount, ' ', Reference) FROM CustomerEMoneyHistory WHERE CustomerGUID = @p0", cust));
+        }
+
+        [Fact]
+        public void FormGotACard_VerifyWWSCard_ByNameAndPhone_ByPassword_ByLinkNumber()
+        {
+            Guid wws = Guid.NewGuid(), contact = Guid.NewGuid(), bound = Guid.NewGuid();
+            string card = NewID("CN"), other = NewID("CN"), mobile = NewID("139"), pwd = Get("controller=SCCustomerController&method=EnCryptPassword&newPassword=123456").Text;
+            Sql("INSERT INTO WWSCard (WWSCardNo, CustomerGUID) VALUES (@p0, @p1), (@p2, @p3)", card, wws, other, bound);
+            Sql("INSERT INTO CustomerWWS VALUES (@p0, 'CN', @p1, NOW())", Guid.NewGuid(), bound);
+            Sql("INSERT INTO Customer (CustomerGUID, ContactID, FirstName, MiddleName, LastName, BirthDay) VALUES (@p0, @p1, 'Wei', '', 'Zhang', '1990-03-08')", wws, contact);
+            Sql("INSERT INTO Contact (ContactGUID, Mobile, PrimaryTelephone) VALUES (@p0, @p1, '021-555')", contact, mobile);
+            Sql("INSERT INTO Individuation VALUES (@p0, @p1); INSERT INTO CustomerWWSCardLinks VALUES (@p0, 1, @p2)", card, pwd, mobile);
+            string q = "controller=FormGotACardController&method=VerifyWWSCard&wwsCardNo=";
+            Assert.Equal((200, "0"), Get(q + card + "&customerName=zhang wei&customerTelephone=" + mobile));
+            Assert.Equal((200, "-4"), Get(q + card + "&customerName=WeiZhang&customerTelephone=1"));
+            Assert.Equal((200, "-3"), Get(q + card + "&customerName=Li&customerTelephone=021-555&market=HK"));
+            Assert.Equal((200, "-2"), Get(q + other + "&customerName=Li&customerTelephone=1"));
+            Assert.Equal((200, "-1"), Get(q + "NONE&customerName=Li&customerTelephone=1"));
+            Assert.Equal((200, "0"), Get(q + card + "&wwsPassword=123456"));
+            Assert.Equal((200, "-3"), Get(q + card + "&wwsPassword=654321"));
+            q = "controller=FormGotACardController&method=VerifyWWSCard&linkType=1&password=123456&linkNumber=" + mobile;
+            Assert.Equal((200, "0\nwwsCardNo=" + card), Get(q + "&birthday=0308&wwsCardNo="));
+            Assert.Equal((200, "-1\nwwsCardNo="), Get(q + "&birthday=0309&wwsCardNo="));
+            Assert.Equal((200, "-10"), Get("controller=FormGotACardController&method=VerifyWWSUniversityCard&cardNo=" + card + "&psw=123456"));
+        }
+
+        [Fact]
+        public void FormGotACard_AttachAndCustomerHasWWSCard()
+        {
+            Guid cust = Guid.NewGuid(), wws = Guid.NewGuid();
+            string card = NewID("CN"), q = "controller=FormGotACardController&customer=" + cust;
+            Sql("INSERT INTO WWSCard (WWSCardNo, CustomerGUID) VALUES (@p0, @p1)", card, wws);
+            Assert.Equal((200, "False"), Get(q + "&method=CustomerHasWWSCard"));
+            Get(q + "&method=Attach&enrollCondition=0&wwsCardNo=NONE");
+            Assert.Equal((200, "False"), Get(q + "&method=CustomerHasWWSCard"));
+            Get(q + "&method=Attach&enrollCondition=0&wwsCardNo=" + card);
+            Assert.Equal((200, "True"), Get(q + "&method=CustomerHasWWSCard"));
+            Assert.Equal(wws.ToString(), Sql("SELECT WWSCustomerGUID FROM CustomerWWS WHERE CustomerGUID = @p0", cust).ToString());
+        }
+
+        [Fact]
+        public void FormMessageBox_ListReadAndDelete()
+        {
+            Guid cust = Guid.NewGuid(), m1 = Guid.NewGuid(), m2 = Guid.NewGuid();
+            Sql("INSERT INTO MessageBox VALUES (@p0, @p1, 'N', '2020-01-02'), (@p0, @p2, 'N', '2020-01-01'), (@p0, @p3, 'X', '2020-01-03')", cust, m1, m2, Guid.NewGuid());
+            string q = "controller=FormMessageBoxController&customer=" + cust;
+            string list = Get(q + "&method=MessageBox").Text;
+            Assert.Equal(2, list.Split(new[] { "MessageSequenceGUID=" }, StringSplitOptions.None).Length - 1);
+            Assert.True(list.IndexOf(m2.ToString()) < list.IndexOf(m1.ToString()));
+            Get(q + "&method=ReadMessage&messageSequenceGUID=" + m1);
+            Assert.Contains("Status=Y", Get(q + "&method=MessageBox").Text);
+            Get(q + "&method=DeleteMessage&messageSequenceGUID=" + m2);
+            Assert.DoesNotContain(m2.ToString(), Get(q + "&method=MessageBox").Text);
+        }
+
+        [Fact]
+        public void FormDonation_PointsGoOutAndTheRate()
+        {
+            Guid cust = Guid.NewGuid();
+            string market = NewID("M"), q = "controller=FormDonationController&market=" + market + "&customer=" + cust;
+            Sql("INSERT INTO BrandMarketConfig (BrandID, Market, PointExchangeRate) VALUES ('GIO', @p0, 0.05)", market);
+            Evict("ConfiguationManager");
+            Assert.Equal((200, "0.0500"), Get(q + "&method=PointsToMoneyExchangeRate"));
+            Assert.Equal(200, Get(q + "&method=AddDonation&donationType=7&points=120").Status);
+            Assert.Equal("02 7 -120.00", Sql("SELECT CONCAT(Kind, ' ', Type, ' ', Value) FROM AccountBalance WHERE CustomerGUID = @p0 AND Market = @p1", cust, market));
+            Assert.Equal(500, Get(q + "&method=AddDonation&donationType=7&points=0").Status);
+        }
+
+        [Fact]
+        public void FormPotsBalance_PointsMergedAndConvertedFromOtherMarkets()
+        {
+            Guid cust = Guid.NewGuid();
+            string market = NewID("M"), other = NewID("O"), q = "controller=FormPotsBalanceController&init.machineGUID=" + Guid.NewGuid() + "&market=" + market + "&customer=" + cust;
+            Points(cust, "02", 1, 100, "R1", market);
+            Points(cust, "02", -1, -30, "R1", market);
+            Points(cust, "02", 1, 40, "R2", other);
+            Points(cust, "03", 1, 9, "R3", market);
+            Sql("INSERT INTO PointsExchangeRate VALUES (@p0, @p1, '2019-01-01', 0.5, 1), (@p0, @p1, '2019-06-01', 0.25, 2)", other, market);
+            FormPotsBalanceControllerDS ds = EShopHandlerTests.Xml<FormPotsBalanceControllerDS>(Get(q + "&method=GetDSPostsBalance").Text);
+            Assert.Equal(2, ds.Balance.Count);
+            Assert.Equal(70m, ds.Balance[0].CurrentPoints);
+            Assert.Equal(20m, ds.Balance[1].CurrentPoints);
+            Assert.Equal(40m, ds.Balance[1].OriginPoints);
+            Assert.Equal(500, Get("controller=FormPotsBalanceController&method=GetDSPostsBalance&customer=" + cust).Status);
+        }
+
+        [Fact]
+        public void FormPotsBalance_PantsStickersOfTheCustomerAndWWSCard()
+        {
+            Guid cust = Guid.NewGuid(), wws = Guid.NewGuid();
+            string market = NewID("M");
+            Sql("INSERT INTO CustomerWWS VALUES (@p0, @p1, @p2, NOW())", cust, market, wws);
+            Points(cust, "03", 1, 3, "R1", market);
+            Points(wws, "03", 1, 2, "R2", market);
+            Points(cust, "02", 1, 50, "R3", market);
+            Points(cust, "03", 1, 8, "R4", "CN");
+            Assert.Equal((200, "5.00"), Get("controller=FormPotsBalanceController&method=GetKind03Sum&market=" + market + "&customer=" + cust));
+        }
+
+        [Fact]
+        public void FormPantsSticker_StickersWithoutTheirReversals()
+        {
+            Guid cust = Guid.NewGuid();
+            string market = NewID("M");
+            Points(cust, "03", 1, 5, "R1", market, "2020-01-01");
+            Points(cust, "03", -1, -5, "R1", market, "2020-01-02");
+            Points(cust, "03", 2, 3, "R2", market, "2020-01-03");
+            Points(cust, "02", 1, 50, "R3", market);
+            string text = Get("controller=FormPantsStickerController&method=GetPantsSticker&init.machineGUID=" + Guid.NewGuid() + "&market=" + market + "&customer=" + cust).Text;
+            Assert.Equal(2, text.Split(new[] { "<PantsSticker>" }, StringSplitOptions.None).Length - 1);
+            Assert.Contains("<Txnt>R2</Txnt>", text);
+            Assert.Equal(500, Get("controller=FormPantsStickerController&method=GetPantsSticker&customer=" + cust).Status);
+        }
+
+        [Fact]
+        public void FormPointActivation_NotActivePointsAndActivate()
+        {
+            Guid cust = Guid.NewGuid(), key = Guid.NewGuid();
+            string market = NewID("M"), q = "controller=FormPointActivationController&init.machineGUID=" + Guid.NewGuid() + "&market=" + market + "&customer=" + cust;
+            Sql("INSERT INTO PointsActivation VALUES (@p0, @p1, '02', 1, 80, 'R1', @p2, '2020-01-01', 'N'), (@p3, @p1, '02', 1, 10, 'R2', @p2, '2020-01-01', 'Y')", key, cust, market, Guid.NewGuid());
+            FormPointActivationControllerDS ds = EShopHandlerTests.Xml<FormPointActivationControllerDS>(Get(q + "&method=GetDSNotActivePoint").Text);
+            Assert.Equal(1, ds.Balance.Count);
+            Assert.Equal(80m, ds.Balance[0].CurrentPoints);
+            FormPotsBalanceControllerDS active = EShopHandlerTests.Xml<FormPotsBalanceControllerDS>(Get(q + "&method=GetDSActivePoint&activeKey=" + key).Text);
+            Assert.Equal("R1", active.Balance[0].Txnt);
+            Assert.Equal("Y", Sql("SELECT Activation FROM PointsActivation WHERE ActiveKey = @p0", key));
+            Assert.Equal(0, EShopHandlerTests.Xml<FormPointActivationControllerDS>(Get(q + "&method=GetDSNotActivePoint").Text).Balance.Count);
+            Assert.Equal((200, ""), Get(q + "&method=GetDSActivePoint&activeKey=" + Guid.NewGuid()));
         }
     }
 }
