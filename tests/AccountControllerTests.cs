@@ -284,5 +284,49 @@ namespace Tiger.EShop.Tests
             Assert.Equal(0, EShopHandlerTests.Xml<FormPointActivationControllerDS>(Get(q + "&method=GetDSNotActivePoint").Text).Balance.Count);
             Assert.Equal((200, ""), Get(q + "&method=GetDSActivePoint&activeKey=" + Guid.NewGuid()));
         }
+
+        [Fact]
+        public void UCReceiverSelect_LastAddressBookReceiver()
+        {
+            Guid cust = Guid.NewGuid(), old = Guid.NewGuid(), last = Guid.NewGuid();
+            Sql("INSERT INTO AddressBook VALUES (@p0, @p1, 'home', '2020-01-01', '2020-01-01'), (@p0, @p2, 'office', '2019-01-01', '2021-01-01')", cust, old, last);
+            Assert.Equal((200, last.ToString()), Get("controller=UCReceiverSelectController&method=GetLastAddressbook&customer=" + cust));
+            Assert.Equal((200, Guid.Empty.ToString()), Get("controller=UCReceiverSelectController&method=GetLastAddressbook&customer=" + Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void UCReceiverSelect_ReceiverOfTheLastOrderInTheMarket()
+        {
+            Guid cust = Guid.NewGuid(), last = Guid.NewGuid();
+            string id = NewID("ORD");
+            Sql("INSERT INTO OrderHeader (OrderID, CustomerGUID, Status, CreateDateTime, GoodsReceiverGUID) VALUES (@p0, @p1, 'P', '2020-01-01', @p2), (@p3, @p1, 'P', '2021-01-01', @p4), (@p5, @p1, 'P', '2022-01-01', @p2)",
+                "ABCCN" + id, cust, Guid.NewGuid(), "ABCCN" + id + "X", last, "ABCHK" + id);
+            Assert.Equal((200, last.ToString()), Get("controller=UCReceiverSelectController&method=GetLastReceiverGUID&market=CN&customer=" + cust));
+            Assert.Equal((200, Guid.Empty.ToString()), Get("controller=UCReceiverSelectController&method=GetLastReceiverGUID&market=TW&customer=" + cust));
+        }
+
+        [Fact]
+        public void UCReceiverSelect_ProvinceOfTheReceiversCity()
+        {
+            Guid receiver = Guid.NewGuid(), address = Guid.NewGuid();
+            int city = new Random().Next(100000, 999999);
+            Sql("INSERT INTO Receiver (ReceiverGUID, AddressGUID) VALUES (@p0, @p1); INSERT INTO Address (AddressID, CityID) VALUES (@p1, @p2); INSERT INTO City VALUES (@p2, 31, '上海')", receiver, address, city);
+            Assert.Equal((200, "31"), Get("controller=UCReceiverSelectController&method=GetProvinceIDByReceiver&receiverGuid=" + receiver));
+            Assert.Equal((200, "0"), Get("controller=UCReceiverSelectController&method=GetProvinceIDByReceiver&receiverGuid=" + Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void UCCreditCardAndShopAddress_CountriesProvincesAndCities()
+        {
+            int province = new Random().Next(100000, 999999);
+            Sql("INSERT INTO Province VALUES (@p0, 'CN', '浙江'); INSERT INTO City VALUES (@p1, @p0, '杭州')", province, province + 1);
+            Evict("AddressLogicManager");
+            foreach (string controller in new[] { "UCCreditCardController", "FromShopAddressController" })
+            {
+                AddressDS ds = EShopHandlerTests.Xml<AddressDS>(Get("controller=" + controller + "&method=EntireCountriesProvincesAndCities").Text);
+                Assert.Equal("杭州", ds.City.FindByCityID(province + 1).LocalName);
+                Assert.Equal("浙江", ds.Province.FindByProvinceID(province).LocalName);
+            }
+        }
     }
 }
