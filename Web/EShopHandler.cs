@@ -29,8 +29,9 @@ namespace Tiger.EShop.Web
 
         public void ProcessRequest(HttpContext context)
         {
-            NameValueCollection query = new NameValueCollection(context.Request.QueryString);
-            query.Add(context.Request.Form);
+            // 参数可为 DataSet/DataTable 的 XML: 不经 ASP.NET 的请求验证 (它拒绝含 "<" 的值)
+            NameValueCollection query = new NameValueCollection(context.Request.Unvalidated.QueryString);
+            query.Add(context.Request.Unvalidated.Form);
             context.Response.ContentType = "text/plain";
             context.Response.ContentEncoding = Encoding.UTF8;
             try

@@ -328,5 +328,143 @@ namespace Tiger.EShop.Tests
                 Assert.Equal("浙江", ds.Province.FindByProvinceID(province).LocalName);
             }
         }
+
+        /// <summary>Shops in a new city of a new province: returns (province, city)</summary>
+        private static (int, int) Shops(string brand, params string[] shops)
+        {
+            int province = new Random().Next(100000, 999999), city = province + 1;
+            Sql("INSERT INTO City VALUES (@p0, @p1, 'c')", city, province);
+            for (int i = 0; i < shops.Length; i++)
+                Sql("INSERT INTO ShopDS_Shop (ShopID, BrandID, CityID, LocalName, IsCancel) VALUES (@p0, @p1, @p2, @p0, @p3)", shops[i], i == 1 ? "OTHER" : brand, city, i == 2 ? 1 : 0);
+            Evict("ShopLogicManager");
+            return (province, city);
+        }
+
+        [Fact]
+        public void FromShopAddress_RunningShopsOfCityProvinceAndBrand()
+        {
+            string brand = NewID("B"), s1 = NewID("S"), s2 = NewID("S"), closed = NewID("S"), q = "controller=FromShopAddressController";
+            (int province, int city) = Shops(brand, s1, s2, closed);
+            Assert.Equal(new[] { s1 }, Ids(Get(q + "&method=GetShops&cityID=" + city + "&brandID=" + brand).Text));
+            Assert.Equal(new[] { s1 }, Ids(Get(q + "&method=GetShops&provID=" + province + "&cityID=0&brandID=" + brand).Text));
+            Assert.Equal(2, Ids(Get(q + "&method=GetShops&provID=" + province + "&cityID=" + city + "&brandID=").Text).Length);
+            Assert.Equal(2, Ids(Get(q + "&method=GetShopsByCityID&cityID=" + city).Text).Length);
+            Assert.Empty(Ids(Get(q + "&method=GetShops&cityID=" + city + "&brandID=NONE").Text));
+        }
+
+        private static string[] Ids(string shopDS)
+        {
+            ShopDS ds = EShopHandlerTests.Xml<ShopDS>(shopDS);
+            return Array.ConvertAll(ds.Shop.Select("", "ShopID"), r => (string)r["ShopID"]);
+        }
+
+        [Fact]
+        public void FromShopAddress_AllShopsAndOneShop()
+        {
+            string brand = NewID("B"), s1 = NewID("S"), s2 = NewID("S"), closed = NewID("S"), q = "controller=FromShopAddressController";
+            Shops(brand, s1, s2, closed);
+            string[] all = Ids(Get(q + "&method=GetAllShops").Text);
+            Assert.Contains(s1, all);
+            Assert.Contains(s2, all);
+            Assert.DoesNotContain(closed, all);
+            Assert.Equal(new[] { s2 }, Ids(Get(q + "&method=GetShop&shopID=" + s2).Text));
+            Assert.Empty(Ids(Get(q + "&method=GetShop&shopID=" + closed).Text));
+        }
+
+        [Fact]
+        public void FromShopAddress_ShopLocationsSavedAndFoundOnTheMap()
+        {
+            string brand = NewID("B"), s1 = NewID("S"), s2 = NewID("S"), q = "controller=FromShopAddressController";
+            Shops(brand, s1, s2);
+            decimal lat = new Random().Next(1000, 9000) / 100m;
+            Get(q + "&method=SaveShopLocation&shopID=" + s1 + "&longitude=121.5&latitude=" + lat);
+            Get(q + "&method=SaveShopLocation&shopID=" + s2 + "&longitude=121.5&latitude=" + lat);
+            Get(q + "&method=SaveShopLocation&shopID=" + s1 + "&longitude=121.4&latitude=" + lat);
+            ShopDS map = EShopHandlerTests.Xml<ShopDS>(Get(q + "&method=GetShopMap&shopID=" + s1).Text);
+            Assert.Equal(121.4m, map.ShopMap[0].Longitude);
+            Assert.Equal(s1, map.Shop[0].ShopID);
+            string box = "&maxlat=" + (lat + 0.001m) + "&minlat=" + (lat - 0.001m) + "&maxlng=121.45&minlng=121.3&zoom=12";
+            Assert.Equal(1, EShopHandlerTests.Xml<ShopDS>(Get(q + "&method=GetShopMapByLatLng" + box).Text).ShopMap.Count);
+            Assert.Equal(0, EShopHandlerTests.Xml<ShopDS>(Get(q + "&method=GetShopMapByLatLng" + box + "&brand=OTHER").Text).ShopMap.Count);
+        }
+
+        [Fact]
+        public void FromShopAddress_PropertiesOfAClassOrObject()
+        {
+            string cls = NewID("C");
+            Sql("INSERT INTO Properties VALUES (@p0, 'o1', 'color', 'red'), (@p0, 'o1', 'size', 'L'), (@p0, 'o2', 'color', 'blue')", cls);
+            Assert.Equal(2, EShopHandlerTests.Xml<ShopDS>(Get("controller=FromShopAddressController&method=GetProperties&className=" + cls + "&objName=o1").Text).Properties.Count);
+            Assert.Equal(3, EShopHandlerTests.Xml<ShopDS>(Get("controller=FromShopAddressController&method=GetProperties&className=" + cls + "&objName=").Text).Properties.Count);
+        }
+
+        [Fact]
+        public void FromShopAddress_ObjectsByTypeAndInTheBox()
+        {
+            string type = NewID("T"), q = "controller=FromShopAddressController";
+            Sql("INSERT INTO ObjectGPS VALUES ('a', @p0, 31.2, 121.4), ('b', @p0, 39.9, 116.4), ('a', @p1, 31.2, 121.4)", type, NewID("T"));
+            Assert.Equal(2, EShopHandlerTests.Xml<ShopDS>(Get(q + "&method=GetObjectGPSByType&type=" + type).Text).ObjectGPS.Count);
+            ShopDS ds = EShopHandlerTests.Xml<ShopDS>(Get(q + "&method=GetObjectGPSByLatLng&maxlat=32&maxlng=122&minlat=30&minlng=120&type=" + type).Text);
+            Assert.Equal("a", ds.ObjectGPS[0]["ObjectID"]);
+            Assert.Equal(1, ds.ObjectGPS.Count);
+        }
+
+        [Fact]
+        public void FromShopAddress_Brands()
+        {
+            string brand = NewID("B");
+            Sql("INSERT INTO Brand VALUES (@p0, 9)", brand);
+            Evict("BrandManager");
+            Assert.NotNull(EShopHandlerTests.Xml<BrandDS>(Get("controller=FromShopAddressController&method=GetBrands").Text).Brand.FindByBrandID(brand));
+        }
+
+        [Fact]
+        public void UCQQDiamond_AvailableAndFreeDiamonds()
+        {
+            int d = new Random().Next(100000, 999999), type = d;
+            Sql("INSERT INTO DiamondMaster VALUES (@p0, 'open', @p1, 0, '2020-01-01', '2099-01-01', NULL), (@p0 + 1, 'free', @p1, 1, '2020-01-01', '2099-01-01', 5), " +
+                "(@p0 + 2, 'over', @p1, 1, '2020-01-01', '2021-01-01', 5), (@p0 + 3, 'gone', @p1, 1, '2020-01-01', '2099-01-01', 1)", d, type);
+            Sql("INSERT INTO GetDiamondRecord (KeyID, DiamondID, RefType, RefKey, SubmitDate) VALUES (UUID(), @p0 + 3, 0, 'k', NOW())", d);
+            string text = Get("controller=UCQQDiamondController&method=GetAvaileDiamonds").Text;
+            Assert.Contains("<DiamondID>" + d + "</DiamondID>", text);
+            Assert.DoesNotContain("<DiamondID>" + (d + 3) + "</DiamondID>", text);
+            QQDaimondDS free = EShopHandlerTests.Xml<QQDaimondDS>(Get("controller=UCQQDiamondController&method=GetFreeAvaileDiamonds&typeID=" + type).Text);
+            Assert.Equal(1, free.Tables["DiamondMaster"].Rows.Count);
+            Assert.Equal(d + 1, free.Tables["DiamondMaster"].Rows[0]["DiamondID"]);
+        }
+
+        [Fact]
+        public void UCQQDiamond_GenKeyGetByKeySubmitAndFreeGetOnce()
+        {
+            int d = new Random().Next(100000, 999999);
+            Guid user = Guid.NewGuid(), machine = Guid.NewGuid();
+            Sql("INSERT INTO DiamondMaster VALUES (@p0, 'free', 1, 1, '2020-01-01', '2099-01-01', NULL)", d);
+            string q = "controller=UCQQDiamondController&method=";
+            string key = Get(q + "GenKey&type=0&diamondID=" + d + "&refKey=" + machine).Text;
+            Assert.Equal(key, Get(q + "GenKey&type=0&diamondID=" + d + "&refKey=" + machine).Text);   // the same key again
+            QQDaimondDS ds = EShopHandlerTests.Xml<QQDaimondDS>(key);
+            var record = (QQDaimondDS.GetDiamondRecordRow)ds.Tables["GetDiamondRecord"].Rows[0];
+            Guid keyID = record.KeyID;
+            Assert.Equal(1, EShopHandlerTests.Xml<QQDaimondDS>(Get(q + "GetByKey&keyID=" + keyID).Text).Tables["GetDiamondRecord"].Rows.Count);
+            Assert.Equal((200, "False"), Get(q + "IsFullFreeGet&userID=" + user + "&machId=" + Guid.NewGuid() + "&ipAddress=10.9.8.7"));
+
+            record.QQID = "10001";
+            record.EShopID = user;
+            record.IPAddress = "";
+            Assert.Equal(200, Get(q + "Submit&dt=" + Uri.EscapeDataString(ds.GetXml())).Status);
+            Assert.Equal("10001", Sql("SELECT QQID FROM GetDiamondRecord WHERE KeyID = @p0", keyID));
+            Assert.Equal((200, "True"), Get(q + "IsFullFreeGet&userID=" + user + "&machId=" + Guid.NewGuid() + "&ipAddress=10.9.8.7"));
+            Assert.Equal((200, "True"), Get(q + "IsFullFreeGet&userID=" + Guid.NewGuid() + "&machId=" + machine + "&ipAddress="));
+            Assert.Equal((200, "<DocumentElement />"), Get(q + "GenKey&type=0&diamondID=-1&refKey=x"));   // no such diamond: no key
+        }
+
+        [Fact]
+        public void UCQQDiamond_GameSearchWords()
+        {
+            string word = NewID("W");
+            Sql("INSERT INTO QQDiamondSearch VALUES (@p0, '魔兽', 'http://g', -5)", word);
+            Evict("QQDaimondManager");
+            QQDaimondDS ds = EShopHandlerTests.Xml<QQDaimondDS>(Get("controller=UCQQDiamondController&method=GetSearchKey").Text);
+            Assert.Equal(word, ds.Tables["QQDiamondSearch"].Select("SearchKey = '" + word + "'")[0]["SearchKey"]);
+        }
     }
 }
