@@ -29,8 +29,8 @@ namespace Tiger.EShop.Web
 
         public void ProcessRequest(HttpContext context)
         {
-            NameValueCollection query = new NameValueCollection(context.Request.QueryString);
-            query.Add(context.Request.Form);
+            NameValueCollection query = new NameValueCollection(context.Request.Unvalidated.QueryString);
+            query.Add(context.Request.Unvalidated.Form);
             context.Response.ContentType = "text/plain";
             context.Response.ContentEncoding = Encoding.UTF8;
             try
@@ -172,6 +172,8 @@ namespace Tiger.EShop.Web
                     table.ReadXml(new StringReader(text));
                     return table;
                 }
+                if (type.IsClass && type.GetConstructor(Type.EmptyTypes) != null)
+                    return new System.Xml.Serialization.XmlSerializer(type).Deserialize(new StringReader(text));   // 对象 (如 Order): 其 XML
                 return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
             }
             catch (Exception e) when (!(e is ArgumentException))
