@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Tiger.EShop.Entity;
 using Xunit;
 using static Tiger.EShop.Tests.TestDb;
@@ -141,6 +142,97 @@ namespace Tiger.EShop.Tests
             Sql("INSERT INTO ProcessLog (MarketID, BrandID, OrderID, Content, CreateDate) VALUES ('CN', 'GIO', @p0, '已发货', NOW()), ('CN', 'XXX', @p0, 'x', NOW())", order);
             var log = EShopHandlerTests.Xml<OrderDS>("<OrderDS>" + Get("controller=UCOrderRemarkController&method=GetOrderRemark&orderID=" + order).Text.Replace("DocumentElement", "x") + "</OrderDS>");
             Assert.Equal("已发货", Assert.Single(log.ProcessLog).Content);
+        }
+
+        // ---- UCOrderProductsController
+
+        private const string Products = "controller=UCOrderProductsController&method=";
+
+        [Fact]
+        public void UCOrderProducts_DescriptionOfASku()
+        {
+            string style = Id("ST", 11);
+            Sql("INSERT INTO StyleDescripstionInTigerSystem VALUES (@p0, 'CN', '衬衫'); INSERT INTO ColorsInTigerSystem VALUES (@p0, '01', 1, '红'); INSERT INTO SizesInTigerSystem VALUES (@p0, 'M0', 1, '中')", style);
+            Assert.Equal((200, "\nproductName=衬衫\ncolorName=红\nsizeName=中"), Get(Products + "GetDescription&productID=" + style + "01M0&productName=&colorName=&sizeName="));
+            style = Id("ST", 11);   // 无系统资料: 款/色/码
+            Assert.Equal((200, style + "/01/M0"), Get(Products + "GetDescription&productID=" + style + "01M0"));
+        }
+
+        [Fact]
+        public void UCOrderProducts_InventoryOfASkuInThisMarket()
+        {
+            string sku = Id("SK", 15);
+            Sql("INSERT INTO TigerSystemInventory VALUES (@p0, 'CN', 'A', 10, 2), (@p0, 'CN', 'B', 5, 0), (@p0, 'HK', 'A', 7, 0)", sku);
+            Evict("InventoryManager");
+            var row = EShopHandlerTests.Xml<InventoryDS>("<InventoryDS>" + Get(Products + "GetDTTigerSystemInventory&sku=" + sku).Text + "</InventoryDS>").TigerSystemInventory;
+            Assert.Equal(13, Assert.Single(row)["Available"]);
+        }
+
+        [Fact]
+        public void UCOrderProducts_ControllingInventory()
+        {
+            string sku = Id("SK", 15);
+            Sql("INSERT INTO TigerSystemInventory VALUES (@p0, 'CN', 'A', 10, 2); INSERT INTO KeepInventory VALUES (@p0, 1, 3)", sku);
+            Assert.Contains("<Available>5</Available>", Get(Products + "GetDTControlling&sku=" + sku).Text);
+            Sql("INSERT INTO InventoryDS_factCenterReferencedInventory VALUES (@p0, 'SH', 4), (@p0, 'BJ', 6)", sku);
+            Assert.Matches("BJ(.|\n)*SH", Get(Products + "GetDTControllingInvy&sku=" + sku).Text);
+        }
+
+        [Fact]
+        public void UCOrderProducts_PickingBatchAndConsolidationOfAnOrder()
+        {
+            string order = Id("GIOCN", 15);
+            Sql("INSERT INTO OrderPicking VALUES (@p0, 'P1', 'L1', 2, 1); INSERT INTO OrderBatch VALUES (@p0, 'B7'); INSERT INTO es_office_order_conShow1 VALUES (@p0, 'C9', 'L2', 'Y')", order);
+            Assert.Contains("<PickedQty>1</PickedQty>", Get(Products + "GetDTOrderPicking&orderID=" + order).Text);
+            Assert.Contains("<BatchID>B7</BatchID>", Get(Products + "GetDtOrderBatch&orderID=" + order).Text);
+            Assert.Contains("<ConsolidateID>C9</ConsolidateID>", Get(Products + "GetDTConInfo&orderID=" + order).Text);
+        }
+
+        [Fact]
+        public void UCOrderProducts_DetailOfAnOrder()
+        {
+            string order = NewOrder("Y", Guid.Empty);
+            Sql("INSERT INTO OrderDetail (OrderID, ProductID, Type, SaleOrReturn, Qty) VALUES (@p0, 'P1', 'G', 'S', 2), (@p0, 'P2', 'G', 'S', 1)", order);
+            Assert.Equal(2, Regex.Matches(Get(Products + "GetDTOrderDetailByOrderIDWithoutMergeOrder&orderID=" + order).Text, "<OrderDetail>").Count);
+        }
+
+        [Fact]
+        public void UCOrderProducts_ReasonOfADiscount()
+        {
+            long reason = Math.Abs(Guid.NewGuid().GetHashCode());
+            string promotion = Id("PR", 10);
+            Sql("INSERT INTO Promotion VALUES ('GIO', 'CN', @p0, '春季特惠201203'); INSERT INTO OrderReason (ReasonID, Promotion, Member, PromotionID) VALUES (@p1, 'Y', ' ', @p0)", promotion, reason);
+            Evict("PromotionManager");
+            Assert.Equal((200, "春季特惠"), Get(Products + "GetOrderReasonByID&reasonID=" + reason));
+            Assert.Equal((200, ""), Get(Products + "GetOrderReasonByID&reasonID=0"));
+        }
+
+        [Fact]
+        public void UCOrderProducts_ReceiveTimeOfAProduct()
+        {
+            string style = Id("ST", 11);
+            Sql("INSERT INTO ProductReceiveTime VALUES (@p0, '上海', 2), (@p0, '西藏', 9)", style);
+            Assert.Equal(2, Regex.Matches(Get(Products + "GetDTProductReceiveTime&productID=" + style + "0101").Text, "<Days>").Count);
+        }
+
+        [Fact]
+        public void UCOrderProducts_UpdateOrderDetailChangesTheSku()
+        {
+            string order = NewOrder("N", Guid.NewGuid()), style = Id("ST", 11);
+            Sql("INSERT INTO OrderDetail (OrderID, ProductID, Type, SaleOrReturn, Qty, FinialPrice, SubTotalAmount) VALUES (@p0, @p1, 'G', 'S', 1, 50, 50)", order, style + "01S0");
+            Assert.Equal((200, "1"), Get(Products + "UpdateOrderDetail&orderID=" + order + "&oldSku=" + style + "01S0&newSku=" + style + "01M0"));
+            Assert.Equal(style + "01M0", Sql("SELECT ProductID FROM OrderDetail WHERE OrderID = @p0", order));
+            Assert.Equal((200, "0"), Get(Products + "UpdateOrderDetail&orderID=" + order + "&oldSku=NONE&newSku=" + style + "01L0"));
+        }
+
+        [Fact]
+        public void UCOrderProducts_ReturnedProductOfACashBalance()
+        {
+            string txnt = Id("T", 15);
+            Sql("INSERT INTO CashBalanceDetail (TxntID, Type, ProductID, Amount, Remark) VALUES (@p0, 'ORD', 'P1', 88, '尺码不合'), (@p0, 'PAY', 'P2', 10, '')", txnt);
+            string query = Products + "GetReturnProductInfo&returnTxntID=" + txnt + "&isReturnProduct=false&returnMoney=&returnRemark=&productID=";
+            Assert.Matches("isReturnProduct=True\nreturnMoney=.*88.*\nreturnRemark=尺码不合", Get(query + "P1").Text);
+            Assert.Contains("isReturnProduct=False", Get(query + "P2").Text);
         }
     }
 }
