@@ -234,5 +234,198 @@ namespace Tiger.EShop.Tests
             Assert.Matches("isReturnProduct=True\nreturnMoney=.*88.*\nreturnRemark=尺码不合", Get(query + "P1").Text);
             Assert.Contains("isReturnProduct=False", Get(query + "P2").Text);
         }
+
+        // ---- UCInputPromotionCodeController
+
+        [Fact]
+        public void UCInputPromotionCode_InputCheckedAndKeptInTheCart()
+        {
+            string code = Id("PC"), uc = "controller=UCInputPromotionCodeController&init.machineGUID=" + Guid.NewGuid();
+            Sql("INSERT INTO PromotionCodeLib VALUES ('GIO', 'CN', @p0, '', '春季', '', NOW() - INTERVAL 1 DAY, NOW() + INTERVAL 1 DAY, 5), ('GIO', 'CN', CONCAT(@p0, 'X'), '', '旧', '', '2020-01-01', '2020-02-01', 5)", code);
+            Assert.Equal((200, "-1"), Get(uc + "&method=InputPromotionCode&promotionCode=NONE"));
+            Assert.Equal((200, "-3"), Get(uc + "&method=InputPromotionCode&promotionCode=" + code + "X"));
+            Assert.Equal((200, "0"), Get(uc + "&method=InputPromotionCode&promotionCode=" + code));
+            Assert.Equal((200, code), Get(uc + "&method=GetUsingPromotionCode"));
+        }
+
+        [Fact]
+        public void UCInputPromotionCode_DeletePromotionCode()
+        {
+            string code = Id("PC"), machine = Guid.NewGuid().ToString(), uc = "controller=UCInputPromotionCodeController&init.machineGUID=" + machine;
+            Sql("INSERT INTO PromotionCodeInShoppingCart VALUES (@p0, 'CN', 'GIO', @p1, NOW())", machine, code);
+            Get(uc + "&method=DeletePromotionCode&promotionCode=" + code.ToLower());
+            Assert.Equal((200, ""), Get(uc + "&method=GetUsingPromotionCode"));
+        }
+
+        [Fact]
+        public void UCInputPromotionCode_NameOfACode()
+        {
+            string code = Id("PC");
+            Sql("INSERT INTO PromotionCodeLib (BrandID, MarketID, PromotionCode, PromotionName) VALUES ('GIO', 'CN', @p0, '春季')", code);
+            Assert.Equal((200, "春季"), Get("controller=UCInputPromotionCodeController&method=GetPromotionCodeName&promotionCode=" + code));
+            Assert.Equal((200, ""), Get("controller=UCInputPromotionCodeController&method=GetPromotionCodeName&promotionCode=NONE"));
+        }
+
+        // ---- UCPremiumController
+
+        /// <summary>A premium group (amount 300) with a free gift and a 50-point gift; a temporary cart of 400 holding the free gift.</summary>
+        private static (Guid Group, Guid Cart, string Gift) NewPremium()
+        {
+            Guid group = Guid.NewGuid(), cart = Guid.NewGuid();
+            string gift = Id("GF", 11), style = Id("ST", 11);
+            Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, OriPrice, CurPrice) VALUES (@p3, 'CN', '', 200, 200); INSERT INTO PremiumHeader VALUES (@p0, 'CN', '满300送', 300, 0, NOW() - INTERVAL 1 DAY, NOW() + INTERVAL 1 DAY, 0); INSERT INTO PremiumDetail VALUES (@p0, CONCAT(@p2, '0101'), @p2, '01', '01', 0), (@p0, CONCAT(@p2, '0202'), @p2, '02', '02', 50);"
+                + "INSERT INTO ShoppingCart (MachineGUID, MarketID, BrandID, Sequence, ProductID, Type, Qty, SubTotalAmount, SubTotalPoint) VALUES (@p1, 'CN', 'GIO', 1, CONCAT(@p3, '0101'), 'G', 2, 400, 0), (@p1, 'CN', 'GIO', 2, CONCAT(@p2, '0101'), 'P', 1, 0, 0)", group, cart, gift, style);
+            Evict("ProductManager");
+            return (group, cart, gift);
+        }
+
+        private const string Premium = "controller=UCPremiumController&init.machineGUID=00000000-0000-0000-0000-000000000001&init.customerGUID=00000000-0000-0000-0000-000000000000&init.promotionCode=&method=";
+
+        [Fact]
+        public void UCPremium_ItemsOfAGroup()
+        {
+            var p = NewPremium();
+            Assert.Equal(2, EShopHandlerTests.Xml<ProductDS>(Get(Premium + "GetPremiumGroupItems&PremiumGroupID=" + p.Group).Text).PremiumDetail.Count);
+            Assert.Contains("Points=50", Get(Premium + "GetPremiumItem&PremiumGroupID=" + p.Group + "&ProductID=" + p.Gift + "0202").Text);
+        }
+
+        [Fact]
+        public void UCPremium_GiftOfTheGroupAlreadyInTheCart()
+        {
+            var p = NewPremium();
+            Assert.Equal((200, "True\npremium=" + p.Gift + "0101"), Get(Premium + "IsExistsPremiumInGroup&premium=&PremiumGroupID=" + p.Group + "&TempShoppingCartGuid=" + p.Cart));
+            Assert.Equal((200, "False\npremium="), Get(Premium + "IsExistsPremiumInGroup&premium=&PremiumGroupID=" + p.Group + "&TempShoppingCartGuid=" + Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void UCPremium_CartAmountOverTheGroupsAmount()
+        {
+            var p = NewPremium();
+            Assert.Equal((200, "True"), Get(Premium + "IsShoppingCartAmountOver&PremiumGroupID=" + p.Group + "&TempShoppingCartGuid=" + p.Cart));
+            Assert.Equal((200, "False"), Get(Premium + "IsShoppingCartAmountOver&orderID=&PremiumGroupID=" + p.Group + "&TempShoppingCartGuid=" + Guid.NewGuid()));
+            Assert.Equal((200, "False"), Get(Premium + "IsShoppingCartAmountOver&PremiumGroupID=" + Guid.NewGuid() + "&TempShoppingCartGuid=" + p.Cart));
+        }
+
+        [Fact]
+        public void UCPremium_EnoughPointsForAGift()
+        {
+            var p = NewPremium();
+            Assert.Equal((200, "True"), Get(Premium + "IsEnoughPoints&PremiumGroupID=" + p.Group + "&ProductID=" + p.Gift + "0101"));
+            Assert.Equal((200, "False"), Get(Premium + "IsEnoughPoints&PremiumGroupID=" + p.Group + "&ProductID=" + p.Gift + "0202"));
+            Assert.Equal((200, "False"), Get(Premium + "IsEnoughPoints&PremiumGroupID=" + p.Group + "&ProductID=NONE"));
+        }
+
+        // ---- UCCashBalanceListController
+
+        /// <summary>Three cash balance transactions of a new customer: T1 (Y, +100), T2 (Y, -30 -20), T3 (N, +5).</summary>
+        private static (string Query, string T1, string T2) NewCashBalance()
+        {
+            Guid customer = Guid.NewGuid();
+            string t = Id("T", 10);
+            Sql("INSERT INTO CashBalanceHead VALUES (CONCAT(@p0, '1'), @p1, 'Y', 'O1', '', '2026-01-01'), (CONCAT(@p0, '2'), @p1, 'Y', 'O2', 'O3', '2026-02-01'), (CONCAT(@p0, '3'), @p1, 'N', 'O4', '', '2026-03-01');"
+                + "INSERT INTO CashBalanceDetail (TxntID, Type, OrderID, ProductID, Qty, TtlAmount) VALUES (CONCAT(@p0, '1'), 'ORD', 'O1', 'P1', -1, 100), (CONCAT(@p0, '2'), 'OSD', 'O2', 'P2', 1, -30), (CONCAT(@p0, '2'), 'CAH', 'O2', '', 1, -20), (CONCAT(@p0, '3'), 'FIL', 'O4', '', 0, 5)", t, customer);
+            return ("controller=UCCashBalanceListController&init.customerGuid=" + customer + "&method=", t + "1", t + "2");
+        }
+
+        [Fact]
+        public void UCCashBalanceList_TotalBalanceOfValidTransactions()
+        {
+            Assert.Equal((200, "50.00"), Get(NewCashBalance().Query + "GetTotalBalance"));
+            Assert.Equal(500, Get("controller=UCCashBalanceListController&method=GetTotalBalance").Status);
+        }
+
+        [Fact]
+        public void UCCashBalanceList_HeadsByFilter()
+        {
+            var c = NewCashBalance();
+            Assert.Matches("TxntID=" + c.T1 + "(.|\n)*TxntID=" + c.T2, Get(c.Query + "GetDTCashBalanceListHead&filter=" + Uri.EscapeDataString("Status='Y'")).Text);
+            Assert.DoesNotContain("O4", Get(c.Query + "GetDTCashBalanceListHead&filter=" + Uri.EscapeDataString("Status='Y'")).Text);
+        }
+
+        [Fact]
+        public void UCCashBalanceList_DetailOfATransaction()
+        {
+            var c = NewCashBalance();
+            string text = Get(c.Query + "FillCashBalanceDetail&txntID=" + c.T2).Text;
+            Assert.Equal(2, Regex.Matches(text, "<order>O2</order>").Count);
+            Assert.Matches("subTotal=-50.00\noldOrderID=O2\nnewOrderID=O3\nbalance=50.00", text);
+            Assert.Contains("subTotal=0\noldOrderID=\n", Get(c.Query + "FillCashBalanceDetail&txntID=NONE").Text);
+        }
+
+        // ---- UCExpressProviderController
+
+        /// <summary>Two providers of CN with retail, wholesale and promotion costs in a new province.</summary>
+        private static (string Query, int P1, int P2) NewProvince()
+        {
+            int province = Math.Abs(Guid.NewGuid().GetHashCode() % 1000000) + 100, p1 = province * 10 + 1;
+            Sql("INSERT INTO ExpressProvider VALUES (@p1, 'CN', '顺丰', 1), (@p1 + 1, 'CN', 'EMS', 2);"
+                + "INSERT INTO ShippingCost VALUES (@p0, @p1, 'R', 5, 0.01, 200, 15, '', ''), (@p0, @p1 + 1, 'R', 0, 0, 100, 10, '', ''), (@p0, @p1, 'W', 5, 0.02, 0, 0, '', ''), (@p0, @p1, 'P', 0, 0, 300, 20, '', '')", province, p1);
+            Evict("ExpressProviderManager");
+            return ("controller=UCExpressProviderController&init.provinceID=" + province + "&init.type=R&method=", p1, p1 + 1);
+        }
+
+        [Fact]
+        public void UCExpressProvider_ProvidersOfTheProvince()
+        {
+            var e = NewProvince();
+            Assert.Matches("顺丰(.|\n)*EMS", Get(e.Query + "GetProviderByProvince&shiptoCountry=CN").Text);
+            Assert.Contains("<ProviderID>" + e.P1 + "</ProviderID>", Get(e.Query + "ExpressProvider").Text);
+            Assert.Equal(500, Get("controller=UCExpressProviderController&method=GetProviderByProvince&shiptoCountry=CN").Status);
+        }
+
+        [Fact]
+        public void UCExpressProvider_RetailCostFreeAboveTheAmount()
+        {
+            var e = NewProvince();
+            Assert.Equal((200, "15.00"), Get(e.Query + "CalcRetailCostByAmount&providerID=" + e.P1 + "&amount=150"));
+            Assert.Equal((200, "0"), Get(e.Query + "CalcRetailCostByAmount&providerID=" + e.P1 + "&amount=250"));
+            Assert.Equal((200, "15.00"), Get(e.Query + "CalcRetailCostByAmount&providerID=999&amount=100"));
+        }
+
+        [Fact]
+        public void UCExpressProvider_WholeSaleCostByAmount()
+        {
+            var e = NewProvince();
+            Assert.Equal((200, "25.00"), Get(e.Query + "CalcWholeSaleCostByAmount&providerID=" + e.P1 + "&amount=1000"));
+            Assert.Equal(500, Get(e.Query + "CalcWholeSaleCostByAmount&providerID=" + e.P2 + "&amount=1000").Status);
+        }
+
+        [Fact]
+        public void UCExpressProvider_PromotionCostByAmount()
+        {
+            var e = NewProvince();
+            Assert.Equal((200, "20.00"), Get(e.Query + "CalcPromotionCostByAmount&providerID=" + e.P1 + "&amount=100"));
+            Assert.Equal((200, "15.00"), Get(e.Query + "CalcPromotionCostByAmount&providerID=" + e.P2 + "&amount=100"));
+        }
+
+        [Fact]
+        public void UCExpressProvider_NoTransferCostForListedCustomers()
+        {
+            string style = Id("NT", 11), customer = Guid.NewGuid().ToString(), query = "controller=UCExpressProviderController&method=IsNoTransferCost&styles=ST000000001S0," + style + "0101&customerid=";
+            Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, OriPrice, NoTransferCost) VALUES (@p0, 'CN', '', 10, 'Y'); INSERT INTO NoTransferList VALUES (@p1)", style, customer);
+            Evict("ProductManager");
+            Assert.Equal((200, "True"), Get(query + customer));
+            Assert.Equal((200, "False"), Get(query + Guid.NewGuid()));
+        }
+
+        // ---- UCBlogInfoController, FormSaleController
+
+        [Fact]
+        public void UCBlogInfo_QuantityBoughtInPaidOrders()
+        {
+            Guid customer = Guid.NewGuid();
+            foreach (string status in new[] { "Y", "P", "X" })
+                Sql("INSERT INTO OrderDetail (OrderID, ProductID, Type, SaleOrReturn, Qty) VALUES (@p0, 'P1', 'G', 'S', 2), (@p0, 'P2', 'G', 'S', 1)", NewOrder(status, customer));
+            Assert.Equal((200, "6"), Get("controller=UCBlogInfoController&method=GetShoppingQty&init.customerGuid=" + customer));
+            Assert.Equal(500, Get("controller=UCBlogInfoController&method=GetShoppingQty").Status);
+        }
+
+        [Fact]
+        public void FormSale_ControllersOfThePage()
+        {
+            Assert.EndsWith(".SCShoppingCartController", Get("controller=FormSaleController&method=ShoppingCartController&init.machineGUID=" + Guid.NewGuid()).Text);
+            Assert.EndsWith(".SCCustomerController", Get("controller=FormSaleController&method=CustomerController").Text);
+            Assert.Equal(500, Get("controller=FormSaleController&method=ShoppingCartController").Status);
+        }
     }
 }

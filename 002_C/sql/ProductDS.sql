@@ -217,7 +217,7 @@ CREATE TABLE LoadAllBetterTogether (
 
 -- 免运费客户
 CREATE TABLE NoTransferList (
-    UserID VARCHAR(20) NOT NULL,
+    UserID VARCHAR(40) NOT NULL,
     PRIMARY KEY (UserID)
 );
 
