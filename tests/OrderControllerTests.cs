@@ -1,5 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
+using Tiger.EShop.Controller.NormalController;
 using Tiger.EShop.Entity;
 using Xunit;
 using static Tiger.EShop.Tests.TestDb;
@@ -426,6 +427,117 @@ namespace Tiger.EShop.Tests
             Assert.EndsWith(".SCShoppingCartController", Get("controller=FormSaleController&method=ShoppingCartController&init.machineGUID=" + Guid.NewGuid()).Text);
             Assert.EndsWith(".SCCustomerController", Get("controller=FormSaleController&method=CustomerController").Text);
             Assert.Equal(500, Get("controller=FormSaleController&method=ShoppingCartController").Status);
+        }
+
+        // ---- FormRegisterInvoiceController, FormSalesTransactionController, FormShoppingHistoryController
+
+        /// <summary>A sale of 300 (two lines of a new style) in a new shop on 2026-11-05; a new market whose post shop it is, with the ESHOP and SHOP questionnaires; returns the invoice.</summary>
+        private static (string Market, string Shop, int Invoice, string Style, Guid EShopForm) NewSale()
+        {
+            string market = Id("M", 8), shop = Id("S", 8), style = Id("ST", 11);
+            int invoice = Math.Abs(Guid.NewGuid().GetHashCode() % 90000000) + 1000;
+            Guid form = Guid.NewGuid();
+            Sql("INSERT INTO SalesTransaction VALUES ('2026-11-05', @p1, '000001', @p2, '2026-11-05 14:00', 'E1', 3, 300, ''); INSERT INTO ShopDS_Shop (ShopID, MarketID, LocalName, Address) VALUES (@p1, 'CN', '南京路店', '南京路1号');"
+                + "INSERT INTO SalesTransactionDetails VALUES ('2026-11-05', @p1, '000001', @p2, 1, CONCAT(@p3, '01M0'), 2, 100, 200, 0, 'S', ''), ('2026-11-05', @p1, '000001', @p2, 2, CONCAT(@p3, '02L0'), 1, 100, 100, 0, 'S', '');"
+                + "INSERT INTO BrandMarketConfig (BrandID, Market, PostShop) VALUES ('GIO', @p0, @p1); INSERT INTO QuestionnairePurpose VALUES ('ESHOP', @p0, @p4, 0), ('SHOP', @p0, UUID(), 0); INSERT INTO Answers VALUES (@p4, 1, 1, '满意')", market, shop, invoice, style, form);
+            Evict("ConfiguationManager");
+            return (market, shop, invoice, style, form);
+        }
+
+        [Fact]
+        public void FormRegisterInvoice_RegisterInvoiceOnce()
+        {
+            var sale = NewSale();
+            Guid customer = Guid.NewGuid();
+            string query = "controller=FormRegisterInvoiceController&method=RegisterInvoice&transactionDate=2026-11-05&shopID=" + sale.Shop + "&iden=" + sale.Invoice + "&userName=a@b.cn&domain=shop.example&customer=" + customer + "&amount=";
+            Assert.Equal((200, "-3"), Get(query + "299"));
+            Assert.Equal((200, "0"), Get(query + "300.4"));
+            Assert.Equal(customer.ToString(), Sql("SELECT CustomerGUID FROM ShoppingHistoryAtWebRegister WHERE Shop = @p0", sale.Shop).ToString());
+            Assert.Equal((200, "-7"), Get(query + "300"));
+            Assert.Equal((200, "-4"), Get(query.Replace(customer.ToString(), Guid.NewGuid().ToString()) + "300"));
+            Assert.Equal((200, "-1"), Get(query.Replace("iden=", "iden=9") + "300"));
+        }
+
+        [Fact]
+        public void FormRegisterInvoice_EnrollWWSMemberFromASale()
+        {
+            var sale = NewSale();
+            Guid customer = Guid.NewGuid();
+            Sql("INSERT INTO Customer (CustomerGUID, BirthDay) VALUES (@p0, '1990-03-15')", customer);
+            string query = "controller=FormRegisterInvoiceController&method=EnrollWWSMember&transactionDate=2026-11-05&shopID=ESHOP&mobile=139" + sale.Invoice.ToString("D8").Substring(0, 8) + "&password=pw1234&wwsCardNo=&market=" + sale.Market + "&customer=" + customer + "&iden=";
+            Assert.Equal((200, "0\nwwsCardNo=W261105" + sale.Shop + sale.Invoice), Get(query + sale.Invoice));
+            Assert.Equal((200, "13\nwwsCardNo="), Get(query + sale.Invoice));
+            Assert.Equal((200, "-11\nwwsCardNo="), Get(query + "1"));
+        }
+
+        [Fact]
+        public void FormRegisterInvoice_SurveyFormOfEShopOrShop()
+        {
+            var sale = NewSale();
+            string query = "controller=FormRegisterInvoiceController&method=ShoppingExprienceSurveyDS&market=" + sale.Market + "&shopID=";
+            Assert.Contains("满意", Get(query + "ESHOP").Text);
+            Assert.Contains("满意", Get(query + sale.Shop).Text);
+            Assert.DoesNotContain("满意", Get(query + "OTHER").Text);
+        }
+
+        [Fact]
+        public void FormRegisterInvoice_DoShoppingExperienceSurvey()
+        {
+            var sale = NewSale();
+            Guid customer = Guid.NewGuid(), result = Guid.NewGuid();
+            string answers = Uri.EscapeDataString("<QuestionnaireDS><QuestionnaireResult><QuestionnaireResultGUID>" + result + "</QuestionnaireResultGUID><QuestionnaireGUID>" + sale.EShopForm + "</QuestionnaireGUID></QuestionnaireResult>"
+                + "<QuestionnaireResultDetails><QuestionnaireResultGUID>" + result + "</QuestionnaireResultGUID><QuestionID>1</QuestionID><Choice>1</Choice></QuestionnaireResultDetails></QuestionnaireDS>");
+            string query = "controller=FormRegisterInvoiceController&method=DoShoppingExperienceSurvey&transactionDate=2026-11-05&shopID=ESHOP&market=" + sale.Market + "&customer=" + customer + "&questionResultDS=" + answers + "&iden=";
+            Assert.Equal((200, "-1"), Get(query + "1"));
+            Assert.Equal((200, "0"), Get(query + sale.Invoice));
+            Assert.Equal(result.ToString(), Sql("SELECT QuestionnaireResultGUID FROM ShoppingExperienceSurvey WHERE Shop = @p0 AND CustomerGUID = @p1", sale.Shop, customer).ToString());
+        }
+
+        [Fact]
+        public void FormRegisterInvoice_LastRegisteredSale()
+        {
+            var sale = NewSale();
+            Guid customer = Guid.NewGuid();
+            Sql("INSERT INTO SalesTransaction VALUES ('2026-10-01', @p0, '000001', 1, '2026-10-01 09:00', 'E1', 1, 50, ''); INSERT INTO ShoppingHistoryAtWebRegister VALUES ('2026-10-01', @p0, '000001', 1, @p1, '1', 'CN', NOW()), ('2026-11-05', @p0, '000001', @p2, @p1, @p2, 'CN', NOW())", sale.Shop, customer, sale.Invoice);
+            Assert.Contains("Invoice=" + sale.Invoice + "\n", Get("controller=FormRegisterInvoiceController&method=GetLastSalesTransaction&customer=" + customer).Text);
+            Assert.Equal((200, ""), Get("controller=FormRegisterInvoiceController&method=GetLastSalesTransaction&customer=" + Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void FormSalesTransaction_SaleWithItsShopItemsAndSurveys()
+        {
+            var sale = NewSale();
+            Guid customer = Guid.NewGuid();
+            Sql("INSERT INTO ProductQualitySurvey VALUES (@p0, '2026-11-05', '000001', @p1, @p2, UUID(), @p3)", sale.Shop, sale.Invoice, sale.Style, customer);
+            var ds = EShopHandlerTests.Xml<FormSalesTransactionControllerDS>(Get("controller=FormSalesTransactionController&method=GetDSFormSalesTransactionController&transactionDate=2026-11-05&crid=000001&shopID=" + sale.Shop + "&invoice=" + sale.Invoice + "&customer=" + customer).Text);
+            Assert.Equal("南京路店", ds.HeaderSalesTransaction[0].ShopName);
+            Assert.Equal("Y", ds.HeaderSalesTransaction[0].Survey);
+            Assert.Equal(2, ds.ItmesInSalesTransaction.Count);
+            Assert.Equal(sale.Style + "/01/M0", ds.ItmesInSalesTransaction[0].ProductName);
+            Assert.Equal("N", ds.ItmesInSalesTransaction[0].Survey);
+        }
+
+        [Fact]
+        public void FormShoppingHistory_RegisteredAndCardSales()
+        {
+            var sale = NewSale();
+            Guid customer = Guid.NewGuid();
+            Sql("INSERT INTO ShoppingHistoryAtWebRegister VALUES ('2026-11-05', @p0, '000001', @p1, @p2, @p1, 'CN', NOW()); INSERT INTO ShoppingExperienceSurvey VALUES ('2026-11-05', @p0, '000001', @p1, UUID(), @p2)", sale.Shop, sale.Invoice, customer);
+            var history = EShopHandlerTests.Xml<FormShoppingHistoryControllerDS>(Get("controller=FormShoppingHistoryController&method=GetDSShoppingHistory&customerGUID=" + customer).Text).ShoppingHistory;
+            Assert.Equal("南京路店", Assert.Single(history).ShopName);
+            Assert.Equal("N", history[0].DoSurvey);
+            Assert.Equal("000001" + sale.Invoice, history[0].InvoiceName);
+        }
+
+        [Fact]
+        public void FormShoppingHistory_SalesOfAWWSCardHolder()
+        {
+            var sale = NewSale();
+            Guid holder = Guid.NewGuid();
+            Sql("INSERT INTO ShoppingHistoryAtWWSCard VALUES ('2026-11-05', @p0, '000001', @p1, @p2)", sale.Shop, sale.Invoice, holder);
+            var history = EShopHandlerTests.Xml<FormShoppingHistoryControllerDS>(Get("controller=FormShoppingHistoryController&method=GetDSShoppingHistoryFromNotEshopMember&WWSCustGuid=" + holder).Text).ShoppingHistory;
+            Assert.Equal(300m, Assert.Single(history).TotalAmount);
+            Assert.Equal("Y", history[0].DoSurvey);
         }
     }
 }

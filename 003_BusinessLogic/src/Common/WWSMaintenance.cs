@@ -19,7 +19,7 @@ namespace Tiger.EShop.Entity.Common
         /// <summary>
         /// 凭销售单 (日期、门店、收银员、单据号) 开一张 WWS 卡, 卡号为 W + 日期 + 门店 + 单据号; 持卡人以生日登记, 手机为其关联号码 (1)
         /// </summary>
-        /// <returns>0 成功; 1-5 输入不全; 10 门店不存在; 12 单据不存在; 13 单据已开过卡; 30-32 手机号码错误; 40 密码为空; 50 手机已登记 (见 SCWWSController.EnrollWWSMember)</returns>
+        /// <returns>0 成功; 1-5 输入不全 (生日 yyyyMMdd 或 SCCustomerController.Born 的 MMdd); 10 门店不存在; 12 单据不存在; 13 单据已开过卡; 30-32 手机号码错误; 40 密码为空; 50 手机已登记 (见 SCWWSController.EnrollWWSMember)</returns>
         public int AddWWSCard(DateTime transactionDate, string shop, string crid, int invoiceNumber, string mobile, string born, string password, ref string WWSCardNo)
         {
             shop = (shop ?? string.Empty).Trim();
@@ -30,7 +30,7 @@ namespace Tiger.EShop.Entity.Common
             if (crid.Length < 6) return 2;
             if (invoiceNumber.ToString().Length < 3) return 3;
             if (mobile.Length < 7) return 4;
-            if (born == null || !DateTime.TryParseExact(born, "yyyyMMdd", null, System.Globalization.DateTimeStyles.None, out birthDay)) return 5;
+            if (born == null || !DateTime.TryParseExact(born, new[] { "yyyyMMdd", "MMdd" }, null, System.Globalization.DateTimeStyles.None, out birthDay)) return 5;
             if (Scalar("SELECT 1 FROM ShopDS_Shop WHERE ShopID = @p0", shop) == null) return 10;
 
             object card = Scalar("SELECT IFNULL(WWSCardID, '') FROM SalesTransaction WHERE DATE(TransactionDate) = @p0 AND Shop = @p1 AND Crid = @p2 AND Invoice = @p3",
