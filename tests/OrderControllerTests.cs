@@ -1,6 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 using Tiger.EShop.Controller.NormalController;
+using Tiger.EShop.Controller.NormalController.PocketEShopOfficeController;
 using Tiger.EShop.Entity;
 using Xunit;
 using static Tiger.EShop.Tests.TestDb;
@@ -538,6 +539,204 @@ namespace Tiger.EShop.Tests
             var history = EShopHandlerTests.Xml<FormShoppingHistoryControllerDS>(Get("controller=FormShoppingHistoryController&method=GetDSShoppingHistoryFromNotEshopMember&WWSCustGuid=" + holder).Text).ShoppingHistory;
             Assert.Equal(300m, Assert.Single(history).TotalAmount);
             Assert.Equal("Y", history[0].DoSurvey);
+        }
+
+        // ---- FormReceiveTransferController (warehouse CN001, e-shop CN888)
+
+        private const string Office = "controller=FormReceiveTransferController&init.warehouseID=CN001&init.eshopID=CN888&method=";
+
+        /// <summary>A product (barcode = its first 8 + last 4 characters), an order of 3 of it waiting at a location, a transfer out of the warehouse (T1: 5 of it, consolidating the order) and one into the e-shop (T2: 4 sent, 1 received).</summary>
+        private static (string N, string Product, string Barcode, string Order, string Location, string T1, string T2) NewTransferScene()
+        {
+            string n = (Math.Abs(Guid.NewGuid().GetHashCode()) % 1000000).ToString("D6"), product = "CN" + n + "00101M0", order = "GIOCNR" + n + "1", t1 = "CN001888" + n + "01", t2 = "N005N888" + n + "02";
+            Sql("INSERT INTO ProductSkun VALUES (@p0, CONCAT('CN', @p1, '001'), '01', 'M0', CONCAT('CN', @p1, '01M0')); INSERT INTO OrderHeader (OrderID, Status, CreateDateTime) VALUES (@p2, 'P', NOW());"
+                + "INSERT INTO OrderDetail (OrderID, ProductID, Type, SaleOrReturn, Qty) VALUES (@p2, @p0, 'G', 'S', 3); INSERT INTO LocationStatus VALUES (CONCAT('L', @p1), @p2, 'Y', NOW());"
+                + "INSERT INTO WareHouseTransferOut VALUES ('CN001', @p3, 'CN888', 'Y', 'N', NULL, NULL); INSERT INTO WareHouseTransferOutDetails VALUES ('CN001', @p3, 'C1', @p0, 5, 0, 0);"
+                + "INSERT INTO EShopTransferIn VALUES ('CN888', @p4, 'CN005', 'Y', 'N', NULL, NULL); INSERT INTO EShopTransferInDetails VALUES ('CN888', @p4, 'C1', @p0, 4, 1, 0, 0); INSERT INTO ConsolidateRequest VALUES (@p3, @p0, @p2)", product, n, order, t1, t2);
+            Evict("PocketEShopOfficeManager");
+            return (n, product, "CN" + n + "01M0", order, "L" + n, t1, t2);
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_TypeOfATransfer()
+        {
+            Assert.Equal((200, "1"), Get(Office + "CheckTransferType&transferID=CN00188812345601"));
+            Assert.Equal((200, "2"), Get(Office + "CheckTransferType&transferID=CN00288812345601"));
+            Assert.Equal((200, "1"), Get(Office + "CheckTransferType&transferID=N001N88812345601"));
+            Assert.Equal((200, "2"), Get(Office + "CheckTransferType&transferID=N005N88812345601"));
+            Assert.Equal((200, "0"), Get(Office + "CheckTransferType&transferID=CN00177712345601"));
+            Assert.Equal((200, "-1"), Get(Office + "CheckTransferType&transferID=CN001"));
+            Assert.Equal(500, Get("controller=FormReceiveTransferController&method=CheckTransferType&transferID=CN00188812345601").Status);
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_ProductOfABarcode()
+        {
+            var t = NewTransferScene();
+            Assert.Equal((200, t.Product), Get(Office + "CheckBarcode&barcode=" + t.Barcode));
+            Assert.Equal((200, t.Product), Get(Office + "CheckBarcode&barcode=" + t.Barcode.Substring(2)));
+            Assert.Equal((200, ""), Get(Office + "CheckBarcode&barcode=123"));
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_UnpickedQuantityInOrders()
+        {
+            var t = NewTransferScene();
+            Sql("INSERT INTO EShopOrderPickingLog VALUES (@p0, 1, @p1, 1, '', '', NOW())", t.Order, t.Product);
+            Evict("PocketEShopOfficeManager");
+            Assert.Equal((200, "2"), Get(Office + "GetRequestProductQtyInOrders&productID=" + t.Product));
+            Assert.Equal((200, "2"), Get(Office + "GetRequestProductQtyInOrders&productID=" + t.Product + "&orderID=" + t.Order));
+            Assert.Equal((200, "-1"), Get(Office + "GetRequestProductQtyInOrders&productID=" + t.Product + "&orderID=NONE"));
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_ProductStatusInATransfer()
+        {
+            var t = NewTransferScene();
+            Assert.Equal((200, "0"), Get(Office + "CheckProdcutStatusInTransfer&transferID=" + t.T1 + "&productID=" + t.Product));
+            Assert.Equal((200, "0"), Get(Office + "GetProductStatusInTransfer&barcode=" + t.Product + "&transferID=" + t.T2));
+            Sql("INSERT INTO EShopOrderPickingLog VALUES (@p0, 1, @p1, 3, 'CN888', @p2, NOW())", t.Order, t.Product, t.T2);
+            Assert.Equal((200, "-4"), Get(Office + "CheckProdcutStatusInTransfer&transferID=" + t.T2 + "&productID=" + t.Product + "&newProductID="));
+            Assert.Equal((200, "-2"), Get(Office + "CheckProdcutStatusInTransfer&transferID=CN001888" + t.N + "99&productID=" + t.Product));
+            Assert.Equal((200, "-10"), Get(Office + "GetProductStatusInTransfer&barcode=&transferID=" + t.T1));
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_LocationsWaitingForAProduct()
+        {
+            var t = NewTransferScene();
+            var free = EShopHandlerTests.Xml<FormReceiveTransferDS>(Get(Office + "GetOrderPickingStatus&productID=" + t.Barcode).Text);
+            Assert.Equal(t.Location, Assert.Single(free.LocationList).LocationID);
+            var inTransfer = EShopHandlerTests.Xml<FormReceiveTransferDS>(Get(Office + "GetRequestProductUnitLocations&barcode=" + t.Barcode + "&transaferID=" + t.T1).Text);
+            Assert.Equal("0", inTransfer.TransferList[0].TransferID);
+            Assert.Equal(t.Order, inTransfer.TransferConfirm[0].Barcode);
+            Assert.Equal(3, inTransfer.LocationList[0].RequestQty);
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_DeadAndFinishedLocations()
+        {
+            var t = NewTransferScene();
+            Sql("INSERT INTO LocationStatus VALUES (CONCAT('X', @p0), 'GIOCNX1', 'X', NOW()); INSERT INTO EShopOrderPickingLog VALUES (@p1, 1, @p2, 3, '', '', NOW())", t.N, t.Order, t.Product);
+            Evict("PocketEShopOfficeManager");
+            Assert.Contains("X" + t.N + " GIOCNX1 ", Get(Office + "GetDeadLocation").Text);
+            Assert.Contains(t.Location + " " + t.Order + " ", Get(Office + "GetFinishedLocation").Text);
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_OrderAtALocation()
+        {
+            var t = NewTransferScene();
+            Sql("INSERT IGNORE INTO OrderStatus VALUES ('P', '配货中')");
+            Evict("OrderManager");
+            Assert.Matches("订单号码:" + t.Order + "(.|\\s)*CN" + t.N + "01M0     3     0", Get(Office + "GetLocationStatus&locationID=" + t.Location).Text);
+            Assert.Equal((200, "位置：NONE未有使用"), Get(Office + "GetLocationStatus&locationID=NONE"));
+            Assert.Matches("orderid=" + t.Order + ".*&MD5=[0-9a-f]{32}$", Get(Office + "GetLocationOrderURL&locationID=" + t.Location).Text);
+            Assert.Equal((200, ""), Get(Office + "GetLocationOrderURL&locationID=NONE"));
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_RecentTransfersAndTheirNotes()
+        {
+            var t = NewTransferScene();
+            string recent = Get(Office + "GetRecentTransfers").Text;
+            Assert.Contains(t.T1, recent);
+            Assert.Contains(t.T2, recent);
+            Assert.Contains("<OutQty>5</OutQty>", Get(Office + "GetTransferNote&transferID=" + t.T1).Text);
+            var note = EShopHandlerTests.Xml<FormReceiveTransferDS>(Get(Office + "GetTransferNote&transferID=" + t.T2).Text).TransferDetail;
+            Assert.Equal(t.Barcode, Assert.Single(note).Barcode);
+            Assert.Equal(1, note[0].ConfirmQty);
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_ConsolidationRequestsOfAShop()
+        {
+            string n = Id("", 6), shop = "C" + n.Substring(0, 4);
+            Sql("INSERT INTO InventoryConsolidationShop VALUES (@p0); INSERT INTO EShopCon VALUES (@p0, @p1); INSERT INTO EShopOrderReuest VALUES (@p0, 'SK1', 'B1', 5, 0, 2, 1, 100, 90, 3, 'op', @p1)", shop, "W" + n);
+            Assert.Contains("<TransferID>" + shop + "</TransferID>", Get(Office + "GetConShop").Text);
+            Get(Office + "updateEshopConRequest&shop=" + shop + "&txnt=W" + n + "&skun=SK1&quty=2&type=S");
+            Get(Office + "updateEshopConRequest&shop=" + shop + "&txnt=W" + n + "&skun=SK1&quty=1&type=A");
+            var requests = EShopHandlerTests.Xml<FormReceiveTransferDS>(Get(Office + "GetOrderReuestByShop&shop=" + shop + "&sku=&txnt=").Text);
+            Assert.Equal(3, requests.TransferOrderRequest[0].tsconf);
+            Assert.Equal("W" + n, requests.TransferList[0].TransferID);
+            Get(Office + "ConStartWork&shop=" + shop);
+            Assert.Equal(0, Sql("SELECT tsconf FROM EShopOrderReuest WHERE tsshop = @p0", shop));
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_ShopsHoldingAStyle()
+        {
+            var t = NewTransferScene();
+            Sql("INSERT INTO TransferShop VALUES (CONCAT('S', @p0), CONCAT('CN', @p0), '01', 'M0', 7); INSERT INTO ShopInventory (ShopID, ShopName, Skun, Qty) VALUES (CONCAT('S', @p0), '南京路', @p1, 7);"
+                + "INSERT INTO ShopDS_Shop (ShopID, MarketID, LocalName) VALUES (CONCAT('T', @p0), 'CN', '淮海路')", t.N, t.Product);
+            Assert.Equal((200, "S" + t.N), Get(Office + "GetTransferShop&skun=" + t.Barcode));
+            Assert.Equal((200, ""), Get(Office + "GetTransferShop&skun=123"));
+            Assert.Contains("<Qty>7</Qty>", Get(Office + "StyleEnquiry&shop=S" + t.N + "&skun=" + t.Product).Text);
+            Assert.Contains("<ShopID>T" + t.N + "</ShopID>", Get(Office + "GetCNTGRShop").Text);
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_ConfirmPreviewOfWhatIsLeft()
+        {
+            var t = NewTransferScene();
+            Sql("INSERT INTO EShopOrderPickingLog VALUES (@p0, 1, @p1, 2, 'CN001', @p2, NOW())", t.Order, t.Product, t.T1);
+            var row = Assert.Single(EShopHandlerTests.Xml<FormReceiveTransferDS>(Get(Office + "GetConfirmPreview&transferID=" + t.T1).Text).TransferConfirm);
+            Assert.Equal((t.Barcode, 5, 2, 1), (row.Barcode, row.OutQty, row.FillQty, row.CurrentRequest));
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_NewTransferOutByLocation()
+        {
+            string ds = Uri.EscapeDataString("<FormReceiveTransferDS><LocationList><LocationID>CN777</LocationID></LocationList><TransferConfirm><Barcode>CN12345601M0</Barcode><OutQty>2</OutQty><Location>CN777</Location></TransferConfirm>"
+                + "<TransferConfirm><Barcode>CN12345602M0</Barcode><OutQty>1</OutQty><Location>CN666</Location></TransferConfirm></FormReceiveTransferDS>");
+            string transfer = Get(Office + "NewTransferOut&transferConfirmDS=" + ds).Text;
+            Assert.StartsWith("N888" + DateTime.Now.ToString("yyMMdd"), transfer);
+            Assert.Equal("CN12345601M0", Sql("SELECT GROUP_CONCAT(ProductID) FROM EShopTransferOutDetails WHERE Shop = 'CN888' AND TransferID = @p0", transfer));
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_ConfirmTransfer()
+        {
+            var t = NewTransferScene();
+            Sql("INSERT INTO EShopOrderPickingLog VALUES (@p0, 1, @p1, 2, 'CN001', @p2, NOW())", t.Order, t.Product, t.T1);
+            string remain = Uri.EscapeDataString("<FormReceiveTransferDS><TransferConfirm><Barcode>" + t.Barcode + "</Barcode><RemainQty>1</RemainQty></TransferConfirm></FormReceiveTransferDS>");
+            Assert.Equal((200, "0"), Get(Office + "ConfirmTransfer&transferID=" + t.T1 + "&transferConfirmDS=" + remain));
+            Assert.Equal(3, Sql("SELECT ConfirmQty FROM WareHouseTransferOutDetails WHERE TransferID = @p0", t.T1));
+            Assert.Equal("Y", Sql("SELECT ConfirmUpdate FROM WareHouseTransferOut WHERE TransferID = @p0", t.T1));
+            Assert.Equal((200, "-2"), Get(Office + "ConfirmTransfer&transferID=" + t.T1 + "&transferConfirmDS=" + remain));
+            Assert.Equal((200, "-1"), Get(Office + "ConfirmTransfer&transferID=CN001888" + t.N + "99&transferConfirmDS=" + remain));
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_ScanAndFillToLocation()
+        {
+            var t = NewTransferScene();
+            Assert.Equal((200, "0"), Get(Office + "ScanAndFillToLocation&barcode=" + t.Barcode + "&qty=2&locationID=" + t.Location));
+            Assert.Equal(2m, Sql("SELECT SUM(Qty) FROM EShopOrderPickingLog WHERE OrderID = @p0 AND ProductID = @p1", t.Order, t.Product));
+            Assert.Equal((200, "-3"), Get(Office + "ScanAndFillToLocation&barcode=" + t.Barcode + "&qty=2&locationID=" + t.Location + "&transferID=" + t.T1));
+            Assert.Equal((200, "-1"), Get(Office + "ScanAndFillToLocation&barcode=123&qty=1&locationID=" + t.Location));
+            Sql("INSERT INTO ProductSkun VALUES (CONCAT('CN', @p0, '00102L0'), CONCAT('CN', @p0, '001'), '02', 'L0', CONCAT('CN', @p0, '02L0'))", t.N);
+            Assert.Equal((200, "-2"), Get(Office + "ScanAndFillToLocation&barcode=CN" + t.N + "02L0&qty=1&locationID=" + t.Location));
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_RemainsOfATransfer()
+        {
+            var t = NewTransferScene();
+            string first = Get(Office + "ScanRemain&machineName=PDA1&transferID=" + t.T1 + "&Barcode=" + t.Barcode).Text;
+            Get(Office + "ScanRemain&machineName=PDA1&transferID=" + t.T1 + "&Barcode=" + t.Barcode);
+            Assert.Equal((200, "1"), Get(Office + "DeleteRemain&remainGuid=" + first));
+            var remains = EShopHandlerTests.Xml<EShopOfficeDS>("<EShopOfficeDS>" + Get(Office + "GetRemain&transferID=" + t.T1).Text + "</EShopOfficeDS>").PickingDump;
+            Assert.Equal(t.Product, Assert.Single(remains).ProductID);
+        }
+
+        [Fact]
+        public void FormReceiveTransfer_DeletePackOfATransfer()
+        {
+            var t = NewTransferScene();
+            Sql("INSERT INTO EShopOrderPickingLog VALUES (@p0, 1, @p1, 1, 'CN001', @p2, NOW()), (@p0, 2, @p1, 1, '', '', NOW())", t.Order, t.Product, t.T1);
+            Get(Office + "DeletePack&barcode=" + t.Barcode + "&orderID=" + t.Order + "&transferID=" + t.T1);
+            Assert.Equal((short)2, Sql("SELECT Sequence FROM EShopOrderPickingLog WHERE OrderID = @p0", t.Order));
         }
     }
 }
