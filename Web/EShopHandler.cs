@@ -185,6 +185,8 @@ namespace Tiger.EShop.Web
                 ConstructorInfo constructor = type.GetConstructors().FirstOrDefault(c => text.Contains("|") && c.GetParameters().Length == text.Split('|').Length);
                 if (constructor != null)
                     return constructor.Invoke(constructor.GetParameters().Select((p, i) => Parse(text.Split('|')[i], p.ParameterType)).ToArray());
+                if (type.IsClass && type.GetConstructor(Type.EmptyTypes) != null)
+                    return new System.Xml.Serialization.XmlSerializer(type).Deserialize(new StringReader(text));   // 对象 (如 Order): 其 XML
                 return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
             }
             catch (Exception e) when (!(e is ArgumentException))
