@@ -607,7 +607,7 @@ namespace Tiger.EShop.BusinessLogic
             }
             foreach (ProductDS.ProductCategoryInEshopRow row in ds.ProductCategoryInEshop)
             {
-                ds.Category.Merge(GetDTCategory(row.CategoryID, langID));
+                ds.Category.Merge(GetDTCategory(marketID, row.CategoryID, langID));
             }
             foreach (ProductDS.CategoryRow row in ds.Category)
             {
