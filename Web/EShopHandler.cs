@@ -29,8 +29,9 @@ namespace Tiger.EShop.Web
 
         public void ProcessRequest(HttpContext context)
         {
-            NameValueCollection query = new NameValueCollection(context.Request.QueryString);
-            query.Add(context.Request.Form);
+            // 参数值可为 XML (DataSet), 不经请求验证
+            NameValueCollection query = new NameValueCollection(context.Request.Unvalidated.QueryString);
+            query.Add(context.Request.Unvalidated.Form);
             context.Response.ContentType = "text/plain";
             context.Response.ContentEncoding = Encoding.UTF8;
             try
