@@ -319,48 +319,13 @@ namespace Tiger.EShop.Tests
             Assert.Null(Sql("SELECT WWSCustomerGUID FROM CustomerWWS WHERE CustomerGUID = @p0", other));
         }
 
-        /// <summary>
-        /// A stand-in for the SMTP server (tests/App.config: system.net/mailSettings/smtp/network 127.0.0.1:2525) while <paramref name="send"/> runs:
-        /// the mails it got, each its headers and (decoded) body.
-        /// </summary>
+        /// <summary>The mails that the SMTP stand-in (stubs/Smtp; tests/App.config: 127.0.0.1:2525) got while <paramref name="send"/> ran.</summary>
         private static List<string> Smtp(Action send)
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 2525);
-            listener.Start();
-            List<string> mails = new List<string>();
-            Task server = Task.Run(() =>
-            {
-                try
-                {
-                    while (true)
-                        using (TcpClient client = listener.AcceptTcpClient())
-                        {
-                            StreamReader reader = new StreamReader(client.GetStream());
-                            StreamWriter writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" };
-                            List<string> lines = null;
-                            writer.WriteLine("220 stand-in");
-                            for (string line; (line = reader.ReadLine()) != null && !line.StartsWith("QUIT");)
-                            {
-                                if (lines == null && line.StartsWith("DATA")) { lines = new List<string>(); writer.WriteLine("354 go on"); continue; }
-                                if (lines != null && line != ".") { lines.Add(line); continue; }
-                                if (lines != null)
-                                {
-                                    int blank = lines.IndexOf("");
-                                    string body = string.Concat(lines.Skip(blank + 1));
-                                    lock (mails)
-                                        mails.Add(string.Join("\n", lines.Take(blank)) + "\n\n" + (lines.Contains("Content-Transfer-Encoding: base64") ? Encoding.UTF8.GetString(Convert.FromBase64String(body)) : body));
-                                    lines = null;
-                                }
-                                writer.WriteLine("250 OK");
-                            }
-                            writer.WriteLine("221 bye");
-                        }
-                }
-                catch (Exception) { }   // the listener stopped
-            });
+            Tiger.EShop.Stubs.SmtpStandIn smtp = new Tiger.EShop.Stubs.SmtpStandIn(2525);
             try { send(); }
-            finally { listener.Stop(); server.Wait(5000); }
-            return mails;
+            finally { smtp.Stop(); }
+            return smtp.Mails;
         }
 
         [Fact]
