@@ -29,8 +29,9 @@ namespace Tiger.EShop.Web
 
         public void ProcessRequest(HttpContext context)
         {
-            NameValueCollection query = new NameValueCollection(context.Request.QueryString);
-            query.Add(context.Request.Form);
+            // 参数可以是 DataSet 的 XML: 不做请求验证
+            NameValueCollection query = new NameValueCollection(context.Request.Unvalidated.QueryString);
+            query.Add(context.Request.Unvalidated.Form);
             context.Response.ContentType = "text/plain";
             context.Response.ContentEncoding = Encoding.UTF8;
             try
@@ -172,6 +173,8 @@ namespace Tiger.EShop.Web
                     table.ReadXml(new StringReader(text));
                     return table;
                 }
+                if (type.IsClass && text == "" && type.GetConstructor(Type.EmptyTypes) != null)
+                    return Activator.CreateInstance(type);   // 页面传入的空选项对象 (如 OrderFormOption)
                 return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
             }
             catch (Exception e) when (!(e is ArgumentException))
@@ -205,6 +208,9 @@ namespace Tiger.EShop.Web
             }
             if (value is IEnumerable && !(value is string))
                 return string.Join("\n", ((IEnumerable)value).Cast<object>().Select(Format));
+            FieldInfo[] fields = value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
+            if (value.GetType().IsClass && fields.Length > 0)   // 只有公共字段的结果对象 (如 OrderFormOption): 字段名=值, 一行一个
+                return string.Join("\n", fields.Select(f => f.Name + "=" + (f.GetValue(value) is DataRow ? "" : Format(f.GetValue(value)))));
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
     }

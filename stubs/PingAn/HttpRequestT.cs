@@ -1,4 +1,8 @@
+// Stand-in for Ping An's client library pingan.com.cn (HttpRequestT, the HTTP client of its points service),
+// which is outside code. It sends to the address in appSettings "pingan.com.cn.HttpRequestT" (a stand-in on
+// this machine) instead of the fixed host that the caller names in __Uri__; without that setting, to __Uri__.
 using System;
+using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
@@ -26,7 +30,7 @@ namespace pingan.com.cn
             HtmlDocument = string.Empty;
             try
             {
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(__Uri__);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(ConfigurationManager.AppSettings["pingan.com.cn.HttpRequestT"] ?? __Uri__);
                 request.Method = __Method__;
                 request.ContentType = "text/xml; charset=utf-8";
                 if (!string.IsNullOrEmpty(_path) && Directory.Exists(_path))

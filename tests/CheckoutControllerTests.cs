@@ -1,0 +1,173 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using Tiger.EShop.Entity;
+using Xunit;
+using static Tiger.EShop.Tests.TestDb;
+
+namespace Tiger.EShop.Tests
+{
+    /// <summary>The jobs of the order and checkout controllers (issue 16), through EShop.ashx.</summary>
+    public class CheckoutControllerTests
+    {
+        private static (int Status, string Text) Get(string controller, string query)
+        {
+            return EShopHandlerTests.Get("controller=" + controller + "&" + query);
+        }
+
+        private static string Id(string prefix, int length = 12)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, length);
+        }
+
+        /// <summary>A DataSet as the page holds it (read rows unchanged, then changed) for a query: a DiffGram keeps the row states.</summary>
+        private static string Diff(DataSet ds)
+        {
+            StringWriter writer = new StringWriter();
+            ds.WriteXml(writer, XmlWriteMode.DiffGram);
+            return Uri.EscapeDataString(writer.ToString());
+        }
+
+        /// <summary>An order of market CN; each line "ProductID Type SaleOrReturn SubTotalAmount SubTotalPoint [MemberDiscountEnable]".</summary>
+        private static string NewOrder(Guid customer, string status, string payMethod, decimal total, params string[] lines)
+        {
+            string id = Id("GIOCNT");
+            Sql("INSERT INTO OrderHeader (OrderID, CustomerGUID, Status, CreateDateTime, GoodsReceiverGUID) VALUES (@p0, @p1, @p2, NOW(), @p3)", id, customer, status, Guid.Empty);
+            Sql("INSERT INTO Bill (OrderID, PayMethodID, BillTotalAmount, BillTotalPoints, ShippingCost, BoxCost, CardCost, OtherCost, CouponAmount, CouponPointValue, CouponPointAmount) VALUES (@p0, @p1, @p2, 0, 0, 0, 0, 0, 0, 0, 0)", id, payMethod, total);
+            foreach (string line in lines)
+            {
+                string[] f = line.Split(' ');
+                Sql("INSERT INTO OrderDetail (OrderID, ProductID, Type, SaleOrReturn, Qty, SubTotalAmount, AlipayAmount, SubTotalPoint, MemberDiscountEnable) VALUES (@p0, @p1, @p2, @p3, 1, @p4, @p4, @p5, @p6)",
+                    id, f[0], f[1], f[2], decimal.Parse(f[3]), decimal.Parse(f[4]), f.Length > 5 ? "\u0002" : "1");
+            }
+            return id;
+        }
+
+        /// <summary>A receiver in a new city (of a new province and country) and district, with a contact; returns its GUID.</summary>
+        private static Guid NewReceiver(string detailAddress, string mobile)
+        {
+            Guid receiver = Guid.NewGuid(), address = Guid.NewGuid(), contact = Guid.NewGuid();
+            int city = new Random().Next(1000000, int.MaxValue);
+            Sql("INSERT INTO Country VALUES (@p0, '中国', '86')", "C" + city);
+            Sql("INSERT INTO Province VALUES (@p0, @p1, '上海')", city, "C" + city);
+            Sql("INSERT INTO City VALUES (@p0, @p0, '上海市')", city);
+            Sql("INSERT INTO District VALUES (@p0, @p0, '黄浦区', 1)", city);
+            Sql("INSERT INTO Address VALUES (@p0, @p1, '200001', @p2)", address, city, detailAddress);
+            Sql("INSERT INTO AddressDistrict VALUES (@p0, @p1)", address, city);
+            Sql("INSERT INTO Contact (ContactGUID, MobileCountryPerfix, Mobile) VALUES (@p0, '86', @p1)", contact, mobile);
+            Sql("INSERT INTO Receiver (ReceiverGUID, AddressGUID, ContactGUID, FirstName, LastName) VALUES (@p0, @p1, @p2, '张', '三')", receiver, address, contact);
+            return receiver;
+        }
+
+        [Fact]
+        public void SCOrder_OrderAndItsTotals()
+        {
+            string order = NewOrder(Guid.NewGuid(), "B", "PAY", 170, "P0000000001 G S 100 0", "P0000000002 T S 0 30", "P0000000003 G R 40 5");
+
+            OrderDS ds = EShopHandlerTests.Xml<OrderDS>(Get("SCOrderController", "method=GetDSOrder&orderID=" + order).Text);
+            Assert.Equal(3, ds.OrderDetail.Count);
+            Assert.Equal(3, EShopHandlerTests.Xml<OrderDS>(Get("SCOrderController", "method=GetDSModifyOrder&orderID=" + order).Text).OrderDetail.Count);
+            Assert.Equal((200, "140.00"), Get("SCOrderController", "method=GetAmountTotalOfOrderDetails&orderID=" + order));
+            Assert.Equal((200, "5.00"), Get("SCOrderController", "method=GetPointsTotalOfOrderDetails&orderID=" + order));
+            Assert.Equal((200, "30.00"), Get("SCOrderController", "method=GetPantsStickerTotalOfOrderDetails&orderDS=" + Uri.EscapeDataString(ds.GetXml())));
+            Assert.Equal((200, "\nnewProductPrice=100.00\nreturnProductPrice=40.00"), Get("SCOrderController", "method=GetAnalyzeOrderPrice&newProductPrice=0&returnProductPrice=0&orderID=" + order));
+            Assert.Equal((200, "0"), Get("SCOrderController", "method=GetAmountTotalOfOrderDetails&orderID=NOSUCHORDER"));
+        }
+
+        [Fact]
+        public void SCOrder_HistoryOfTheCustomer()
+        {
+            Guid customer = Guid.NewGuid(), receiver = NewReceiver("示例路 1 号", "13800000000");
+            string older = NewOrder(customer, "P", "PAY", 10, "P0000000001 G S 10 0"), newer = NewOrder(customer, "B", "PAY", 20, "P0000000001 G S 20 0");
+            NewOrder(customer, "N", "PAY", 30, "P0000000001 G S 30 0");
+            Sql("UPDATE OrderHeader SET CreateDateTime = NOW() - INTERVAL 1 DAY, GoodsReceiverGUID = @p1 WHERE OrderID = @p0", older, receiver);
+
+            OrderDS ds = EShopHandlerTests.Xml<OrderDS>(Get("SCOrderController", "market=CN&method=GetDSHistoryOrders&customer=" + customer).Text);
+            Assert.Equal(new[] { newer, older }, new[] { ds.OrderHeader[0].OrderID, ds.OrderHeader[1].OrderID });
+            Assert.Equal((200, receiver.ToString()), Get("SCOrderController", "market=CN&method=GetLastReceiverGUID&customer=" + customer));
+            Assert.Equal((200, Guid.Empty.ToString()), Get("SCOrderController", "market=CN&method=GetLastReceiverGUID&customer=" + Guid.NewGuid()));
+            Assert.Equal((200, "True"), Get("SCOrderController", "method=IsFirstOrder&customer=" + customer));
+        }
+
+        [Fact]
+        public void SCOrder_SaveCancelAndLogAnOrder()
+        {
+            Guid customer = Guid.NewGuid();
+            string order = NewOrder(customer, "B", "PAY", 10, "P0000000001 G S 10 0");
+            OrderDS ds = EShopHandlerTests.Xml<OrderDS>(Get("SCOrderController", "method=GetDSOrder&orderID=" + order).Text);
+            ds.AcceptChanges();
+            ds.OrderHeader[0].GiftMessage = "生日快乐";
+            Assert.Equal(200, Get("SCOrderController", "method=Save&order=" + Diff(ds)).Status);
+            Assert.Equal("生日快乐", Sql("SELECT GiftMessage FROM OrderHeader WHERE OrderID = @p0", order));
+            Assert.Equal(200, Get("SCOrderController", "method=SaveOrderProperty&orderID=" + order + "&propertyKey=CFROM&value=WEB").Status);
+            Assert.Equal("WEB", Sql("SELECT Value FROM OrderProperty WHERE OrderID = @p0 AND `Key` = 'CFROM'", order));
+            Assert.Equal(200, Get("SCOrderController", "market=CN&method=CancelOrder&customer=" + customer + "&order=" + Diff(ds)).Status);
+            Assert.Equal("X", Sql("SELECT Status FROM OrderHeader WHERE OrderID = @p0", order));
+            Assert.Equal(200, Get("SCOrderController", "method=RemoveCache&order=" + Uri.EscapeDataString(ds.GetXml())).Status);
+            Assert.Equal(200, Get("SCOrderController", "market=CN&method=OrderProcessLog&orderID=" + order + "&content=取消").Status);
+            Assert.Equal(1L, Sql("SELECT COUNT(*) FROM ProcessLog WHERE OrderID = @p0", order));
+        }
+
+        [Fact]
+        public void SCOrder_PayMethodsAndNames()
+        {
+            string pay = Id("Z", 6), lang = Id("L", 6);
+            Sql("INSERT INTO PayMethod (PayMethodID, Name, Sort, Cancel, PaymentBit) VALUES (@p0, '货到付款', 1, 'N', 1)", pay);
+            Sql("INSERT INTO LanguageResources (LanguageID, ResourceKey, Value) VALUES (@p0, 'CheckOut_PreSaleOption1024', '预售'), (@p0, 'CheckOut_UseBirthDayDiscount', '用生日折扣')", lang);
+            Evict("OrderManager"); Evict("LanguageResourceManager");
+
+            Assert.Contains(EShopHandlerTests.Xml<OrderDS>(Get("SCOrderController", "market=CN&method=GetOptions").Text).PayMethod, r => r.PayMethodID == pay);
+            Assert.Equal((200, "货到付款"), Get("SCOrderController", "market=CN&method=GetPayMethodName&payMethod=" + pay));
+            Assert.Equal((200, "预售"), Get("SCOrderController", "lang=" + lang + "&method=GetBackOrderTypeName&backOrderType=1024"));
+            Assert.Equal((200, ""), Get("SCOrderController", "lang=" + lang + "&method=GetBackOrderTypeName&backOrderType=9"));
+            Assert.Equal((200, "用生日折扣"), Get("SCOrderController", "lang=" + lang + "&method=GetUseBirthDayDiscountName&use=true"));
+            Assert.Equal((200, "GAL"), Get("SCOrderController", "market=CN&method=GetDefaultPayMethodID&customer=" + Guid.NewGuid()));
+            Assert.Equal((200, "PAY"), Get("SCOrderController", "market=HK&method=GetLastPaymethodID"));
+        }
+
+        [Fact]
+        public void SCOrder_MaxPointsAndEMoneyOfAnOrder()
+        {
+            string market = Id("M", 6);
+            Sql("INSERT INTO Level (LevelID, MarketID, BrandID, RetailOrWholeSale) VALUES ('000', @p0, 'GIO', 'R')", market);
+            Sql("INSERT INTO BrandMarketConfig (BrandID, Market, EMoneyAmountAtLeast, EMoneyCanUse, PointsAmountAtLeast, PointsCanUse, PointExchangeRate) VALUES ('GIO', @p0, 100, 20, 100, 50, 10)", market);
+            Evict("ConfiguationManager"); Evict("CustomerLogicManager");
+            string order = NewOrder(Guid.NewGuid(), "B", "PAY", 250, "P0000000001 G S 150 0", "P0000000002 G S 170 0 E");
+            string gift = NewOrder(Guid.NewGuid(), "B", "PAY", 250, "P0000000001 X S 150 0");
+
+            Assert.Equal((200, "1500.000000"), Get("SCOrderController", "market=" + market + "&method=MaxPointsCanBeUse&orderID=" + order));
+            Assert.Equal((200, "20.00"), Get("SCOrderController", "market=" + market + "&method=MaxEMoneyCanBeUse&orderID=" + order));
+            Assert.Equal((200, "0.00"), Get("SCOrderController", "market=" + market + "&method=MaxEMoneyCanBeUse&orderID=" + gift));
+            Assert.Equal((200, "10.0000"), Get("SCOrderController", "market=" + market + "&method=PointsToMoneyExchangeRate"));
+        }
+
+        [Fact]
+        public void SCOrder_ReceiverOfAnOrder()
+        {
+            Guid receiver = NewReceiver("示例路 1 号", "13800000000");
+            Evict("AddressLogicManager");
+
+            var answer = Get("SCOrderController", "market=CN&method=GetReceiverName&receiverGuid=" + receiver);
+            Assert.Equal((200, "上海 上海市 黄浦区 张  三 示例路 1 号 13800000000"), answer);
+            answer = Get("SCOrderController", "method=FillReceiverInfo&receiverGuid=" + receiver + "&receiverName=&receiverMobile=&receiverCountry=&receiverProvince=&receiverCity=&address=&zipCode=");
+            Assert.Contains("receiverMobile=13800000000\nreceiverCountry=中国\nreceiverProvince=上海\nreceiverCity=上海市\naddress=示例路 1 号\nzipCode=200001", answer.Text);
+            Assert.EndsWith("示例路 1 号", Get("SCOrderController", "method=GetReceiverAddress&receiverGuid=" + receiver).Text);
+            Assert.Equal((200, ""), Get("SCOrderController", "method=GetReceiverName&receiverGuid=" + Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void SCOrder_OnlinePaymentScript()
+        {
+            string order = NewOrder(Guid.NewGuid(), "B", "PAY", 99, "P0000000001 G S 99 0"), free = NewOrder(Guid.NewGuid(), "B", "PAY", 0);
+            Assert.Equal((200, "\nonClickScript=window.location.href = '../Paypal/expresscheckout.aspx?OrderID=" + order + "';"),
+                Get("SCOrderController", "method=GetOnlinePaymentGateWayScript&onClickScript=&orderID=" + order));
+            Assert.Equal((200, "\nonClickScript="), Get("SCOrderController", "method=GetOnlinePaymentGateWayScript&onClickScript=x&orderID=" + free));
+            OrderDS ds = EShopHandlerTests.Xml<OrderDS>(Get("SCOrderController", "method=GetDSOrder&orderID=" + order).Text);
+            Assert.Equal((200, "\nonClickScript=window.location.href = '../JETCO/JetcoOrder.aspx?OrderID=" + order + "';"),
+                Get("SCOrderController", "method=Jetco&onClickScript=&orderDS=" + Uri.EscapeDataString(ds.GetXml())));
+        }
+    }
+}
