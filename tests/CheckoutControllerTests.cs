@@ -1,10 +1,13 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Configuration;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
+using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
+using Tiger.EShop.Web;
 using Xunit;
 using static Tiger.EShop.Tests.TestDb;
 
@@ -29,6 +32,27 @@ namespace Tiger.EShop.Tests
             StringWriter writer = new StringWriter();
             ds.WriteXml(writer, XmlWriteMode.DiffGram);
             return Uri.EscapeDataString(writer.ToString());
+        }
+
+        /// <summary>Serves the payment services' stand-in (stubs/PaymentServices) on the loopback address that the settings name, until disposed.</summary>
+        private static HttpListener PaymentStandIn()
+        {
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(new Uri(ConfigurationManager.AppSettings["pingan.com.cn.HttpRequestT"]).GetLeftPart(UriPartial.Authority) + "/");
+            listener.Start();
+            Task.Run(() =>
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext c = listener.GetContext();
+                    string type, answer = PaymentServicesStandIn.Answer(c.Request.QueryString["service"], new StreamReader(c.Request.InputStream).ReadToEnd(), out type);
+                    byte[] bytes = Encoding.UTF8.GetBytes(answer);
+                    c.Response.ContentType = type;
+                    c.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    c.Response.Close();
+                }
+            });
+            return listener;
         }
 
         /// <summary>An order of market CN; each line "ProductID Type SaleOrReturn SubTotalAmount SubTotalPoint [MemberDiscountEnable]".</summary>
@@ -168,6 +192,44 @@ namespace Tiger.EShop.Tests
             OrderDS ds = EShopHandlerTests.Xml<OrderDS>(Get("SCOrderController", "method=GetDSOrder&orderID=" + order).Text);
             Assert.Equal((200, "\nonClickScript=window.location.href = '../JETCO/JetcoOrder.aspx?OrderID=" + order + "';"),
                 Get("SCOrderController", "method=Jetco&onClickScript=&orderDS=" + Uri.EscapeDataString(ds.GetXml())));
+        }
+
+        [Fact]
+        public void SCOrder_PaymentServicesRefuse()
+        {
+            using (PaymentStandIn())
+            {
+                Assert.Equal((200, "-1\nresult="), Get("SCOrderController", "method=DecryptMsg&encodeMsg=E&signMsg=S&result="));
+                var answer = Get("SCOrderController", "method=PingAnPointsQuery&pingAnMemberID=PA1&pointsLeft=0&amountLeft=0&errorCode=&errorMessage=");
+                Assert.Equal((200, "\npointsLeft=0\namountLeft=0\nerrorCode=REFUSED\nerrorMessage=stand-in: no points, payment refused"), answer);
+            }
+        }
+
+        [Fact]
+        public void SCOrder_LinkedOrdersAndMerchantsPrice()
+        {
+            Guid customer = Guid.NewGuid();
+            int simpleID = new Random().Next(1000000, int.MaxValue);
+            string style = Id("S", 10);
+            Sql("INSERT INTO CustomerInEshop (CustomerGUID, SimplyID) VALUES (@p0, @p1)", customer, simpleID);
+            string linked = NewOrder(Guid.NewGuid(), "B", "PAY", 10, "P0000000001 G S 10 0");
+            Sql("UPDATE OrderHeader SET OrderCameForm = @p1 WHERE OrderID = @p0", linked, "PROMO" + simpleID);
+            Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, CurPrice, Promotion) VALUES (@p0, 'CN', '', 100, 1)", style);
+            Sql("INSERT INTO ProductOnhand VALUES ('CN', @p0, 'C1', 'S1', 3)", style);
+            Evict("CustomerLogicManager"); ProductManager.RefreshAllProductCategory();
+
+            OrderDS ds = EShopHandlerTests.Xml<OrderDS>(Get("SCOrderController", "market=CN&method=GetLinkFromOrders&customer=" + customer).Text);
+            Assert.Equal(linked, ds.OrderHeader[0].OrderID);
+            Assert.Equal(1, ds.OrderHeader.Count);
+            Assert.Equal((200, "True"), Get("SCOrderController", "market=CN&method=IsMerchants&styleID=" + style));
+        }
+
+        [Fact]
+        public void SCOrder_HexOfBytes()
+        {
+            Assert.Equal((200, "01FF"), Get("SCOrderController", "method=byte2hex&b=1,255"));
+            Assert.Equal((200, "1\n255"), Get("SCOrderController", "method=Hex2byte&hex=01FF"));
+            Assert.Equal(500, Get("SCOrderController", "method=Hex2byte&hex=1").Status);
         }
     }
 }
