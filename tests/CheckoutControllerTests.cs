@@ -55,6 +55,28 @@ namespace Tiger.EShop.Tests
             return listener;
         }
 
+        /// <summary>A new market with its level 000 (retail, 10 % off); returns it.</summary>
+        private static string NewMarket()
+        {
+            string market = Id("M", 6);
+            Sql("INSERT INTO Level (LevelID, MarketID, BrandID, LocalDescription, RetailOrWholeSale, DiscontInEShop, WWSDiscontInEShop, BirthdayDiscontInEShop) VALUES ('000', @p0, 'GIO', '普通', 'R', 10, 0, 0)", market);
+            return market;
+        }
+
+        /// <summary>A product (a new style, color 01, size M) at a price (and points) in a market, with some on hand; returns its id.</summary>
+        private static string NewProduct(string market, decimal price, int onhand, int points = 0)
+        {
+            string style = Id("S", 10);
+            Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, OriPrice, CurPrice, AlipayPrice, Point) VALUES (@p0, @p1, '', @p2, @p2, @p2, @p3)", style, market, price, points);
+            Sql("INSERT INTO ProductOnhand VALUES (@p1, @p0, '01', 'M', @p2)", style, market, onhand);
+            return style + "01M";
+        }
+
+        private static void CartLine(Guid machine, string market, int sequence, string product, string type, int qty)
+        {
+            Sql("INSERT INTO ShoppingCart (MachineGUID, MarketID, BrandID, Sequence, ProductID, Type, Qty, ShipTo, PromationID) VALUES (@p0, @p1, 'GIO', @p2, @p3, @p4, @p5, 'ME', '')", machine, market, sequence, product, type, qty);
+        }
+
         /// <summary>An order of market CN; each line "ProductID Type SaleOrReturn SubTotalAmount SubTotalPoint [MemberDiscountEnable]".</summary>
         private static string NewOrder(Guid customer, string status, string payMethod, decimal total, params string[] lines)
         {
@@ -230,6 +252,84 @@ namespace Tiger.EShop.Tests
             Assert.Equal((200, "01FF"), Get("SCOrderController", "method=byte2hex&b=1,255"));
             Assert.Equal((200, "1\n255"), Get("SCOrderController", "method=Hex2byte&hex=01FF"));
             Assert.Equal(500, Get("SCOrderController", "method=Hex2byte&hex=1").Status);
+        }
+
+        [Fact]
+        public void SCShoppingCart_CartAndItsAmounts()
+        {
+            string market = NewMarket(), shirt = NewProduct(market, 100, 5), cap = NewProduct(market, 30, 5);
+            Guid machine = Guid.NewGuid(), other = Guid.NewGuid();
+            CartLine(machine, market, 1, shirt, "G", 2);
+            CartLine(machine, market, 2, cap, "P", 1);
+            CartLine(other, market, 1, cap, "G", 1);
+            string order = NewOrder(Guid.NewGuid(), "P", "PAY", 0, shirt + " G S 160 0");
+            Sql("UPDATE OrderDetail SET FinialPrice = 80 WHERE OrderID = @p0", order);
+            string cart = "controller=SCShoppingCartController&market=" + market + "&init.machineGUID=" + machine + "&method=";
+
+            Assert.Equal(2, EShopHandlerTests.Xml<ShoppingCartDS>(EShopHandlerTests.Get(cart + "ShoppingCart").Text).ShoppingCart.Count);
+            Assert.Equal(2, EShopHandlerTests.Xml<ShoppingCartDS>(EShopHandlerTests.Get(cart + "GetShoppingCartWithBirthDayDiscount&useBirthDayDiscount=false").Text).ShoppingCart.Count);
+            Assert.Equal((200, "3"), EShopHandlerTests.Get(cart + "GetQtyInShoppingCart"));
+            Assert.Equal((200, "200.00"), EShopHandlerTests.Get(cart + "GetAmountInShoppingCart"));
+            Assert.Equal((200, "30.00"), EShopHandlerTests.Get(cart + "GetAmountInShoppingCart&TempShoppingCartGuid=" + other));
+            Assert.Equal((200, "160.00"), EShopHandlerTests.Get(cart + "GetAmountInShoppingCart&TempShoppingCartGuid=" + machine + "&exchangeOrderID=" + order));
+            Assert.Equal((200, "0"), EShopHandlerTests.Get(cart + "GetAmountInShoppingCart&paymethodID=PAY"));
+            Assert.Equal((200, "230.00"), EShopHandlerTests.Get(cart + "AmountSubTotal"));
+            Assert.Equal((200, "200.00"), EShopHandlerTests.Get(cart + "GetFinialAmountSubTotal&customerGuid=" + Guid.Empty + "&useBirthDayDiscount=true&payMethodID=GAL"));
+            Assert.Equal((200, "200.00"), EShopHandlerTests.Get(cart + "GetFinialAmountSubTotal&customerGuid=" + Guid.Empty));
+        }
+
+        [Fact]
+        public void SCShoppingCart_PointsAndPremiums()
+        {
+            string market = NewMarket(), sticker = NewProduct(market, 0, 5, 40), wws = NewProduct(market, 0, 5, 25), gift = NewProduct(market, 50, 5);
+            Guid machine = Guid.NewGuid();
+            CartLine(machine, market, 1, sticker, "T", 2);
+            CartLine(machine, market, 2, wws, "C", 1);
+            CartLine(machine, market, 3, gift, "P", 1);
+            string cart = "controller=SCShoppingCartController&market=" + market + "&init.machineGUID=" + machine + "&method=";
+
+            Assert.Equal((200, "105"), EShopHandlerTests.Get(cart + "PointsSubTotal"));
+            Assert.Equal((200, "80"), EShopHandlerTests.Get(cart + "PantsStickerSubTotal"));
+            Assert.Equal((200, "25"), EShopHandlerTests.Get(cart + "WWSPointsSubTotal"));
+            Assert.Contains("ProductID=" + gift, EShopHandlerTests.Get(cart + "GetPremiumsInShoppingCart&TempShoppingCartGuid=" + Guid.Empty).Text);
+        }
+
+        [Fact]
+        public void SCShoppingCart_AddSwitchAndRemoveItems()
+        {
+            string market = NewMarket(), shirt = NewProduct(market, 100, 5), cap = NewProduct(market, 30, 5);
+            Guid machine = Guid.NewGuid();
+            string cart = "controller=SCShoppingCartController&market=" + market + "&init.machineGUID=" + machine + "&method=";
+            Func<string> lines = () => string.Join(",", Sql("SELECT GROUP_CONCAT(CONCAT(Sequence, ' ', ProductID, ' ', Type, ' ', Qty, ' ', IFNULL(PromationID, '')) ORDER BY Sequence) FROM ShoppingCart WHERE MachineGUID = @p0", machine));
+
+            EShopHandlerTests.Get(cart + "AddSaleItem&productID=" + shirt + "&qty=1&type=G");
+            EShopHandlerTests.Get(cart + "AddSaleItem&productID=" + shirt + "&qty=2&type=G&shipTo=ME");
+            EShopHandlerTests.Get(cart + "AddSaleItem&productID=&qty=2&type=G");
+            EShopHandlerTests.Get(cart + "AddTogetherItem&productID=" + cap + "&refstyl=" + shirt.Substring(0, 11) + "&qty=1&type=G");
+            Assert.Equal("1 " + shirt + " G 3 ,2 " + cap + " G 1 T-" + shirt.Substring(0, 11), lines());
+            EShopHandlerTests.Get(cart + "SwitchItem&NewSKU=" + cap + "&OldSKU=" + shirt + "&type=G&sequence=1&qty=2");
+            EShopHandlerTests.Get(cart + "RemoveItem&sequence=2&productID=" + cap + "&type=G");
+            EShopHandlerTests.Get(cart + "SubmitShoppingCartChange");
+            Assert.Equal("1 " + cap + " G 2 ", lines());
+            EShopHandlerTests.Get(cart + "RemoveAll");
+            Assert.Equal("", lines());
+        }
+
+        [Fact]
+        public void SCShoppingCart_StockCheckAndFreeShipping()
+        {
+            string market = NewMarket(), shirt = NewProduct("CN", 100, 1);
+            Guid machine = Guid.NewGuid();
+            int province = new Random().Next(1000000, int.MaxValue);
+            Sql("INSERT INTO City VALUES (@p0, @p0, '示例市')", province);
+            Sql("INSERT INTO ShippingCost (ProvinceID, ProviderID, RetailOrWholeSale, BelowAmount) VALUES (@p0, 1, 'R', 199), (@p0, 2, 'R', 299)", province);
+            CartLine(machine, "CN", 1, shirt, "G", 1);
+            Assert.Equal((200, "0"), Get("SCShoppingCartController", "market=CN&init.machineGUID=" + machine + "&method=GetShoppingCartCheckResult&customerGuid=" + Guid.Empty));
+            Sql("UPDATE ShoppingCart SET Qty = 2 WHERE MachineGUID = @p0", machine);
+            Assert.Equal((200, "1"), Get("SCShoppingCartController", "market=CN&init.machineGUID=" + machine + "&method=GetShoppingCartCheckResult&customerGuid=" + Guid.Empty));
+
+            Assert.Equal((200, "199.00"), Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=GetFreeShippingAmount&browsingCityID=" + province));
+            Assert.Equal((200, "238"), Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=GetFreeShippingAmount&browsingCityID=-1"));
         }
     }
 }

@@ -47,3 +47,16 @@ CREATE TABLE TigerposCatalogCartData (
     OPrice DECIMAL(18,2) NULL,
     PRIMARY KEY (PurchaseGuid, ProductID)
 );
+
+-- the cart's check before checkout (SCShoppingCartController.GetShoppingCartCheckResult): 1 when a goods line
+-- (G, X) of the browser's cart is short of stock (on hand below its quantity), else 0; the customer is not used
+DELIMITER //
+CREATE PROCEDURE Entity_ShoppingCartDS_Check(psBrandID VARCHAR(10), psMarketID VARCHAR(10), psMachineGUID VARCHAR(40), psCustomerGUID VARCHAR(40))
+BEGIN
+    DECLARE nShort INT DEFAULT 0;
+    SELECT COUNT(*) INTO nShort FROM ShoppingCart c
+        LEFT JOIN ProductOnhand o ON o.MarketID = c.MarketID AND CONCAT(o.StyleID, o.ColorID, o.SizeID) = c.ProductID
+        WHERE c.MachineGUID = psMachineGUID AND c.MarketID = psMarketID AND c.Type IN ('G', 'X') AND IFNULL(c.Cancel, '') <> 'X' AND IFNULL(o.Onhand, 0) < c.Qty;
+    SELECT IF(nShort > 0, 1, 0);
+END //
+DELIMITER ;
