@@ -63,13 +63,13 @@ namespace Tiger.EShop.Tests
             return market;
         }
 
-        /// <summary>A product (a new style, color 01, size M) at a price (and points) in a market, with some on hand; returns its id.</summary>
+        /// <summary>A product (a new style, color 01, size MM) at a price (and points) in a market, with some on hand; returns its id.</summary>
         private static string NewProduct(string market, decimal price, int onhand, int points = 0)
         {
             string style = Id("S", 10);
             Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, OriPrice, CurPrice, AlipayPrice, Point) VALUES (@p0, @p1, '', @p2, @p2, @p2, @p3)", style, market, price, points);
-            Sql("INSERT INTO ProductOnhand VALUES (@p1, @p0, '01', 'M', @p2)", style, market, onhand);
-            return style + "01M";
+            Sql("INSERT INTO ProductOnhand VALUES (@p1, @p0, '01', 'MM', @p2)", style, market, onhand);
+            return style + "01MM";
         }
 
         private static void CartLine(Guid machine, string market, int sequence, string product, string type, int qty)
@@ -330,6 +330,31 @@ namespace Tiger.EShop.Tests
 
             Assert.Equal((200, "199.00"), Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=GetFreeShippingAmount&browsingCityID=" + province));
             Assert.Equal((200, "238"), Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=GetFreeShippingAmount&browsingCityID=-1"));
+        }
+
+        [Fact]
+        public void FormShoppingBag_SubTotalLastProductAndPromotionCode()
+        {
+            string market = NewMarket(), shirt = NewProduct(market, 100, 5), cap = NewProduct(market, 30, 5);
+            Guid machine = Guid.NewGuid();
+            CartLine(machine, market, 1, shirt, "G", 2);
+            CartLine(machine, market, 2, cap, "P", 1);
+            Sql("INSERT INTO PromotionCodeInShoppingCart VALUES (@p0, @p1, 'GIO', 'CODE1', NOW())", machine, market);
+            string bag = "controller=FormShoppingBagController&market=" + market + "&init.machineGUID=" + machine + "&method=";
+
+            FormShoppingBagSubTotalRowCheck(EShopHandlerTests.Get(bag + "GetSubTotal").Text);
+            string cart = EShopHandlerTests.Get("controller=SCShoppingCartController&market=" + market + "&init.machineGUID=" + machine + "&method=ShoppingCart").Text;
+            ProductDS product = EShopHandlerTests.Xml<ProductDS>(EShopHandlerTests.Get(bag + "GetLastProduct&shoppingCart=" + Uri.EscapeDataString(cart)).Text);
+            Assert.Equal(shirt, product.ProductSkun[0].ProductID);
+            Assert.Equal((200, "CODE1"), EShopHandlerTests.Get(bag + "GetSCExtentedProperty&machineID=" + machine));
+            Assert.Equal((200, ""), EShopHandlerTests.Get(bag + "GetSCExtentedProperty&machineID=" + Guid.NewGuid()));
+        }
+
+        private static void FormShoppingBagSubTotalRowCheck(string xml)
+        {
+            var row = EShopHandlerTests.Xml<Tiger.EShop.Controller.NormalController.FormShoppingBagSubTotalDS>(xml).ShoppingBagSubTotal[0];
+            Assert.Equal(("000", "普通", 10), (row.Level, row.LevelDescription, row.Discont));
+            Assert.Equal((200m, 200m, 20m, 180m), (row.SubTotalAmount, row.NormalAmount, row.CanSave, row.FinalAmount));
         }
     }
 }
