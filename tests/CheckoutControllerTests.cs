@@ -55,11 +55,13 @@ namespace Tiger.EShop.Tests
             return listener;
         }
 
-        /// <summary>A new market with its level 000 (retail, 10 % off); returns it.</summary>
+        /// <summary>A new market with its level 000 (retail, 10 % off) and its settings (e-money: 20 per 100, points: 50 per 100, 10 points a unit); returns it.</summary>
         private static string NewMarket()
         {
             string market = Id("M", 6);
-            Sql("INSERT INTO Level (LevelID, MarketID, BrandID, LocalDescription, RetailOrWholeSale, DiscontInEShop, WWSDiscontInEShop, BirthdayDiscontInEShop) VALUES ('000', @p0, 'GIO', '普通', 'R', 10, 0, 0)", market);
+            Sql("INSERT INTO Level (LevelID, MarketID, BrandID, LocalDescription, RetailOrWholeSale, DiscontInEShop, WWSDiscontInEShop, BirthdayDiscontInEShop, OutletDiscount, BackOrderExtraDiscount, DefaultPayment, ShowDefaultPayment, Payments) VALUES ('000', @p0, 'GIO', '普通', 'R', 10, 0, 0, 0, 0, 0, 0, 3)", market);
+            Sql("INSERT INTO BrandMarketConfig (BrandID, Market, WWSLinkEnable, WWSAmountCondition, EMoneyAmountAtLeast, EMoneyCanUse, PointsAmountAtLeast, PointsCanUse, PointExchangeRate) VALUES ('GIO', @p0, 'N', 1000, 100, 20, 100, 50, 10)", market);
+            Evict("ConfiguationManager");
             return market;
         }
 
@@ -67,7 +69,7 @@ namespace Tiger.EShop.Tests
         private static string NewProduct(string market, decimal price, int onhand, int points = 0)
         {
             string style = Id("S", 10);
-            Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, OriPrice, CurPrice, AlipayPrice, Point) VALUES (@p0, @p1, '', @p2, @p2, @p2, @p3)", style, market, price, points);
+            Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, OriPrice, CurPrice, AlipayPrice, Point, Promotion, NoDiscount, NoTransferCost) VALUES (@p0, @p1, '', @p2, @p2, @p2, @p3, 0, 'N', 'N')", style, market, price, points);
             Sql("INSERT INTO ProductOnhand VALUES (@p1, @p0, '01', 'MM', @p2)", style, market, onhand);
             return style + "01MM";
         }
@@ -177,10 +179,7 @@ namespace Tiger.EShop.Tests
         [Fact]
         public void SCOrder_MaxPointsAndEMoneyOfAnOrder()
         {
-            string market = Id("M", 6);
-            Sql("INSERT INTO Level (LevelID, MarketID, BrandID, RetailOrWholeSale) VALUES ('000', @p0, 'GIO', 'R')", market);
-            Sql("INSERT INTO BrandMarketConfig (BrandID, Market, EMoneyAmountAtLeast, EMoneyCanUse, PointsAmountAtLeast, PointsCanUse, PointExchangeRate) VALUES ('GIO', @p0, 100, 20, 100, 50, 10)", market);
-            Evict("ConfiguationManager"); Evict("CustomerLogicManager");
+            string market = NewMarket();
             string order = NewOrder(Guid.NewGuid(), "B", "PAY", 250, "P0000000001 G S 150 0", "P0000000002 G S 170 0 E");
             string gift = NewOrder(Guid.NewGuid(), "B", "PAY", 250, "P0000000001 X S 150 0");
 
@@ -355,6 +354,104 @@ namespace Tiger.EShop.Tests
             var row = EShopHandlerTests.Xml<Tiger.EShop.Controller.NormalController.FormShoppingBagSubTotalDS>(xml).ShoppingBagSubTotal[0];
             Assert.Equal(("000", "普通", 10), (row.Level, row.LevelDescription, row.Discont));
             Assert.Equal((200m, 200m, 20m, 180m), (row.SubTotalAmount, row.NormalAmount, row.CanSave, row.FinalAmount));
+        }
+
+        /// <summary>A checkout in a new market: a customer's cart (a shirt at 100, twice), a pay method (5 below 500) that the level suggests and allows, a provider (10 + 5 %) to province 1.</summary>
+        private static (string Market, Guid Customer, Guid Machine, string Pay, string Shirt) NewCheckout()
+        {
+            string market = NewMarket(), shirt = NewProduct(market, 100, 5), pay = Id("Q", 6);
+            Guid machine = Guid.NewGuid(), customer = Guid.NewGuid();
+            int provider = new Random().Next(1000000, int.MaxValue);
+            CartLine(machine, market, 1, shirt, "G", 2);
+            int bit = new Random().Next(1 << 20, 1 << 29) * 2;
+            Sql("INSERT INTO PayMethod (PayMethodID, Name, Sort, Cancel, PaymentBit, ChargeCost, RetailCharge) VALUES (@p0, '支付', 1, 'N', @p1, 5, 500)", pay, bit);
+            Sql("UPDATE Level SET DefaultPayment = @p1, Payments = @p1 WHERE MarketID = @p0", market, bit);
+            Sql("INSERT INTO ExpressProvider VALUES (@p0, @p1, '快递', 1)", provider, market);
+            Sql("INSERT INTO ShippingCost VALUES (1, @p0, 'R', 10, 0.05, 0, 0, @p1, '')", provider, market);
+            Evict("OrderManager");
+            return (market, customer, machine, pay, shirt);
+        }
+
+        /// <summary>The value of one "name=value" line of an answer.</summary>
+        private static string Line(string text, string name)
+        {
+            return Array.Find(text.Split('\n'), l => l.StartsWith(name + "=")).Substring(name.Length + 1);
+        }
+
+        [Fact]
+        public void FormCheckOut_SuggestedNewOrder()
+        {
+            var c = NewCheckout();
+            string co = "controller=FormCheckOutController&market=" + c.Market + "&customer=" + c.Customer + "&init.machineGUID=" + c.Machine + "&method=";
+            string option = EShopHandlerTests.Get(co + "GetDefaultOrderFormOption").Text;
+            Assert.Equal((c.Pay, "2048", "False"), (Line(option, "SuggestPaymethoID"), Line(option, "SuggestBackOrderType"), Line(option, "SuggestUseCashBalance")));
+
+            option = EShopHandlerTests.Get(co + "GenNewSuggestOrder").Text;
+            string order = Line(option, "InputingOrderID");
+            Assert.Equal(("180.00", "20.0000", c.Pay), (Line(option, "InputingGoodsAmount"), Line(option, "InputingShippingCost"), Line(option, "InputingPaymethodID")));
+            Assert.Equal((200, "180.00"), EShopHandlerTests.Get(co + "GetGoodsAmount&orderID=" + order));
+            Assert.Equal((200, "205.00"), EShopHandlerTests.Get(co + "GetTotalBillAmount&orderID=" + order));
+            Assert.Equal((200, "0"), EShopHandlerTests.Get(co + "GetTotalBillAmount&orderID=NOSUCHORDER"));
+        }
+
+        [Fact]
+        public void FormCheckOut_InputOptionsAndConfirmTheOrder()
+        {
+            var c = NewCheckout();
+            string co = "controller=FormCheckOutController&market=" + c.Market + "&customer=" + c.Customer + "&init.machineGUID=" + c.Machine + "&method=";
+            string order = Line(EShopHandlerTests.Get(co + "GenNewSuggestOrder").Text, "InputingOrderID");
+            string input = "&orderID=" + order + "&discount=10&useCashBalance=false&useBirthDayDiscount=false&payMethodID=" + c.Pay + "&backOrderType=1024&expressProviderID=-1&receiverGUID=" + Guid.Empty
+                + "&remark=请包装&useEmoney=50&usePoints=0&usePointsForShippingFee=false&wwsApplicationForm=" + Guid.Empty + "&cameFrom=WEB&option=";
+
+            string option = EShopHandlerTests.Get(co + "InputOrderOption" + input).Text;
+            Assert.Equal(("0.00", "1024", "请包装"), (Line(option, "EMoneyCanBeUseInThisOrder"), Line(option, "InputingBackOrderType"), Line(option, "InputingRemark")));
+            Assert.Equal("请包装 205.00 0.00", Sql("SELECT CONCAT(GiftMessage, ' ', BillTotalAmount, ' ', CouponAmount) FROM OrderHeader JOIN Bill USING (OrderID) WHERE OrderID = @p0", order));
+            Assert.Equal(order, Line(EShopHandlerTests.Get(co + "InputWholeSaleOrderOption" + input).Text, "InputingOrderID"));
+            Assert.Equal((200, "False"), EShopHandlerTests.Get(co + "ShowWWSApplicationForm&orderID=" + order));
+            EShopHandlerTests.Get(co + "SetOrderCameForm&orderID=" + order + "&value=MAIL");
+            Assert.Equal("MAIL", Sql("SELECT OrderCameForm FROM OrderHeader WHERE OrderID = @p0", order));
+
+            Assert.Equal(200, EShopHandlerTests.Get(co + "ConfirmOrder&orderID=" + order + "&linkForm=LINK&userEmailAddress=a@store.example&paymenttype=" + c.Pay + "&useBirthDayDiscount=false").Status);
+            Assert.Equal("B a@store.example LINK", Sql("SELECT CONCAT(Status, ' ', UserEMail, ' ', OrderCameForm) FROM OrderHeader WHERE OrderID = @p0", order));
+            Assert.Equal(0L, Sql("SELECT COUNT(*) FROM ShoppingCart WHERE MachineGUID = @p0", c.Machine));
+        }
+
+        [Fact]
+        public void FormCheckOut_PayMethodsFeesAndLimits()
+        {
+            var c = NewCheckout();
+            string co = "controller=FormCheckOutController&market=" + c.Market + "&customer=" + c.Customer + "&init.machineGUID=" + c.Machine + "&method=";
+            string order = NewOrder(c.Customer, "N", c.Pay, 200, c.Shirt + " G S 200 0");
+            string other = Id("Q", 6);
+            Sql("INSERT INTO PayMethod (PayMethodID, Name, Sort, Cancel, PaymentBit) VALUES (@p0, '别的', 1, 'N', 1)", other);
+
+            Assert.Contains("PayMethodID=" + c.Pay, EShopHandlerTests.Get(co + "GetPayMethods").Text);
+            Assert.Contains("PayMethodID=" + c.Pay, EShopHandlerTests.Get(co + "GetPayMethods&ismodifyPayMethod=true&orderID=" + order).Text);
+            Assert.DoesNotContain("PayMethodID=" + other, EShopHandlerTests.Get(co + "GetWholesalePayMethods").Text);
+            Assert.Contains("PayMethodID=" + c.Pay, EShopHandlerTests.Get(co + "GetWholesalePayMethods").Text);
+            Assert.Equal((200, "5.00"), EShopHandlerTests.Get(co + "GetPaymentFee&payMethodID=" + c.Pay + "&useBirthDayDiscount=false"));
+            Assert.Equal((200, "0"), EShopHandlerTests.Get(co + "GetPaymentFee&payMethodID=" + c.Pay + "&customerGuid=" + c.Customer + "&goodsFinialAmount=600&customerType=Retail"));
+            Assert.Equal((200, "0.00"), EShopHandlerTests.Get(co + "GetMaximumEMoney&orderID=" + order));
+            Assert.Equal((200, "0.00"), EShopHandlerTests.Get(co + "GetMaximumPoints&orderID=" + order));
+            Assert.Equal((200, "0.00"), EShopHandlerTests.Get(co + "AvailablePoints&orderID=" + order));
+        }
+
+        [Fact]
+        public void FormCheckOut_ProvincesAndDefaults()
+        {
+            var c = NewCheckout();
+            Guid receiver = NewReceiver("示例路 2 号", "13900000000");
+            Sql("INSERT INTO AddressBook VALUES (@p0, @p1, '家', NOW(), NOW()), (@p0, @p2, '旧', NOW(), NOW() - INTERVAL 1 DAY)", c.Customer, receiver, Guid.NewGuid());
+            Evict("AddressLogicManager");
+            string co = "controller=FormCheckOutController&market=" + c.Market + "&customer=" + c.Customer + "&init.machineGUID=" + c.Machine + "&method=";
+
+            Assert.Equal((200, receiver.ToString()), EShopHandlerTests.Get(co + "GetLastAddressbook"));
+            Assert.Equal((200, Sql("SELECT CityID FROM Address JOIN Receiver ON AddressGUID = AddressID WHERE ReceiverGUID = @p0", receiver).ToString()), EShopHandlerTests.Get(co + "GetProvinceIDByReceiver&receiverGuid=" + receiver));
+            Assert.Equal((200, "0"), EShopHandlerTests.Get(co + "GetProvinceIDByReceiver&receiverGuid=" + Guid.NewGuid()));
+            Assert.Equal((200, "39"), EShopHandlerTests.Get(co + "GetDefaultProvince&shiptoCountry=AU"));
+            Assert.Equal((200, "32"), EShopHandlerTests.Get("controller=FormCheckOutController&market=HK&method=DefaultProvince"));
+            Assert.Equal((200, "GAL"), EShopHandlerTests.Get(co + "DefaultPaymentType"));
+            Assert.Equal((200, "-1"), EShopHandlerTests.Get(co + "GetDefaultExpressProvider"));
         }
     }
 }
