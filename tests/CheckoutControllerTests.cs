@@ -106,7 +106,7 @@ namespace Tiger.EShop.Tests
             Sql("INSERT INTO Address VALUES (@p0, @p1, '200001', @p2)", address, city, detailAddress);
             Sql("INSERT INTO AddressDistrict VALUES (@p0, @p1)", address, city);
             Sql("INSERT INTO Contact (ContactGUID, MobileCountryPerfix, Mobile) VALUES (@p0, '86', @p1)", contact, mobile);
-            Sql("INSERT INTO Receiver (ReceiverGUID, AddressGUID, ContactGUID, FirstName, LastName) VALUES (@p0, @p1, @p2, '张', '三')", receiver, address, contact);
+            Sql("INSERT INTO Receiver (ReceiverGUID, AddressGUID, ContactGUID, FirstName, MiddleName, LastName) VALUES (@p0, @p1, @p2, '张', '', '三')", receiver, address, contact);
             return receiver;
         }
 
@@ -452,6 +452,62 @@ namespace Tiger.EShop.Tests
             Assert.Equal((200, "32"), EShopHandlerTests.Get("controller=FormCheckOutController&market=HK&method=DefaultProvince"));
             Assert.Equal((200, "GAL"), EShopHandlerTests.Get(co + "DefaultPaymentType"));
             Assert.Equal((200, "-1"), EShopHandlerTests.Get(co + "GetDefaultExpressProvider"));
+        }
+
+        [Fact]
+        public void FromTigerPos_PricesSkusAndOrderForm()
+        {
+            string shirt = NewProduct("CN", 100, 4), present = NewProduct("CN", 80, 0);
+            Sql("INSERT INTO ProductWegtcost VALUES ('CN', @p0, 1, 60)", shirt.Substring(0, 11));
+            Sql("INSERT INTO ProductOnhand VALUES ('199', @p0, '01', 'MM', 7)", shirt.Substring(0, 11));
+            Sql("INSERT INTO SplitedProduct VALUES (@p0, @p1, @p2, @p3)", shirt, present, shirt.Substring(0, 11), present.Substring(0, 11));
+            string pos = "controller=FromTigerPosCrm01Controller&market=CN&method=";
+
+            Assert.Equal((200, "{\"Price\":\"80.00\"}"), EShopHandlerTests.Get(pos + "GetPriceForm&shopcode=NOSHOP&sku=" + shirt + "&bitn=0"));
+            Assert.Equal((200, present), EShopHandlerTests.Get(pos + "convertToSplitedSkun&originalSkun=" + shirt));
+            Assert.Equal((200, "{\"UIDUser\":\"\",\"OrderItems\":[{\"ProductID\":\"" + shirt + "\",\"Name\":\"//\", \"OrderQty\":2, \"Onhand\":7}],\"ReceiverLists\":[]}"),
+                EShopHandlerTests.Get(pos + "GetOrderForm&orderItemList=" + shirt + ",2,200&wwsCardNo=&shopID=NOSHOP"));
+            Assert.Equal((200, "张三"), EShopHandlerTests.Get(pos + "DecodeBase64&code=" + Uri.EscapeDataString(Convert.ToBase64String(Encoding.Default.GetBytes("张三")))));
+            Assert.Equal((200, ""), EShopHandlerTests.Get(pos + "GetReceiverForm&skunList=" + shirt + "&wwsID=W1"));
+        }
+
+        [Fact]
+        public void FromTigerPos_GenConfirmAndCancelAnOrder()
+        {
+            string shirt = NewProduct("CN", 100, 4), invoice = new Random().Next(1, int.MaxValue).ToString(), name = Uri.EscapeDataString(Convert.ToBase64String(Encoding.Default.GetBytes("张")));
+            string pos = "controller=FromTigerPosCrm01Controller&market=CN&method=";
+            string deal = "&productList=" + shirt + ",2,200&freight=10&payType=COD&provinceID=1&cityID=2&districtID=3&receiverTel=021&mobile=13600000000&postcode=200001";
+
+            string shop = EShopHandlerTests.Get(pos + "GetOrderShop&wwsid=&eshopUser=&dealID=D1&receiverName=张三&detailaddress=示例路&remark=r" + deal).Text;
+            Assert.Equal(("210", "42.0", "13600000000@shop-buyer.example"), (Line(shop, "totalCash"), Line(shop, "cuponfee"), Line(shop, "buyer_uin")));
+            string gen = EShopHandlerTests.Get(pos + "GenOrderFromTigerpos&wwsid=&eshopUser=&shop=SH01&txdt=20261210&shift=1&crid=2&invoice=" + invoice + "&firstName=" + name + "&lastName=" + name + "&detailaddress=" + name + "&remark=" + name + deal).Text;
+            string order = gen.Split(new[] { "\"orderID\":\"" }, StringSplitOptions.None)[1].Substring(0, 16);
+            Assert.Equal("{\"status\":\"B\",canBeVoid:\"Y\",\"processInfo\":[]}", EShopHandlerTests.Get(pos + "GetJsonOrderStatus&orderID=" + order).Text);
+
+            EShopHandlerTests.Get(pos + "ConfirmOrder&orderID=" + order + "&txdt=20261210&shop=SH01&shift=1&crid=2&invoice=" + invoice + "&catalogID=CAT1&coupon=0");
+            Assert.Equal("P CAT1", Sql("SELECT CONCAT(Status, ' ', Value) FROM OrderHeader JOIN OrderProperty USING (OrderID) WHERE OrderID = @p0 AND `Key` = 'CATID'", order));
+            Assert.Equal((200, "{\"sucess\":\"Y\"}"), EShopHandlerTests.Get(pos + "CancelOrder&orderID=" + order));
+            Assert.Equal((200, "{\"sucess\":\"N\"}"), EShopHandlerTests.Get(pos + "CancelOrder&orderID=NOSUCHORDER"));
+        }
+
+        [Fact]
+        public void FromTigerPos_ReceiversRegionsAndCatalogs()
+        {
+            Guid receiver = NewReceiver("示例路 3 号", "13700000000"), customer = Guid.NewGuid(), purchase = Guid.NewGuid();
+            string mobile = "15" + new Random().Next(100000000, 999999999), shop = Id("SH", 6);
+            object contact = Sql("SELECT ContactGUID FROM Receiver WHERE ReceiverGUID = @p0", receiver), address = Sql("SELECT AddressGUID FROM Receiver WHERE ReceiverGUID = @p0", receiver);
+            Sql("UPDATE Contact SET Mobile = @p1 WHERE ContactGUID = @p0", contact, mobile);
+            Sql("INSERT INTO Customer (CustomerGUID, AddressID, ContactID, FirstName, LastName) VALUES (@p0, @p1, @p2, '李', '四')", customer, address, contact);
+            Sql("INSERT INTO TigerposCatalogCart VALUES (@p0, @p1, @p2, NOW(), 2, 180, 200, '袜子')", purchase, shop, receiver);
+            Sql("INSERT INTO TigerposCatalogCartData VALUES (@p0, 'P1', 2, 90, 100)", purchase);
+            Evict("AddressLogicManager");
+            string pos = "controller=FromTigerPosCrm01Controller&market=CN&method=", country = Sql("SELECT CountryID FROM Province JOIN Address ON CityID = ProvinceID WHERE AddressID = @p0", address).ToString();
+
+            Assert.Contains("\"ReceiverName\":\"张  三\",\"Region\":\"上海 上海市 黄浦区\"", EShopHandlerTests.Get(pos + "GetReceiverByDeliveryID&deliveryID=" + receiver).Text);
+            Assert.Equal((200, "{\"ReceiverLists\":[]}"), EShopHandlerTests.Get(pos + "GetReceiverByDeliveryID&deliveryID=" + Guid.Empty));
+            Assert.Contains("示例路 3 号", EShopHandlerTests.Get(pos + "GetReceiverByPhone&mobile=" + mobile).Text);
+            Assert.Contains("\"city\":[{\"cityID\":" + country.Substring(1) + ",\"cityName\":\"上海市\"}],\"dist\":[{\"distID\":" + country.Substring(1), EShopHandlerTests.Get(pos + "GetJsonEntireCountriesProvincesAndCities&marketID=" + country + "&provinceID=" + country.Substring(1) + "&cityID=-1").Text);
+            Assert.Contains("\"CatalogGift\":\"袜子\",\"CatalogProduct\":[{\"ProductID\":\"P1\",\"Qty\":2,\"Pric\":90.00,\"OPric\":100.00}]", EShopHandlerTests.Get(pos + "GetCatalogData&shopCode=" + shop).Text);
         }
     }
 }

@@ -1284,7 +1284,8 @@ namespace Tiger.EShop.Entity.ProductDSTableAdapters
     public class ProductOnhandTableAdapter : EntityTableAdapter
     {
         /// <summary>某款式在 199 市场 (CA) 的库存</summary>
-        public ProductDS.ProductOnhandDataTable GetDataBy199Inventory(string styleID) { return Query<ProductDS.ProductOnhandDataTable>("SELECT * FROM ProductOnhand WHERE MarketID = '199' AND StyleID = @p0", styleID); }
+        /// <summary>199 仓的库存: 某款式, 或某 SKU (调用方传的是 SKU)</summary>
+        public ProductDS.ProductOnhandDataTable GetDataBy199Inventory(string styleID) { return Query<ProductDS.ProductOnhandDataTable>("SELECT * FROM ProductOnhand WHERE MarketID = '199' AND (StyleID = @p0 OR CONCAT(StyleID, ColorID, SizeID) = @p0)", styleID); }
         /// <summary>某 SKU 的可售库存: 库存减去保留库存</summary>
         public ProductDS.ProductOnhandDataTable GetDataByControllingInventory(string marketID, string skun) { return Query<ProductDS.ProductOnhandDataTable>("SELECT o.MarketID, o.StyleID, o.ColorID, o.SizeID, o.Onhand - IFNULL((SELECT SUM(h.Qty) FROM HoldingInventory h WHERE h.MarketID = o.MarketID AND h.Skun = @p1), 0) AS Onhand FROM ProductOnhand o WHERE o.MarketID = @p0 AND CONCAT(o.StyleID, o.ColorID, o.SizeID) = @p1", marketID, skun); }
         public ProductDS.ProductOnhandDataTable GetDataByMarketID(string marketID) { return Query<ProductDS.ProductOnhandDataTable>("SELECT * FROM ProductOnhand WHERE MarketID = @p0 AND Onhand > 0", marketID); }
