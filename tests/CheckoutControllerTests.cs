@@ -341,19 +341,14 @@ namespace Tiger.EShop.Tests
             Sql("INSERT INTO PromotionCodeInShoppingCart VALUES (@p0, @p1, 'GIO', 'CODE1', NOW())", machine, market);
             string bag = "controller=FormShoppingBagController&market=" + market + "&init.machineGUID=" + machine + "&method=";
 
-            FormShoppingBagSubTotalRowCheck(EShopHandlerTests.Get(bag + "GetSubTotal").Text);
+            var row = EShopHandlerTests.Xml<Tiger.EShop.Controller.NormalController.FormShoppingBagSubTotalDS>(EShopHandlerTests.Get(bag + "GetSubTotal").Text).ShoppingBagSubTotal[0];
+            Assert.Equal(("000", "普通", 10), (row.Level, row.LevelDescription, row.Discont));
+            Assert.Equal((200m, 200m, 20m, 180m), (row.SubTotalAmount, row.NormalAmount, row.CanSave, row.FinalAmount));
             string cart = EShopHandlerTests.Get("controller=SCShoppingCartController&market=" + market + "&init.machineGUID=" + machine + "&method=ShoppingCart").Text;
             ProductDS product = EShopHandlerTests.Xml<ProductDS>(EShopHandlerTests.Get(bag + "GetLastProduct&shoppingCart=" + Uri.EscapeDataString(cart)).Text);
             Assert.Equal(shirt, product.ProductSkun[0].ProductID);
             Assert.Equal((200, "CODE1"), EShopHandlerTests.Get(bag + "GetSCExtentedProperty&machineID=" + machine));
             Assert.Equal((200, ""), EShopHandlerTests.Get(bag + "GetSCExtentedProperty&machineID=" + Guid.NewGuid()));
-        }
-
-        private static void FormShoppingBagSubTotalRowCheck(string xml)
-        {
-            var row = EShopHandlerTests.Xml<Tiger.EShop.Controller.NormalController.FormShoppingBagSubTotalDS>(xml).ShoppingBagSubTotal[0];
-            Assert.Equal(("000", "普通", 10), (row.Level, row.LevelDescription, row.Discont));
-            Assert.Equal((200m, 200m, 20m, 180m), (row.SubTotalAmount, row.NormalAmount, row.CanSave, row.FinalAmount));
         }
 
         /// <summary>A checkout in a new market: a customer's cart (a shirt at 100, twice), a pay method (5 below 500) that the level suggests and allows, a provider (10 + 5 %) to province 1.</summary>
