@@ -29,7 +29,7 @@ namespace Tiger.EShop.Web
 
         public void ProcessRequest(HttpContext context)
         {
-            // 参数可以是 DataSet 的 XML: 不做请求验证
+            // 参数可以是 DataSet 的 XML: 不经 ASP.NET 的请求验证 (它拒绝带 < 的值)
             NameValueCollection query = new NameValueCollection(context.Request.Unvalidated.QueryString);
             query.Add(context.Request.Unvalidated.Form);
             context.Response.ContentType = "text/plain";
@@ -60,7 +60,7 @@ namespace Tiger.EShop.Web
 
             string[] keys = query.AllKeys.Where(k => k != null && !SettingNames.Contains(k)).ToArray();
             string[] given = keys.Where(k => k != "init" && !k.StartsWith("init.")).ToArray();
-            MethodInfo method = Find(type, new[] { methodName, "get_" + methodName }, given);
+            MethodInfo method = Find(type, new[] { methodName, "get_" + methodName }, given, query);
             if (method == null)
                 throw new ArgumentException("no public method " + methodName + " of " + controllerName + " takes (" + string.Join(", ", given) + ")");
             object[] args = Arguments(method, query, "");
@@ -70,7 +70,7 @@ namespace Tiger.EShop.Web
             MethodInfo init = null;
             if (initGiven.Length > 0 || keys.Contains("init"))
             {
-                init = Find(type, new[] { "Init" }, initGiven);
+                init = Find(type, new[] { "Init" }, initGiven, new NameValueCollection());
                 if (init == null)
                     throw new ArgumentException("no Init of " + controllerName + " takes (" + string.Join(", ", initGiven) + ")");
             }
@@ -91,13 +91,13 @@ namespace Tiger.EShop.Web
         }
 
         /// <summary>
-        /// 名称之一、且 (非 out 的) 参数名恰为给出的参数名的公共方法
+        /// 名称之一、且 (非 out 的) 参数名恰为给出的参数名的公共方法; 与给出的设置同名的参数 (如 market) 取该设置的值
         /// </summary>
-        private static MethodInfo Find(Type type, string[] names, string[] given)
+        private static MethodInfo Find(Type type, string[] names, string[] given, NameValueCollection settings)
         {
             return type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).FirstOrDefault(m =>
                 names.Contains(m.Name) && m.DeclaringType != typeof(object)
-                && m.GetParameters().Where(p => !p.IsOut).Select(p => p.Name).OrderBy(n => n).SequenceEqual(given.OrderBy(n => n)));
+                && m.GetParameters().Where(p => !p.IsOut && !(SettingNames.Contains(p.Name) && settings[p.Name] != null)).Select(p => p.Name).OrderBy(n => n).SequenceEqual(given.OrderBy(n => n)));
         }
 
         private static object[] Arguments(MethodInfo method, NameValueCollection query, string prefix)
@@ -153,6 +153,14 @@ namespace Tiger.EShop.Web
                     return Enum.Parse(type, text, true);
                 if (type == typeof(List<string>))
                     return text.Split(',').ToList();
+                // 字典: 键=值, 以逗号分开 (如 SortedDictionary<string, string>)
+                if (type.IsGenericType && typeof(IDictionary).IsAssignableFrom(type))
+                {
+                    IDictionary dictionary = (IDictionary)Activator.CreateInstance(type);
+                    foreach (string item in text.Split(','))
+                        dictionary[Parse(item.Substring(0, item.IndexOf('=')), type.GetGenericArguments()[0])] = Parse(item.Substring(item.IndexOf('=') + 1), type.GetGenericArguments()[1]);
+                    return dictionary;
+                }
                 if (type.IsArray)
                 {
                     string[] items = text.Split(',');
@@ -173,8 +181,14 @@ namespace Tiger.EShop.Web
                     table.ReadXml(new StringReader(text));
                     return table;
                 }
+                // 其他的类: 其构造函数的参数, 以 | 分开 (如 SCMailController.ActiveMailItem)
+                ConstructorInfo constructor = type.GetConstructors().FirstOrDefault(c => text.Contains("|") && c.GetParameters().Length == text.Split('|').Length);
+                if (constructor != null)
+                    return constructor.Invoke(constructor.GetParameters().Select((p, i) => Parse(text.Split('|')[i], p.ParameterType)).ToArray());
                 if (type.IsClass && text == "" && type.GetConstructor(Type.EmptyTypes) != null)
-                    return Activator.CreateInstance(type);   // 页面传入的空选项对象 (如 OrderFormOption)
+                    return Activator.CreateInstance(type);   // 页面传入的空选项对象 (如 FormCheckOutController.OrderFormOption)
+                if (type.IsClass && type.GetConstructor(Type.EmptyTypes) != null)
+                    return new System.Xml.Serialization.XmlSerializer(type).Deserialize(new StringReader(text));   // 对象 (如 Order): 其 XML
                 return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
             }
             catch (Exception e) when (!(e is ArgumentException))
@@ -184,7 +198,7 @@ namespace Tiger.EShop.Web
         }
 
         /// <summary>
-        /// 结果的文字: DataSet/DataTable 为 XML, DataRow 为其各列的值, 列表一行一项
+        /// 结果的文字: DataSet/DataTable 为 XML, DataRow 为其各列的值, 列表一行一项, 只有公共字段的对象为其各字段的值
         /// </summary>
         private static string Format(object value)
         {
@@ -209,7 +223,7 @@ namespace Tiger.EShop.Web
             if (value is IEnumerable && !(value is string))
                 return string.Join("\n", ((IEnumerable)value).Cast<object>().Select(Format));
             FieldInfo[] fields = value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
-            if (value.GetType().IsClass && fields.Length > 0)   // 只有公共字段的结果对象 (如 OrderFormOption): 字段名=值, 一行一个
+            if (value.GetType().IsClass && fields.Length > 0 && !(value is INormalControllerSettings))   // 以公共字段为结果的对象 (如 OrderFormOption, Order): 字段名=值, 一行一个
                 return string.Join("\n", fields.Select(f => f.Name + "=" + (f.GetValue(value) is DataRow ? "" : Format(f.GetValue(value)))));
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
