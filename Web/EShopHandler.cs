@@ -147,6 +147,8 @@ namespace Tiger.EShop.Web
                     return text == "" ? null : Parse(text, underlying);
                 if (type == typeof(string))
                     return text;
+                if (type.IsClass && text == "" && type.GetConstructor(Type.EmptyTypes) != null)
+                    return Activator.CreateInstance(type);   // 页面传入的空选项对象 (如 FormCheckOutController.OrderFormOption)
                 if (type == typeof(Guid))
                     return new Guid(text);
                 if (type.IsEnum)
@@ -185,8 +187,6 @@ namespace Tiger.EShop.Web
                 ConstructorInfo constructor = type.GetConstructors().FirstOrDefault(c => text.Contains("|") && c.GetParameters().Length == text.Split('|').Length);
                 if (constructor != null)
                     return constructor.Invoke(constructor.GetParameters().Select((p, i) => Parse(text.Split('|')[i], p.ParameterType)).ToArray());
-                if (type.IsClass && text == "" && type.GetConstructor(Type.EmptyTypes) != null)
-                    return Activator.CreateInstance(type);   // 页面传入的空选项对象 (如 FormCheckOutController.OrderFormOption)
                 if (type.IsClass && type.GetConstructor(Type.EmptyTypes) != null)
                     return new System.Xml.Serialization.XmlSerializer(type).Deserialize(new StringReader(text));   // 对象 (如 Order): 其 XML
                 return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
