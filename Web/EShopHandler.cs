@@ -147,7 +147,7 @@ namespace Tiger.EShop.Web
                     return text == "" ? null : Parse(text, underlying);
                 if (type == typeof(string))
                     return text;
-                if (type.IsClass && text == "" && type.GetConstructor(Type.EmptyTypes) != null)
+                if (type.IsClass && text == "" && !typeof(IEnumerable).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
                     return Activator.CreateInstance(type);   // 页面传入的空选项对象 (如 FormCheckOutController.OrderFormOption)
                 if (type == typeof(Guid))
                     return new Guid(text);
