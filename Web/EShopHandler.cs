@@ -147,6 +147,8 @@ namespace Tiger.EShop.Web
                     return text == "" ? null : Parse(text, underlying);
                 if (type == typeof(string))
                     return text;
+                if (type.IsClass && text == "" && !typeof(IEnumerable).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+                    return Activator.CreateInstance(type);   // 页面传入的空选项对象 (如 FormCheckOutController.OrderFormOption)
                 if (type == typeof(Guid))
                     return new Guid(text);
                 if (type.IsEnum)
@@ -196,7 +198,7 @@ namespace Tiger.EShop.Web
         }
 
         /// <summary>
-        /// 结果的文字: DataSet/DataTable 为 XML, DataRow 为其各列的值, 列表一行一项
+        /// 结果的文字: DataSet/DataTable 为 XML, DataRow 为其各列的值, 列表一行一项, 只有公共字段的对象为其各字段的值
         /// </summary>
         private static string Format(object value)
         {
@@ -220,6 +222,9 @@ namespace Tiger.EShop.Web
             }
             if (value is IEnumerable && !(value is string))
                 return string.Join("\n", ((IEnumerable)value).Cast<object>().Select(Format));
+            FieldInfo[] fields = value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
+            if (value.GetType().IsClass && fields.Length > 0 && !(value is INormalControllerSettings))   // 以公共字段为结果的对象 (如 OrderFormOption, Order): 字段名=值, 一行一个
+                return string.Join("\n", fields.Select(f => f.Name + "=" + (f.GetValue(value) is DataRow ? "" : Format(f.GetValue(value)))));
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
     }
