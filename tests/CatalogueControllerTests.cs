@@ -105,5 +105,70 @@ namespace Tiger.EShop.Tests
             Assert.StartsWith("[1, STYLE", text);
             Assert.Equal((200, ""), Get("controller=UCBrowseHistoryController&method=GetBrowsHistory&machineGUID=" + Guid.Empty));
         }
+
+        /// <summary>A style on sale in a market: its row, colour 01 and 02 (02 without stock), a size, a price and stock of 01.</summary>
+        private static void Style(string market, string style, decimal price = 100m)
+        {
+            Sql("INSERT INTO StyleInEshop (StyleID, MarketID, Name, NameLKey, Description, DescriptionLKey, Display, CreateDate) VALUES (@p1,@p0,'T恤','T','d','d',1,NOW())", market, style);
+            Sql("INSERT INTO ColorsInEshop (MarketID, StyleID, ColorID, Name, CreateDate) VALUES (@p0,@p1,'01','红','2024-03-01'), (@p0,@p1,'02','蓝','2024-03-20')", market, style);
+            Sql("INSERT INTO SizesInEshop (StyleID, SizeID, Name, NameLKey, Sequence) VALUES (@p0,'S1','S','S',1)", style);
+            Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, OriPrice, CurPrice, WWSPrice, AlipayPrice, BackOrderPrice, Point) VALUES (@p1,@p0,'',@p2,@p2*0.8,@p2*0.9,@p2,@p2,10)", market, style, price);
+            Sql("INSERT INTO ProductOnhand VALUES (@p0,@p1,'01','S1',3)", market, style);
+        }
+
+        [Fact]
+        public void UCBoardList_ProductsOfTheBoard()
+        {
+            string market = Id("M", 8), a = Id("A"), b = Id("B");
+            Style(market, a);
+            Style(market, b, 50m);
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get("controller=UCBoardListController&method=GetProducts&styleIDList=" + a + "01," + b + "02,NOSUCHSTYLE01&market=" + market).Text);
+            Assert.Equal(2, ds.StyleInEshop.Count);
+            Assert.Equal(2, ds.ColorsInEshop.Count);                            // the colours in stock
+            Assert.Equal(40m, ds.Price.FindByStyleIDMarketID(b, market).CurPrice);
+            Assert.Equal(2, ds.ProductOnhand.Count);
+        }
+
+        [Fact]
+        public void UCPackagePurchase_ProductsOfAPackage()
+        {
+            string market = Id("M", 8), package = Id("P", 10), a = Id("A"), b = Id("B");
+            Style(market, a);
+            Style(market, b);
+            Sql("INSERT INTO ProductPackage (PackageID, MarketID, Description, PackagePrice, `Level`) VALUES (@p0,@p1,'套装','199','')", package, market);
+            Sql("INSERT INTO ProductPackageDetail VALUES (@p0,@p1,'01',1), (@p0,@p2,'01',1)", package, b, a);
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get("controller=UCPackagePurchaseController&method=GetProducts&packageID=" + package + "&market=" + market).Text);
+            Assert.Equal("套装", ds.ProductPackage.Single()["Description"]);
+            Assert.Equal(2, ds.ProductPackageDetail.Count);
+            Assert.Equal(2, ds.StyleInEshop.Count);
+            Assert.Equal(2, ds.Price.Count);
+            Assert.Equal("<ProductDS />", Get("controller=UCPackagePurchaseController&method=GetProducts&packageID=NONE&market=" + market).Text);
+        }
+
+        [Fact]
+        public void UCCleanSale_AnEmptyViewAndNothingAddedToTheBag()
+        {
+            Assert.Equal((200, "<UCCleanSaleDS />"), Get("controller=UCCleanSaleController&method=GetView&CleanSaleID=" + Guid.NewGuid()));
+            Assert.Equal((200, ""), Get("controller=UCCleanSaleController&method=AddToShoppingBag&productID=X"));
+        }
+
+        [Fact]
+        public void FormProductMaintenanceReport_NewColorsCategoriesAndActiveStyles()
+        {
+            string market = Id("M", 8), a = Id("A"), b = Id("B"), cat = Id("C", 10);
+            Style(market, a);
+            Sql("INSERT INTO StyleInEshop (StyleID, MarketID, NameLKey, DescriptionLKey, Display) VALUES (@p0,@p1,'','',2)", b, market);
+            Sql("INSERT INTO ProductCategoryInEshop VALUES (@p0,@p1,@p2,1)", cat, a, market);
+            Sql("INSERT INTO Category (CategoryID, MarketID, Name, NameLKey, Type, OrderBy) VALUES (@p0,@p1,'男装','男装',0,1)", cat, market);
+            Evict("ProductManager");
+
+            var colors = EShopHandlerTests.Xml<ProductDS>("<ProductDS>" + Get("controller=FormProductMaintenanceReportController&method=GetProductMaintenanceByCreateDate&fromDate=2024-03-15&toDate=2024-03-20&market=" + market).Text.Replace("DocumentElement", "x") + "</ProductDS>");
+            Assert.Equal("02", colors.ColorsInEshop.Single().ColorID);
+            Assert.Contains("<CategoryID>" + cat + "</CategoryID>", Get("controller=FormProductMaintenanceReportController&method=GetProductCategoryInEshop&styleID=" + a).Text);
+            Assert.Equal("<DocumentElement />", Get("controller=FormProductMaintenanceReportController&method=GetProductCategoryInEshop&styleID=NONE").Text);
+            Assert.Contains("<Name>男装</Name>", Get("controller=FormProductMaintenanceReportController&method=GetCategory&market=" + market).Text);
+            Assert.Equal((200, "True"), Get("controller=FormProductMaintenanceReportController&method=IsActiveStyle&styleID=" + a));
+            Assert.Equal((200, "False"), Get("controller=FormProductMaintenanceReportController&method=IsActiveStyle&styleID=" + b));
+        }
     }
 }
