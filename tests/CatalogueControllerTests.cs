@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
 using Xunit;
@@ -169,6 +170,126 @@ namespace Tiger.EShop.Tests
             Assert.Contains("<Name>男装</Name>", Get("controller=FormProductMaintenanceReportController&method=GetCategory&market=" + market).Text);
             Assert.Equal((200, "True"), Get("controller=FormProductMaintenanceReportController&method=IsActiveStyle&styleID=" + a));
             Assert.Equal((200, "False"), Get("controller=FormProductMaintenanceReportController&method=IsActiveStyle&styleID=" + b));
+        }
+
+        /// <summary>A published item of the everything list in a market (CMAKT): a life photo (P) of a style, or a topic (B) on a style or none.</summary>
+        private static Guid Item(string market, string type, string style, string selected = "N", int daysAgo = 0, string title = "t")
+        {
+            Guid id = Guid.NewGuid();
+            if (type == "P")
+                Sql("INSERT INTO StyleLifePhoto (LifePhotoGuid, StyleID, ColorID, CreateDate, Status, Selected, Title, Description) VALUES (@p0,@p1,'01',NOW() - INTERVAL @p2 DAY,'Y',@p3,@p4,'d')", id, style, daysAgo, selected, title);
+            else
+                Sql("INSERT INTO TopicPost (TopicPostGuid, Subject, Content, TopicCategoryID, ReferenceStyle, CreateDate, Status, Selected) VALUES (@p0,@p4,'c',1,@p1,NOW() - INTERVAL @p2 DAY,'Y',@p3)", id, style, daysAgo, selected, title);
+            Sql("INSERT INTO ObjectAudit (ReferenceObjectGuid, ReferenceObjectType, CreateDate, Passed, RejectOptionID, AuditDate) VALUES (@p0,@p1,NOW(),'Y',0,NOW())", id, type);
+            Sql("INSERT INTO TopicProperty VALUES (@p0,'CMAKT',@p1)", id, market);
+            return id;
+        }
+
+        /// <summary>The given items in the order in which the answer lists them, as letters (a: the first given ...).</summary>
+        private static string Order(string text, params Guid[] items)
+        {
+            return string.Concat(Regex.Matches(text, "ItemID=(\\S+)").Cast<Match>().Select(m => Array.IndexOf(items, new Guid(m.Groups[1].Value))).Where(i => i >= 0).Select(i => (char)('a' + i)));
+        }
+
+        private static string Everything(string market, string query)
+        {
+            Evict("TDesignManager");
+            return Get("controller=UCEverythingListController&market=" + market + "&method=" + query).Text;
+        }
+
+        [Fact]
+        public void UCEverythingList_ItemsByTypeStyleSelectionAndBrand()
+        {
+            string market = Id("M", 8), gio = Id("G"), esp = Id("E");
+            Sql("INSERT INTO StyleAttribute (StyleID, Brand) VALUES (@p0,'GIO'), (@p1,'ESP')", gio, esp);
+            Guid a = Item(market, "P", gio, "Y", 1), b = Item(market, "P", esp, "N", 0), c = Item(market, "B", "", "N", 2), d = Item(market, "B", gio, "Y", 3);
+            Assert.Equal("bacd", Order(Everything(market, "GetEverythingList"), a, b, c, d));
+            Assert.Equal("a", Order(Everything(market, "GetEverythingList&type=P&isstyle=true&isselect=true"), a, b, c, d));
+            Assert.Equal("c", Order(Everything(market, "GetEverythingList&type=B&isstyle=false&isselect=false"), a, b, c, d));
+            Assert.Equal("ad", Order(Everything(market, "GetEverythingList&type=&isstyle=true&isselect=false&brand=GIO"), a, b, c, d));
+        }
+
+        [Fact]
+        public void UCEverythingList_ItemsOfATabByType()
+        {
+            string tab = Id("T", 10);
+            Guid a = Item("", "P", "S1", "N", 1), b = Item("", "B", "", "N", 0), c = Item("", "P", "S2", "N", 0);
+            Sql("INSERT INTO TopicProperty VALUES (@p0,'TAB',@p3), (@p1,'TAB',@p3), (@p2,'TAB','OTHER')", a, b, c, tab);
+            Assert.Equal("ba", Order(Everything("CN", "GetEverythingListByTab&types=&tabid=" + tab), a, b, c));
+            Assert.Equal("a", Order(Everything("CN", "GetEverythingListByTab&types=P,S&tabid=" + tab), a, b, c));
+        }
+
+        [Fact]
+        public void UCEverythingList_LifePhotosOfStyles()
+        {
+            string market = Id("M", 8), s1 = Id("A"), s2 = Id("B");
+            Guid a = Item(market, "P", s1, "Y", 2), b = Item(market, "P", s2, "N", 1), c = Item(market, "B", s1, "Y", 0), d = Item(market, "P", "OTHER", "Y", 0);
+            Assert.Equal("ba", Order(Everything(market, "GetLifePhotoByStyleList&isselect=false&items=" + s1 + "," + s2), a, b, c, d));
+            Assert.Equal("a", Order(Everything(market, "GetLifePhotoByStyleList&isselect=true&items=" + s1 + "," + s2), a, b, c, d));
+        }
+
+        [Fact]
+        public void UCEverythingList_ItemsWatchedByACustomer()
+        {
+            string market = Id("M", 8), gio = Id("G"), esp = Id("E");
+            Guid me = Guid.NewGuid();
+            Sql("INSERT INTO StyleAttribute (StyleID, Brand) VALUES (@p0,'GIO'), (@p1,'ESP')", gio, esp);
+            Guid a = Item(market, "P", gio, "Y", 1), b = Item(market, "P", esp, "N", 0), c = Item(market, "B", "", "N", 2), d = Item(market, "P", gio, "N", 0);
+            Sql("INSERT INTO Watch (ReferenceObjectGuid, CustomerGuid, CreateDate, Cancel) VALUES (@p0,@p3,NOW(),'N'), (@p1,@p3,NOW(),'N'), (@p2,@p3,NOW(),'N')", a, b, c, me);
+            Assert.Equal("ba", Order(Everything(market, "GetEverythingListWithMyWatch&type=P&isstyle=true&isselect=false&custormGUID=" + me), a, b, c, d));
+            Assert.Equal("a", Order(Everything(market, "GetEverythingListWithMyWatch&type=P&isstyle=false&isselect=false&brand=GIO&custormGUID=" + me), a, b, c, d));
+            Assert.Equal("", Order(Everything(market, "GetEverythingListWithMyWatch&type=&isstyle=false&isselect=false&custormGUID=" + Guid.NewGuid()), a, b, c, d));
+        }
+
+        [Fact]
+        public void UCEverythingList_PopularItemsFirst()
+        {
+            string market = Id("M", 8), gio = Id("G");
+            Sql("INSERT INTO StyleAttribute (StyleID, Brand) VALUES (@p0,'GIO')", gio);
+            Guid a = Item(market, "P", gio, "Y", 1), b = Item(market, "P", "OTHER", "Y", 0), c = Item(market, "B", "", "Y", 2);
+            Sql("INSERT INTO Watch (ReferenceObjectGuid, CustomerGuid, CreateDate, Cancel) VALUES (@p0,@p2,NOW(),'N'), (@p0,@p3,NOW(),'N'), (@p1,@p2,NOW(),'N'), (@p1,@p3,NOW(),'Y')", c, a, Guid.NewGuid(), Guid.NewGuid());
+            Assert.Equal("cab", Order(Everything(market, "GetEverythingListWithPopular&type=&isstyle=false&isselect=true"), a, b, c));
+            Assert.Equal("a", Order(Everything(market, "GetEverythingListWithPopular&type=P&isstyle=true&isselect=false&brand=GIO"), a, b, c));
+        }
+
+        [Fact]
+        public void UCEverythingList_ItemsOfASeries()
+        {
+            string market = Id("M", 8);
+            Guid a = Item(market, "P", "S1", "Y", 1), b = Item(market, "B", "", "N", 0);
+            Assert.Equal("ba", Order(Everything(market, "GetEverythingListBySeries&type=&isstyle=false&isselect=false&seriesID=" + Guid.Empty), a, b));   // the list's items are of no series
+            Assert.Equal("a", Order(Everything(market, "GetEverythingListBySeries&type=P&isstyle=true&isselect=true&seriesID=" + Guid.Empty), a, b));
+            Assert.Equal("", Order(Everything(market, "GetEverythingListBySeries&type=&isstyle=false&isselect=false&seriesID=" + Guid.NewGuid()), a, b));
+        }
+
+        [Fact]
+        public void UCEverythingList_WatchedItemsOfTypes()
+        {
+            string market = Id("M", 8);
+            Guid me = Guid.NewGuid(), a = Item(market, "P", "S1", "N", 1), b = Item(market, "B", "", "N", 0), c = Item(market, "P", "S2", "N", 0);
+            Sql("INSERT INTO Watch (ReferenceObjectGuid, CustomerGuid, CreateDate, Cancel) VALUES (@p0,@p2,NOW(),'N'), (@p1,@p2,NOW(),'N')", a, b, me);
+            Assert.Equal("a", Order(Everything(market, "GetCustWatch&types=P,S&isIn=true&cust=" + me), a, b, c));
+            Assert.Equal("b", Order(Everything(market, "GetCustWatch&types=P,S&isIn=false&cust=" + me), a, b, c));
+            Assert.Equal("", Order(Everything(market, "GetCustWatch&types=P&isIn=true&cust=" + Guid.NewGuid()), a, b, c));
+        }
+
+        [Fact]
+        public void UCEverythingList_ItemsCommentedByAMember()
+        {
+            string market = Id("M", 8);
+            Guid me = Guid.NewGuid(), a = Item(market, "P", "S1", "N", 1), b = Item(market, "B", "", "N", 0), c = Item(market, "P", "S2", "N", 0);
+            Sql("INSERT INTO ObjectComment (CommentGuid, ReferenceObjectGuid, Content, Author, CreateDate, Cancel) VALUES (@p0,@p2,'x',@p4,NOW(),''), (@p1,@p3,'y',@p4,NOW(),'')", Guid.NewGuid(), Guid.NewGuid(), a, b, me);
+            Assert.Equal("ba", Order(Everything(market, "GetCustComm&auth=" + me), a, b, c));
+        }
+
+        [Fact]
+        public void UCEverythingList_ReportLinesOfACase()
+        {
+            string from = Id("F", 10);
+            Guid obj = Guid.NewGuid();
+            Sql("INSERT INTO MEReport VALUES (@p0,1,@p1,'D','得票 12;排名 3'), (@p0,2,@p1,'D','x')", from, obj);
+            Assert.Equal("得票 12\n排名 3", Everything("CN", "GetMEReport&type=D&fromobj=" + from + "&frommaster=1&objid=" + obj));
+            Assert.Equal("", Everything("CN", "GetMEReport&type=C&fromobj=" + from + "&frommaster=1&objid=" + obj));
         }
     }
 }
