@@ -291,5 +291,147 @@ namespace Tiger.EShop.Tests
             Assert.Equal("得票 12\n排名 3", Everything("CN", "GetMEReport&type=D&fromobj=" + from + "&frommaster=1&objid=" + obj));
             Assert.Equal("", Everything("CN", "GetMEReport&type=C&fromobj=" + from + "&frommaster=1&objid=" + obj));
         }
+
+        private static string Inventory(string query)
+        {
+            return Get("controller=UCInventorySearchController&method=" + query).Text;
+        }
+
+        /// <summary>The rows of a DataTable answer, as "column=value ..." of the given columns.</summary>
+        private static string[] Rows(string text, params string[] columns)
+        {
+            System.Data.DataSet ds = EShopHandlerTests.Xml<System.Data.DataSet>(text);
+            return ds.Tables.Cast<System.Data.DataTable>().SelectMany(t => t.Rows.Cast<System.Data.DataRow>())
+                .Select(r => string.Join(" ", columns.Select(c => r[c].ToString()))).ToArray();
+        }
+
+        [Fact]
+        public void UCInventorySearch_SizesAndColorsInTigerByLanguage()
+        {
+            string lang = Id("L", 8), style = Id("S");
+            int id = new Random().Next(1000, int.MaxValue);
+            Sql("INSERT INTO Language VALUES (@p0,@p1,'x')", lang, id);
+            Sql("INSERT INTO SizesInTigerSystem VALUES (@p0,'S1',@p1,'小'), (@p0,'M1',@p1,'中'), (@p0,'S1',1,'Small')", style, id);
+            Sql("INSERT INTO ColorsInTigerSystem VALUES (@p0,'01',@p1,'红'), (@p0,'01',1,'Red')", style, id);
+            Evict("LanguageResourceManager");
+            Assert.Equal(new[] { "小", "中" }, Rows(Inventory("GetDTSizesInTiger&StyleID=" + style + "&LangID=" + lang), "Name").OrderBy(n => n).Reverse());
+            Assert.Equal(new[] { "Small" }, Rows(Inventory("GetDTSizesInTiger&StyleID=" + style + "&LangID=NONE"), "Name"));   // an unknown language: the default
+            Assert.Equal(new[] { "红" }, Rows(Inventory("GetDTColorsInTiger&StyleID=" + style + "&LangID=" + lang), "LocalName"));
+            Assert.Equal(new[] { "Red" }, Rows(Inventory("GetDTColorsInTiger&StyleID=" + style + "&LangID=NONE"), "LocalName"));
+        }
+
+        [Fact]
+        public void UCInventorySearch_StockAndPriceInTigerOfACity()
+        {
+            string style = Id("S");
+            Sql("INSERT INTO InventoryInTigerSystem VALUES (CONCAT(@p0,'01S1'),5,2,99), (CONCAT(@p0,'01M1'),5,3,99), (CONCAT(@p0,'01S1'),6,7,99)", style);
+            Assert.Equal(new[] { style + "01M1 3 99.00", style + "01S1 2 99.00" }, Rows(Inventory("GetDTInventoryPriceInTiger&StyleID=" + style + "&CityID=5"), "ItemID", "Qty", "Price").OrderBy(x => x));
+        }
+
+        [Fact]
+        public void UCInventorySearch_ProvincesOfChina()
+        {
+            int p = new Random().Next(100000, int.MaxValue - 10);
+            Sql("INSERT INTO Province VALUES (@p0,'CN','ZZ 2'), (@p0+1,'CN','ZZ 1'), (@p0+2,'HK','ZZ 0')", p);
+            Evict("AddressLogicManager");
+            string text = Inventory("GetProvinces");
+            Assert.True(text.IndexOf("ProvinceID=" + (p + 1)) < text.IndexOf("ProvinceID=" + p));   // by name
+            Assert.DoesNotContain("ProvinceID=" + (p + 2), text);
+        }
+
+        [Fact]
+        public void UCInventorySearch_CitiesOfAProvince()
+        {
+            int p = new Random().Next(100000, int.MaxValue - 10);
+            Sql("INSERT INTO Province VALUES (@p0,'CN','P')", p);
+            Sql("INSERT INTO City VALUES (@p0,@p0,'B'), (@p0+1,@p0,'A'), (@p0+2,@p0+1,'C')", p);
+            Evict("AddressLogicManager");
+            Assert.Equal(new[] { "CityID=" + (p + 1), "CityID=" + p }, Inventory("GetCitysByProvinceID&ProvinceID=" + p).Split('\n').Where(l => l.StartsWith("CityID")));
+        }
+
+        [Fact]
+        public void UCInventorySearch_ProvinceOfACity()
+        {
+            int p = new Random().Next(100000, int.MaxValue - 10);
+            Sql("INSERT INTO Province VALUES (@p0,'CN','P')", p);
+            Sql("INSERT INTO City VALUES (@p0+1,@p0,'A')", p);
+            Evict("AddressLogicManager");
+            Assert.Equal(p.ToString(), Inventory("GetProvinceIDByCity&CityID=" + (p + 1)));
+            Assert.Equal("20", Inventory("GetProvinceIDByCity&CityID=-1"));   // an unknown city: Shanghai
+        }
+
+        [Fact]
+        public void UCInventorySearch_OnHandOfASkuInEshop()
+        {
+            string market = Id("M", 8), style = Id("S");
+            Sql("INSERT INTO ProductOnhand VALUES (@p0,@p1,'01','S1',4), (@p0,@p1,'01','M1',2), (@p0,@p1,'02','S1',1)", market, style);
+            Assert.Equal("2", Inventory("GetOnHandInEshop&style=" + style + "&color=01&size=M1&marketID=" + market));
+            Assert.Equal("0", Inventory("GetOnHandInEshop&style=" + style + "&color=03&size=M1&marketID=" + market));
+        }
+
+        [Fact]
+        public void UCInventorySearch_OnHandOfAColorInEshop()
+        {
+            string market = Id("M", 8), style = Id("S");
+            Sql("INSERT INTO ProductOnhand VALUES (@p0,@p1,'01','S1',4), (@p0,@p1,'01','M1',2), (@p0,@p1,'02','S1',1)", market, style);
+            Assert.Equal("6", Inventory("GetOnHandGroupByColor&style=" + style + "&color=01&marketID=" + market));
+            Assert.Equal("0", Inventory("GetOnHandGroupByColor&style=" + style + "&color=03&marketID=" + market));
+        }
+
+        [Fact]
+        public void UCInventorySearch_ShelfStockOfEverySku()
+        {
+            string style = Id("S");
+            Sql("INSERT INTO ShelfProductOnhand VALUES (@p0,'01','S1',3), (@p0,'01','M1',0)", style);
+            Evict("ProductManager");
+            Assert.Equal(new[] { style + " S1 3" }, Rows(Inventory("GetDTShelProductOnhand"), "StyleID", "SizeID", "Onhand").Where(r => r.StartsWith(style)));
+        }
+
+        [Fact]
+        public void UCInventorySearch_ShelfStockOfASplitStyle()
+        {
+            string original = Id("O"), split = Id("P");
+            Sql("INSERT INTO SplitedProduct VALUES (CONCAT(@p0,'01S1'),CONCAT(@p1,'01S1'),@p0,@p1), (CONCAT(@p0,'01M1'),CONCAT(@p1,'01M1'),@p0,@p1)", original, split);
+            Sql("INSERT INTO ShelfProductOnhand VALUES (@p0,'01','S1',3), (@p0,'01','M1',2), (@p0,'02','S1',9)", original);
+            Assert.Equal(new[] { split + " M1 2", split + " S1 3" }, Rows(Inventory("GetDTShelProductOnhandBySplitStyle&styleCode=" + split), "StyleID", "SizeID", "Onhand").OrderBy(x => x));
+        }
+
+        [Fact]
+        public void UCInventorySearch_ColorsAndSizesInEshop()
+        {
+            string market = Id("M", 8), style = Id("S");
+            Style(market, style);
+            Assert.Equal(new[] { "01 红" }, Rows(Inventory("GetDTColorsInEshop&styleID=" + style + "&marketID=" + market + "&LangID=zh-CN"), "ColorID", "Name"));   // the colours in stock
+            Assert.Equal(new[] { "S1 S1码" }, Rows(Inventory("GetDTSizesInEshop&styleID=" + style + "&marketID=" + market + "&LangID=zh-CN"), "SizeID", "Name"));
+        }
+
+        [Fact]
+        public void UCInventorySearch_IsABackOrderSku()
+        {
+            string market = Id("M", 8), style = Id("S");
+            Sql("INSERT INTO BackOrderProduct (MarketID, Skun, StyleID, ColorID) VALUES (@p0,CONCAT(@p1,'01S1'),@p1,'01')", market, style);
+            Assert.Equal("True", Inventory("IsBackOrder&skunID=" + style + "01S1&marketID=" + market));
+            Assert.Equal("False", Inventory("IsBackOrder&skunID=" + style + "01M1&marketID=" + market));
+        }
+
+        [Fact]
+        public void UCInventorySearch_PickingStatusOfASku()
+        {
+            string order = Id("O", 12), sku = Id("S", 15), old = Id("X", 15), loc = Id("L", 10);
+            Sql("INSERT INTO LocationStatus VALUES (@p0,@p1,'',NOW())", loc, order);
+            Sql("INSERT INTO OrderDetail (OrderID, ProductID, Type, SaleOrReturn, Qty) VALUES (@p0,@p1,'P','S',3)", order, sku);
+            Sql("INSERT INTO EShopOrderPickingLog (OrderID, Sequence, ProductID, Qty) VALUES (@p0,1,@p1,1)", order, sku);
+            Sql("INSERT INTO MergeCode VALUES (@p0,@p1)", old, sku);
+            Assert.Equal(new[] { loc + " 3 1" }, Rows(Inventory("GetDTOrderPickingStatus&skunID=" + sku), "Location", "RequestQty", "PickedQty"));
+            Assert.Equal(new[] { loc + " 3 1" }, Rows(Inventory("GetDTOrderPickingStatus&skunID=" + old), "Location", "RequestQty", "PickedQty"));  // by its merged code
+        }
+
+        [Fact]
+        public void UCInventorySearch_ShopsWithStockInACity()
+        {
+            string sku = Id("S", 15), a = Id("A", 10), b = Id("B", 10);
+            Sql("INSERT INTO ShopInventory VALUES (@p1,'A',21,@p0,1), (@p2,'B',21,@p0,5), (@p3,'C',21,@p0,0), (@p4,'D',22,@p0,9)", sku, a, b, Id("C", 10), Id("D", 10));
+            Assert.Equal(new[] { "B 5", "A 1" }, Rows(Inventory("GetShopInvyByCitySku&city=21&skun=" + sku), "ShopName", "Qty"));
+        }
     }
 }
