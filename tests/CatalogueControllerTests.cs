@@ -305,17 +305,30 @@ namespace Tiger.EShop.Tests
                 .Select(r => string.Join(" ", columns.Select(c => r[c].ToString()))).ToArray();
         }
 
-        [Fact]
-        public void UCInventorySearch_SizesAndColorsInTigerByLanguage()
+        /// <summary>A language of its own (its id) and a style's sizes and colours in Tiger in it and in the default language (1).</summary>
+        private static string TigerStyle(string style)
         {
-            string lang = Id("L", 8), style = Id("S");
+            string lang = Id("L", 8);
             int id = new Random().Next(1000, int.MaxValue);
             Sql("INSERT INTO Language VALUES (@p0,@p1,'x')", lang, id);
             Sql("INSERT INTO SizesInTigerSystem VALUES (@p0,'S1',@p1,'小'), (@p0,'M1',@p1,'中'), (@p0,'S1',1,'Small')", style, id);
             Sql("INSERT INTO ColorsInTigerSystem VALUES (@p0,'01',@p1,'红'), (@p0,'01',1,'Red')", style, id);
             Evict("LanguageResourceManager");
+            return lang;
+        }
+
+        [Fact]
+        public void UCInventorySearch_SizesInTigerByLanguage()
+        {
+            string style = Id("S"), lang = TigerStyle(style);
             Assert.Equal(new[] { "小", "中" }, Rows(Inventory("GetDTSizesInTiger&StyleID=" + style + "&LangID=" + lang), "Name").OrderBy(n => n).Reverse());
             Assert.Equal(new[] { "Small" }, Rows(Inventory("GetDTSizesInTiger&StyleID=" + style + "&LangID=NONE"), "Name"));   // an unknown language: the default
+        }
+
+        [Fact]
+        public void UCInventorySearch_ColorsInTigerByLanguage()
+        {
+            string style = Id("S"), lang = TigerStyle(style);
             Assert.Equal(new[] { "红" }, Rows(Inventory("GetDTColorsInTiger&StyleID=" + style + "&LangID=" + lang), "LocalName"));
             Assert.Equal(new[] { "Red" }, Rows(Inventory("GetDTColorsInTiger&StyleID=" + style + "&LangID=NONE"), "LocalName"));
         }
@@ -397,11 +410,18 @@ namespace Tiger.EShop.Tests
         }
 
         [Fact]
-        public void UCInventorySearch_ColorsAndSizesInEshop()
+        public void UCInventorySearch_ColorsInEshop()
         {
             string market = Id("M", 8), style = Id("S");
             Style(market, style);
             Assert.Equal(new[] { "01 红" }, Rows(Inventory("GetDTColorsInEshop&styleID=" + style + "&marketID=" + market + "&LangID=zh-CN"), "ColorID", "Name"));   // the colours in stock
+        }
+
+        [Fact]
+        public void UCInventorySearch_SizesInEshop()
+        {
+            string market = Id("M", 8), style = Id("S");
+            Style(market, style);
             Assert.Equal(new[] { "S1 S1码" }, Rows(Inventory("GetDTSizesInEshop&styleID=" + style + "&marketID=" + market + "&LangID=zh-CN"), "SizeID", "Name"));
         }
 
