@@ -453,5 +453,43 @@ namespace Tiger.EShop.Tests
             Sql("INSERT INTO ShopInventory VALUES (@p1,'A',21,@p0,1), (@p2,'B',21,@p0,5), (@p3,'C',21,@p0,0), (@p4,'D',22,@p0,9)", sku, a, b, Id("C", 10), Id("D", 10));
             Assert.Equal(new[] { "B 5", "A 1" }, Rows(Inventory("GetShopInvyByCitySku&city=21&skun=" + sku), "ShopName", "Qty"));
         }
+
+        [Fact]
+        public void UCProductMenu_MenuGroupsAndCategoriesOfATag()
+        {
+            string market = Id("M", 8), tag = Id("T", 10), g1 = Id("G", 12), g2 = Id("H", 12), c1 = Id("A", 10), c2 = Id("B", 10), c3 = Id("C", 10);
+            Sql("INSERT INTO ProductMenuGroup VALUES ('CN',@p0,@p1,1,1,'上装'), ('CN',@p0,@p2,0,1,'下装'), ('CN','OTHER',@p1,0,0,'x')", tag, g1, g2);
+            Sql("INSERT INTO Category (CategoryID, MarketID, Name, NameLKey, Type, Sequence, UserLevel, MenuGroupID) VALUES (@p0,@p3,'a','a',1,1,0,@p4), (@p1,@p3,'b','b',1,2,4,@p4), (@p2,@p3,'c','c',0,1,0,@p5)", c1, c2, c3, market, g1, g2);
+            ProductManager.RefreshAllProductCategory();
+
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get("controller=UCProductMenuController&method=GetTagMenu&tagid=" + tag + "&market=" + market).Text);
+            Assert.Equal(new[] { g2, g1 }, ds.ProductMenuGroup.Select(r => r["GroupID"]));
+            Assert.Equal(new[] { c1 }, ds.Category.Select(r => r.CategoryID));    // b needs a member level, c has no products
+            ds = EShopHandlerTests.Xml<ProductDS>(Get("controller=UCProductMenuController&method=GetTagMenu&ignoreInventory=true&tagid=" + tag + "&market=" + market).Text);
+            Assert.Equal(new[] { c3, c1 }, ds.Category.Select(r => r.CategoryID));
+        }
+
+        [Fact]
+        public void UCProductMenu_FirstSelectedItemsWithATitle()
+        {
+            string gio = Id("G"), esp = Id("E");
+            int days = -(int)(DateTime.UtcNow - new DateTime(2025, 1, 1)).TotalMinutes - 1000;       // in the future: before all other items of the default market
+            Sql("INSERT INTO StyleAttribute (StyleID, Brand) VALUES (@p0,'GIO'), (@p1,'ESP')", gio, esp);
+            Guid a = Item("CN", "P", gio, "Y", days - 4, "a"), b = Item("CN", "P", gio, "Y", days - 3, " "), c = Item("CN", "P", esp, "Y", days - 2, "c"), d = Item("CN", "P", gio, "Y", days - 1, "d");
+            Evict("TDesignManager");
+            Assert.Equal("ac", Order(Get("controller=UCProductMenuController&method=GetGuidRead&type=P&nRecords=2").Text, a, b, c, d));
+            Assert.Equal("ad", Order(Get("controller=UCProductMenuController&method=GetGuidRead&type=P&nRecords=2&brand=GIO").Text, a, b, c, d));
+        }
+
+        [Fact]
+        public void UCProductMenu_IsAJuniorTab()
+        {
+            string market = Id("M", 8);
+            Sql("INSERT INTO TabMenu VALUES (@p0,'GIO','T1','童装','HOME',3,1), (@p0,'GIO','T2','男装','HOME',2,2)", market);
+            Evict("ConfiguationManager");
+            Assert.Equal("True", Get("controller=UCProductMenuController&method=IsJuniorGender&selectedBrand=GIO&tabID=T1&market=" + market).Text);
+            Assert.Equal("False", Get("controller=UCProductMenuController&method=IsJuniorGender&selectedBrand=GIO&tabID=T2&market=" + market).Text);
+            Assert.Equal("False", Get("controller=UCProductMenuController&method=IsJuniorGender&selectedBrand=GIO&tabID=NONE&market=" + market).Text);
+        }
     }
 }
