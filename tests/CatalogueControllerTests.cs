@@ -491,5 +491,26 @@ namespace Tiger.EShop.Tests
             Assert.Equal("False", Get("controller=UCProductMenuController&method=IsJuniorGender&selectedBrand=GIO&tabID=T2&market=" + market).Text);
             Assert.Equal("False", Get("controller=UCProductMenuController&method=IsJuniorGender&selectedBrand=GIO&tabID=NONE&market=" + market).Text);
         }
+
+        [Fact]
+        public void UCProductSimilarProperty_CategoryTreeOfStyles()
+        {
+            string style = Id("S"), main = Id("M", 10), cat = Id("C", 10), sub = Id("A", 10), sibling = Id("B", 10);
+            Sql("INSERT INTO Category (CategoryID, ParentCategoryID, MarketID, Name, NameLKey, Type, OrderBy) VALUES (@p0,'ROOT','CN','m','男装',1,1), (@p1,@p0,'CN','c','上装',1,2), " +
+                "(@p2,@p1,'CN','s','T恤',0,3), (@p3,@p1,'CN','b','衬衫',0,4)", main, cat, sub, sibling);
+            Sql("INSERT INTO ProductCategoryInEshop VALUES (@p0,@p1,'CN',1)", sub, style);
+            Sql("INSERT INTO ProductOnhand VALUES ('CN',@p0,'01','S1',1)", style);
+            ProductManager.RefreshAllProductCategory();
+            Evict("ProductManager");
+            Evict("UCProductSimilarPropertyController");
+
+            var ds = EShopHandlerTests.Xml<Tiger.EShop.Controller.NormalController.UCController.UCProductSimilarPropertyDS>(
+                Get("controller=UCProductSimilarPropertyController&method=GetStyleSimilarProperty&items=" + style + "01," + style + "02,NOSUCHSTYLE01").Text);
+            Assert.Equal(new[] { style + "01", style + "02" }, ds.CategoryProduct.Select(r => r.StyleID + r.ColorID));
+            Assert.Equal("T恤 " + cat, ds.SubCategory.Single().LocalName + " " + ds.SubCategory.Single().ParentCategory);
+            Assert.Equal("上装 " + main, ds.Category.Single().LocalName + " " + ds.Category.Single().ParentCategory);
+            Assert.Equal(new[] { sub, sibling }, ds.CategoryChildren.Select(r => r.CategoryID).OrderBy(c => c.Substring(0, 1)));
+            Assert.Equal("男装", ds.MainCategory.Single().LocalName);
+        }
     }
 }
