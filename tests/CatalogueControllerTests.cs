@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Tiger.EShop.BusinessLogic;
+using Tiger.EShop.Controller.NormalController;
 using Tiger.EShop.Entity;
 using Xunit;
 using static Tiger.EShop.Tests.TestDb;
@@ -511,6 +512,67 @@ namespace Tiger.EShop.Tests
             Assert.Equal("上装 " + main, ds.Category.Single().LocalName + " " + ds.Category.Single().ParentCategory);
             Assert.Equal(new[] { sub, sibling }, ds.CategoryChildren.Select(r => r.CategoryID).OrderBy(c => c.Substring(0, 1)));
             Assert.Equal("男装", ds.MainCategory.Single().LocalName);
+        }
+
+        /// <summary>Two visible properties of its own (returned; the second first by priority) with an option each, and their values on the style.</summary>
+        private static int[] Properties(string style)
+        {
+            int p = new Random().Next(100, 32000);
+            Sql("INSERT INTO Property (PropertyID, NameLKey, Type, Priority, Visible) VALUES (@p0,'领型','S',2,'Y'), (@p0+1,'袖长','S',1,'Y')", p);
+            Sql("INSERT INTO PropertyOption (PropertyID, OptionID, NameLKey, LinkTo, Visible) VALUES (@p0,1,'圆领','/a','Y'), (@p0+1,3,'短袖','/b','Y')", p);
+            Sql("INSERT INTO ExtensionProperty VALUES (@p0,@p1,1,'v'), (@p0,@p1+1,3,'w'), (@p0,1,1,'x')", style, p);
+            Evict("ProductExtensionManager");
+            return new[] { p, p + 1 };
+        }
+
+        private static FormStylePropertyDS Property(string query)
+        {
+            return EShopHandlerTests.Xml<FormStylePropertyDS>(Get("controller=FormStyleProperty&method=" + query).Text);
+        }
+
+        [Fact]
+        public void FormStyleProperty_FilterPropertiesOfItems()
+        {
+            string market = Id("M", 8), style = Id("S");
+            int[] p = Properties(style);
+            Sql("INSERT INTO ProductOnhand VALUES (@p0,@p1,'01','S1',1)", market, style);
+            int fit = Convert.ToInt32(Sql("INSERT INTO FitMaster (Name) VALUES ('修身'); SELECT LAST_INSERT_ID()"));
+            Sql("INSERT INTO StyleFit VALUES (@p0,@p1)", style, fit);
+            Evict("ProductManager");
+
+            FormStylePropertyDS ds = Property("GetPropertyByItems&items=" + style + "01," + style + "02&selectedList=" + p[0] + ":1,bad&market=" + market);
+            Assert.Equal(2, ds.StyleColor.Count);
+            Assert.Equal(new[] { p[0] + " True", p[1] + " False" }, ds.Property.Where(r => p.Contains(r.PropertyID)).Select(r => r.PropertyID + " " + r.Selected).OrderBy(x => x));
+            Assert.Equal(new[] { "7/2/0", p[0] + "/1/1", p[0] + "/2/1", p[1] + "/1/1", p[1] + "/2/1" }.OrderBy(x => x),   // each row of the chosen style counts it; the fit is added after
+                ds.StyleProperty.Select(r => r.PropertyID + "/" + r.ColorID.Substring(1) + "/" + r.Selected).OrderBy(x => x));
+            Assert.Equal(new[] { p[0] + ":1 True", p[1] + ":3 False", "7:0 False" }.OrderBy(x => x), ds.PropertyOption.Select(r => r.PropertyID + ":" + r.OptionID + " " + r.Selected).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void FormStyleProperty_FilterPropertiesOfACategory()
+        {
+            string style = Id("S"), cat = Id("C", 10);
+            int[] p = Properties(style);
+            Sql("INSERT INTO Category (CategoryID, MarketID, Name, NameLKey, Type) VALUES (@p0,'CN','c','c',0)", cat);
+            Sql("INSERT INTO ProductCategoryInEshop VALUES (@p0,@p1,'CN',1)", cat, style);
+            Sql("INSERT INTO ColorsInEshop (MarketID, StyleID, ColorID, Name) VALUES ('CN',@p0,'01','红'), ('CN',@p0,'02','蓝')", style);
+            Sql("INSERT INTO ProductOnhand VALUES ('CN',@p0,'01','S1',1), ('CN',@p0,'02','S1',1)", style);
+            ProductManager.RefreshAllProductCategory();
+
+            FormStylePropertyDS ds = Property("GetPropertyByCategory&market=CN&cateID=" + cat);
+            Assert.Equal(new[] { "01", "02" }, ds.StyleColor.Select(r => r.ColorID).OrderBy(c => c));
+            Assert.Equal(4, ds.StyleProperty.Count);
+            Assert.Empty(Property("GetPropertyByCategory&market=CN&cateID=NONE").StyleProperty);
+        }
+
+        [Fact]
+        public void FormStyleProperty_OptionsOfItemsByPriority()
+        {
+            string market = Id("M", 8), style = Id("S");
+            int[] p = Properties(style);
+            Sql("INSERT INTO ProductOnhand VALUES (@p0,@p1,'01','S1',1)", market, style);
+            string text = Get("controller=FormStyleProperty&method=GetPropertyOptionDT&_style=" + style + "01&market=" + market).Text;
+            Assert.Equal(new[] { p[1] + " 短袖 /b", p[0] + " 圆领 /a" }, Rows(text, "PropertyID", "NameLKey", "LinkTo"));
         }
     }
 }
