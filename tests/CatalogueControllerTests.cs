@@ -303,7 +303,7 @@ namespace Tiger.EShop.Tests
         {
             System.Data.DataSet ds = EShopHandlerTests.Xml<System.Data.DataSet>(text);
             return ds.Tables.Cast<System.Data.DataTable>().SelectMany(t => t.Rows.Cast<System.Data.DataRow>())
-                .Select(r => string.Join(" ", columns.Select(c => r[c].ToString()))).ToArray();
+                .Select(r => string.Join(" ", columns.Select(c => r.Table.Columns.Contains(c) ? r[c].ToString() : ""))).ToArray();   // XML leaves out empty columns
         }
 
         /// <summary>A language of its own (its id) and a style's sizes and colours in Tiger in it and in the default language (1).</summary>
@@ -573,6 +573,86 @@ namespace Tiger.EShop.Tests
             Sql("INSERT INTO ProductOnhand VALUES (@p0,@p1,'01','S1',1)", market, style);
             string text = Get("controller=FormStyleProperty&method=GetPropertyOptionDT&_style=" + style + "01&market=" + market).Text;
             Assert.Equal(new[] { p[1] + " 短袖 /b", p[0] + " 圆领 /a" }, Rows(text, "PropertyID", "NameLKey", "LinkTo"));
+        }
+
+        /// <summary>A style with sizes 01 "S(165/84A)" and 02 "M(170/88A)" in stock in the market, and its size chart (type, British values of 01 and 02, metric = 2.54 x).</summary>
+        private static string SizeChart(string market, params object[] chart)
+        {
+            string style = Id("Z");
+            Sql("INSERT INTO SizesInEshop (StyleID, SizeID, Name, NameLKey, Sequence) VALUES (@p0,'02','M(170/88A)','x',2), (@p0,'01','S(165/84A)','x',1)", style);
+            Sql("INSERT INTO ProductOnhand VALUES (@p0,@p1,'01','01',1), (@p0,@p1,'01','02',1)", market, style);
+            for (int i = 0; i < chart.Length; i += 3)
+                Sql("INSERT INTO SizeChart VALUES (@p0,'01',@p1,@p2*2.54,@p2,@p4), (@p0,'02',@p1,@p3*2.54,@p3,@p4)", style, chart[i], chart[i + 1], chart[i + 2], i);
+            return style;
+        }
+
+        private static string Size(string query)
+        {
+            return Get("controller=UCSizeChartController&lang=SC&method=" + query).Text;     // a Chinese page
+        }
+
+        [Fact]
+        public void UCSizeChart_MeasurementsTable()
+        {
+            string market = Id("M", 8), style = SizeChart(market, "ES_SIZECHART_CHEST", 40, 42, "ES_SIZECHART_WAIST", 0, 32);
+            Assert.Equal(new[] { " 商品手工测量尺寸(CM) ", "尺码 小码 中码", "型号 165/84A 170/88A", " 102 107", "  " },        // the waist is left out: not measured in every size
+                Rows(Size("GetSizeChartDataSource&styleID=" + style + "&market=" + market), "DataColumn0", "DataColumn1", "DataColumn2").Select(r => r.Replace("ES_SIZECHART_CHEST", "")));
+            Assert.Equal("型号 01码 02码", Rows(Size("GetSizeChartDataSource&showAll=true&styleID=" + style + "&market=" + market), "DataColumn0", "DataColumn1", "DataColumn2")[2]);
+            Assert.Contains("<DataColumn0>02码</DataColumn0>", Size("GetSizeChartDataSourceOld&showAll=true&styleID=" + style + "&market=" + market));
+            Assert.Equal("", Size("GetSizeChartDataSource&styleID=NONE&market=" + market));
+        }
+
+        [Fact]
+        public void UCSizeChart_IsAStyleOfTheV2SizeWizard()
+        {
+            string market = Id("M", 8), a = Id("A"), b = Id("B");
+            int v2 = Convert.ToInt32(Sql("INSERT INTO FitMaster (Name) VALUES ('修身V2'); SELECT LAST_INSERT_ID()"));
+            int old = Convert.ToInt32(Sql("INSERT INTO FitMaster (Name) VALUES ('修身'); SELECT LAST_INSERT_ID()"));
+            Sql("INSERT INTO StyleFit VALUES (@p0,@p2), (@p1,@p3)", a, b, v2, old);
+            Evict("ProductManager");
+            Assert.Equal("True", Size("SizeWizad&styleID=" + a + "&market=" + market));
+            Assert.Equal("False", Size("SizeWizad&styleID=" + b + "&market=" + market));
+            Assert.Equal("False", Size("SizeWizad&styleID=NONE&market=" + market));
+        }
+
+        [Fact]
+        public void UCSizeChart_GenderOfAStyle()
+        {
+            string a = Id("A"), b = Id("B");
+            Sql("INSERT INTO StyleAttribute (StyleID, Gender, Place) VALUES (@p0,'women',1), (@p1,'MEN',2)", a, b);
+            Assert.Equal(new[] { "0", "1", "1" }, new[] { a, b, "NONE" }.Select(s => Size("Gender&styleID=" + s)));
+        }
+
+        [Fact]
+        public void UCSizeChart_PlaceOfAStyle()
+        {
+            string a = Id("A");
+            Sql("INSERT INTO StyleAttribute (StyleID, Gender, Place) VALUES (@p0,'women',3)", a);
+            Assert.Equal(new[] { "3", "" }, new[] { a, "NONE" }.Select(s => Size("Place&styleID=" + s)));
+        }
+
+        [Fact]
+        public void UCSizeChart_BottomSizeForWaistAndHip()
+        {
+            string market = Id("M", 8), style = SizeChart(market, "ES_SIZECHART_WAIST", 28, 30, "ES_SIZECHART_THIGH", 20, 21, "ES_FIT_SIZECHART_ITEM_19", 30, 32,
+                "ES_FIT_SIZECHART_ITEM_20", 34, 36, "ES_FIT_SIZECHART_ITEM_21", 36, 38);
+            string q = "&styleID=" + style + "&market=" + market;
+            Assert.Equal(new[] { "01 76.2 Y", "02 81.3 " }, Rows(Size("SelectBottomSize&waist=76&hip=88" + q), "SizeID", "ES_FIT_SIZECHART_ITEM_19", "Select"));  // waist in cm
+            Assert.Equal(new[] { "01 ", "02 Y" }, Rows(Size("SelectBottomSize&waist=80&hip=92&showAll=true" + q), "SizeID", "Select"));
+            Assert.Equal(new[] { "01 ", "02 " }, Rows(Size("SelectBottomSize&showAll=true" + q), "SizeID", "Select"));
+            Assert.Contains("<TD><=76.2</TD><TD>86.4 - 91.4</TD>", Size("GetSelectBottomSizeHtmlTable" + q));
+            Assert.Contains("background-color:#f66f0d;color:#ffffff;'><TD style='background-color:#f66f0d;'>02", Size("GetSelectBottomSizeHtmlTable&waist=80&hip=92" + q));
+        }
+
+        [Fact]
+        public void UCSizeChart_TopSizeForChest()
+        {
+            string market = Id("M", 8), style = SizeChart(market, "ES_SIZECHART_LENGTH", 26, 27, "ES_FIT_SIZECHART_ITEM_23", 33, 36, "ES_FIT_SIZECHART_ITEM_24", 36, 39);
+            string q = "&styleID=" + style + "&market=" + market;
+            Assert.Equal(new[] { "01 ", "02 Y" }, Rows(Size("SelectTopSize&chest=93" + q), "SizeID", "Select"));    // 36 to 39 inches
+            Assert.Equal(new[] { "01 ", "02 " }, Rows(Size("SelectTopSize" + q), "SizeID", "Select"));
+            Assert.Contains("<TD>83.8 - 91.4</TD>", Size("GetSelectTopSizeHtmlTable" + q));
+            Assert.Contains("#ffffff;'><TD style='background-color:#f66f0d;'>01", Size("GetSelectTopSizeHtmlTable&chest=80" + q));
         }
     }
 }

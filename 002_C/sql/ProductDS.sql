@@ -225,7 +225,7 @@ CREATE TABLE NoTransferList (
 CREATE TABLE OldSizeChart (
     StyleID VARCHAR(20) NOT NULL,
     `Size` VARCHAR(20) NOT NULL,
-    `Type` VARCHAR(20) NOT NULL,
+    `Type` VARCHAR(50) NOT NULL,
     MetricValue VARCHAR(200),
     BritishValue VARCHAR(200),
     PRIMARY KEY (StyleID, `Size`, `Type`)
@@ -490,7 +490,7 @@ CREATE TABLE SimilarStyle (
 CREATE TABLE SizeChart (
     StyleID VARCHAR(20) NOT NULL,
     `Size` VARCHAR(20) NOT NULL,
-    `Type` VARCHAR(20) NOT NULL,
+    `Type` VARCHAR(50) NOT NULL,
     MetricValue DECIMAL(18,2),
     BritishValue DECIMAL(18,2),
     Sequence INT,
