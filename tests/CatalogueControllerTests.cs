@@ -654,5 +654,71 @@ namespace Tiger.EShop.Tests
             Assert.Contains("<TD>83.8 - 91.4</TD>", Size("GetSelectTopSizeHtmlTable" + q));
             Assert.Contains("#ffffff;'><TD style='background-color:#f66f0d;'>01", Size("GetSelectTopSizeHtmlTable&chest=80" + q));
         }
+
+        private static string Detail(string query)
+        {
+            return Get("controller=UCProductDetailController&init.machineGUID=" + Guid.NewGuid() + "&method=" + query).Text;
+        }
+
+        [Fact]
+        public void UCProductDetail_IsABargainStyle()
+        {
+            string style = Id("S");
+            Sql("INSERT INTO BargainStyle VALUES (@p0)", style);
+            Evict("ProductManager");
+            Assert.Equal(new[] { "True", "False" }, new[] { style, "NONE" }.Select(s => Detail("IsBargainStyle&styleID=" + s)));
+        }
+
+        [Fact]
+        public void UCProductDetail_MemberPriceOfAColor()
+        {
+            string market = Id("M", 8), style = Id("S");
+            Style(market, style, 200m);
+            Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, OriPrice, CurPrice, WWSPrice, AlipayPrice, BackOrderPrice) VALUES (CONCAT(@p1,'01'),@p0,'',100,100,90,100,95)", market, style);
+            Sql("INSERT INTO Level (LevelID, MarketID, BrandID, RetailOrWholeSale, DiscontInEShop, WWSDiscontInEShop, BirthdayDiscontInEShop, OutletDiscount, BackOrderExtraDiscount) VALUES ('000',@p0,'GIO','R',10,15,20,5,3)", market);
+            string q = "GetMemberPrice&groupID=G&memMax=0&market=" + market + "&styleID=";
+            Assert.Equal("90.00\nmemMax=90.00", Detail(q + style + "&colorID=01"));                      // a visitor's 10% off the colour's price
+            Assert.Equal("87.00\nmemMax=87.00", Detail(q + style + "&colorID=01&isBackOrder=true"));     // and 3% more on back order
+            Assert.Equal("152.00\nmemMax=152.00", Detail(q + style + "&colorID=02"));                    // no colour price: the style's, its outlet price (160 less 5%) lower
+            Assert.Equal("0\nmemMax=0", Detail(q + "NONE&colorID=01"));
+        }
+
+        [Fact]
+        public void UCProductDetail_AreThePointsEnough()
+        {
+            string market = Id("M", 8), free = Id("F"), paid = Id("P");
+            Style(market, free);
+            Style(market, paid);
+            Sql("UPDATE Price SET Point = 0 WHERE StyleID = @p0", free);
+            string q = "IsEnoughPoints&productGroup=G&qty=2&market=" + market + "&styleID=";
+            Assert.Equal(new[] { "True", "False", "False" }, new[] { free, paid, "NONE" }.Select(s => Detail(q + s)));   // a visitor has no points
+        }
+
+        [Fact]
+        public void UCProductDetail_CampusPromotionOfAStyle()
+        {
+            string market = Id("M", 8), style = Id("S"), code = Id("C", 10);
+            Sql("INSERT INTO CampusWWSPromotion VALUES ('GIO',@p0,@p1,@p2,'01',99), ('GIO',@p0,@p1,'OTHER','01',9), ('GIO',@p0,'X',@p2,'01',8)", market, code, style);
+            string text = Detail("GetCampusWWSPromotion&promotion=" + code + "&market=" + market + "&styleID=" + style);
+            Assert.Contains("Price=99.00", text);
+            Assert.DoesNotContain("Price=8", text);
+            Assert.Equal("", Detail("GetCampusWWSPromotion&market=" + market + "&styleID=" + style));
+        }
+
+        [Fact]
+        public void UCProductDetail_OnHandInTheECatalogue()
+        {
+            string style = Id("S");
+            Sql("INSERT INTO ProductOnhand VALUES ('199',@p0,'01','S1',4), ('CN',@p0,'01','M1',2)", style);
+            Assert.Equal(new[] { "4", "0" }, new[] { style, "NONE" }.Select(s => Detail("CheckECatalogueOnhand&sku=" + s)));
+        }
+
+        [Fact]
+        public void UCAlsoViewProduct_NothingElseViewed()
+        {
+            Guid machine = Guid.NewGuid();
+            EventLogManager.Instance.LogBrows(machine, "STYLEA", "01");                   // this browser's click, as its page logs it
+            Assert.Equal((200, ""), Get("controller=UCAlsoViewProductController&method=GetAlsoViewProducts&machineGUID=" + machine));   // the manager keeps no also-viewed products
+        }
     }
 }
