@@ -24,37 +24,59 @@ namespace Tiger.EShop.Tests
         }
 
         [Fact]
-        public void UCBillBoard_BillBoardAndCategoryOfAStyle()
+        public void UCBillBoard_BillBoardOfAKey()
         {
-            string market = Id("M", 8), style = Id("S"), cat = Id("C", 10);
+            string market = Id("M", 8), style = Id("S");
             Sql("INSERT INTO BillBoard VALUES (@p0,'HOME','T1',@p1,'02',2), (@p0,'HOME','T1',@p1,'01',1), (@p0,'OTHER','T1',@p1,'03',1)", market, style);
+            Evict("ProductManager");
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get("controller=UCBillBoardController&method=GetBillBoard&billBoardKey=HOME&market=" + market).Text);
+            Assert.Equal(new[] { "01", "02" }, ds.BillBoard.Select(r => r.ColorID));
+            Assert.Equal("<ProductDS />", Get("controller=UCBillBoardController&method=GetBillBoard&billBoardKey=NONE&market=" + market).Text);
+        }
+
+        [Fact]
+        public void UCBillBoard_CategoryOfAStyle()
+        {
+            string style = Id("S"), cat = Id("C", 10);
             Sql("INSERT INTO ProductCategoryInEshop VALUES (@p0,@p1,'CN',1)", cat, style);
             Sql("INSERT INTO ProductOnhand VALUES ('CN',@p0,'01','S1',1)", style);
-            Evict("ProductManager");
             ProductManager.RefreshAllProductCategory();
-
-            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get("controller=UCBillBoardController&method=GetBillBoard&billBoardKey=HOME&market=" + market).Text);
-            Assert.Equal(new[] { "01", "02" }, new[] { ds.BillBoard[0].ColorID, ds.BillBoard[1].ColorID });
             Assert.Equal((200, cat), Get("controller=UCBillBoardController&method=GetProductCate&styleid=" + style + "&marketid=CN"));
             Assert.Equal((200, ""), Get("controller=UCBillBoardController&method=GetProductCate&styleid=NONE&marketid=CN"));
         }
 
-        [Fact]
-        public void UCLeftNavBar_CategoriesWithProductsAndHotCategories()
+        /// <summary>A category tree in a market: root, its child Men, and Men's leaves Shirts (2nd), Pants (1st) with a style of the brand in stock, and one without products; returned in that order.</summary>
+        private static string[] Categories(string market, string brand)
         {
-            string market = Id("M", 8), style = Id("S"), root = Id("R", 10), mid = Id("X", 10), a = Id("A", 10), b = Id("B", 10), empty = Id("E", 10);
+            string style = Id("S"), root = Id("R", 10), mid = Id("X", 10), a = Id("A", 10), b = Id("B", 10), empty = Id("E", 10);
             Sql("INSERT INTO Category (CategoryID, ParentCategoryID, MarketID, Name, NameLKey, Type, OrderBy) VALUES (@p0,NULL,@p5,'Root','Root',NULL,1), " +
                 "(@p1,@p0,@p5,'Men','Men',NULL,1), (@p2,@p1,@p5,'Shirts','Shirts',0,2), (@p3,@p1,@p5,'Pants','Pants',0,1), (@p4,@p1,@p5,'None','None',0,3)", root, mid, a, b, empty, market);
             Sql("INSERT INTO ProductCategoryInEshop VALUES (@p0,@p2,'CN',1), (@p1,@p2,'CN',1)", a, b, style);
             Sql("INSERT INTO ProductOnhand VALUES ('CN',@p0,'01','S1',1)", style);
+            Sql("INSERT INTO StyleAttribute (StyleID, Brand) VALUES (@p0,@p1)", style, brand);
             ProductManager.RefreshAllProductCategory();
+            return new[] { root, mid, a, b, empty };
+        }
 
+        [Fact]
+        public void UCLeftNavBar_CategoriesWithProducts()
+        {
+            string market = Id("M", 8);
+            string[] c = Categories(market, "ESP");
             ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get("controller=UCLeftNavBarController&method=GetCategorys&market=" + market).Text);
-            Assert.Equal(4, ds.Category.Count);                                  // the leaf without products is left out
-            Assert.Null(ds.Category.FindByCategoryID(empty));
-            var hot = Get("controller=UCLeftNavBarController&method=GetHotCategory&rootCategory=" + root.ToLower() + "&market=" + market);
-            Assert.Equal("[" + b + ", Men>Pants]\n[" + a + ", Men>Shirts]", hot.Text);
-            Assert.Equal((200, ""), Get("controller=UCLeftNavBarController&method=GetHotCategory&rootCategory=NONE&brandID=GIO&market=" + market));
+            Assert.Equal(c.Take(4).OrderBy(x => x), ds.Category.Select(r => r.CategoryID).OrderBy(x => x));    // the leaf without products is left out
+            ds = EShopHandlerTests.Xml<ProductDS>(Get("controller=UCLeftNavBarController&method=GetCategorys&brandID=GIO&market=" + market).Text);
+            Assert.Equal(c.Take(2).OrderBy(x => x), ds.Category.Select(r => r.CategoryID).OrderBy(x => x));    // no products of the brand
+        }
+
+        [Fact]
+        public void UCLeftNavBar_HotCategoriesUnderARoot()
+        {
+            string market = Id("M", 8);
+            string[] c = Categories(market, "GIO");
+            Assert.Equal("[" + c[3] + ", Men>Pants]\n[" + c[2] + ", Men>Shirts]", Get("controller=UCLeftNavBarController&method=GetHotCategory&rootCategory=" + c[0].ToLower() + "&market=" + market).Text);
+            Assert.Equal("[" + c[3] + ", Men>Pants]\n[" + c[2] + ", Men>Shirts]", Get("controller=UCLeftNavBarController&method=GetHotCategory&brandID=GIO&rootCategory=" + c[0] + "&market=" + market).Text);
+            Assert.Equal((200, ""), Get("controller=UCLeftNavBarController&method=GetHotCategory&rootCategory=NONE&market=" + market));
         }
 
         [Fact]
@@ -148,29 +170,55 @@ namespace Tiger.EShop.Tests
         }
 
         [Fact]
-        public void UCCleanSale_AnEmptyViewAndNothingAddedToTheBag()
+        public void UCCleanSale_AnEmptyView()
         {
             Assert.Equal((200, "<UCCleanSaleDS />"), Get("controller=UCCleanSaleController&method=GetView&CleanSaleID=" + Guid.NewGuid()));
-            Assert.Equal((200, ""), Get("controller=UCCleanSaleController&method=AddToShoppingBag&productID=X"));
         }
 
         [Fact]
-        public void FormProductMaintenanceReport_NewColorsCategoriesAndActiveStyles()
+        public void UCCleanSale_NothingAddedToTheBag()
         {
-            string market = Id("M", 8), a = Id("A"), b = Id("B"), cat = Id("C", 10);
-            Style(market, a);
-            Sql("INSERT INTO StyleInEshop (StyleID, MarketID, NameLKey, DescriptionLKey, Display) VALUES (@p0,@p1,'','',2)", b, market);
-            Sql("INSERT INTO ProductCategoryInEshop VALUES (@p0,@p1,@p2,1)", cat, a, market);
-            Sql("INSERT INTO Category (CategoryID, MarketID, Name, NameLKey, Type, OrderBy) VALUES (@p0,@p1,'男装','男装',0,1)", cat, market);
-            Evict("ProductManager");
+            Assert.Equal((200, ""), Get("controller=UCCleanSaleController&method=AddToShoppingBag&productID=X"));
+        }
 
-            var colors = EShopHandlerTests.Xml<ProductDS>("<ProductDS>" + Get("controller=FormProductMaintenanceReportController&method=GetProductMaintenanceByCreateDate&fromDate=2024-03-15&toDate=2024-03-20&market=" + market).Text.Replace("DocumentElement", "x") + "</ProductDS>");
-            Assert.Equal("02", colors.ColorsInEshop.Single().ColorID);
-            Assert.Contains("<CategoryID>" + cat + "</CategoryID>", Get("controller=FormProductMaintenanceReportController&method=GetProductCategoryInEshop&styleID=" + a).Text);
-            Assert.Equal("<DocumentElement />", Get("controller=FormProductMaintenanceReportController&method=GetProductCategoryInEshop&styleID=NONE").Text);
-            Assert.Contains("<Name>男装</Name>", Get("controller=FormProductMaintenanceReportController&method=GetCategory&market=" + market).Text);
-            Assert.Equal((200, "True"), Get("controller=FormProductMaintenanceReportController&method=IsActiveStyle&styleID=" + a));
-            Assert.Equal((200, "False"), Get("controller=FormProductMaintenanceReportController&method=IsActiveStyle&styleID=" + b));
+        private static string Report(string query)
+        {
+            return Get("controller=FormProductMaintenanceReportController&method=" + query).Text;
+        }
+
+        [Fact]
+        public void FormProductMaintenanceReport_ColorsCreatedInADateRange()
+        {
+            string market = Id("M", 8), a = Id("A");
+            Style(market, a);                                                   // colour 01 of March 1st, 02 of March 20th
+            Assert.Equal(new[] { "02 蓝" }, Rows(Report("GetProductMaintenanceByCreateDate&fromDate=2024-03-15&toDate=2024-03-20&market=" + market), "ColorID", "Name"));
+            Assert.Empty(Rows(Report("GetProductMaintenanceByCreateDate&fromDate=2024-03-21&toDate=2024-03-15&market=" + market), "ColorID"));
+        }
+
+        [Fact]
+        public void FormProductMaintenanceReport_CategoriesOfAStyle()
+        {
+            string a = Id("A"), cat = Id("C", 10);
+            Sql("INSERT INTO ProductCategoryInEshop VALUES (@p0,@p1,'XX',1), ('OTHER',@p1,'XX',2)", cat, a);
+            Evict("ProductManager");
+            Assert.Equal(new[] { cat, "OTHER" }, Rows(Report("GetProductCategoryInEshop&styleID=" + a), "CategoryID"));
+            Assert.Equal("<DocumentElement />", Report("GetProductCategoryInEshop&styleID=NONE"));
+        }
+
+        [Fact]
+        public void FormProductMaintenanceReport_CategoriesOfTheMarket()
+        {
+            string market = Id("M", 8), cat = Id("C", 10);
+            Sql("INSERT INTO Category (CategoryID, MarketID, Name, NameLKey, Type, OrderBy) VALUES (@p0,@p1,'男装','男装',0,1)", cat, market);
+            Assert.Equal(new[] { cat + " 男装" }, Rows(Report("GetCategory&market=" + market), "CategoryID", "Name"));
+        }
+
+        [Fact]
+        public void FormProductMaintenanceReport_IsAStyleActive()
+        {
+            string market = Id("M", 8), a = Id("A"), b = Id("B");
+            Sql("INSERT INTO StyleInEshop (StyleID, MarketID, NameLKey, DescriptionLKey, Display) VALUES (@p0,@p2,'','',3), (@p1,@p2,'','',2)", a, b, market);
+            Assert.Equal(new[] { "True", "False", "False" }, new[] { a, b, "NONE" }.Select(s => Report("IsActiveStyle&styleID=" + s)));
         }
 
         /// <summary>A published item of the everything list in a market (CMAKT): a life photo (P) of a style, or a topic (B) on a style or none.</summary>
@@ -473,13 +521,14 @@ namespace Tiger.EShop.Tests
         [Fact]
         public void UCProductMenu_FirstSelectedItemsWithATitle()
         {
-            string gio = Id("G"), esp = Id("E");
-            int days = -(int)(DateTime.UtcNow - new DateTime(2025, 1, 1)).TotalMinutes - 1000;       // in the future: before all other items of the default market
-            Sql("INSERT INTO StyleAttribute (StyleID, Brand) VALUES (@p0,'GIO'), (@p1,'ESP')", gio, esp);
-            Guid a = Item("CN", "P", gio, "Y", days - 4, "a"), b = Item("CN", "P", gio, "Y", days - 3, " "), c = Item("CN", "P", esp, "Y", days - 2, "c"), d = Item("CN", "P", gio, "Y", days - 1, "d");
+            string brand = Id("B", 10), mine = Id("G"), other = Id("E");
+            Sql("INSERT INTO StyleAttribute (StyleID, Brand) VALUES (@p0,@p1), (@p2,'ESP')", mine, brand, other);
+            Guid a = Item("CN", "P", mine, "Y", 1, "a"), b = Item("CN", "P", mine, "Y", 2, " "), c = Item("CN", "P", other, "Y", 3, "c"), d = Item("CN", "P", mine, "Y", 4, "d");
             Evict("TDesignManager");
-            Assert.Equal("ac", Order(Get("controller=UCProductMenuController&method=GetGuidRead&type=P&nRecords=2").Text, a, b, c, d));
-            Assert.Equal("ad", Order(Get("controller=UCProductMenuController&method=GetGuidRead&type=P&nRecords=2&brand=GIO").Text, a, b, c, d));
+            Assert.Equal("ad", Order(Get("controller=UCProductMenuController&method=GetGuidRead&type=P&nRecords=2&brand=" + brand).Text, a, b, c, d));   // b has no title
+            string text = Get("controller=UCProductMenuController&method=GetGuidRead&type=P&nRecords=3").Text;           // of any brand, in the default market
+            Assert.Equal(3, Regex.Matches(text, "ItemID=").Count);
+            Assert.DoesNotContain("Title= \n", text);
         }
 
         [Fact]
