@@ -59,7 +59,9 @@ namespace Tiger.EShop.Web
 
             string[] keys = query.AllKeys.Where(k => k != null && !SettingNames.Contains(k)).ToArray();
             string[] given = keys.Where(k => k != "init" && !k.StartsWith("init.")).ToArray();
-            MethodInfo method = Find(type, new[] { methodName, "get_" + methodName }, given);
+            // 参数名与设置同名 (market, customer ...) 的方法: 该设置的值也是其参数
+            string[] settings = SettingNames.Where(k => query[k] != null).ToArray();
+            MethodInfo method = Find(type, new[] { methodName, "get_" + methodName }, given, settings);
             if (method == null)
                 throw new ArgumentException("no public method " + methodName + " of " + controllerName + " takes (" + string.Join(", ", given) + ")");
             object[] args = Arguments(method, query, "");
@@ -69,7 +71,7 @@ namespace Tiger.EShop.Web
             MethodInfo init = null;
             if (initGiven.Length > 0 || keys.Contains("init"))
             {
-                init = Find(type, new[] { "Init" }, initGiven);
+                init = Find(type, new[] { "Init" }, initGiven, new string[0]);
                 if (init == null)
                     throw new ArgumentException("no Init of " + controllerName + " takes (" + string.Join(", ", initGiven) + ")");
             }
@@ -90,13 +92,13 @@ namespace Tiger.EShop.Web
         }
 
         /// <summary>
-        /// 名称之一、且 (非 out 的) 参数名恰为给出的参数名的公共方法
+        /// 名称之一、且 (非 out 的) 参数名恰为给出的参数名 (另可有给出的设置名) 的公共方法
         /// </summary>
-        private static MethodInfo Find(Type type, string[] names, string[] given)
+        private static MethodInfo Find(Type type, string[] names, string[] given, string[] settings)
         {
             return type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).FirstOrDefault(m =>
                 names.Contains(m.Name) && m.DeclaringType != typeof(object)
-                && m.GetParameters().Where(p => !p.IsOut).Select(p => p.Name).OrderBy(n => n).SequenceEqual(given.OrderBy(n => n)));
+                && m.GetParameters().Where(p => !p.IsOut && !settings.Contains(p.Name)).Select(p => p.Name).OrderBy(n => n).SequenceEqual(given.OrderBy(n => n)));
         }
 
         private static object[] Arguments(MethodInfo method, NameValueCollection query, string prefix)

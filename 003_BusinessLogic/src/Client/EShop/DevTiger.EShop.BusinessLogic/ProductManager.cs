@@ -417,7 +417,7 @@ namespace Tiger.EShop.BusinessLogic
         {
             ProductDS result = null;
 
-            string connectionString = "server=db-server.example;User ID=<db-user>;Password=<db-password>;database=eshop;Connection Timeout=1200;max pool size=5000";            
+            string connectionString = DBClient.ConnectionString;   // 办公室的缓存数据: 商店数据库 (设置 EshopDBConnectionString)            
             string sql = "EShopOffice_LoadCacheData @key";
             SqlParameter[] parameters = new SqlParameter[] { new SqlParameter("@key", (object)categoryID ?? string.Empty) };
 

@@ -119,7 +119,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
         public SCProductColorListViewerDS GetViewByCategory(string parentCategoryID, string CategoryID, string groupBy, int brandFilter, int promotionFilter, int photoFilter, int genderFilter, string sizesFilter, string groupByFilter, int viewMode, int repeatColumn, int pageSize, int currentPageIndex, bool allowPage, out int pageCountOut)
         {
             string viewKey = _cacheKey + ".GetViewByCategory__" + parentCategoryID + "__" + CategoryID + "__" + this.CurrentMarketID + "__" + this.CurrentLanguage + "__" + sizesFilter;
-            System.Data.SqlClient.SqlConnection conn = null;
+            MySqlConnector.MySqlConnection conn = null;
 
             SCProductColorListViewerDS view = (SCProductColorListViewerDS)Cache.LoadObjFromCache(viewKey);
             bool refreshInventory = this.CheckInventoryExpire(viewKey);
@@ -127,25 +127,25 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
             if (view == null)
             {
                 view = new SCProductColorListViewerDS();
-                System.Data.SqlClient.SqlDataAdapter adp = new System.Data.SqlClient.SqlDataAdapter();
-                adp.SelectCommand = new System.Data.SqlClient.SqlCommand("Entity_ProductDS_GetProductColorLIstViewerDS");
+                MySqlConnector.MySqlDataAdapter adp = new MySqlConnector.MySqlDataAdapter();
+                adp.SelectCommand = new MySqlConnector.MySqlCommand("Entity_ProductDS_GetProductColorLIstViewerDS");
                 adp.SelectCommand.CommandType = System.Data.CommandType.StoredProcedure;
                 adp.SelectCommand.CommandTimeout = 300;
                 string key_name = "Tiger.EShop.Entity.Properties.Settings.EshopDBConnectionString";
                 string connectionString = System.Configuration.ConfigurationManager.ConnectionStrings[key_name].ConnectionString;
-                conn = new System.Data.SqlClient.SqlConnection(connectionString);
+                conn = new MySqlConnector.MySqlConnection(connectionString);
                 adp.SelectCommand.Connection = conn;
-                System.Data.SqlClient.SqlParameter param = adp.SelectCommand.Parameters.Add("@marketID", System.Data.SqlDbType.Char, 2);
+                MySqlConnector.MySqlParameter param = adp.SelectCommand.Parameters.Add("@marketID", MySqlConnector.MySqlDbType.String, 2);
                 param.Value = this.CurrentMarketID;
-                param = adp.SelectCommand.Parameters.Add("@langID", System.Data.SqlDbType.Char, 2);
+                param = adp.SelectCommand.Parameters.Add("@langID", MySqlConnector.MySqlDbType.String, 2);
                 param.Value = this.CurrentLanguage;
-                param = adp.SelectCommand.Parameters.Add("@parentCategoryID", System.Data.SqlDbType.VarChar, 8);
+                param = adp.SelectCommand.Parameters.Add("@parentCategoryID", MySqlConnector.MySqlDbType.VarChar, 8);
                 param.Value = parentCategoryID;
-                param = adp.SelectCommand.Parameters.Add("@categoryID", System.Data.SqlDbType.VarChar, 8);
+                param = adp.SelectCommand.Parameters.Add("@categoryID", MySqlConnector.MySqlDbType.VarChar, 8);
                 param.Value = CategoryID;
-                param = adp.SelectCommand.Parameters.Add("@levelID", System.Data.SqlDbType.VarChar, 3);
+                param = adp.SelectCommand.Parameters.Add("@levelID", MySqlConnector.MySqlDbType.VarChar, 3);
                 param.Value = this.CustomerLevelID;
-                param = adp.SelectCommand.Parameters.Add("@sizeFilter", System.Data.SqlDbType.VarChar, 2);
+                param = adp.SelectCommand.Parameters.Add("@sizeFilter", MySqlConnector.MySqlDbType.VarChar, 2);
                 param.Value = sizesFilter;
                 System.Data.Common.DataTableMapping tableMapping = adp.TableMappings.Add("Table", "ViewByStyle");
                 tableMapping.ColumnMappings.Add("CategoryID", "CategoryID");

@@ -1,0 +1,168 @@
+using System;
+using System.Linq;
+using Tiger.EShop.BusinessLogic;
+using Tiger.EShop.Controller.NormalController.ServiceController;
+using Tiger.EShop.Entity;
+using Xunit;
+using static Tiger.EShop.Tests.TestDb;
+
+namespace Tiger.EShop.Tests
+{
+    /// <summary>The catalogue's jobs (issue 13, part): products, search, colour lists, favourites, the fitting room; through EShop.ashx.</summary>
+    public class ProductControllerTests
+    {
+        private static string NewID(int length)
+        {
+            return Guid.NewGuid().ToString("N").Substring(0, length).ToUpper();
+        }
+
+        /// <summary>A new market with one style (brand GIO, men) in two colours: 01 red (3 in S), 02 blue (2 in M), at 100 / 80 / WWS 70.</summary>
+        private static (string Market, string Style) Style()
+        {
+            string market = "M" + NewID(6), style = "01" + NewID(9);
+            Sql("INSERT INTO StyleInEshop (StyleID, MarketID, `Name`, NameLKey, Description, DescriptionLKey, DefaultColor, `Display`, CreateDate) VALUES (@p0, @p1, 'Shirt', 'Shirt', 'A shirt', 'A shirt', '01', 3, NOW())", style, market);
+            Sql("INSERT INTO ColorsInEshop (MarketID, StyleID, ColorID, `Name`, NameLKey, CreateDate, IsNew) VALUES (@p1, @p0, '01', 'Red', 'Red', NOW(), 'Y'), (@p1, @p0, '02', 'Blue', 'Blue', NOW(), 'N')", style, market);
+            Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, OriPrice, CurPrice, WWSPrice) VALUES (@p0, @p1, '', 100, 80, 70)", style, market);
+            Sql("INSERT INTO ProductOnhand VALUES (@p1, @p0, '01', 'S', 3), (@p1, @p0, '02', 'M', 2)", style, market);
+            Sql("INSERT INTO StyleAttribute VALUES (@p0, 'GIO', 'Shirt', 'MEN', 1)", style);
+            return (market, style);
+        }
+
+        private static (int Status, string Text) Get(string market, string query)
+        {
+            return EShopHandlerTests.Get("market=" + market + "&" + query);
+        }
+
+        /// <summary>A list answer without its pageCountOut line</summary>
+        private static SCProductColorListViewerDS View(string text)
+        {
+            return EShopHandlerTests.Xml<SCProductColorListViewerDS>(text.Substring(0, text.LastIndexOf("\npageCountOut=")));
+        }
+
+        private const string Page = "&groupBy=&brandFilter=-1&promotionFilter=-1&photoFilter=-1&viewMode=0&repeatColumn=4&pageSize=20&currentPageIndex=0&allowPage=true";
+
+        // ---- SCProductController
+
+        [Fact]
+        public void SCProduct_GetPreviewData_TheOfficesCachedDataSet()
+        {
+            string key = "K" + NewID(10);
+            Sql("INSERT INTO EShopOfficeCacheData VALUES (@p0, @p1, NOW())", key, System.Text.Encoding.UTF8.GetBytes("<ProductDS><StyleInEshop><StyleID>01PREVIEW01</StyleID></StyleInEshop></ProductDS>"));
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(EShopHandlerTests.Get("controller=SCProductController&method=GetPreviewData&categoryID=" + key).Text);
+            Assert.Equal("01PREVIEW01", ds.StyleInEshop.Single().StyleID);
+            Assert.Equal((200, ""), EShopHandlerTests.Get("controller=SCProductController&method=GetPreviewData&categoryID=NONE"));
+        }
+
+        [Fact]
+        public void SCProduct_GetProductByStyle_ColoursPricesAndStock()
+        {
+            var (market, style) = Style();
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetProductByStyle&styleID=" + style).Text);
+            Assert.Equal(new[] { "01", "02" }, ds.ColorsInEshop.Select(c => c.ColorID).OrderBy(c => c));
+            Assert.Equal(80m, ds.Price.Single().CurPrice);
+            Assert.Equal(5, ds.ProductOnhand.Sum(o => o.Onhand));
+            Assert.Empty(EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetProductByStyle&styleID=01NONE").Text).StyleInEshop);
+        }
+
+        [Fact]
+        public void SCProduct_GetProductByStyleSimple_TheStyleOnly()
+        {
+            var (market, style) = Style();
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetProductByStyleSimple&styleID=" + style).Text);
+            Assert.Equal("Shirt", ds.StyleInEshop.Single().Name);
+            Assert.Empty(ds.Price);
+        }
+
+        [Fact]
+        public void SCProduct_GetProductByItems_StylesOfTheStyleColours()
+        {
+            var (market, style) = Style();
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetProductByItems&items=" + style + "01," + style + "02").Text);
+            Assert.Equal(style, ds.StyleInEshop.Single().StyleID);
+            ds = EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetProductByItems&includepackage=true&items=" + style + "02").Text);
+            Assert.Equal(style, ds.StyleInEshop.Single().StyleID);
+        }
+
+        [Fact]
+        public void SCProduct_GetInventory_OfStyleColourOrSize()
+        {
+            var (market, style) = Style();
+            string q = "controller=SCProductController&method=GetInventory&styleID=" + style;
+            Assert.Equal((200, "5"), Get(market, q));
+            Assert.Equal((200, "2"), Get(market, q + "&colorID=02"));
+            Assert.Equal((200, "3"), Get(market, q + "&colorID=01&sizeID=S"));
+            Assert.Equal((200, "0"), Get(market, q + "&colorID=01&sizeID=M"));
+        }
+
+        [Fact]
+        public void SCProduct_GetInventoryBySize_AllColoursOfASize()
+        {
+            var (market, style) = Style();
+            Assert.Equal((200, "2"), Get(market, "controller=SCProductController&method=GetInventoryBySize&styleID=" + style + "&sizeID=M"));
+            Assert.Equal((200, "0"), Get(market, "controller=SCProductController&method=GetInventoryBySize&styleID=" + style + "&sizeID=XL"));
+        }
+
+        [Fact]
+        public void SCProduct_GetProductStyleColor_SelectedOrFirstColour()
+        {
+            var (market, style) = Style();
+            Assert.Equal((200, "02"), Get(market, "controller=SCProductController&method=GetProductStyleColor&styleID=" + style + "&groupID=&selectColor=02"));
+            Assert.Equal((200, "01"), Get(market, "controller=SCProductController&method=GetProductStyleColor&styleID=" + style + "&groupID=&selectColor="));
+            Assert.Equal((200, ""), Get(market, "controller=SCProductController&method=GetProductStyleColor&styleID=01NONE&groupID=&selectColor="));
+        }
+
+        [Fact]
+        public void SCProduct_GetBrandDescription_AndSimplyBrandName()
+        {
+            Assert.Equal((200, "SELBEVO | MEN"), EShopHandlerTests.Get("controller=SCProductController&method=GetBrandDescription&brandID=GIM"));
+            Assert.Equal((200, ""), EShopHandlerTests.Get("controller=SCProductController&method=GetBrandDescription&brandID=XX"));
+        }
+
+        [Fact]
+        public void SCProduct_GetSimplyBrandName_ByTheStylesFirstDigits()
+        {
+            Assert.Equal((200, "selbevo/ladies"), EShopHandlerTests.Get("controller=SCProductController&method=GetSimplyBrandName&styleID=0212345"));
+            Assert.Equal((200, "BSX"), EShopHandlerTests.Get("controller=SCProductController&method=GetSimplyBrandName&styleID=0412345"));
+            Assert.Equal((200, ""), EShopHandlerTests.Get("controller=SCProductController&method=GetSimplyBrandName&styleID=9912345"));
+        }
+
+        [Fact]
+        public void SCProduct_LogClickProduct_ABrowsedStyleColourIsRemembered()
+        {
+            Guid machine = Guid.NewGuid();
+            string q = "controller=SCProductController&method=LogClickProduct&customer=" + Guid.Empty + "&machineGUID=" + machine + "&toobjid=01ABC-02&torefid=13&fromobjid=x&fromrefid=1&ip=";
+            Assert.Equal(200, EShopHandlerTests.Get(q + "1.2.3.4").Status);
+            Assert.Equal("01ABC", EventLogManager.Instance.GetDTClickProductLog(machine).Single().StyleID);
+            Assert.Equal(200, EShopHandlerTests.Get(q.Replace(machine.ToString(), Guid.Empty.ToString()) + "bad").Status);
+        }
+
+        [Fact]
+        public void SCProduct_GetDefaultCateRow_TheStyleColoursCategoryUnderAParent()
+        {
+            string market = "CN", style = "01" + NewID(9);     // the default categories of the running market, loaded with the catalogue
+            Sql("INSERT INTO DefaultCategory (MarketID, NodeCategoryID, CategoryID, CategoryName, CategorySequence, StyleID, ColorID, DefaultColor, StyleSequence, StyleColorSequence, `Type`) VALUES (@p0, 'P1', 'C1', 'Shirts', 1, @p1, '02', '01', 1, 1, 0)", market, style);
+            ProductManager.RefreshAllProductCategory();
+            var answer = Get(market, "controller=SCProductController&method=GetDefaultCateRow&parentCategory=P1&styleID=" + style + "&colorID=02");
+            Assert.Contains("CategoryName=Shirts", answer.Text);
+            Assert.Equal((200, ""), Get(market, "controller=SCProductController&method=GetDefaultCateRow&parentCategory=P1&styleID=" + style + "&colorID=01"));
+        }
+
+        // ---- SCProductColorListViewerController
+
+        [Fact]
+        public void SCProductColorListViewer_GetViewByCategory_StylesColoursPricesAndSizes()
+        {
+            var (market, style) = Style();
+            Sql("INSERT INTO DefaultCategory (MarketID, NodeCategoryID, CategoryID, CategoryName, CategorySequence, StyleID, ColorID, DefaultColor, StyleSequence, StyleColorSequence, `Type`) VALUES (@p0, 'P1', 'C1', 'Shirts', 1, @p1, '01', '01', 1, 1, 0), (@p0, 'P1', 'C1', 'Shirts', 1, @p1, '02', '01', 1, 2, 0)", market, style);
+            var answer = Get(market, "controller=SCProductColorListViewerController&method=GetViewByCategory&CategoryID=C1" + Page);
+            SCProductColorListViewerDS ds = View(answer.Text);
+            Assert.Equal(5, ds.ViewByStyle.Single().Onhand);
+            Assert.Equal(80m, ds.ViewByStyle[0].CurrentPrice);
+            Assert.Equal(new[] { "01", "02" }, ds.ViewByStyleColor.Select(c => c.ColorID));
+            Assert.Equal(new[] { "M", "S" }, ds.AllowSize.Select(s => s.SizeID));
+            Assert.EndsWith("pageCountOut=1", answer.Text);
+            ds = View(Get(market, "controller=SCProductColorListViewerController&method=GetViewByCategory&parentCategoryID=P1&categoryID=C1&gender=-1&sizes=M" + Page).Text);
+            Assert.Equal("02", ds.ViewByStyleColor.Single().ColorID);
+        }
+    }
+}
