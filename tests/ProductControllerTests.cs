@@ -147,6 +147,94 @@ namespace Tiger.EShop.Tests
             Assert.Equal((200, ""), Get(market, "controller=SCProductController&method=GetDefaultCateRow&parentCategory=P1&styleID=" + style + "&colorID=01"));
         }
 
+        // ---- SCYourFavorController and the pages on it
+
+        /// <summary>The style of Style() as a favourite (colour 01, place 2, rank 1) for a sex and city of its own; its category C (under P) holds it.</summary>
+        private static (string Market, string Style, string Sex, int City, string Category, string Parent) Favor()
+        {
+            var (market, style) = Style();
+            string sex = NewID(6), category = "C" + NewID(6), parent = "P" + NewID(6);
+            int city = new Random().Next(1000000, 9999999);
+            Sql("INSERT INTO Favor VALUES (@p0, @p1, '01', 2, 1, @p2, @p3)", market, style, sex, city);
+            Sql("INSERT INTO Category (CategoryID, ParentCategoryID, MarketID, `Name`, NameLKey) VALUES (@p0, @p1, @p2, 'Shirts', 'Shirts')", category, parent, market);
+            Sql("INSERT INTO ProductCategoryInEshop VALUES (@p0, @p1, @p2, 1)", category, style, market);
+            return (market, style, sex, city, category, parent);
+        }
+
+        private static SCYourFavorControllerDS.ProductRow FavorRow(string text)
+        {
+            return EShopHandlerTests.Xml<SCYourFavorControllerDS>(text).Product.Single();
+        }
+
+        [Fact]
+        public void SCYourFavor_GetDSFavor_ByProfileWithPrices()
+        {
+            var f = Favor();
+            string q = "controller=SCYourFavorController&method=GetDSFavor&sex=" + f.Sex + "&title=&nation=&monthInCome=0&marry=&education=&birthDay=1980-01-01&cityID=" + f.City;
+            SCYourFavorControllerDS.ProductRow row = FavorRow(Get(f.Market, q).Text);
+            Assert.Equal((f.Style, "01", "Shirt"), (row.ProductID, row.ColorID, row.ProductName));
+            Assert.Equal((100m, 80m, 70m, (short)2, "N"), (row.OriginPrice, row.NewPrice, row.WWSPrice, row.Place, row.IsNew));
+            Assert.Empty(EShopHandlerTests.Xml<SCYourFavorControllerDS>(Get(f.Market, q + "&styleID=" + f.Style + "&colorID=01").Text).Product);
+        }
+
+        [Fact]
+        public void SCYourFavor_GetDSFavorNew_NewColoursUnderAParentCategory()
+        {
+            var f = Favor();
+            SCYourFavorControllerDS.ProductRow row = FavorRow(Get(f.Market, "controller=SCYourFavorController&method=GetDSFavor&parentCategoryID=" + f.Parent + "&brandID=").Text);
+            Assert.Equal((f.Style, "Y"), (row.ProductID, row.IsNew));
+            Assert.Empty(EShopHandlerTests.Xml<SCYourFavorControllerDS>(Get(f.Market, "controller=SCYourFavorController&method=GetDSFavor&parentCategoryID=NONE&brandID=").Text).Product);
+        }
+
+        [Fact]
+        public void SCYourFavor_GetDSFavorBackOrder_BackOrderedColoursUnderAParentCategory()
+        {
+            var f = Favor();
+            Sql("INSERT INTO BackOrderProduct VALUES (@p0, @p1, @p2, '01', NOW(), NOW())", f.Market, f.Style + "01S", f.Style);
+            SCYourFavorControllerDS.ProductRow row = FavorRow(Get(f.Market, "controller=SCYourFavorController&method=GetDSFavorBackOrder&parentCategoryID=" + f.Parent + "&brandID=").Text);
+            Assert.Equal((f.Style, "01", 80m), (row.ProductID, row.ColorID, row.NewPrice));
+        }
+
+        [Fact]
+        public void SCYourFavor_GetDSFavor1_FavouritesOfACategory()
+        {
+            var f = Favor();
+            SCYourFavorControllerDS.ProductRow row = FavorRow(Get(f.Market, "controller=SCYourFavorController&method=GetDSFavor1&productCategoryID=" + f.Category).Text);
+            Assert.Equal((f.Style, "Y"), (row.ProductID, row.IsNew));
+            Assert.Empty(EShopHandlerTests.Xml<SCYourFavorControllerDS>(Get(f.Market, "controller=SCYourFavorController&method=GetDSFavor1&productCategoryID=NONE").Text).Product);
+        }
+
+        [Fact]
+        public void SCYourFavor_GetDSFavorOfItems_TheGivenStyleColours()
+        {
+            var (market, style) = Style();
+            var rows = EShopHandlerTests.Xml<SCYourFavorControllerDS>(Get(market, "controller=SCYourFavorController&method=GetDSFavor&styleColorItems=" + style + "02," + style + "09").Text).Product;
+            Assert.Equal(("02", 80m, (short)1), (rows.Single().ColorID, rows[0].NewPrice, rows[0].Place));
+        }
+
+        [Fact]
+        public void FormYourFavor_GetDSYourFavor_ByTheVisitorsSexAndCity()
+        {
+            var f = Favor();
+            Assert.Equal(f.Style, FavorRow(Get(f.Market, "controller=FormYourFavorController&method=GetDSYourFavor&city=" + f.City + "&gender=" + f.Sex).Text).ProductID);
+            Assert.Equal(f.Style, FavorRow(Get(f.Market, "controller=FormYourFavorController&method=GetDSYourFavor&city=" + f.City + "&gender=" + f.Sex + "&birthYear=1990").Text).ProductID);
+            Assert.Empty(EShopHandlerTests.Xml<SCYourFavorControllerDS>(Get(f.Market, "controller=FormYourFavorController&method=GetDSYourFavor&city=" + f.City + "&gender=" + f.Sex + "&productID=" + f.Style + "&colorID=01").Text).Product);
+        }
+
+        [Fact]
+        public void FormNewArrival_GetDSYourFavor_NewColoursUnderAParentCategory()
+        {
+            var f = Favor();
+            Assert.Equal(f.Style, FavorRow(Get(f.Market, "controller=FormNewArrivalController&method=GetDSYourFavor&parentCategoryID=" + f.Parent + "&brandID=").Text).ProductID);
+        }
+
+        [Fact]
+        public void FormProductCategory2_GetDSYourFavor_FavouritesOfACategory()
+        {
+            var f = Favor();
+            Assert.Equal(f.Style, FavorRow(Get(f.Market, "controller=FormProductCategory2Controller&method=GetDSYourFavor&productCategoryID=" + f.Category).Text).ProductID);
+        }
+
         // ---- SCProductColorListViewerController
 
         [Fact]
