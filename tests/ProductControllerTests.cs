@@ -1,4 +1,7 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Controller.NormalController.ServiceController;
@@ -233,6 +236,214 @@ namespace Tiger.EShop.Tests
         {
             var f = Favor();
             Assert.Equal(f.Style, FavorRow(Get(f.Market, "controller=FormProductCategory2Controller&method=GetDSYourFavor&productCategoryID=" + f.Category).Text).ProductID);
+        }
+
+        // ---- SCFittingRoomController, UCFittingRoomController
+
+        private static (int Status, string Text) Room(Guid machine, string query)
+        {
+            return EShopHandlerTests.Get("controller=SCFittingRoomController&init.machineGUID=" + machine + "&" + query);
+        }
+
+        [Fact]
+        public void SCFittingRoom_AddToFittingRoom_AndTheRoomAndItsCount()
+        {
+            Guid machine = Guid.NewGuid();
+            Room(machine, "method=AddToFittingRoom&styleID=01AAA&colorID=01");
+            Room(machine, "method=AddToFittingRoom&styleID=01AAA&colorID=02");
+            Assert.Equal(200, Room(machine, "method=AddToFittingRoom&styleID=&colorID=03").Status);
+            Assert.Equal((200, "2"), Room(machine, "method=GetQtyInFittingRoom"));
+            FittingRoomDS ds = EShopHandlerTests.Xml<FittingRoomDS>(Room(machine, "method=FittingRoom").Text);
+            Assert.Equal(new[] { "01", "02" }, ds.StyleColorInFittingRoom.Where(r => r.Cancel == "N").Select(r => r.ColorID).OrderBy(c => c));
+            Assert.Equal(500, EShopHandlerTests.Get("controller=SCFittingRoomController&method=GetQtyInFittingRoom").Status);    // not initialized
+        }
+
+        [Fact]
+        public void SCFittingRoom_RemoveItem_CancelsOneStyleColour()
+        {
+            Guid machine = Guid.NewGuid();
+            Room(machine, "method=AddToFittingRoom&styleID=01AAA&colorID=01");
+            Room(machine, "method=AddToFittingRoom&styleID=01AAA&colorID=02");
+            Room(machine, "method=RemoveItem&styleID=01AAA&colorID=02");
+            Assert.Equal("N,Y", string.Join(",", EShopHandlerTests.Xml<FittingRoomDS>(Room(machine, "method=FittingRoom").Text).StyleColorInFittingRoom.OrderBy(r => r.ColorID).Select(r => r.Cancel)));
+            Assert.Equal("Y", Sql("SELECT Cancel FROM StyleColorInFittingRoom WHERE MachineGuid = @p0 AND ColorID = '02'", machine.ToString()));
+        }
+
+        [Fact]
+        public void SCFittingRoom_RemoveAll_CancelsEverything()
+        {
+            Guid machine = Guid.NewGuid();
+            Room(machine, "method=AddToFittingRoom&styleID=01AAA&colorID=01");
+            Room(machine, "method=AddToFittingRoom&styleID=01BBB&colorID=02");
+            Room(machine, "method=RemoveAll");
+            Assert.Equal(2L, Convert.ToInt64(Sql("SELECT COUNT(*) FROM StyleColorInFittingRoom WHERE MachineGuid = @p0 AND Cancel = 'Y'", machine.ToString())));
+        }
+
+        [Fact]
+        public void SCFittingRoom_AddFittingOn_OneOfACategoryOnTheModelAddingAgainTakesItOff()
+        {
+            var (market, style) = Style();
+            var (_, other) = Style();
+            Guid machine = Guid.NewGuid();
+            string q = "market=" + market + "&method=AddFittingOn&model=1&colorID=01&styleID=";
+            Room(machine, q + style);
+            Assert.Equal(1, Room(machine, "market=" + market + "&method=FittingRoom").Text.Split(new[] { "<FittingOn>" }, StringSplitOptions.None).Length - 1);
+            Room(machine, q + other);       // same category (Shirt): replaces the first
+            Assert.Equal(other, Sql("SELECT GROUP_CONCAT(StyleID) FROM FittingOn WHERE MachineGuid = @p0", machine.ToString()));
+            Room(machine, q + other);
+            Assert.Null(Sql("SELECT StyleID FROM FittingOn WHERE MachineGuid = @p0", machine.ToString()));
+        }
+
+        [Fact]
+        public void SCFittingRoom_RemoveFittingOn_TakesOneOff()
+        {
+            Guid machine = Guid.NewGuid();
+            Sql("INSERT INTO FittingOn VALUES (@p0, @p1, '1', '01AAA', '01', 20, NOW()), (@p0, @p1, '1', '01BBB', '01', 30, NOW())", Guid.Empty.ToString(), machine.ToString());
+            Room(machine, "method=RemoveFittingOn&model=1&styleID=01AAA&colorID=01");
+            Room(machine, "method=RemoveFittingOn&model=1&styleID=01XXX&colorID=01");
+            Assert.Equal("01BBB", Sql("SELECT GROUP_CONCAT(StyleID) FROM FittingOn WHERE MachineGuid = @p0", machine.ToString()));
+        }
+
+        [Fact]
+        public void SCFittingRoom_ResetFittingOn_UndressesOneModel()
+        {
+            Guid machine = Guid.NewGuid();
+            Sql("INSERT INTO FittingOn VALUES (@p0, @p1, '1', '01AAA', '01', 20, NOW()), (@p0, @p1, '0', '01BBB', '01', 30, NOW())", Guid.Empty.ToString(), machine.ToString());
+            Room(machine, "method=ResetFittingOn&model=1");
+            Assert.Equal("0", Sql("SELECT GROUP_CONCAT(Model) FROM FittingOn WHERE MachineGuid = @p0", machine.ToString()));
+        }
+
+        /// <summary>A fitting room page on new folders of photos: the room's (models, backgrounds) and the products' (style 01 on model 1 only).</summary>
+        private static (Guid Machine, string Market, string Style, string RoomFolder, string Query) Fitting()
+        {
+            var (market, style) = Style();
+            Guid machine = Guid.NewGuid();
+            string root = Path.Combine(Path.GetTempPath(), "fitting-" + NewID(8)), room = root + "/room/", product = root + "/product/";
+            Directory.CreateDirectory(room + "mt");
+            Directory.CreateDirectory(product + style);
+            foreach (string name in new[] { "mt/modelbackground.png", "mt/model11.png", "mt/ModelBackGround1.jpg", "mt/SimplyFittongRoomBG.jpg", "mt/model1_1A.png", "mt/model1_1B.png" })
+                Picture(room + name, Color.White);
+            foreach (string name in new[] { "afit0111.png", "01_5_1_1_0240_0800.png" })
+                Picture(product + style + "/" + name, Color.Red);
+            return (machine, market, style, room, "controller=UCFittingRoomController&market=" + market + "&init.machineGuid=" + machine + "&init.fittingRoomPhotoPathLoacl=" + room + "&init.productPhotoPathLocal=" + product + "&method=");
+        }
+
+        private static void Picture(string path, Color color)
+        {
+            using (Bitmap bitmap = new Bitmap(240, 800))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    g.Clear(color);
+                bitmap.Save(path, path.EndsWith(".jpg") ? ImageFormat.Jpeg : ImageFormat.Png);
+            }
+        }
+
+        /// <summary>The style colours 01 and 02 of the fitting room's style in the room, 02 added last.</summary>
+        private static void InRoom((Guid Machine, string Market, string Style, string RoomFolder, string Query) f)
+        {
+            Sql("INSERT INTO StyleColorInFittingRoom VALUES (@p0, @p1, @p2, '01', 'N', NOW() - INTERVAL 1 HOUR), (@p0, @p1, @p2, '02', 'N', NOW())", Guid.Empty.ToString(), f.Machine.ToString(), f.Style);
+        }
+
+        [Fact]
+        public void UCFittingRoom_FittingRoom_AndInFittingRoomCountOfThoseWithAModelPhoto()
+        {
+            var f = Fitting();
+            InRoom(f);
+            Assert.Equal(2, EShopHandlerTests.Xml<FittingRoomDS>(EShopHandlerTests.Get(f.Query + "FittingRoom").Text).StyleColorInFittingRoom.Count);
+            Assert.Equal((200, "1"), EShopHandlerTests.Get(f.Query + "InFittingRoomCount"));
+        }
+
+        [Fact]
+        public void UCFittingRoom_FlushFittingRoom_CancelsAllAndUndresses()
+        {
+            var f = Fitting();
+            InRoom(f);
+            Sql("INSERT INTO FittingOn VALUES (@p0, @p1, '1', @p2, '01', 20, NOW())", Guid.Empty.ToString(), f.Machine.ToString(), f.Style);
+            EShopHandlerTests.Get(f.Query + "FlushFittingRoom");
+            Assert.Equal(2L, Convert.ToInt64(Sql("SELECT COUNT(*) FROM StyleColorInFittingRoom WHERE MachineGuid = @p0 AND Cancel = 'Y'", f.Machine.ToString())));
+            Assert.Null(Sql("SELECT StyleID FROM FittingOn WHERE MachineGuid = @p0", f.Machine.ToString()));
+        }
+
+        [Fact]
+        public void UCFittingRoom_FlushFittingOn_TakesOffAPlace()
+        {
+            var f = Fitting();
+            Sql("INSERT INTO FittingOn VALUES (@p0, @p1, '1', '01AAA', '01', 20, NOW()), (@p0, @p1, '1', '01BBB', '01', 30, NOW())", Guid.Empty.ToString(), f.Machine.ToString());
+            EShopHandlerTests.Get(f.Query + "FlushFittingOn&Place=20");
+            Assert.Equal("01BBB", Sql("SELECT GROUP_CONCAT(StyleID) FROM FittingOn WHERE MachineGuid = @p0", f.Machine.ToString()));
+        }
+
+        [Fact]
+        public void UCFittingRoom_GetLastAddInStyleColorModel_TheModelOfTheLastAdded()
+        {
+            var f = Fitting();
+            Assert.Equal((200, ""), EShopHandlerTests.Get(f.Query + "GetLastAddInStyleColorModel"));
+            InRoom(f);
+            Evict("FittingRoomManager");
+            Assert.Equal((200, "1"), EShopHandlerTests.Get(f.Query + "GetLastAddInStyleColorModel"));     // 02, the last, has no photo: model 1
+            Picture(f.RoomFolder.Replace("/room/", "/product/") + f.Style + "/afit0201.png", Color.Blue);
+            Assert.Equal((200, "0"), EShopHandlerTests.Get(f.Query + "GetLastAddInStyleColorModel"));
+        }
+
+        [Fact]
+        public void UCFittingRoom_GetFavorDSByFittingRoom_StyleColoursWithAPhotoOfTheModel()
+        {
+            var f = Fitting();
+            InRoom(f);
+            var rows = EShopHandlerTests.Xml<SCYourFavorControllerDS>(EShopHandlerTests.Get(f.Query + "GetFavorDSByFittingRoom&model=1").Text).Product;
+            Assert.Equal((f.Style, "01", (short)1), (rows.Single().ProductID, rows[0].ColorID, rows[0].Place));
+            Assert.Empty(EShopHandlerTests.Xml<SCYourFavorControllerDS>(EShopHandlerTests.Get(f.Query + "GetFavorDSByFittingRoom&model=0").Text).Product);
+            Assert.Single(EShopHandlerTests.Xml<SCYourFavorControllerDS>(EShopHandlerTests.Get(f.Query + "GetFavorDSByFittingRoom").Text).Product);
+        }
+
+        [Fact]
+        public void UCFittingRoom_GetFittingImageFile_ComposedIntoTheRoomFolder()
+        {
+            var f = Fitting();
+            var answer = EShopHandlerTests.Get(f.Query + "GetFittingImageFile&model=1&direction=1&outerStyle=&outerColor=&topStyle=" + f.Style + "&topColor=01&bottomStyle=&bottomColor=&accessoriesStyle=&accessoriesColor=&photosize=2");
+            Assert.Equal((200, "11$" + f.Style + "01$$2.jpg"), answer);
+            using (Image image = Image.FromFile(f.RoomFolder + answer.Text))
+                Assert.Equal(115, image.Width);
+
+            Sql("INSERT INTO FittingOn VALUES (@p0, @p1, '1', @p2, '01', 20, NOW())", Guid.Empty.ToString(), f.Machine.ToString(), f.Style);
+            answer = EShopHandlerTests.Get(f.Query + "GetFittingImageFile&customerGuid=" + Guid.Empty + "&machineGuid=" + f.Machine + "&model=1&direction=1&photoSize=-1&simplyFittingRoom=false");
+            Assert.Equal((200, "11" + f.Style + "01.jpg"), answer);
+            Assert.True(File.Exists(f.RoomFolder + answer.Text));
+        }
+
+        [Fact]
+        public void UCFittingRoom_TakePhoto_RemembersTheOutfitOnce()
+        {
+            var f = Fitting();
+            string q = f.Query + "TakePhoto&model=1&direction=1&outerStyle=&outerColor=&topStyle=" + f.Style + "&topColor=01&bottomStyle=&bottomColor=&accessoriesStyle=&accessoriesColor=";
+            EShopHandlerTests.Get(q);
+            EShopHandlerTests.Get(q);
+            Assert.Equal(f.Style, Sql("SELECT GROUP_CONCAT(TopStyleID) FROM FittingHistory WHERE MachineGuid = @p0", f.Machine.ToString()));
+        }
+
+        [Fact]
+        public void UCFittingRoom_GetHistoryfittingHistory_PhotoNamesNewestFirst()
+        {
+            var f = Fitting();
+            Sql("INSERT INTO FittingHistory VALUES (UUID(), @p0, @p1, '1', '', '', '01AAA', '01', '', '', '', '', NOW() - INTERVAL 1 DAY), (UUID(), @p0, @p1, '0', '01BBB', '02', '', '', '', '', '', '', NOW())", Guid.Empty.ToString(), f.Machine.ToString());
+            Assert.Equal((200, "0101BBB02$$$.jpg\n11$01AAA01$$.jpg"), EShopHandlerTests.Get(f.Query + "GetHistoryfittingHistory&customerGuid=" + Guid.Empty + "&machineGuid=" + f.Machine));
+        }
+
+        [Fact]
+        public void UCFittingRoom_GetTakenPhotos_TakenPhotosOfAModelThatExist()
+        {
+            var f = Fitting();
+            Sql("INSERT INTO FittingHistory VALUES (UUID(), @p0, @p1, '1', '', '', '01AAA', '01', '', '', '', '', NOW()), (UUID(), @p0, @p1, '1', '', '', '01BBB', '01', '', '', '', '', NOW())", Guid.Empty.ToString(), f.Machine.ToString());
+            File.WriteAllText(f.RoomFolder + "11$01AAA01$$.jpg", "");
+            Assert.Equal((200, "[0, 11$01AAA01$$.jpg]"), EShopHandlerTests.Get(f.Query + "GetTakenPhotos&currentModel=1"));
+        }
+
+        [Fact]
+        public void UCFittingRoom_GetProductName_StyleAndColourNames()
+        {
+            var f = Fitting();
+            Assert.Equal((200, "Shirt(01色)"), EShopHandlerTests.Get(f.Query + "GetProductName&styleID=" + f.Style + "&colorID=01"));
+            Assert.Equal(500, EShopHandlerTests.Get(f.Query + "GetProductName&styleID=" + f.Style + "&colorID=09").Status);
         }
 
         // ---- SCProductColorListViewerController

@@ -106,7 +106,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
                 row.Cancel = "Y";
             }
 
-            FittingRoomManager.Instance.UpdateFittingRoomDS(this.FittingRoom, this.CurrentMarketID, Guid.Empty, this._machineGUID);
+            FittingRoomManager.Instance.UpdateFittingRoomDS(ds, this.CurrentMarketID, Guid.Empty, this._machineGUID);
         }       
         
         public void AddFittingOn(string model, string styleID, string colorID)

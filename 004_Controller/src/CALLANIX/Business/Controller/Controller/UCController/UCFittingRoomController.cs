@@ -40,8 +40,9 @@ namespace Tiger.EShop.Controller.NormalController.UCController
         public void Init(Guid machineGuid, string fittingRoomPhotoPathLoacl, string productPhotoPathLocal)
         {
             _machineGuid = machineGuid;
-            _fittingRoomPhotoPath = fittingRoomPhotoPathLoacl;
-            _productPhotoPath = productPhotoPathLocal;
+            // 未给出路径时取设置 FittingRoomPhotoPath / ProductPhotoPath
+            _fittingRoomPhotoPath = String.IsNullOrEmpty(fittingRoomPhotoPathLoacl) ? System.Configuration.ConfigurationManager.AppSettings["FittingRoomPhotoPath"] : fittingRoomPhotoPathLoacl;
+            _productPhotoPath = String.IsNullOrEmpty(productPhotoPathLocal) ? System.Configuration.ConfigurationManager.AppSettings["ProductPhotoPath"] : productPhotoPathLocal;
             this._bInit = true;
         }
         #endregion
@@ -566,7 +567,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
         /// <returns></returns>
         private Bitmap GenBackgroundBitmap()
         {
-            return (Bitmap)Bitmap.FromFile(_fittingRoomPhotoPath + "\\mt\\modelbackground.png");
+            return (Bitmap)Bitmap.FromFile(GetPathInFolder(_fittingRoomPhotoPath, "mt\\modelbackground.png"));
         }
         /// <summary>
         /// 获取背景图片对象
@@ -576,7 +577,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
         {
             if (newFittingRoom)
             {
-                return (Bitmap)Bitmap.FromFile(_fittingRoomPhotoPath + "mt\\SimplyFittongRoomBG.jpg");
+                return (Bitmap)Bitmap.FromFile(GetPathInFolder(_fittingRoomPhotoPath, "mt\\SimplyFittongRoomBG.jpg"));
             }
             else
             {
@@ -930,6 +931,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
         }
         private static string GetPathInFolder(string folder, string relativePath)
         {
+            relativePath = relativePath.Replace('\\', Path.DirectorySeparatorChar);     // 路径中的 \ 为本机的分隔符
             string root = Path.GetFullPath(String.IsNullOrEmpty(folder) ? "." + Path.DirectorySeparatorChar : folder);
             string fullPath = Path.GetFullPath(folder + relativePath);
             if (!fullPath.StartsWith(root, StringComparison.OrdinalIgnoreCase))
