@@ -150,6 +150,44 @@ namespace Tiger.EShop.Tests
             Assert.Equal((200, ""), Get(market, "controller=SCProductController&method=GetDefaultCateRow&parentCategory=P1&styleID=" + style + "&colorID=01"));
         }
 
+        // ---- SCSearchProductController, UCSearchController
+
+        [Fact]
+        public void SCSearchProduct_SearchStyles_SimilarStyleColoursBestFirst()
+        {
+            string market = "M" + NewID(6), style = "01" + NewID(9);
+            Sql("INSERT INTO SimilarStyle VALUES (@p0, @p1, '01AAA', '01', 1), (@p0, @p1, '01BBB', '02', 5), (@p0, 'OTHER', '01CCC', '01', 9)", market, style);
+            Assert.Equal((200, "01BBB02\n01AAA01"), Get(market, "controller=SCSearchProductController&method=SearchStyles&similarStyleID=" + style));
+            Assert.Equal((200, ""), Get(market, "controller=SCSearchProductController&method=SearchStyles&similarStyleID=01NONE"));
+        }
+
+        [Fact]
+        public void SCSearchProduct_GetCompletionList_KeywordsHoldingTheTextWithTheirCounts()
+        {
+            string word = "W" + NewID(8);
+            Sql("INSERT INTO SearchResult VALUES (@p0, 3), (CONCAT('pre ', @p0, 'x'), 5), (CONCAT(@p0, 'y'), 7)", word);
+            Evict("ProductManager");
+            var answer = EShopHandlerTests.Get("controller=SCSearchProductController&method=GetCompletionList&prefixText=" + word + "&count=2");
+            Assert.Equal(2, answer.Text.Split('\n').Count(line => line.Contains(word)));     // at most count
+            Assert.Equal((200, word + "x5"), EShopHandlerTests.Get("controller=SCSearchProductController&method=GetCompletionList&prefixText=" + word + "x&count=5&contextKey=pre "));
+            Assert.Equal((200, ""), EShopHandlerTests.Get("controller=SCSearchProductController&method=GetCompletionList&prefixText=" + word + "zz&count=5"));
+        }
+
+        [Fact]
+        public void SCSearchProduct_FormatSearchParam_KeywordPriceRangeAndProductID()
+        {
+            string q = "controller=SCSearchProductController&method=FormatSearchParam&formatedKeyWord=&formatedFromPrice=0&formatedToPrice=0&productIDKeyword=&freeTextKeyWord=";
+            Assert.Equal((200, "\nformatedKeyWord=衬衫\nformatedFromPrice=100\nformatedToPrice=200\nproductIDKeyword="), EShopHandlerTests.Get(q + Uri.EscapeDataString("衬衫 100元至200元")));
+            Assert.Equal((200, "\nformatedKeyWord=裤\nformatedFromPrice=0\nformatedToPrice=300\nproductIDKeyword=01234567"), EShopHandlerTests.Get(q + Uri.EscapeDataString("裤 01234567 小于300元")));
+            Assert.Equal((200, "\nformatedKeyWord=\nformatedFromPrice=-1\nformatedToPrice=99999\nproductIDKeyword="), EShopHandlerTests.Get(q));
+        }
+
+        [Fact]
+        public void UCSearch_SearchProductController_ASearchControllerOfTheSameSettings()
+        {
+            Assert.Equal((200, typeof(SCSearchProductController).FullName), EShopHandlerTests.Get("controller=UCSearchController&method=SearchProductController"));
+        }
+
         // ---- SCYourFavorController and the pages on it
 
         /// <summary>The style of Style() as a favourite (colour 01, place 2, rank 1) for a sex and city of its own; its category C (under P) holds it.</summary>
