@@ -150,6 +150,91 @@ namespace Tiger.EShop.Tests
             Assert.Equal((200, ""), Get(market, "controller=SCProductController&method=GetDefaultCateRow&parentCategory=P1&styleID=" + style + "&colorID=01"));
         }
 
+        [Fact]
+        public void SCProduct_GetCategoryTable_OneCategoryOfTheMarket()
+        {
+            string market = "M" + NewID(6), category = "C" + NewID(6);
+            Sql("INSERT INTO Category (CategoryID, ParentCategoryID, MarketID, `Name`, NameLKey, Sequence) VALUES (@p0, 'ROOT', @p1, 'Shirts', 'Shirts', 1), (CONCAT(@p0, 'X'), 'ROOT', @p1, 'Other', 'Other', 2)", category, market);
+            string text = Get(market, "controller=SCProductController&method=GetCategoryTable&usecache=false&categoryID=" + category).Text;
+            Assert.Contains("<CategoryID>" + category + "</CategoryID>", text);
+            Assert.DoesNotContain(category + "X", text);
+            Assert.DoesNotContain("<CategoryID>", Get(market, "controller=SCProductController&method=GetCategoryTable&categoryID=NONE").Text);
+        }
+
+        [Fact]
+        public void SCProduct_Search_StylesByNameWithColoursAndPrices()
+        {
+            var (market, style) = Style();
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=Search&keyWord=Shirt").Text);
+            Assert.Equal(style, ds.StyleInEshop.Single().StyleID);
+            Assert.Equal(2, ds.ColorsInEshop.Count);
+            Assert.Equal(80m, ds.Price.Single().CurPrice);
+            Assert.Empty(EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=Search&keyWord=Trousers").Text).StyleInEshop);
+        }
+
+        [Fact]
+        public void SCProduct_GetDSProductInformation_TheSkusStyle()
+        {
+            var (market, style) = Style();
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetDSProductInformation&productID=" + style + "02M1").Text);
+            Assert.Equal(("02", "M1"), (ds.ProductSkun.Single().ColorID, ds.ProductSkun[0].SizeID));
+            Assert.Equal(style, ds.StyleInEshop.Single().StyleID);
+            ds = EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetDSProductInformation&ignoreTigerInfo=true&productID=01NONEXXXXX02M1").Text);
+            Assert.Empty(ds.StyleInEshop);
+        }
+
+        [Fact]
+        public void SCProduct_GetTogetherPriceByStyleLevel_PriceAndDiscountTogether()
+        {
+            string market = "M" + NewID(6), primary = "01" + NewID(9);
+            Sql("INSERT INTO TogetherPrice VALUES ('GIO', @p0, '', @p1, '01AAA', 50, 10), ('GIO', @p0, 'VIP', @p1, '01BBB', 40, 0)", market, primary);
+            string q = "controller=SCProductController&method=GetTogetherPriceByStyleLevel&brand=GIO&market=" + market + "&level=&PrimaryStyle=" + primary + "&discount=0&isexist=false&style=";
+            Assert.Equal((200, "50.00\ndiscount=10.00\nisexist=True"), EShopHandlerTests.Get(q + "01AAA"));
+            Assert.Equal((200, "0\ndiscount=0\nisexist=True"), EShopHandlerTests.Get(q + "01BBB"));
+        }
+
+        [Fact]
+        public void SCProduct_GetProductReceiveTimeByStyle_DaysByRegion()
+        {
+            string style = "01" + NewID(9);
+            Sql("INSERT INTO ProductReceiveTime VALUES (@p0, 'North', 3), (@p0, 'South', 5)", style);
+            string text = EShopHandlerTests.Get("controller=SCProductController&method=GetProductReceiveTimeByStyle&style=" + style + "01S1&region=South").Text;
+            Assert.Contains("<Days>5</Days>", text);
+            Assert.DoesNotContain("<Days>3</Days>", text);
+        }
+
+        [Fact]
+        public void SCProduct_SizeWizad_StylesOfAV2Fit()
+        {
+            var (market, style) = Style();
+            var (_, other) = Style();
+            object v2 = Sql("INSERT INTO FitMaster (`Name`) VALUES ('Slim V2'); SELECT LAST_INSERT_ID()");
+            object v1 = Sql("INSERT INTO FitMaster (`Name`) VALUES ('Slim'); SELECT LAST_INSERT_ID()");
+            Sql("INSERT INTO StyleFit VALUES (@p0, @p1), (@p2, @p3)", style, v2, other, v1);
+            Evict("ProductManager");
+            Assert.Equal((200, "True"), Get(market, "controller=SCProductController&method=SizeWizad&styleID=" + style));
+            Assert.Equal((200, "False"), Get(market, "controller=SCProductController&method=SizeWizad&styleID=" + other));
+        }
+
+        [Fact]
+        public void SCProduct_GetThicknessMaster_TheThicknesses()
+        {
+            int id = new Random().Next(100000, 999999);
+            Sql("INSERT INTO ThicknessMaster VALUES (@p0, 'Thick')", id);
+            Evict("ProductManager");
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(EShopHandlerTests.Get("controller=SCProductController&method=GetThicknessMaster").Text);
+            Assert.Equal("Thick", ds.ThicknessMaster.Single(t => (int)t["ThicknessID"] == id)["Name"]);
+        }
+
+        [Fact]
+        public void SCProduct_GetStyleColorReport_TheReportsLines()
+        {
+            string from = "F" + NewID(8), style = "01" + NewID(9);
+            Sql("INSERT INTO StyleColorReport VALUES (@p0, 2, @p1, '01', 'a;b;c')", from, style);
+            Assert.Equal((200, "a\nb\nc"), EShopHandlerTests.Get("controller=SCProductController&method=GetStyleColorReport&styleID=" + style + "&colorID=01&fromobj=" + from + "&frommaster=2"));
+            Assert.Equal((200, ""), EShopHandlerTests.Get("controller=SCProductController&method=GetStyleColorReport&styleID=" + style + "&colorID=02&fromobj=" + from + "&frommaster=2"));
+        }
+
         // ---- SCSearchProductController, UCSearchController
 
         [Fact]
