@@ -235,6 +235,120 @@ namespace Tiger.EShop.Tests
             Assert.Equal((200, ""), EShopHandlerTests.Get("controller=SCProductController&method=GetStyleColorReport&styleID=" + style + "&colorID=02&fromobj=" + from + "&frommaster=2"));
         }
 
+        /// <summary>A package of the style's colours 01, 02 (both on hand) and 03 (none), in a package group of its own with filter F.</summary>
+        private static (string Package, string Group) Package(string market, string style)
+        {
+            string package = "K" + NewID(8), group = "G" + NewID(8);
+            Sql("INSERT INTO ProductPackageGroup VALUES (@p0, @p1, CONCAT('F', @p0), 1, NOW())", group, market);
+            Sql("INSERT INTO ProductPackage VALUES (@p0, @p1, @p2, 'Set', 'Set price', '', 1, NOW())", package, market, group);
+            Sql("INSERT INTO ProductPackageDetail VALUES (@p0, @p1, '01', 1), (@p0, @p1, '02', 1), (@p0, @p1, '03', 1)", package, style);
+            return (package, group);
+        }
+
+        [Fact]
+        public void SCProduct_GetPackage_TheColoursOnHand()
+        {
+            var (market, style) = Style();
+            var (package, _) = Package(market, style);
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetPackage&packageID=" + package).Text);
+            Assert.Equal("Set", ds.ProductPackage.Single().Description);
+            Assert.Equal(new[] { "01", "02" }, ds.ProductPackageDetail.Select(d => d.ColorID).OrderBy(c => c));
+            Assert.Empty(EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetPackage&packageID=NONE").Text).ProductPackage);
+        }
+
+        [Fact]
+        public void SCProduct_GetPackageIgnoreInventory_AllItsColours()
+        {
+            var (market, style) = Style();
+            var (package, _) = Package(market, style);
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetPackageIgnoreInventory&packageID=" + package).Text);
+            Assert.Equal(3, ds.ProductPackageDetail.Count);
+        }
+
+        [Fact]
+        public void SCProduct_GetPackageGroupID_ThePackagesGroup()
+        {
+            var (market, style) = Style();
+            var (package, group) = Package(market, style);
+            Assert.Equal((200, group), Get(market, "controller=SCProductController&method=GetPackageGroupID&packageID=" + package));
+            Assert.Equal((200, ""), Get(market, "controller=SCProductController&method=GetPackageGroupID&packageID=NONE"));
+        }
+
+        [Fact]
+        public void SCProduct_GetPackageParentFilter_TheFilterOfThePackagesGroup()
+        {
+            var (market, style) = ("CN", "01" + NewID(9));      // package groups of the running market, loaded with the catalogue
+            var (package, group) = Package(market, style);
+            ProductManager.RefreshAllProductCategory();
+            Assert.Equal((200, "F" + group), Get(market, "controller=SCProductController&method=GetPackageParentFilter&packageID=" + package));
+            Assert.Equal((200, ""), Get(market, "controller=SCProductController&method=GetPackageParentFilter&packageID=NONE"));
+        }
+
+        [Fact]
+        public void SCProduct_GetPackageGroup_TheGroupsRow()
+        {
+            var (package, group) = Package("CN", "01" + NewID(9));
+            ProductManager.RefreshAllProductCategory();
+            Assert.Contains("Filter=F" + group, EShopHandlerTests.Get("controller=SCProductController&method=GetPackageGroup&groupID=" + group).Text);
+            Assert.Equal((200, ""), EShopHandlerTests.Get("controller=SCProductController&method=GetPackageGroup&groupID=NONE"));
+        }
+
+        [Fact]
+        public void SCProduct_GetPackageDTByFilter_PackagesOfTheGroupsWithAFilter()
+        {
+            var (package, group) = Package("CN", "01" + NewID(9));
+            ProductManager.RefreshAllProductCategory();
+            Assert.Contains("<PackageID>" + package + "</PackageID>", Get("CN", "controller=SCProductController&method=GetPackageDTByFilter&filter=F" + group + "&packagegroup=").Text);
+            Assert.Contains("<PackageID>" + package + "</PackageID>", Get("CN", "controller=SCProductController&method=GetPackageDTByFilter&filter=&packagegroup=" + group).Text);
+            Assert.DoesNotContain("<PackageID>", Get("CN", "controller=SCProductController&method=GetPackageDTByFilter&filter=NONE&packagegroup=").Text);
+        }
+
+        [Fact]
+        public void SCProduct_GetKeyLooksByStyle_PackagesHoldingTheStyle()
+        {
+            var (market, style) = Style();
+            var (package, _) = Package(market, style);
+            Package(market, style);                                                 // a package, not a key look
+            Sql("UPDATE ProductPackage SET `Type` = 4 WHERE PackageID = @p0", package);
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetKeyLooksByStyle&styleID=" + style).Text);
+            Assert.Equal(package, ds.ProductPackage.Single().PackageID);
+            Assert.Equal(2, ds.ProductPackageDetail.Count);
+        }
+
+        [Fact]
+        public void SCProduct_GetBeforeAfterPackageByTopic_ThePackagesOfATopic()
+        {
+            var (package, _) = Package("CN", "01" + NewID(9));
+            Guid topic = Guid.NewGuid();
+            Sql("INSERT INTO BeforeAfterPackage VALUES (@p0, '01AAA', '01', 1, @p1), (@p0, '01BBB', '01', 2, @p2)", package, topic.ToString(), Guid.NewGuid().ToString());
+            ProductManager.RefreshAllProductCategory();
+            string text = EShopHandlerTests.Get("controller=SCProductController&method=GetBeforeAfterPackageByTopic&topicid=" + topic).Text;
+            Assert.Contains("01AAA", text);
+            Assert.DoesNotContain("01BBB", text);
+        }
+
+        [Fact]
+        public void SCProduct_GetPackagePhotoByPhotoID_ThePhoto()
+        {
+            Guid photo = Guid.NewGuid();
+            Sql("INSERT INTO PackagePhoto VALUES (@p0, 'K1', '/p/1.jpg')", photo.ToString());
+            ProductManager.RefreshAllProductCategory();
+            Assert.Contains("<Url>/p/1.jpg</Url>", EShopHandlerTests.Get("controller=SCProductController&method=GetPackagePhotoByPhotoID&photoid=" + photo).Text);
+        }
+
+        [Fact]
+        public void SCProduct_GetPremium_CurrentPremiumsWithTheirProducts()
+        {
+            var (market, style) = Style();
+            Guid premium = Guid.NewGuid(), past = Guid.NewGuid();
+            Sql("INSERT INTO PremiumHeader VALUES (@p0, @p1, 'Gift', 100, 0, NOW() - INTERVAL 1 DAY, NOW() + INTERVAL 1 DAY, 0), (@p2, @p1, 'Old', 100, 0, '2020-01-01', '2020-02-01', 0)", premium.ToString(), market, past.ToString());
+            Sql("INSERT INTO PremiumDetail VALUES (@p0, CONCAT(@p1, '01S'), @p1, '01', 'S', 10)", premium.ToString(), style);
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetPremium").Text);
+            Assert.Equal("Gift", ds.PremiumHeader.Single().Description);
+            Assert.Equal(style, ds.StyleInEshop.Single().StyleID);
+            Assert.Equal("Old", EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetPremium&premiumGUID=" + past).Text).PremiumHeader.Single().Description);
+        }
+
         // ---- SCSearchProductController, UCSearchController
 
         [Fact]
