@@ -20,9 +20,10 @@ namespace Tiger.EShop.Tests
         }
 
         /// <summary>A new market with one style (brand GIO, men) in two colours: 01 red (3 in S), 02 blue (2 in M), at 100 / 80 / WWS 70.</summary>
-        private static (string Market, string Style) Style()
+        private static (string Market, string Style) Style(string market = null)
         {
-            string market = "M" + NewID(6), style = "01" + NewID(9);
+            market = market ?? "M" + NewID(6);
+            string style = "01" + NewID(9);
             Sql("INSERT INTO StyleInEshop (StyleID, MarketID, `Name`, NameLKey, Description, DescriptionLKey, DefaultColor, `Display`, CreateDate) VALUES (@p0, @p1, 'Shirt', 'Shirt', 'A shirt', 'A shirt', '01', 3, NOW())", style, market);
             Sql("INSERT INTO ColorsInEshop (MarketID, StyleID, ColorID, `Name`, NameLKey, CreateDate, IsNew) VALUES (@p1, @p0, '01', 'Red', 'Red', NOW(), 'Y'), (@p1, @p0, '02', 'Blue', 'Blue', NOW(), 'N')", style, market);
             Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, OriPrice, CurPrice, WWSPrice) VALUES (@p0, @p1, '', 100, 80, 70)", style, market);
@@ -347,6 +348,37 @@ namespace Tiger.EShop.Tests
             Assert.Equal("Gift", ds.PremiumHeader.Single().Description);
             Assert.Equal(style, ds.StyleInEshop.Single().StyleID);
             Assert.Equal("Old", EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetPremium&premiumGUID=" + past).Text).PremiumHeader.Single().Description);
+        }
+
+        /// <summary>A style of the running market in a new category C under a new parent P.</summary>
+        private static (string Style, string Category, string Parent) Categorized()
+        {
+            var (_, style) = Style("CN");
+            string category = "C" + NewID(6), parent = "P" + NewID(6);
+            Sql("INSERT INTO Category (CategoryID, ParentCategoryID, MarketID, `Name`, NameLKey, `Type`, Sequence) VALUES (@p0, @p1, 'CN', 'Shirts', 'Shirts', 0, 1), (@p1, '', 'CN', 'Men', 'Men', 0, 1)", category, parent);
+            Sql("INSERT INTO ProductCategoryInEshop VALUES (@p0, @p1, 'CN', 1)", category, style);
+            ProductManager.RefreshAllProductCategory();
+            Evict("ProductManager");
+            return (style, category, parent);
+        }
+
+        [Fact]
+        public void SCProduct_GetProductsInCategory_StylesOfTheCategoryOnHand()
+        {
+            var (style, category, _) = Categorized();
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get("CN", "controller=SCProductController&method=GetProductsInCategory&categoryID=" + category + "&brandID=&usecache=false").Text);
+            Assert.Equal(style, ds.StyleInEshop.Single().StyleID);
+            Assert.Equal(5, ds.ProductOnhand.Sum(o => o.Onhand));
+            Assert.Empty(EShopHandlerTests.Xml<ProductDS>(Get("CN", "controller=SCProductController&method=GetProductsInCategory&categoryID=NONE&brandID=").Text).StyleInEshop);
+        }
+
+        [Fact]
+        public void SCProduct_GetDefaultCategory_TheStylesCategoryUnderTheParent()
+        {
+            var (style, category, parent) = Categorized();
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get("CN", "controller=SCProductController&method=GetDefaultCategory&parentCategory=" + parent + "&styleID=" + style + "&colorID=01").Text);
+            Assert.Equal(category, ds.Category.Single().CategoryID);
+            Assert.Empty(EShopHandlerTests.Xml<ProductDS>(Get("CN", "controller=SCProductController&method=GetDefaultCategory&parentCategory=NONE&styleID=" + style + "&colorID=01").Text).Category);
         }
 
         // ---- SCSearchProductController, UCSearchController
