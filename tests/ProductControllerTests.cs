@@ -381,6 +381,30 @@ namespace Tiger.EShop.Tests
             Assert.Empty(EShopHandlerTests.Xml<ProductDS>(Get("CN", "controller=SCProductController&method=GetDefaultCategory&parentCategory=NONE&styleID=" + style + "&colorID=01").Text).Category);
         }
 
+        [Fact]
+        public void SCProduct_GetSizeMeasurement_TheSizeChartOfTheStylesGender()
+        {
+            var (market, men) = Style();
+            var (_, women) = Style();
+            Sql("UPDATE StyleAttribute SET Gender = 'WOMEN' WHERE StyleID = @p0", women);
+            Sql("INSERT INTO HtmlContent (BrandID, MarketID, `Key`, Content) VALUES ('GIO', @p0, CONCAT('SIZE_MEASURE_', LEFT(@p1, 4), '_1'), 'chart')", market, men);
+            Assert.Equal((200, "SIZE_MEASURE_" + men.Substring(0, 4) + "_1"), Get(market, "controller=SCProductController&method=GetSizeMeasurement&styleID=" + men));
+            Assert.Equal((200, ""), Get(market, "controller=SCProductController&method=GetSizeMeasurement&styleID=" + women));
+        }
+
+        [Fact]
+        public void SCProduct_GetRelaPackages_OtherPackagesOfTheGroup()
+        {
+            var (package, group) = Package("CN", "01" + NewID(9));
+            string other = "K" + NewID(8);
+            Sql("INSERT INTO ProductPackage VALUES (@p0, 'CN', @p1, 'Set 2', '', '', 1, NOW())", other, group);
+            ProductManager.RefreshAllProductCategory();
+            string text = Get("CN", "controller=SCProductController&method=GetRelaPackages&packageID=" + package).Text;
+            Assert.Contains("PackageID=" + other, text);
+            Assert.DoesNotContain(package, text);
+            Assert.Equal(500, Get("CN", "controller=SCProductController&method=GetRelaPackages&packageID=NONE").Status);
+        }
+
         // ---- SCSearchProductController, UCSearchController
 
         [Fact]
