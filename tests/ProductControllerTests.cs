@@ -19,16 +19,17 @@ namespace Tiger.EShop.Tests
             return Guid.NewGuid().ToString("N").Substring(0, length).ToUpper();
         }
 
-        /// <summary>A new market with one style (brand GIO, men) in two colours: 01 red (3 in S), 02 blue (2 in M), at 100 / 80 / WWS 70.</summary>
+        /// <summary>A new market (base level 000) with one style (brand GIO, men) in two colours: 01 red (3 in S), 02 blue (2 in M), at 100 / 80 / WWS 70.</summary>
         private static (string Market, string Style) Style(string market = null)
         {
             market = market ?? "M" + NewID(6);
             string style = "01" + NewID(9);
             Sql("INSERT INTO StyleInEshop (StyleID, MarketID, `Name`, NameLKey, Description, DescriptionLKey, DefaultColor, `Display`, CreateDate) VALUES (@p0, @p1, 'Shirt', 'Shirt', 'A shirt', 'A shirt', '01', 3, NOW())", style, market);
-            Sql("INSERT INTO ColorsInEshop (MarketID, StyleID, ColorID, `Name`, NameLKey, CreateDate, IsNew) VALUES (@p1, @p0, '01', 'Red', 'Red', NOW(), 'Y'), (@p1, @p0, '02', 'Blue', 'Blue', NOW(), 'N')", style, market);
-            Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, OriPrice, CurPrice, WWSPrice) VALUES (@p0, @p1, '', 100, 80, 70)", style, market);
+            Sql("INSERT INTO ColorsInEshop VALUES (@p1, @p0, '01', 'Red', 'Red', 1, NOW(), '', '', 'Y'), (@p1, @p0, '02', 'Blue', 'Blue', 2, NOW(), '', '', 'N')", style, market);
+            Sql("INSERT INTO Price VALUES (@p0, @p1, '', 100, 80, 70, 78, 75, 8, 0, 'N', 'N')", style, market);
             Sql("INSERT INTO ProductOnhand VALUES (@p1, @p0, '01', 'S', 3), (@p1, @p0, '02', 'M', 2)", style, market);
             Sql("INSERT INTO StyleAttribute VALUES (@p0, 'GIO', 'Shirt', 'MEN', 1)", style);
+            Sql("INSERT IGNORE INTO Level (LevelID, MarketID, BrandID, DiscontInEShop, WWSDiscontInEShop, BirthdayDiscontInEShop, BackOrderExtraDiscount, PermitID) VALUES ('000', @p0, 'GIO', 0, 0, 0, 0, 1)", market);     // the market's base level
             return (market, style);
         }
 
@@ -43,7 +44,7 @@ namespace Tiger.EShop.Tests
             return EShopHandlerTests.Xml<SCProductColorListViewerDS>(text.Substring(0, text.LastIndexOf("\npageCountOut=")));
         }
 
-        private const string Page = "&groupBy=&brandFilter=-1&promotionFilter=-1&photoFilter=-1&viewMode=0&repeatColumn=4&pageSize=20&currentPageIndex=0&allowPage=true";
+        private const string Page = "&groupBy=TIMED&brandFilter=0&promotionFilter=0&photoFilter=0&viewMode=0&repeatColumn=4&pageSize=20&currentPageIndex=0&allowPage=true";
 
         // ---- SCProductController
 
@@ -740,6 +741,42 @@ namespace Tiger.EShop.Tests
         }
 
         // ---- SCProductColorListViewerController
+
+        private static SCProductColorListViewerDS Viewer(string market, string query)
+        {
+            var answer = Get(market, "controller=SCProductColorListViewerController&" + query + Page);
+            Assert.Equal((200, ""), (answer.Status, answer.Status == 200 ? "" : answer.Text));
+            return View(answer.Text);
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetViewByNew_NewColoursUnderAParent()
+        {
+            var f = Favor();
+            SCProductColorListViewerDS ds = Viewer(f.Market, "method=GetViewByNew&parentCategoryID=" + f.Parent);
+            Assert.Equal(("01", 80m, 3), (ds.ViewByStyleColor.Single().ColorID, ds.ViewByStyleColor[0].CurrentPrice, ds.ViewByStyleColor[0].Onhand));
+            Assert.Equal(f.Style, ds.ViewByStyle.Single().StyleID);
+            Assert.Empty(Viewer(f.Market, "method=GetViewByNew&parentCategoryID=NONE").ViewByStyleColor);
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetViewBySimilar_TheSimilarStyleColours()
+        {
+            var (market, style) = Style();
+            string similar = "01" + NewID(9);
+            Sql("INSERT INTO SimilarStyle VALUES (@p0, @p1, @p2, '02', 1)", market, similar, style);
+            Assert.Equal("02", Viewer(market, "method=GetViewBySimilar&parentCategoryID=&styleID=" + similar).ViewByStyleColor.Single().ColorID);
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetViewBySimplySearch_ColoursOfTheStylesFound()
+        {
+            var (market, style) = Style();
+            Sql("UPDATE StyleInEshop SET `Name` = CONCAT('Coat ', @p0), NameLKey = CONCAT('Coat ', @p0) WHERE StyleID = @p0", style);
+            var ds = Viewer(market, "method=GetViewBySimplySearch&searchKeyword=Coat " + style);
+            Assert.Equal(new[] { "01", "02" }, ds.ViewByStyleColor.Select(c => c.ColorID).OrderBy(c => c));
+            Assert.Empty(Viewer(market, "method=GetViewBySimplySearch&groupByFilter=&searchKeyword=NONE" + style).ViewByStyleColor);
+        }
 
         [Fact]
         public void SCProductColorListViewer_GetViewByCategory_StylesColoursPricesAndSizes()

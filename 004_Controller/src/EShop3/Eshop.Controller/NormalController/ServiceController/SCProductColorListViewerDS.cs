@@ -23,7 +23,13 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
         /// <summary>款式</summary>
         public class ViewByStyleDataTable : EntityTable<ViewByStyleRow>
         {
-            public ViewByStyleDataTable() : base("ViewByStyle", "CategoryID CategoryName CategorySort:int Brand BrandName Gender:int Sequence:int StyleID StyleName Description DefaultColor IsNew Place IsBackOrder BackDate:DateTime StyleCreateDate:DateTime OrignalPrice:decimal CurrentPrice:decimal MemberPrice:decimal BackOrderPrice:decimal AlipayPrice:decimal WWSPrice:decimal Points:decimal NoTransferCost Discount:decimal Display:int Onhand:int IsSticker:bool NoDiscount Attribute:int OriginalMaxPrice:decimal CurrentMaxPrice:decimal MemberMaxPrice:decimal AlipayMaxPrice:decimal BackOrderMaxPrice:decimal WWSMaxPrice:decimal SalesQty:int ReviewQty:int", "StyleID") { }
+            public ViewByStyleDataTable() : base("ViewByStyle", "CategoryID CategoryName CategorySort:int Brand BrandName Gender:int Sequence:int StyleID StyleName Description DefaultColor IsNew Place IsBackOrder BackDate:DateTime StyleCreateDate:DateTime OrignalPrice:decimal CurrentPrice:decimal MemberPrice:decimal BackOrderPrice:decimal AlipayPrice:decimal WWSPrice:decimal Points:decimal NoTransferCost Discount:decimal Display:int Onhand:int IsSticker:bool NoDiscount Attribute:int OriginalMaxPrice:decimal CurrentMaxPrice:decimal MemberMaxPrice:decimal AlipayMaxPrice:decimal BackOrderMaxPrice:decimal WWSMaxPrice:decimal SalesQty:int ReviewQty:int", "StyleID")
+            {
+                // 销量、评论数没有排行时为 0 (款色行照抄款式行的)
+                Columns["SalesQty"].DefaultValue = 0;
+                Columns["ReviewQty"].DefaultValue = 0;
+                Columns["NoTransferCost"].DefaultValue = "N";     // 只在免运费时置 Y
+            }
             public ViewByStyleRow NewViewByStyleRow() { return (ViewByStyleRow)NewRow(); }
             public void AddViewByStyleRow(ViewByStyleRow row) { Rows.Add(row); }
             public ViewByStyleRow FindByStyleID(string styleID) { return FindRow(styleID); }
@@ -75,7 +81,10 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
         /// <summary>款色</summary>
         public class ViewByStyleColorDataTable : EntityTable<ViewByStyleColorRow>
         {
-            public ViewByStyleColorDataTable() : base("ViewByStyleColor", "CategoryID CategoryName CategorySort:int Brand BrandName Gender:int Sequence:int StyleID StyleName Description ColorID ColorName ColorDepartment ColorSequence:int ColorSeriesID:int ColorSeriesDesc ColorSeriesSortIndex:int IsDefaultColor IsNew Place IsBackOrder BackDate:DateTime StyleCreateDate:DateTime ColorCreateDate:DateTime OrignalPrice:decimal CurrentPrice:decimal MemberPrice:decimal BackOrderPrice:decimal AlipayPrice:decimal WWSPrice:decimal Points:decimal NoTransferCost Discount:decimal Display:int FittingPhoto Onhand:int IsSticker:bool NoDiscount Attribute:int MourseOver OriginalMaxPrice:decimal CurrentMaxPrice:decimal MemberMaxPrice:decimal AlipayMaxPrice:decimal BackOrderMaxPrice:decimal WWSMaxPrice:decimal SalesQty:int ReviewQty:int", "StyleID ColorID") { }
+            public ViewByStyleColorDataTable() : base("ViewByStyleColor", "CategoryID CategoryName CategorySort:int Brand BrandName Gender:int Sequence:int StyleID StyleName Description ColorID ColorName ColorDepartment ColorSequence:int ColorSeriesID:int ColorSeriesDesc ColorSeriesSortIndex:int IsDefaultColor IsNew Place IsBackOrder BackDate:DateTime StyleCreateDate:DateTime ColorCreateDate:DateTime OrignalPrice:decimal CurrentPrice:decimal MemberPrice:decimal BackOrderPrice:decimal AlipayPrice:decimal WWSPrice:decimal Points:decimal NoTransferCost Discount:decimal Display:int FittingPhoto Onhand:int IsSticker:bool NoDiscount Attribute:int MourseOver OriginalMaxPrice:decimal CurrentMaxPrice:decimal MemberMaxPrice:decimal AlipayMaxPrice:decimal BackOrderMaxPrice:decimal WWSMaxPrice:decimal SalesQty:int ReviewQty:int", "StyleID ColorID")
+            {
+                Columns["IsBackOrder"].DefaultValue = "N";        // 只在缺货预订时置 Y (促销筛选读它)
+            }
             public ViewByStyleColorRow NewViewByStyleColorRow() { return (ViewByStyleColorRow)NewRow(); }
             public void AddViewByStyleColorRow(ViewByStyleColorRow row) { Rows.Add(row); }
             public ViewByStyleColorRow FindByStyleIDColorID(string styleID, string colorID) { return FindRow(styleID, colorID); }
