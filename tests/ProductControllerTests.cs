@@ -779,6 +779,138 @@ namespace Tiger.EShop.Tests
         }
 
         [Fact]
+        public void SCProductColorListViewer_GetViewByTag_TheMarketsFavourites()
+        {
+            var f = Favor();
+            Assert.Equal((f.Style, "01"), Viewer(f.Market, "method=GetViewByTag&machineGuid=" + Guid.NewGuid() + "&customerGuid=" + Guid.Empty + "&defaultType=0").ViewByStyleColor.Select(c => (c.StyleID, c.ColorID)).Single());
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetByTopBoardList_TheTabsBoard()
+        {
+            var (market, style) = Style();
+            string tab = "T" + NewID(6);
+            Sql("INSERT INTO BillBoard VALUES (@p0, 'TOP_ESHOP_X', @p1, @p2, '02', 1)", market, tab, style);
+            Assert.Equal("02", Viewer(market, "method=GetByTopBoardList&parentCategoryID=&tabID=" + tab).ViewByStyleColor.Single().ColorID);
+            Assert.Empty(Viewer(market, "method=GetByTopBoardList&parentCategoryID=&tabID=NONE").ViewByStyleColor);
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetViewByBillBoard_TheBoardsStyleColoursInOrder()
+        {
+            var (market, style) = Style();
+            string key = "BOARD_" + NewID(8);
+            Sql("INSERT INTO BillBoard VALUES (@p0, @p1, '', @p2, '02', 1), (@p0, @p1, '', @p2, '01', 2)", market, key, style);
+            Evict("ProductManager");
+            Assert.Equal(new[] { "02", "01" }, Viewer(market, "method=GetViewByBillBoard&parentCategoryID=&billBoardKey=" + key).ViewByStyleColor.Select(c => c.ColorID));
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetViewByHotSale_OtherHotStylesOfTheChannel()
+        {
+            int channel = new Random().Next(100000, 999999);
+            Sql("INSERT INTO HotSaleStyle VALUES (@p0, '01AAA', '01', '', 1), (@p0, '01BBB', '01', 'VIP', 2), (@p0, '01CCC', '01', '', 3)", channel);
+            string text = EShopHandlerTests.Get("controller=SCProductColorListViewerController&method=GetViewByHotSale&channel=" + channel + "&style=01CCC&level=").Text;
+            Assert.Contains("01AAA", text);
+            Assert.DoesNotContain("01BBB", text);
+            Assert.DoesNotContain("01CCC", text);
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetViewBySuggestStyle_HotStylesSuggestedForAStyleColour()
+        {
+            string style = "01" + NewID(9), hot = "01" + NewID(9);
+            Sql("INSERT INTO SuggestStyle VALUES (1, @p0, @p1, '02', '', 1)", style, hot);
+            Sql("INSERT INTO HotSaleStyle VALUES (1, @p0, '05', '', 1)", hot);
+            Assert.Contains(hot, EShopHandlerTests.Get("controller=SCProductColorListViewerController&method=GetViewBySuggestStyle&style=" + style + "&color=02&level=").Text);
+            Assert.DoesNotContain(hot, EShopHandlerTests.Get("controller=SCProductColorListViewerController&method=GetViewBySuggestStyle&style=" + style + "&color=01&level=").Text);
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetViewBySuggest_TheStylesSuggestionsOfTheChannel()
+        {
+            string style = "01" + NewID(9);
+            Sql("INSERT INTO SuggestStyle VALUES (7, @p0, '01AAA', '', '', 1), (8, @p0, '01BBB', '', '', 1)", style);
+            string text = EShopHandlerTests.Get("controller=SCProductColorListViewerController&method=GetViewBySuggest&channel=7&styleID=" + style + "&level=").Text;
+            Assert.Contains("01AAA", text);
+            Assert.DoesNotContain("01BBB", text);
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetViewByBetterTogether_StyleColoursThatGoWithIt()
+        {
+            var (_, style) = Style("CN");
+            string first = "01" + NewID(9);
+            Sql("INSERT INTO LoadAllBetterTogether VALUES ('CN', @p0, '01', @p1, '02', 2), ('CN', @p0, '01', @p1, '01', 1), ('CN', @p0, '03', @p1, '01', 1)", first, style);
+            ProductManager.RefreshAllProductCategory();
+            var ds = EShopHandlerTests.Xml<SCProductColorListViewerDS>(Get("CN", "controller=SCProductColorListViewerController&method=GetViewByBetterTogether&styleID=" + first + "&colorID=01&parentCategoryID=").Text);
+            Assert.Equal(new[] { "01", "02" }, ds.ViewByStyleColor.Select(c => c.ColorID));
+            Assert.Equal(2, EShopHandlerTests.Xml<SCProductColorListViewerDS>(Get("CN", "controller=SCProductColorListViewerController&method=GetViewByBetterTogether&styleID=" + first + "&parentCategoryID=").Text).ViewByStyleColor.Count);
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetViewByAlsoBuy_FavouritesOfTheSexAndCityButTheStyleColour()
+        {
+            var f = Favor();
+            string q = "method=GetViewByAlsoBuy&city=" + f.City + "&gender=" + f.Sex + "&styleID=" + f.Style + "&colorID=";
+            Assert.Equal(f.Style, Viewer(f.Market, q + "02").ViewByStyleColor.Single().StyleID);
+            Assert.Empty(Viewer(f.Market, q + "01").ViewByStyleColor);
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetViewByWatch_WatchedWithTheStyleOrByTheCustomer()
+        {
+            var (market, style) = Style();
+            var (_, other) = Style(market);
+            Guid customer = Guid.NewGuid(), r1 = Guid.NewGuid(), r2 = Guid.NewGuid();
+            Sql("INSERT INTO StyleWatchRef VALUES (@p0, @p1, '01'), (@p2, @p3, '02')", r1.ToString(), other, r2.ToString(), style);
+            Sql("INSERT INTO Watch VALUES (@p0, @p2, 'S', NOW(), 'N'), (@p1, @p2, 'S', NOW(), 'N')", r1.ToString(), r2.ToString(), customer.ToString());
+            Assert.Equal("02", Viewer(market, "method=GetViewByWatch&parentCategoryID=&styleID=" + other).ViewByStyleColor.Single().ColorID);
+            Assert.Equal(2, Viewer(market, "method=GetViewByWatch&reload=true&custid=" + customer).ViewByStyleColor.Count);
+            Assert.Empty(Viewer(market, "method=GetViewByWatch&reload=true&custid=" + Guid.NewGuid()).ViewByStyleColor);
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetViewByFitID_FavouritesOfTheFits()
+        {
+            var f = Favor();
+            int fit = new Random().Next(100000, 999999);
+            Sql("INSERT INTO StyleFit VALUES (@p0, @p1)", f.Style, fit);
+            Assert.Equal(f.Style, Viewer(f.Market, "method=GetViewByFitID&groupByFilter=&fitIDString=1," + fit).ViewByStyleColor.Single().StyleID);
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetViewBySearchKeyWord_ByNameAndPriceRange()
+        {
+            var (market, style) = Style();
+            string name = "Vest" + string.Concat(NewID(8).Select(c => char.IsDigit(c) ? (char)('g' + c - '0') : c));    // no digits: they would be read as a product id
+            Sql("UPDATE StyleInEshop SET `Name` = @p1 WHERE StyleID = @p0", style, name);
+            Assert.Equal(2, Viewer(market, "method=GetViewBySearchKeyWord&groupByFilter=&keyword=" + Uri.EscapeDataString(name + " 50元至90元")).ViewByStyleColor.Count);
+            Assert.Empty(Viewer(market, "method=GetViewBySearchKeyWord&groupByFilter=&keyword=" + Uri.EscapeDataString(name + " 10元至20元")).ViewByStyleColor);
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_FillViewName_TitleOfASearch()
+        {
+            Assert.EndsWith("\nsubName=abcdefghij...", EShopHandlerTests.Get("controller=SCProductColorListViewerController&method=FillViewName&searchType=KEYWORDSEARCH&searchKeyWord=abcdefghijklm").Text);
+            string market = "M" + NewID(6), category = "C" + NewID(6);
+            Sql("INSERT INTO Category (CategoryID, ParentCategoryID, MarketID, `Name`, NameLKey) VALUES (@p0, '', @p1, 'Shirts', 'Shirts')", category, market);
+            Assert.EndsWith("\nsubName=Shirts", Get(market, "controller=SCProductColorListViewerController&method=FillViewName&searchType=CATEGORY&searchKeyWord=" + category).Text);
+            Assert.Equal((200, "\nmainName=\nsubName="), EShopHandlerTests.Get("controller=SCProductColorListViewerController&method=FillViewName&searchType=X&searchKeyWord=x"));
+        }
+
+        [Fact]
+        public void SCProductColorListViewer_GetProductCategory_TheMarketsCategoriesHoldingProducts()
+        {
+            var (style, category, parent) = Categorized();
+            Sql("INSERT INTO Category (CategoryID, ParentCategoryID, MarketID, `Name`, NameLKey, `Type`) VALUES (CONCAT(@p0, 'E'), '', 'CN', 'Empty', 'Empty', 0)", category);
+            Evict("ProductManager");
+            ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get("CN", "controller=SCProductColorListViewerController&method=GetProductCategory").Text);
+            Assert.NotNull(ds.Category.FindByCategoryID(category));
+            Assert.Null(ds.Category.FindByCategoryID(category + "E"));
+        }
+
+        [Fact]
         public void SCProductColorListViewer_GetViewByCategory_StylesColoursPricesAndSizes()
         {
             var (market, style) = Style();
