@@ -1,21 +1,28 @@
 -- SCProductColorListViewerController.GetViewByCategory: 某类别的款色列表, 一次读出 SCProductColorListViewerDS 的八个表
 -- (ViewByStyle, ViewByStyleColor, PackagePrice, AllowSize, Allow, ViewByGroup, AllowGroup, SecondaryCategory)
 -- 类别的款色取自 DefaultCategory (给了父类别时只取其下的); 价格取会员级别的, 无则取基本价; 库存为各尺码之和;
--- 给了尺码时只取该尺码有库存的款色
+-- 给了尺码时只取该尺码有库存的款色; 会员价、预订价按会员级别 (无则 000) 的折扣由原价算, 折数为现价/最高原价 (不足十折时)
 DELIMITER //
 CREATE PROCEDURE Entity_ProductDS_GetProductColorLIstViewerDS(IN marketID VARCHAR(20), IN langID VARCHAR(20), IN parentCategoryID VARCHAR(20),
     IN categoryID VARCHAR(20), IN levelID VARCHAR(20), IN sizeFilter VARCHAR(20))
 BEGIN
+    DECLARE vDiscount DECIMAL(18,2) DEFAULT 0;
+    DECLARE vBackOrderExtra DECIMAL(18,2) DEFAULT 0;
+    SELECT IFNULL(MIN(l.DiscontInEShop), 0), IFNULL(MIN(l.BackOrderExtraDiscount), 0) INTO vDiscount, vBackOrderExtra
+    FROM `Level` l WHERE l.MarketID = marketID AND l.LevelID = IFNULL(NULLIF(levelID, ''), '000');
     DROP TEMPORARY TABLE IF EXISTS tmpViewerSC;
     CREATE TEMPORARY TABLE tmpViewerSC AS
-    SELECT d.CategoryID, d.CategoryName, d.CategorySequence AS CategorySort, a.Brand, a.Brand AS BrandName,
+    SELECT d.CategoryID, d.CategoryName, d.CategorySequence AS CategorySort, a.Brand,
+           CASE a.Brand WHEN 'BLS' THEN 'B S X' WHEN 'GIC' THEN 'SELBEVO Concepts' WHEN 'GIM' THEN 'SELBEVO | MEN' WHEN 'GIO' THEN 'SELBEVO'
+               WHEN 'GIR' THEN 'SELBEVO | girls' WHEN 'KID' THEN 'SELBEVO Junior' WHEN 'LAD' THEN 'selbevo/ladies' WHEN 'TOB' THEN 'SELBEVO WOMEN' ELSE '' END AS BrandName,
            CASE UPPER(a.Gender) WHEN 'WOMEN' THEN 0 WHEN 'MEN' THEN 1 ELSE NULL END AS Gender,
            d.StyleSequence AS Sequence, d.StyleColorSequence AS ColorSequence, s.StyleID, s.`Name` AS StyleName, s.Description,
            IFNULL(d.DefaultColor, s.DefaultColor) AS DefaultColor, c.ColorID, c.`Name` AS ColorName, c.ColorSeri AS ColorSeriesID,
            c.IsNew, CAST(a.Place AS CHAR) AS Place, s.CreateDate AS StyleCreateDate, c.CreateDate AS ColorCreateDate, s.`Display`,
            c.FittingRoom AS FittingPhoto, c.MouseOver AS MourseOver,
            IFNULL(lp.OriPrice, bp.OriPrice) AS OrignalPrice, IFNULL(lp.CurPrice, bp.CurPrice) AS CurrentPrice,
-           IFNULL(lp.CurPrice, bp.CurPrice) AS MemberPrice, IFNULL(lp.BackOrderPrice, bp.BackOrderPrice) AS BackOrderPrice,
+           IFNULL(lp.OriPrice, bp.OriPrice) * (100 - vDiscount) / 100 AS MemberPrice,
+           IFNULL(lp.OriPrice, bp.OriPrice) * (100 - vDiscount) / 100 - IFNULL(lp.OriPrice, bp.OriPrice) * vBackOrderExtra / 100 AS BackOrderPrice,
            IFNULL(lp.AlipayPrice, bp.AlipayPrice) AS AlipayPrice, IFNULL(lp.WWSPrice, bp.WWSPrice) AS WWSPrice,
            IFNULL(lp.Point, bp.Point) AS Points, IFNULL(lp.NoTransferCost, bp.NoTransferCost) AS NoTransferCost,
            IFNULL(lp.NoDiscount, bp.NoDiscount) AS NoDiscount,
@@ -37,6 +44,7 @@ BEGIN
            MIN(StyleCreateDate) AS StyleCreateDate, MIN(OrignalPrice) AS OriginalPrice, MIN(CurrentPrice) AS CurrentPrice,
            MIN(MemberPrice) AS MemberPrice, MIN(BackOrderPrice) AS BackOrderPrice, MIN(AlipayPrice) AS AlipayPrice, MIN(WWSPrice) AS WWSPrice,
            MIN(Points) AS Points, MIN(NoTransferCost) AS NoTransferCost, MIN(`Display`) AS `Display`, SUM(Onhand) AS Onhand,
+           CASE WHEN ROUND(MIN(CurrentPrice) / MAX(OrignalPrice) * 10, 1) < 10 THEN ROUND(MIN(CurrentPrice) / MAX(OrignalPrice) * 10, 1) END AS Discount,
            MIN(NoDiscount) AS NoDiscount, MAX(OrignalPrice) AS OriginalMaxPrice, MAX(CurrentPrice) AS CurrentMaxPrice,
            MAX(MemberPrice) AS MemberMaxPrice, MAX(AlipayPrice) AS AlipayMaxPrice, MAX(BackOrderPrice) AS BackOrderMaxPrice, MAX(WWSPrice) AS WWSMaxPrice
     FROM tmpViewerSC t GROUP BY StyleID ORDER BY MIN(Sequence), StyleID;
@@ -46,6 +54,7 @@ BEGIN
            ColorSequence, ColorSeriesID, CASE WHEN ColorID = DefaultColor THEN 'Y' ELSE 'N' END AS IsDefaultColor, IsNew, Place, 'N' AS IsBackOrder,
            StyleCreateDate, ColorCreateDate, OrignalPrice AS OriginalPrice, CurrentPrice, MemberPrice, BackOrderPrice, AlipayPrice, WWSPrice,
            Points, NoTransferCost, `Display`, FittingPhoto, Onhand, NoDiscount, MourseOver AS MouseOver,
+           CASE WHEN ROUND(CurrentPrice / OrignalPrice * 10, 1) < 10 THEN ROUND(CurrentPrice / OrignalPrice * 10, 1) END AS Discount,
            OrignalPrice AS OriginalMaxPrice, CurrentPrice AS CurrentMaxPrice, MemberPrice AS MemberMaxPrice, AlipayPrice AS AlipayMaxPrice,
            BackOrderPrice AS BackOrderMaxPrice, WWSPrice AS WWSMaxPrice
     FROM tmpViewerSC t ORDER BY Sequence, StyleID, ColorSequence, ColorID;
