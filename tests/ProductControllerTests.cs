@@ -33,6 +33,13 @@ namespace Tiger.EShop.Tests
             return (market, style);
         }
 
+        /// <summary>Reloads the catalogue of the running market (CN) and drops ProductManager's cached tables, after a test's rows went in.</summary>
+        private static void Reload()
+        {
+            ProductManager.RefreshAllProductCategory();
+            Evict("ProductManager");
+        }
+
         private static (int Status, string Text) Get(string market, string query)
         {
             return EShopHandlerTests.Get("market=" + market + "&" + query);
@@ -146,7 +153,7 @@ namespace Tiger.EShop.Tests
         {
             string market = "CN", style = "01" + NewID(9);     // the default categories of the running market, loaded with the catalogue
             Sql("INSERT INTO DefaultCategory (MarketID, NodeCategoryID, CategoryID, CategoryName, CategorySequence, StyleID, ColorID, DefaultColor, StyleSequence, StyleColorSequence, `Type`) VALUES (@p0, 'P1', 'C1', 'Shirts', 1, @p1, '02', '01', 1, 1, 0)", market, style);
-            ProductManager.RefreshAllProductCategory();
+            Reload();
             var answer = Get(market, "controller=SCProductController&method=GetDefaultCateRow&parentCategory=P1&styleID=" + style + "&colorID=02");
             Assert.Contains("CategoryName=Shirts", answer.Text);
             Assert.Equal((200, ""), Get(market, "controller=SCProductController&method=GetDefaultCateRow&parentCategory=P1&styleID=" + style + "&colorID=01"));
@@ -248,14 +255,17 @@ namespace Tiger.EShop.Tests
         }
 
         [Fact]
-        public void SCProduct_GetPackage_TheColoursOnHand()
+        public void SCProduct_GetPackage_TheColoursOnHandOfOneOrAll()
         {
-            var (market, style) = Style();
+            var (market, style) = Style("CN");      // all packages: those of the running market, loaded with the catalogue
             var (package, _) = Package(market, style);
+            Reload();
             ProductDS ds = EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetPackage&packageID=" + package).Text);
             Assert.Equal("Set", ds.ProductPackage.Single().Description);
             Assert.Equal(new[] { "01", "02" }, ds.ProductPackageDetail.Select(d => d.ColorID).OrderBy(c => c));
             Assert.Empty(EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetPackage&packageID=NONE").Text).ProductPackage);
+            ds = EShopHandlerTests.Xml<ProductDS>(Get(market, "controller=SCProductController&method=GetPackage").Text);
+            Assert.Equal(2, ds.ProductPackageDetail.Count(d => d.PackageID == package));
         }
 
         [Fact]
@@ -281,7 +291,7 @@ namespace Tiger.EShop.Tests
         {
             var (market, style) = ("CN", "01" + NewID(9));      // package groups of the running market, loaded with the catalogue
             var (package, group) = Package(market, style);
-            ProductManager.RefreshAllProductCategory();
+            Reload();
             Assert.Equal((200, "F" + group), Get(market, "controller=SCProductController&method=GetPackageParentFilter&packageID=" + package));
             Assert.Equal((200, ""), Get(market, "controller=SCProductController&method=GetPackageParentFilter&packageID=NONE"));
         }
@@ -290,7 +300,7 @@ namespace Tiger.EShop.Tests
         public void SCProduct_GetPackageGroup_TheGroupsRow()
         {
             var (package, group) = Package("CN", "01" + NewID(9));
-            ProductManager.RefreshAllProductCategory();
+            Reload();
             Assert.Contains("Filter=F" + group, EShopHandlerTests.Get("controller=SCProductController&method=GetPackageGroup&groupID=" + group).Text);
             Assert.Equal((200, ""), EShopHandlerTests.Get("controller=SCProductController&method=GetPackageGroup&groupID=NONE"));
         }
@@ -299,7 +309,7 @@ namespace Tiger.EShop.Tests
         public void SCProduct_GetPackageDTByFilter_PackagesOfTheGroupsWithAFilter()
         {
             var (package, group) = Package("CN", "01" + NewID(9));
-            ProductManager.RefreshAllProductCategory();
+            Reload();
             Assert.Contains("<PackageID>" + package + "</PackageID>", Get("CN", "controller=SCProductController&method=GetPackageDTByFilter&filter=F" + group + "&packagegroup=").Text);
             Assert.Contains("<PackageID>" + package + "</PackageID>", Get("CN", "controller=SCProductController&method=GetPackageDTByFilter&filter=&packagegroup=" + group).Text);
             Assert.DoesNotContain("<PackageID>", Get("CN", "controller=SCProductController&method=GetPackageDTByFilter&filter=NONE&packagegroup=").Text);
@@ -323,7 +333,7 @@ namespace Tiger.EShop.Tests
             var (package, _) = Package("CN", "01" + NewID(9));
             Guid topic = Guid.NewGuid();
             Sql("INSERT INTO BeforeAfterPackage VALUES (@p0, '01AAA', '01', 1, @p1), (@p0, '01BBB', '01', 2, @p2)", package, topic.ToString(), Guid.NewGuid().ToString());
-            ProductManager.RefreshAllProductCategory();
+            Reload();
             string text = EShopHandlerTests.Get("controller=SCProductController&method=GetBeforeAfterPackageByTopic&topicid=" + topic).Text;
             Assert.Contains("01AAA", text);
             Assert.DoesNotContain("01BBB", text);
@@ -334,7 +344,7 @@ namespace Tiger.EShop.Tests
         {
             Guid photo = Guid.NewGuid();
             Sql("INSERT INTO PackagePhoto VALUES (@p0, 'K1', '/p/1.jpg')", photo.ToString());
-            ProductManager.RefreshAllProductCategory();
+            Reload();
             Assert.Contains("<Url>/p/1.jpg</Url>", EShopHandlerTests.Get("controller=SCProductController&method=GetPackagePhotoByPhotoID&photoid=" + photo).Text);
         }
 
@@ -358,8 +368,7 @@ namespace Tiger.EShop.Tests
             string category = "C" + NewID(6), parent = "P" + NewID(6);
             Sql("INSERT INTO Category (CategoryID, ParentCategoryID, MarketID, `Name`, NameLKey, `Type`, Sequence) VALUES (@p0, @p1, 'CN', 'Shirts', 'Shirts', 0, 1), (@p1, '', 'CN', 'Men', 'Men', 0, 1)", category, parent);
             Sql("INSERT INTO ProductCategoryInEshop VALUES (@p0, @p1, 'CN', 1)", category, style);
-            ProductManager.RefreshAllProductCategory();
-            Evict("ProductManager");
+            Reload();
             return (style, category, parent);
         }
 
@@ -399,7 +408,7 @@ namespace Tiger.EShop.Tests
             var (package, group) = Package("CN", "01" + NewID(9));
             string other = "K" + NewID(8);
             Sql("INSERT INTO ProductPackage VALUES (@p0, 'CN', @p1, 'Set 2', '', '', 1, NOW())", other, group);
-            ProductManager.RefreshAllProductCategory();
+            Reload();
             string text = Get("CN", "controller=SCProductController&method=GetRelaPackages&packageID=" + package).Text;
             Assert.Contains("PackageID=" + other, text);
             Assert.DoesNotContain(package, text);
@@ -514,6 +523,7 @@ namespace Tiger.EShop.Tests
         {
             var f = Favor();
             Assert.Equal(f.Style, FavorRow(Get(f.Market, "controller=FormYourFavorController&method=GetDSYourFavor&city=" + f.City + "&gender=" + f.Sex).Text).ProductID);
+            Assert.Empty(EShopHandlerTests.Xml<SCYourFavorControllerDS>(Get(f.Market, "controller=FormYourFavorController&method=GetDSYourFavor&city=" + f.City).Text).Product.Where(p => p.ProductID == f.Style));   // no sex: not for this sex's favourites
             Assert.Equal(f.Style, FavorRow(Get(f.Market, "controller=FormYourFavorController&method=GetDSYourFavor&city=" + f.City + "&gender=" + f.Sex + "&birthYear=1990").Text).ProductID);
             Assert.Empty(EShopHandlerTests.Xml<SCYourFavorControllerDS>(Get(f.Market, "controller=FormYourFavorController&method=GetDSYourFavor&city=" + f.City + "&gender=" + f.Sex + "&productID=" + f.Style + "&colorID=01").Text).Product);
         }
@@ -842,7 +852,7 @@ namespace Tiger.EShop.Tests
             var (_, style) = Style("CN");
             string first = "01" + NewID(9);
             Sql("INSERT INTO LoadAllBetterTogether VALUES ('CN', @p0, '01', @p1, '02', 2), ('CN', @p0, '01', @p1, '01', 1), ('CN', @p0, '03', @p1, '01', 1)", first, style);
-            ProductManager.RefreshAllProductCategory();
+            Reload();
             var ds = EShopHandlerTests.Xml<SCProductColorListViewerDS>(Get("CN", "controller=SCProductColorListViewerController&method=GetViewByBetterTogether&styleID=" + first + "&colorID=01&parentCategoryID=").Text);
             Assert.Equal(new[] { "01", "02" }, ds.ViewByStyleColor.Select(c => c.ColorID));
             Assert.Equal(2, EShopHandlerTests.Xml<SCProductColorListViewerDS>(Get("CN", "controller=SCProductColorListViewerController&method=GetViewByBetterTogether&styleID=" + first + "&parentCategoryID=").Text).ViewByStyleColor.Count);
