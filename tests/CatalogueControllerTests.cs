@@ -166,7 +166,7 @@ namespace Tiger.EShop.Tests
             Assert.Equal(2, ds.ProductPackageDetail.Count);
             Assert.Equal(2, ds.StyleInEshop.Count);
             Assert.Equal(2, ds.Price.Count);
-            Assert.Equal("<ProductDS />", Get("controller=UCPackagePurchaseController&method=GetProducts&packageID=NONE&market=" + market).Text);
+            Assert.Empty(EShopHandlerTests.Xml<ProductDS>(Get("controller=UCPackagePurchaseController&method=GetProducts&packageID=NONE&market=" + market).Text).ProductPackage);
         }
 
         [Fact]
