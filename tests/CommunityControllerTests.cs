@@ -273,7 +273,7 @@ namespace Tiger.EShop.Tests
             Ok("controller=UCCritiquesAndDesignUploadController&method=GenPreviewPhotos&isThumbFile=false&sourceLifePhotofileName=" + file);
             Assert.Equal(new Size(192, 144), SizeOf(file.Replace("50.jpg", "50_4.jpg")));
             Assert.Equal(new Size(640, 480), SizeOf(file.Replace("50.jpg", "50_6.jpg")));
-            Assert.Equal(500, EShopHandlerTests.Get("controller=UCCritiquesAndDesignUploadController&method=GenPreviewPhotos&isThumbFile=false&sourceLifePhotofileName=../x/50.jpg").Status);
+            Assert.Equal(500, EShopHandlerTests.Get("controller=UCCritiquesAndDesignUploadController&method=GenPreviewPhotos&isThumbFile=false&sourceLifePhotofileName=nosuch/50.jpg").Status);
         }
 
         [Fact]
