@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Configuration;
 using System.Net;
 using System.Text;
@@ -334,6 +335,20 @@ namespace Tiger.EShop.Tests
             Assert.Equal((200, "\nonClickScript=window.location.href = '../Paypal/expresscheckout.aspx?OrderID=" + order + "';"),
                 Get("SCOrderController", "method=GetOnlinePaymentGateWayScript&onClickScript=&orderID=" + order));
             Assert.Equal((200, "\nonClickScript="), Get("SCOrderController", "method=GetOnlinePaymentGateWayScript&onClickScript=x&orderID=" + free));
+        }
+
+        [Fact]
+        public void SCOrder_PingAnSign()
+        {
+            // signed with the stand-in certificate (stubs/PingAn/install-certificate.sh) that the code finds in the machine's CA store
+            var store = new System.Security.Cryptography.X509Certificates.X509Store(System.Security.Cryptography.X509Certificates.StoreName.CertificateAuthority, System.Security.Cryptography.X509Certificates.StoreLocation.LocalMachine);
+            store.Open(System.Security.Cryptography.X509Certificates.OpenFlags.OpenExistingOnly);
+            var key = (System.Security.Cryptography.RSA)store.Certificates.Find(System.Security.Cryptography.X509Certificates.X509FindType.FindBySubjectName, "EXV_GROUP_EAI_B2B_ZDL_100", false)[0].PublicKey.Key;
+            var answer = Get("SCOrderController", "method=PingAnSign&str=OrderId=1");
+            byte[] signature = Enumerable.Range(0, answer.Text.Length / 2).Select(i => Convert.ToByte(answer.Text.Substring(i * 2, 2), 16)).ToArray();
+            Assert.True(key.VerifyData(Encoding.Default.GetBytes("OrderId=1"), signature, System.Security.Cryptography.HashAlgorithmName.SHA1, System.Security.Cryptography.RSASignaturePadding.Pkcs1));
+            string order = NewOrder(Guid.NewGuid(), "B", "PAN", 99, "P0000000001 G S 99 0");
+            Assert.Contains("&paSignature=", Get("SCOrderController", "method=GetOnlinePaymentGateWayScript&onClickScript=&orderID=" + order).Text);
         }
 
         [Fact]
