@@ -1,7 +1,5 @@
 using System;
-using System.Configuration;
 using System.Linq;
-using MySqlConnector;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
 using Xunit;

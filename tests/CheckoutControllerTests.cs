@@ -414,36 +414,35 @@ namespace Tiger.EShop.Tests
             Assert.Equal(500, Get("SCOrderController", "method=Hex2byte&hex=1").Status);
         }
 
-        [Fact]
-        public void SCShoppingCart_ShoppingCart()
+        /// <summary>A cart of 2 shirts (100) and a premium cap (30), beside another machine's cart in the same market.</summary>
+        private static (string Market, Guid Machine) ShirtAndCapCart()
         {
             string market = NewMarket(), shirt = NewProduct(market, 100, 5), cap = NewProduct(market, 30, 5);
             Guid machine = Guid.NewGuid();
             CartLine(machine, market, 1, shirt, "G", 2);
             CartLine(machine, market, 2, cap, "P", 1);
             CartLine(Guid.NewGuid(), market, 1, cap, "G", 1);
+            return (market, machine);
+        }
+
+        [Fact]
+        public void SCShoppingCart_ShoppingCart()
+        {
+            var (market, machine) = ShirtAndCapCart();
             Assert.Equal(2, EShopHandlerTests.Xml<ShoppingCartDS>(Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=ShoppingCart").Text).ShoppingCart.Count);
         }
 
         [Fact]
         public void SCShoppingCart_GetShoppingCartWithBirthDayDiscount()
         {
-            string market = NewMarket(), shirt = NewProduct(market, 100, 5), cap = NewProduct(market, 30, 5);
-            Guid machine = Guid.NewGuid();
-            CartLine(machine, market, 1, shirt, "G", 2);
-            CartLine(machine, market, 2, cap, "P", 1);
-            CartLine(Guid.NewGuid(), market, 1, cap, "G", 1);
+            var (market, machine) = ShirtAndCapCart();
             Assert.Equal(2, EShopHandlerTests.Xml<ShoppingCartDS>(Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=GetShoppingCartWithBirthDayDiscount&useBirthDayDiscount=false").Text).ShoppingCart.Count);
         }
 
         [Fact]
         public void SCShoppingCart_GetQtyInShoppingCart()
         {
-            string market = NewMarket(), shirt = NewProduct(market, 100, 5), cap = NewProduct(market, 30, 5);
-            Guid machine = Guid.NewGuid();
-            CartLine(machine, market, 1, shirt, "G", 2);
-            CartLine(machine, market, 2, cap, "P", 1);
-            CartLine(Guid.NewGuid(), market, 1, cap, "G", 1);
+            var (market, machine) = ShirtAndCapCart();
             Assert.Equal((200, "3"), Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=GetQtyInShoppingCart"));
         }
 
@@ -468,68 +467,55 @@ namespace Tiger.EShop.Tests
         [Fact]
         public void SCShoppingCart_AmountSubTotal()
         {
-            string market = NewMarket(), shirt = NewProduct(market, 100, 5), cap = NewProduct(market, 30, 5);
-            Guid machine = Guid.NewGuid();
-            CartLine(machine, market, 1, shirt, "G", 2);
-            CartLine(machine, market, 2, cap, "P", 1);
-            CartLine(Guid.NewGuid(), market, 1, cap, "G", 1);
+            var (market, machine) = ShirtAndCapCart();
             Assert.Equal((200, "230.00"), Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=AmountSubTotal"));
         }
 
         [Fact]
         public void SCShoppingCart_GetFinialAmountSubTotal()
         {
-            string market = NewMarket(), shirt = NewProduct(market, 100, 5), cap = NewProduct(market, 30, 5);
-            Guid machine = Guid.NewGuid();
-            CartLine(machine, market, 1, shirt, "G", 2);
-            CartLine(machine, market, 2, cap, "P", 1);
-            CartLine(Guid.NewGuid(), market, 1, cap, "G", 1);
+            var (market, machine) = ShirtAndCapCart();
             string cart = "controller=SCShoppingCartController&market=" + market + "&init.machineGUID=" + machine + "&method=";
             Assert.Equal((200, "200.00"), EShopHandlerTests.Get(cart + "GetFinialAmountSubTotal&customerGuid=" + Guid.Empty + "&useBirthDayDiscount=true&payMethodID=GAL"));
             Assert.Equal((200, "200.00"), EShopHandlerTests.Get(cart + "GetFinialAmountSubTotal&customerGuid=" + Guid.Empty));
         }
 
-        [Fact]
-        public void SCShoppingCart_PointsSubTotal()
+        /// <summary>A cart of 2 pants stickers (40 points each), a WWS-points product (25) and a premium; the gift is the premium.</summary>
+        private static (string Market, Guid Machine, string Gift) PointsCart()
         {
             string market = NewMarket(), sticker = NewProduct(market, 0, 5, 40), wws = NewProduct(market, 0, 5, 25), gift = NewProduct(market, 50, 5);
             Guid machine = Guid.NewGuid();
             CartLine(machine, market, 1, sticker, "T", 2);
             CartLine(machine, market, 2, wws, "C", 1);
             CartLine(machine, market, 3, gift, "P", 1);
+            return (market, machine, gift);
+        }
+
+        [Fact]
+        public void SCShoppingCart_PointsSubTotal()
+        {
+            var (market, machine, gift) = PointsCart();
             Assert.Equal((200, "105"), Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=PointsSubTotal"));
         }
 
         [Fact]
         public void SCShoppingCart_PantsStickerSubTotal()
         {
-            string market = NewMarket(), sticker = NewProduct(market, 0, 5, 40), wws = NewProduct(market, 0, 5, 25), gift = NewProduct(market, 50, 5);
-            Guid machine = Guid.NewGuid();
-            CartLine(machine, market, 1, sticker, "T", 2);
-            CartLine(machine, market, 2, wws, "C", 1);
-            CartLine(machine, market, 3, gift, "P", 1);
+            var (market, machine, gift) = PointsCart();
             Assert.Equal((200, "80"), Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=PantsStickerSubTotal"));
         }
 
         [Fact]
         public void SCShoppingCart_WWSPointsSubTotal()
         {
-            string market = NewMarket(), sticker = NewProduct(market, 0, 5, 40), wws = NewProduct(market, 0, 5, 25), gift = NewProduct(market, 50, 5);
-            Guid machine = Guid.NewGuid();
-            CartLine(machine, market, 1, sticker, "T", 2);
-            CartLine(machine, market, 2, wws, "C", 1);
-            CartLine(machine, market, 3, gift, "P", 1);
+            var (market, machine, gift) = PointsCart();
             Assert.Equal((200, "25"), Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=WWSPointsSubTotal"));
         }
 
         [Fact]
         public void SCShoppingCart_GetPremiumsInShoppingCart()
         {
-            string market = NewMarket(), sticker = NewProduct(market, 0, 5, 40), wws = NewProduct(market, 0, 5, 25), gift = NewProduct(market, 50, 5);
-            Guid machine = Guid.NewGuid();
-            CartLine(machine, market, 1, sticker, "T", 2);
-            CartLine(machine, market, 2, wws, "C", 1);
-            CartLine(machine, market, 3, gift, "P", 1);
+            var (market, machine, gift) = PointsCart();
             Assert.Contains("ProductID=" + gift, Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=GetPremiumsInShoppingCart&TempShoppingCartGuid=" + Guid.Empty).Text);
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Configuration;
 using System.Linq;
-using MySqlConnector;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
 using Xunit;

@@ -1,6 +1,4 @@
 using System;
-using System.Configuration;
-using MySqlConnector;
 using Tiger.EShop.Entity;
 using Tiger.EShop.Entity.AddressDSTableAdapters;
 using Tiger.EShop.Entity.ContactDSTableAdapters;

@@ -1,8 +1,6 @@
 using System;
-using System.Configuration;
 using System.Data;
 using System.Linq;
-using MySqlConnector;
 using Tiger.Common;
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
