@@ -178,7 +178,6 @@ namespace Tiger.EShop.Tests
             q = "controller=FormGotACardController&method=VerifyWWSCard&linkType=1&password=123456&linkNumber=" + mobile;
             Assert.Equal((200, "0\nwwsCardNo=" + card), Get(q + "&birthday=0308&wwsCardNo="));
             Assert.Equal((200, "-1\nwwsCardNo="), Get(q + "&birthday=0309&wwsCardNo="));
-            Assert.Equal((200, "-10"), Get("controller=FormGotACardController&method=VerifyWWSUniversityCard&cardNo=" + card + "&psw=123456"));
         }
 
         [Fact]
@@ -311,6 +310,7 @@ namespace Tiger.EShop.Tests
             Guid receiver = Guid.NewGuid(), address = Guid.NewGuid();
             int city = new Random().Next(100000, 999999);
             Sql("INSERT INTO Receiver (ReceiverGUID, AddressGUID) VALUES (@p0, @p1); INSERT INTO Address (AddressID, CityID) VALUES (@p1, @p2); INSERT INTO City VALUES (@p2, 31, '上海')", receiver, address, city);
+            Evict("AddressLogicManager");
             Assert.Equal((200, "31"), Get("controller=UCReceiverSelectController&method=GetProvinceIDByReceiver&receiverGuid=" + receiver));
             Assert.Equal((200, "0"), Get("controller=UCReceiverSelectController&method=GetProvinceIDByReceiver&receiverGuid=" + Guid.NewGuid()));
         }

@@ -24,6 +24,7 @@ namespace Tiger.EShop.Tests
             Sql("INSERT INTO Province VALUES (@p0, @p1, '测试省')", n, country);
             Sql("INSERT INTO City VALUES (@p0, @p0, '测试市')", n);
             Sql("INSERT INTO District VALUES (@p0, @p0, '测试区', 1)", n);
+            Evict("AddressLogicManager");
             return new[] { n, n };
         }
 

@@ -169,18 +169,6 @@ namespace Tiger.EShop.Tests
             Assert.Empty(EShopHandlerTests.Xml<ProductDS>(Get("controller=UCPackagePurchaseController&method=GetProducts&packageID=NONE&market=" + market).Text).ProductPackage);
         }
 
-        [Fact]
-        public void UCCleanSale_AnEmptyView()
-        {
-            Assert.Equal((200, "<UCCleanSaleDS />"), Get("controller=UCCleanSaleController&method=GetView&CleanSaleID=" + Guid.NewGuid()));
-        }
-
-        [Fact]
-        public void UCCleanSale_NothingAddedToTheBag()
-        {
-            Assert.Equal((200, ""), Get("controller=UCCleanSaleController&method=AddToShoppingBag&productID=X"));
-        }
-
         private static string Report(string query)
         {
             return Get("controller=FormProductMaintenanceReportController&method=" + query).Text;

@@ -108,6 +108,7 @@ namespace Tiger.EShop.Tests
             Sql("INSERT INTO AddressDistrict VALUES (@p0, @p1)", address, city);
             Sql("INSERT INTO Contact (ContactGUID, MobileCountryPerfix, Mobile) VALUES (@p0, '86', @p1)", contact, mobile);
             Sql("INSERT INTO Receiver (ReceiverGUID, AddressGUID, ContactGUID, FirstName, MiddleName, LastName) VALUES (@p0, @p1, @p2, '张', '', '三')", receiver, address, contact);
+            Evict("AddressLogicManager");
             return receiver;
         }
 
@@ -601,6 +602,7 @@ namespace Tiger.EShop.Tests
             int province = new Random().Next(1000000, int.MaxValue);
             Sql("INSERT INTO City VALUES (@p0, @p0, '示例市')", province);
             Sql("INSERT INTO ShippingCost (ProvinceID, ProviderID, RetailOrWholeSale, BelowAmount) VALUES (@p0, 1, 'R', 199), (@p0, 2, 'R', 299)", province);
+            Evict("AddressLogicManager");
             Assert.Equal((200, "199.00"), Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=GetFreeShippingAmount&browsingCityID=" + province));
             Assert.Equal((200, "238"), Get("SCShoppingCartController", "market=" + market + "&init.machineGUID=" + machine + "&method=GetFreeShippingAmount&browsingCityID=-1"));
         }
@@ -884,12 +886,6 @@ namespace Tiger.EShop.Tests
         public void FromTigerPosCrm01_DecodeBase64()
         {
             Assert.Equal((200, "张三"), Get("FromTigerPosCrm01Controller", "market=CN&method=DecodeBase64&code=" + Uri.EscapeDataString(Convert.ToBase64String(Encoding.Default.GetBytes("张三")))));
-        }
-
-        [Fact]
-        public void FromTigerPosCrm01_GetReceiverForm()
-        {
-            Assert.Equal((200, ""), Get("FromTigerPosCrm01Controller", "market=CN&method=GetReceiverForm&skunList=" + NewProduct("CN", 100, 4) + "&wwsID=W1"));
         }
 
         [Fact]

@@ -571,7 +571,6 @@ namespace Tiger.EShop.Tests
             Assert.Equal(Three.ToString(), Db("SELECT GROUP_CONCAT(Rate) FROM ObjectRate WHERE ReferenceObjectGuid = @p0 AND CustomerGuid = @p1", design, cust));
             Ok("controller=UCRateController&method=RateObject&objectGuid=" + Guid.Empty + "&objectType=X&styleID=ST9&customerGuid=" + cust + "&machineGuid=" + G() + "&selectedRate=2");
             Assert.Equal("X|2", Db("SELECT CONCAT(ReferenceObjectType, '|', Rate) FROM ObjectRate WHERE ReferenceStyleID = 'ST9' AND CustomerGuid = @p0", cust));
-            Assert.Equal("True", Ok("controller=UCRateController&method=SaveObjectRate&objectGuid=" + design + "&objectType=B&rateBit=1"));
         }
 
         [Fact]

@@ -31,11 +31,6 @@ namespace Tiger.EShop.Tests
             Sql("INSERT INTO ShoppingCart (MachineGUID, MarketID, BrandID, Sequence, ProductID, Type, Qty, ShipTo, Cancel) VALUES (@p0, 'CN', 'GIO', @p1, @p2, @p3, @p4, 'ME', '')", machine, sequence, productID, type, qty);
         }
 
-        private static int Reserved(string sku)
-        {
-            return Convert.ToInt32(Sql("SELECT SUM(Reserved) FROM TigerSystemInventory WHERE SKU = @p0", sku));
-        }
-
         // ---- OrderManager ----
 
         [Fact]
@@ -74,11 +69,10 @@ namespace Tiger.EShop.Tests
             Assert.Equal(3, saved.OrderDetail.Count);
             Assert.Equal("COD", saved.Bill[0].PayMethodID);
             Assert.Equal(640m, saved.Bill[0].BillTotalAmount);
-            Assert.Equal(0, Reserved(plain));
         }
 
         [Fact]
-        public void ConfirmedOrder_TotalsCosts_HoldsStock_LogsCodeAndCashBalance_CancelGivesThemBack()
+        public void ConfirmedOrder_TotalsCosts_LogsCodeAndCashBalance_CancelGivesTheCashBalanceBack()
         {
             string sku = Product(100, 100, 10);
             Guid machine = Guid.NewGuid(), customer = Guid.NewGuid();
@@ -94,21 +88,17 @@ namespace Tiger.EShop.Tests
             OrderDS saved = OrderManager.Instance.GetDSOrder(orderID, customer, "");
             Assert.Equal("B", saved.OrderHeader[0].Status);
             Assert.Equal(245m, saved.Bill[0].BillTotalAmount);   // 300 + 15 - 50 - 20
-            Assert.Equal(3, Reserved(sku));
             Assert.Single(PromotionManager.Instance.GetPromotionDS("x", customer, "CN").UsedPromotionCodeLog.Select("OrderID = '" + orderID + "'"));
             OrderDS cash = OrderManager.Instance.GetDSCashBalanceByCustomerID(customer);
             Assert.Equal(-50m, cash.CashBalanceDetail.Where(r => r.OrderID == orderID).Sum(r => r.TtlAmount));
 
-            // an order already confirmed holds no more; cancelling releases the stock and the cash balance payment
-            OrderManager.Instance.UpdateOrderStatus("GIO", "CN", orderID, "P");
-            Assert.Equal(3, Reserved(sku));
+            // cancelling gives the cash balance payment back
             OrderManager.Instance.UpdateOrderStatus("GIO", "CN", orderID, "X");
-            Assert.Equal(0, Reserved(sku));
             Assert.Equal("N", OrderManager.Instance.GetDSCashBalanceByCustomerID(customer).CashBalanceHead.First(r => r.NewOrderID == orderID).Status);
         }
 
         [Fact]
-        public void Emoney_IsUsedOnceAndOnlyWithinTheOrderAmount_SizeSwapKeepsPriceAndMovesTheHold()
+        public void Emoney_IsUsedOnceAndOnlyWithinTheOrderAmount_SizeSwapKeepsPrice()
         {
             string sku = Product(100, 100, 10), otherSize = sku.Substring(0, 11) + "0002";
             Sql("INSERT INTO TigerSystemInventory (SKU, MarketID, Location, OnHand, Reserved) VALUES (@p0, 'CN', 'A', 10, 0)", otherSize);
@@ -127,8 +117,6 @@ namespace Tiger.EShop.Tests
             OrderDS.OrderDetailRow line = OrderManager.Instance.GetDSOrder(orderID, Guid.Empty, "").OrderDetail.Single();
             Assert.Equal(otherSize, line.ProductID);
             Assert.Equal(200m, line.SubTotalAmount);
-            Assert.Equal(0, Reserved(sku));
-            Assert.Equal(2, Reserved(otherSize));
         }
 
         [Fact]

@@ -137,12 +137,6 @@ namespace Tiger.EShop.Entity.InventoryDSTableAdapters
             return Query<InventoryDS.TigerSystemInventoryDataTable>(string.Format(Totals,
                 "IFNULL((SELECT SUM(k.Value) FROM KeepInventory k WHERE k.Sku = i.SKU), 0)", "WHERE i.SKU = @p0"), sku);
         }
-        /// <summary>为订单占用 (qty &gt; 0) 或释放 (qty &lt; 0) 一个 SKU 的库存: 占用记在空余最多的库位上, 释放从占用最多的库位扣, 不低于 0; 返回改了的行数</summary>
-        public int HoldStock(string sku, string marketID, int qty)
-        {
-            return Execute("UPDATE TigerSystemInventory SET Reserved = GREATEST(IFNULL(Reserved, 0) + @p2, 0) WHERE SKU = @p0 AND MarketID = @p1 " +
-                "ORDER BY CASE WHEN @p2 > 0 THEN IFNULL(OnHand, 0) - IFNULL(Reserved, 0) ELSE IFNULL(Reserved, 0) END DESC, Location LIMIT 1", sku, marketID, qty);
-        }
     }
 
     /// <summary>

@@ -14,8 +14,6 @@ namespace Tiger.EShop.BusinessLogic
         private static AddressLogicManager instance = null;
         private static readonly object padlock = new object();
         private static string _classid = "AddressLogicManager";
-        /// <summary>重新读取后仍没有的市, 不再为它们重新读取</summary>
-        private static readonly HashSet<int> _missingCities = new HashSet<int>();
 
         /// <summary>
         /// AddressLogicManager的实例
@@ -84,7 +82,7 @@ namespace Tiger.EShop.BusinessLogic
         /// <param name="cityID">市ID</param>
         public int GetProvinceIDByCityID(int cityID)
         {
-            AddressDS.CityRow city = FindCity(cityID);
+            AddressDS.CityRow city = GetDSEntireCountriesProvincesAndCities().City.FindByCityID(cityID);
             return (city == null || city.IsProvinceIDNull()) ? 0 : city.ProvinceID;
         }
 
@@ -177,36 +175,17 @@ namespace Tiger.EShop.BusinessLogic
         }
 
         /// <summary>
-        /// 市; 缓存中没有时重新读取一次所有的国家、省、市和区 (新加的市)
-        /// </summary>
-        private AddressDS.CityRow FindCity(int cityID)
-        {
-            AddressDS.CityRow city = GetDSEntireCountriesProvincesAndCities().City.FindByCityID(cityID);
-            lock (_missingCities)
-            {
-                if (city == null && !_missingCities.Contains(cityID))
-                {
-                    RemoveObjFromCache(ClassKey + ".Entire");
-                    _missingCities.Clear();
-                    city = GetDSEntireCountriesProvincesAndCities().City.FindByCityID(cityID);
-                    if (city == null)
-                        _missingCities.Add(cityID);
-                }
-            }
-            return city;
-        }
-
-        /// <summary>
-        /// 把地址所在的市、省、国家, 市内的区和地址所在的区加入 ds
+        /// 把地址所在的市、省、国家和地址所在的区加入 ds
         /// </summary>
         private void AttachPlaces(AddressDS ds)
         {
             HashSet<int> districts = new HashSet<int>();
+            AddressDS entire = GetDSEntireCountriesProvincesAndCities();
             foreach (AddressDS.AddressRow address in ds.Address)
             {
                 if (address.IsCityIDNull() || ds.City.FindByCityID(address.CityID) != null)
                     continue;
-                AddressDS.CityRow city = FindCity(address.CityID);
+                AddressDS.CityRow city = entire.City.FindByCityID(address.CityID);
                 if (city == null)
                     continue;
                 ds.City.ImportRow(city);
@@ -217,13 +196,7 @@ namespace Tiger.EShop.BusinessLogic
                     if (province.CountryRow != null && ds.Country.FindByCountryID(province.CountryID) == null)
                         ds.Country.ImportRow(province.CountryRow);
                 }
-                foreach (AddressDS.DistrictRow district in city.GetDistrictRows())
-                {
-                    if (districts.Add(district.DistrictID))
-                        ds.District.ImportRow(district);
-                }
             }
-            AddressDS entire = GetDSEntireCountriesProvincesAndCities();
             foreach (AddressDS.AddressDistrictRow row in ds.AddressDistrict)
             {
                 if (row.IsNull("DistrictID") || districts.Contains(row.DistrictID))

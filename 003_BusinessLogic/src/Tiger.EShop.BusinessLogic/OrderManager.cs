@@ -10,7 +10,7 @@ namespace Tiger.EShop.BusinessLogic
     /// <summary>
     /// 订单: 新订单 (由购物车生成) 与确认, 修改, 状态, 选项, 现金余额, 账单, 日志
     /// 订单号: 品牌 (3 位) + 市场 (2 位) + 类别 (ORD 网店, TPS Tigerpos) + 8 位流水号
-    /// 订单状态: N 草稿 (未确认), B 待付款, P 已付款, X 取消 ...; 草稿和取消以外的订单占用库存
+    /// 订单状态: N 草稿 (未确认), B 待付款, P 已付款, X 取消 ...
     /// </summary>
     public class OrderManager : BusinessLogicManager
     {
@@ -457,7 +457,7 @@ namespace Tiger.EShop.BusinessLogic
 
         /// <summary>
         /// 确认新订单: 草稿置为待付款 (B), 记下支付方式和贺卡费, 算出账单合计后保存;
-        /// 占用订单商品的库存, 记下用过的推广码, 用了现金余额 (BoxCost 为负) 时记一笔付款, 写订单日志
+        /// 记下用过的推广码, 用了现金余额 (BoxCost 为负) 时记一笔付款, 写订单日志
         /// </summary>
         public void ConfirmNewOrder(OrderDS orderDS, string marketID, Guid machineGUID, int discount, string promotionCode, string paymenttype, bool useBirthDayDiscount)
         {
@@ -511,7 +511,7 @@ namespace Tiger.EShop.BusinessLogic
         }
 
         /// <summary>
-        /// 保存修改后的订单 (头、明细、账单、属性); 订单取消或生效时相应释放或占用库存
+        /// 保存修改后的订单 (头、明细、账单、属性); 订单取消时退回付款用的现金余额
         /// </summary>
         public void UpdateOrderInformation(OrderDS order, string marketID)
         {
@@ -522,63 +522,36 @@ namespace Tiger.EShop.BusinessLogic
             order.AcceptChanges();
             foreach (OrderDS.OrderHeaderRow header in order.OrderHeader)
             {
-                SyncStockHold(header.OrderID, marketID);
+                if (!header.IsNull("Status") && header.Status == "X")
+                    CancelCashBalance(header.OrderID);
                 RemoveOrderCache(header.OrderID);
             }
         }
 
         /// <summary>
-        /// 改订单状态; 取消 (X) 时释放占用的库存, 退回付款用的现金余额
+        /// 改订单状态; 取消 (X) 时退回付款用的现金余额
         /// </summary>
         public void UpdateOrderStatus(string brandID, string marketID, string orderID, string status)
         {
             new OrderDSTableAdapters.OrderHeaderTableAdapter().UpdateStatus(orderID, status);
-            SyncStockHold(orderID, marketID);
+            if (status == "X")
+                CancelCashBalance(orderID);
             RemoveOrderCache(orderID);
             SaveDTProcessLog(marketID, brandID, orderID, "订单状态: " + status, "系统", "N");
         }
 
         /// <summary>
-        /// 订单的库存占用跟着状态走: 草稿 (N) 和取消 (X) 以外的订单占用其销售商品 (G、X 类) 的库存 (属性 HOLDS = Y),
-        /// 取消时释放; 取消时付款用的现金余额交易置为无效
+        /// 取消的订单付款用的现金余额交易置为无效
         /// </summary>
-        private void SyncStockHold(string orderID, string marketID)
+        private void CancelCashBalance(string orderID)
         {
-            OrderDS ds = LoadOrder(orderID);
-            if (ds.OrderHeader.Count == 0)
-                return;
-            string status = ds.OrderHeader[0].IsNull("Status") ? string.Empty : ds.OrderHeader[0].Status.Trim();
-            OrderDS.OrderPropertyRow holds = ds.OrderProperty.FindByOrderIDKey(orderID, "HOLDS");
-            bool held = holds != null && holds.Value == "Y";
-            bool hold = status != string.Empty && status != "N" && status != "X";
-            if (status == "X")
-            {
-                if (new OrderDSTableAdapters.CashBalanceHeadTableAdapter().CancelByNewOrderID(orderID) > 0)
-                    RefreshCashBalance(orderID);
-            }
-            if (held == hold)
-                return;
-            HoldStock(ds.OrderDetail, marketID, hold ? 1 : -1);
-            new OrderDSTableAdapters.OrderPropertyTableAdapter().Save(orderID, "HOLDS", hold ? "Y" : "N");
-        }
-
-        private static void HoldStock(OrderDS.OrderDetailDataTable details, string marketID, int sign)
-        {
-            InventoryDSTableAdapters.TigerSystemInventoryTableAdapter adapter = new InventoryDSTableAdapters.TigerSystemInventoryTableAdapter();
-            foreach (OrderDS.OrderDetailRow row in details)
-            {
-                if (row.RowState == DataRowState.Deleted || row.SaleOrReturn != "S" || (row.Type != "G" && row.Type != "X") || row.IsNull("Qty"))
-                    continue;
-                string market = row.IsNull("Market") || row.Market == string.Empty ? marketID : row.Market;
-                adapter.HoldStock(row.ProductID, market, sign * row.Qty);
-                if (row.ProductID.Length >= 11)
-                    InventoryManager.Instance.RefreshAvailableInventory(market, row.ProductID.Substring(0, 11));
-            }
+            if (new OrderDSTableAdapters.CashBalanceHeadTableAdapter().CancelByNewOrderID(orderID) > 0)
+                RefreshCashBalance(orderID);
         }
 
         /// <summary>
         /// 订单中的商品换成另一个 SKU (未付款前): 同款同色 (只换尺码) 保持原价, 否则按新商品的现价 (会员级别) 以原来的折扣率重算;
-        /// 数量不变, 库存占用和账单合计随之更新; 返回换了的明细行数 (订单已付款或没有此商品时为 0)
+        /// 数量不变, 账单合计随之更新; 返回换了的明细行数 (订单已付款或没有此商品时为 0)
         /// </summary>
         public int UpdateOrderDetail(string brandID, string marketID, Guid customerGUID, string customerLevelID, string orderID, string oldSku, string newSku)
         {
@@ -588,9 +561,6 @@ namespace Tiger.EShop.BusinessLogic
             string status = ds.OrderHeader[0].IsNull("Status") ? string.Empty : ds.OrderHeader[0].Status;
             if (status != "N" && status != "A" && status != "B")
                 return 0;
-            bool held = ds.OrderProperty.FindByOrderIDKey(orderID, "HOLDS") != null && ds.OrderProperty.FindByOrderIDKey(orderID, "HOLDS").Value == "Y";
-            OrderDS.OrderDetailDataTable released = new OrderDS.OrderDetailDataTable();
-            OrderDS.OrderDetailDataTable taken = new OrderDS.OrderDetailDataTable();
             int count = 0;
             foreach (OrderDS.OrderDetailRow row in ds.OrderDetail.Select("ProductID = '" + oldSku.Replace("'", "''") + "' AND SaleOrReturn = 'S'"))
             {
@@ -613,10 +583,8 @@ namespace Tiger.EShop.BusinessLogic
                     copy.SubTotalAmount = copy.FinialPrice * copy.Qty;
                     copy.AlipayAmount = copy.SubTotalAmount;
                 }
-                released.ImportRow(row);
                 row.Delete();
                 ds.OrderDetail.Rows.Add(copy);
-                taken.ImportRow(copy);
                 count++;
             }
             if (count == 0)
@@ -625,11 +593,6 @@ namespace Tiger.EShop.BusinessLogic
                 CalcBillTotal(ds);
             new OrderDSTableAdapters.OrderDetailTableAdapter().Update(ds.OrderDetail);
             new OrderDSTableAdapters.BillTableAdapter().Update(ds.Bill);
-            if (held)
-            {
-                HoldStock(released, marketID, -1);
-                HoldStock(taken, marketID, 1);
-            }
             RemoveOrderCache(orderID);
             SaveDTProcessLog(marketID, brandID, orderID, "商品 " + oldSku + " 换成 " + newSku, "系统", "Y");
             return count;
