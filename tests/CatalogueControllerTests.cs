@@ -290,13 +290,16 @@ namespace Tiger.EShop.Tests
         }
 
         [Fact]
-        public void UCEverythingList_ItemsOfASeries()
+        public void UCEverythingList_ItemsOfASeries_TheHiddenSeriesOnlySelected_TheGioSeriesOnlyForGio()
         {
             string market = Id("M", 8);
-            Guid a = Item(market, "P", "S1", "Y", 1), b = Item(market, "B", "", "N", 0);
-            Assert.Equal("ba", Order(Everything(market, "GetEverythingListBySeries&type=&isstyle=false&isselect=false&seriesID=" + Guid.Empty), a, b));   // the list's items are of no series
-            Assert.Equal("a", Order(Everything(market, "GetEverythingListBySeries&type=P&isstyle=true&isselect=true&seriesID=" + Guid.Empty), a, b));
-            Assert.Equal("", Order(Everything(market, "GetEverythingListBySeries&type=&isstyle=false&isselect=false&seriesID=" + Guid.NewGuid()), a, b));
+            Guid series = Guid.NewGuid(), hidden = new Guid("53067D71-EDE2-46F2-96C1-6B543FAD3D46"), gio = new Guid("4D2F5CC2-E35C-476A-9C83-F6A435DD95DF");
+            Guid a = Item(market, "P", "S1", "Y", 1), b = Item(market, "B", "", "N", 0), c = Item(market, "B", "", "N", 2), d = Item(market, "B", "", "N", 3);
+            Sql("INSERT INTO ObjectSeries VALUES (@p0, @p1), (@p2, @p3), (@p4, @p5)", a, series, c, hidden, d, gio);
+            Assert.Equal("a", Order(Everything(market, "GetEverythingListBySeries&type=&isstyle=false&isselect=false&seriesID=" + series), a, b, c, d));
+            Assert.Equal("b", Order(Everything(market, "GetEverythingListBySeries&type=&isstyle=false&isselect=false&seriesID=" + Guid.Empty), a, b, c, d));   // of no series
+            Assert.Equal("bd", Order(Everything(market, "GetEverythingList&type=&isstyle=false&isselect=false&brand=GIO"), a, b, c, d));   // the hidden series' unselected item left out
+            Assert.Equal("b", Order(Everything(market, "GetEverythingList&type=&isstyle=false&isselect=false&brand=ESP"), a, b, c, d));
         }
 
         [Fact]

@@ -900,10 +900,13 @@ namespace Tiger.EShop.Tests
         public void FromTigerPosCrm01_GenOrderFromTigerpos()
         {
             string shirt = NewProduct("CN", 100, 4), name = Uri.EscapeDataString(Convert.ToBase64String(Encoding.Default.GetBytes("张")));
-            string gen = Get("FromTigerPosCrm01Controller", "market=CN&method=GenOrderFromTigerpos&wwsid=&eshopUser=&shop=SH01&txdt=20261210&shift=1&crid=2&invoice=" + new Random().Next(1, int.MaxValue) + "&firstName=" + name + "&lastName=" + name + "&detailaddress=" + name + "&remark=" + name
-                + "&productList=" + shirt + ",2,200&freight=10&payType=COD&provinceID=1&cityID=2&districtID=3&receiverTel=021&mobile=13600000000&postcode=200001").Text;
-            string order = gen.Split(new[] { "\"orderID\":\"" }, StringSplitOptions.None)[1].Substring(0, 16);
+            string query = "market=CN&method=GenOrderFromTigerpos&wwsid=&eshopUser=&shop=SH01&txdt=20261210&shift=1&crid=2&invoice=" + new Random().Next(1, int.MaxValue) + "&firstName=" + name + "&lastName=" + name + "&detailaddress=" + name + "&remark=" + name
+                + "&productList=" + shirt + ",2,200&freight=10&payType=COD&provinceID=1&cityID=2&districtID=3&receiverTel=021&mobile=13600000000&postcode=200001";
+            Func<string> gen = () => Get("FromTigerPosCrm01Controller", query).Text.Split(new[] { "\"orderID\":\"" }, StringSplitOptions.None)[1].Substring(0, 16);
+            string order = gen();
             Assert.Equal("B", Sql("SELECT Status FROM OrderHeader WHERE OrderID = @p0", order));
+            string again = gen();   // the same deal again: the unpaid order is cancelled for the new one
+            Assert.Equal(("X", "B"), (Sql("SELECT Status FROM OrderHeader WHERE OrderID = @p0", order), Sql("SELECT Status FROM OrderHeader WHERE OrderID = @p0", again)));
         }
 
         [Fact]

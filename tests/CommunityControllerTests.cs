@@ -428,7 +428,7 @@ namespace Tiger.EShop.Tests
         public void UCMEPostIP_GetMEPostIP()
         {
             Guid obj = G();
-            Sql("INSERT INTO MEPostIP (ObjectID, TypeID, IP, CityID, ProveName, CityName) VALUES (@p0, 'P', '10.1.2.3', 20, 'GD', 'GZ')", obj);
+            Sql("INSERT INTO MEPostIP (ObjectID, TypeID, IP, CityID) VALUES (@p0, 'P', '10.1.2.3', 20)", obj);
             Assert.Equal("10.1.2.3", Ds("controller=UCMEPostIPController&method=GetMEPostIP&objectID=" + obj).MEPostIP.Single().IP);
             Assert.Contains("IP=10.1.2.3", Ok("controller=UCMEPostIPController&method=GetMEPostIPItem&objectID=" + obj));
             Assert.Equal("", Ok("controller=UCMEPostIPController&method=GetMEPostIPItem&objectID=" + G()));
@@ -445,9 +445,12 @@ namespace Tiger.EShop.Tests
         [Fact]
         public void UCMEPostIP_GetLocation()
         {
-            Guid obj = G(), bare = G();
-            Sql("INSERT INTO MEPostIP (ObjectID, IP, ProveName, CityName) VALUES (@p0, '10.1.1.1', 'GD ', 'GZ'), (@p1, '10.2.2.2', '', NULL)", obj, bare);
-            Assert.Equal("GD GZ\nip=10.1.1.1", Ok("controller=UCMEPostIPController&method=GetLocation&ip=&objectID=" + obj));
+            Guid obj = G(), bare = G(), mach = G();
+            int city = new Random().Next(100000000, int.MaxValue);
+            Sql("INSERT INTO Province VALUES (@p0, 'CN', '广东'); INSERT INTO City VALUES (@p0, @p0, '深圳')", city);
+            Ok("controller=UCMEPostIPController&method=SaveMEPostIP&market=CN&objectID=" + obj + "&typeID=P&custID=" + Guid.Empty + "&machineID=" + mach + "&ipAddress=10.1.1.1&cityID=" + city);
+            Sql("INSERT INTO MEPostIP (ObjectID, IP) VALUES (@p0, '10.2.2.2')", bare);
+            Assert.Equal("广东 深圳\nip=10.1.1.1", Ok("controller=UCMEPostIPController&method=GetLocation&ip=&objectID=" + obj));
             Assert.Equal("\nip=10.2.2.2", Ok("controller=UCMEPostIPController&method=GetLocation&ip=&objectID=" + bare));
         }
 

@@ -281,7 +281,7 @@ namespace Tiger.EShop.Tests
         {
             string m = "M" + Uid(6), style = "S" + Uid(10);
             Level(m, "000", "R", 90);
-            Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, CurPrice) VALUES (@p0, @p1, '000', 88); INSERT INTO ProductOnhand VALUES (@p1, @p0, 'C1', 'S1', 3)", style, m);
+            Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, CurPrice) VALUES (@p0, @p1, '', 280), (@p0, @p1, '000', 88); INSERT INTO ProductOnhand VALUES (@p1, @p0, 'C1', 'S1', 3)", style, m);
             Guid c = Member();
             Assert.Equal("\nnewPrice=88.00", Customer("fillSepcialPrice", c, "&styleID=" + style + "&newPrice=100", m));
             Assert.Equal("\nnewPrice=100", Customer("fillSepcialPrice", c, "&styleID=NONE0000000&newPrice=100", m));
@@ -588,6 +588,8 @@ namespace Tiger.EShop.Tests
         {
             var region = Region();
             Guid r = Receiver(region.City, region.District);
+            Sql("INSERT INTO District VALUES (@p0, @p1, 'Xuanwu', 0)", N(), region.City);   // the city's first district, not the receiver's
+            Evict("AddressLogicManager");
             Assert.Equal("210000", EShopHandlerTests.Xml<AddressDS>(Receiving("Address", r)).Address[0].PostCode);
             string[] fields = { "PostCode", "AddressDetail", "SelectCountryID", "SelCountryValue", "SelectProvinceID", "SelProvinceValue", "SelectCityID", "SelCityValue", "SelDistrictID", "SelDistrictValue" };
             Assert.Equal("210000|Road 9|" + region.Country + "|China|" + region.Province + "|Jiangsu|" + region.City + "|Nanjing|" + region.District + "|Gulou",

@@ -460,6 +460,27 @@ namespace Tiger.EShop.Tests
         }
 
         [Fact]
+        public void FormRegisterInvoice_RegisterInvoice_PointsOfAWWSMemberAtTheCNPostShopAreSavedForActivation()
+        {
+            var sale = NewSale();
+            Guid customer = Guid.NewGuid(), wws = Guid.NewGuid();
+            Sql("INSERT INTO CustomerWWS VALUES (@p0, 'CN', @p1, NOW()); INSERT INTO WWSCard (WWSCardNo, CustomerGUID) VALUES (@p2, @p1); INSERT INTO BrandMarketConfig (BrandID, Market, PostShop) VALUES ('GIO', 'CN', @p3)", customer, wws, Id("W", 10), sale.Shop);
+            Evict("ConfiguationManager");
+            try
+            {
+                Assert.Equal((200, "0"), Get("controller=FormRegisterInvoiceController&method=RegisterInvoice&transactionDate=2026-11-05&shopID=" + sale.Shop + "&iden=" + sale.Invoice + "&userName=a@b.cn&domain=shop.example&customer=" + customer + "&amount=300"));
+                object points = Sql("SELECT Value FROM AccountBalance WHERE CustomerGUID = @p0 AND Type = 18", wws);
+                Assert.NotEqual(0m, points);
+                Assert.Equal(points, Sql("SELECT Value FROM PointsActivation WHERE CustomerGUID = @p0 AND Type = 18", customer));   // the mail's activation holds the points saved
+            }
+            finally
+            {
+                Sql("DELETE FROM BrandMarketConfig WHERE BrandID = 'GIO' AND Market = 'CN'");
+                Evict("ConfiguationManager");
+            }
+        }
+
+        [Fact]
         public void FormRegisterInvoice_EnrollWWSMemberFromASale()
         {
             var sale = NewSale();

@@ -456,7 +456,7 @@ namespace Tiger.EShop.Tests
 
         // ---- SCYourFavorController and the pages on it
 
-        /// <summary>The style of Style() as a favourite (colour 01, place 2, rank 1) for a sex and city of its own; its category C (under P) holds it.</summary>
+        /// <summary>The style of Style() as a favourite (colour 01, place 2, rank 1) for a sex and city of its own; its category C (under P) holds it. Another style of the market is a favourite of market XX.</summary>
         private static (string Market, string Style, string Sex, int City, string Category, string Parent) Favor()
         {
             var (market, style) = Style();
@@ -465,6 +465,8 @@ namespace Tiger.EShop.Tests
             Sql("INSERT INTO Favor VALUES (@p0, @p1, '01', 2, 1, @p2, @p3)", market, style, sex, city);
             Sql("INSERT INTO Category (CategoryID, ParentCategoryID, MarketID, `Name`, NameLKey) VALUES (@p0, @p1, @p2, 'Shirts', 'Shirts')", category, parent, market);
             Sql("INSERT INTO ProductCategoryInEshop VALUES (@p0, @p1, @p2, 1)", category, style, market);
+            var (_, other) = Style(market);
+            Sql("INSERT INTO Favor VALUES ('XX', @p0, '01', 1, 1, @p1, @p2)", other, sex, city);   // a favourite of another market, in stock here too
             return (market, style, sex, city, category, parent);
         }
 
@@ -477,7 +479,7 @@ namespace Tiger.EShop.Tests
         public void SCYourFavor_GetDSFavor_ByProfileWithPrices()
         {
             var f = Favor();
-            string q = "controller=SCYourFavorController&method=GetDSFavor&sex=" + f.Sex + "&title=&nation=&monthInCome=0&marry=&education=&birthDay=1980-01-01&cityID=" + f.City;
+            string q = "controller=SCYourFavorController&method=GetDSFavor&sex=" + f.Sex + "&title=&nation=" + f.Market + "&monthInCome=0&marry=&education=&birthDay=1980-01-01&cityID=" + f.City;
             SCYourFavorControllerDS.ProductRow row = FavorRow(Get(f.Market, q).Text);
             Assert.Equal((f.Style, "01", "Shirt"), (row.ProductID, row.ColorID, row.ProductName));
             Assert.Equal((100m, 80m, 70m, (short)2, "N"), (row.OriginPrice, row.NewPrice, row.WWSPrice, row.Place, row.IsNew));
@@ -790,10 +792,14 @@ namespace Tiger.EShop.Tests
         }
 
         [Fact]
-        public void SCProductColorListViewer_GetViewByTag_TheMarketsFavourites()
+        public void SCProductColorListViewer_GetViewByTag_TheMarketsNewFavouritesOfTheBrandAndTag()
         {
             var f = Favor();
-            Assert.Equal((f.Style, "01"), Viewer(f.Market, "method=GetViewByTag&machineGuid=" + Guid.NewGuid() + "&customerGuid=" + Guid.Empty + "&defaultType=0").ViewByStyleColor.Select(c => (c.StyleID, c.ColorID)).Single());
+            Func<int, SCProductColorListViewerDS> byTag = type => Viewer(f.Market, "method=GetViewByTag&machineGuid=" + Guid.NewGuid() + "&customerGuid=" + Guid.Empty + "&defaultType=" + type);
+            Assert.Equal((f.Style, "01"), byTag(1).ViewByStyleColor.Select(c => (c.StyleID, c.ColorID)).Single());   // men's new products
+            Assert.Empty(byTag(2).ViewByStyleColor);   // women's
+            Sql("UPDATE StyleAttribute SET Brand = 'KID' WHERE StyleID = @p0", f.Style);
+            Assert.Empty(byTag(1).ViewByStyleColor);   // another brand's
         }
 
         [Fact]
@@ -935,6 +941,12 @@ namespace Tiger.EShop.Tests
             Assert.EndsWith("pageCountOut=1", answer.Text);
             ds = View(Get(market, "controller=SCProductColorListViewerController&method=GetViewByCategory&parentCategoryID=P1&categoryID=C1&gender=-1&sizes=M" + Page).Text);
             Assert.Equal("02", ds.ViewByStyleColor.Single().ColorID);
+
+            var (_, plain) = Style(market);
+            Sql("UPDATE Price SET CurPrice = OriPrice WHERE StyleID = @p0", plain);   // not reduced
+            Sql("INSERT INTO DefaultCategory (MarketID, NodeCategoryID, CategoryID, CategoryName, CategorySequence, StyleID, ColorID, DefaultColor, StyleSequence, StyleColorSequence, `Type`) VALUES (@p0, 'P1', 'C2', 'Shirts', 1, @p1, '01', '01', 1, 1, 0)", market, plain);
+            ds = View(Get(market, "controller=SCProductColorListViewerController&method=GetViewByCategory&CategoryID=C2" + Page.Replace("TIMED", "DISCOUNT")).Text);
+            Assert.Equal(100m, ds.ViewByStyle.Single().Discount);   // grouped as the normal price
         }
     }
 }

@@ -48,7 +48,7 @@ namespace Tiger.EShop.Tests
         }
 
         [Fact]
-        public void LevelPrice_IsSetFromBasePriceAndReadWithBasePricesOfStylesOnHand()
+        public void LevelPrice_IsSetFromBasePriceAndReadInsteadOfTheBasePriceOfStylesOnHand()
         {
             string market = NewID(8), a = NewID(11), b = NewID(11);
             Sql("INSERT INTO Price (StyleID, MarketID, UserLevelID, OriPrice, CurPrice, WWSPrice) VALUES (@p1, @p0, '', 199, 159, 149), (@p2, @p0, '', 99, 99, 89)", market, a, b);
@@ -56,13 +56,9 @@ namespace Tiger.EShop.Tests
             PriceTableAdapter adapter = new PriceTableAdapter();
 
             Assert.Equal(1, adapter.UpdateLevelPrice(market, a, "VIP", 139m));
-            ProductDS.PriceDataTable dt = adapter.GetDataSpecifyLevelPriceByOnhandAndUserLevel(market, "VIP");
-            Assert.Equal(2, dt.Count);
-            ProductDS.PriceRow vip = ((ProductDS.PriceRow[])dt.Select("UserLevelID='VIP'")).Single();
-            Assert.Equal(139m, vip.CurPrice);
-            Assert.Equal(199m, vip.OriPrice);
-            Assert.Equal(159m, dt.FindByStyleIDMarketID(a, market).CurPrice);
-            Assert.Empty(adapter.GetDataSpecifyLevelPriceByOnhandAndUserLevel(market, "GOLD").Select("UserLevelID<>''"));
+            ProductDS.PriceRow vip = adapter.GetDataSpecifyLevelPriceByOnhandAndUserLevel(market, "VIP").Single();   // the level's price instead of the base price
+            Assert.Equal(("VIP", 139m, 199m), ((string)vip["UserLevelID"], vip.CurPrice, vip.OriPrice));
+            Assert.Equal(159m, adapter.GetDataSpecifyLevelPriceByOnhandAndUserLevel(market, "GOLD").Single().CurPrice);
 
             Assert.Equal(2, adapter.GetDataByStyleIDAndUserLevelID2(a, "VIP").Count);
             adapter.DelLevelPrice(market, a, "VIP", 139m);

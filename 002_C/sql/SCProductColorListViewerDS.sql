@@ -1,7 +1,7 @@
 -- SCProductColorListViewerController.GetViewByCategory: 某类别的款色列表, 一次读出 SCProductColorListViewerDS 的八个表
 -- (ViewByStyle, ViewByStyleColor, PackagePrice, AllowSize, Allow, ViewByGroup, AllowGroup, SecondaryCategory)
 -- 类别的款色取自 DefaultCategory (给了父类别时只取其下的); 价格取会员级别的, 无则取基本价; 库存为各尺码之和;
--- 给了尺码时只取该尺码有库存的款色; 会员价、预订价按会员级别 (无则 000) 的折扣由原价算, 折数为现价/最高原价 (不足十折时)
+-- 给了尺码时只取该尺码有库存的款色; 会员价、预订价按会员级别 (无则 000) 的折扣由原价算, 折数为现价/最高原价 (不足十折时; 原价时为 100)
 DELIMITER //
 CREATE PROCEDURE Entity_ProductDS_GetProductColorLIstViewerDS(IN marketID VARCHAR(20), IN langID VARCHAR(20), IN parentCategoryID VARCHAR(20),
     IN categoryID VARCHAR(20), IN levelID VARCHAR(20), IN sizeFilter VARCHAR(20))
@@ -44,7 +44,7 @@ BEGIN
            MIN(StyleCreateDate) AS StyleCreateDate, MIN(OrignalPrice) AS OriginalPrice, MIN(CurrentPrice) AS CurrentPrice,
            MIN(MemberPrice) AS MemberPrice, MIN(BackOrderPrice) AS BackOrderPrice, MIN(AlipayPrice) AS AlipayPrice, MIN(WWSPrice) AS WWSPrice,
            MIN(Points) AS Points, MIN(NoTransferCost) AS NoTransferCost, MIN(`Display`) AS `Display`, SUM(Onhand) AS Onhand,
-           CASE WHEN ROUND(MIN(CurrentPrice) / MAX(OrignalPrice) * 10, 1) < 10 THEN ROUND(MIN(CurrentPrice) / MAX(OrignalPrice) * 10, 1) END AS Discount,
+           CASE WHEN ROUND(MIN(CurrentPrice) / MAX(OrignalPrice) * 10, 1) < 10 THEN ROUND(MIN(CurrentPrice) / MAX(OrignalPrice) * 10, 1) ELSE 100 END AS Discount,
            MIN(NoDiscount) AS NoDiscount, MAX(OrignalPrice) AS OriginalMaxPrice, MAX(CurrentPrice) AS CurrentMaxPrice,
            MAX(MemberPrice) AS MemberMaxPrice, MAX(AlipayPrice) AS AlipayMaxPrice, MAX(BackOrderPrice) AS BackOrderMaxPrice, MAX(WWSPrice) AS WWSMaxPrice
     FROM tmpViewerSC t GROUP BY StyleID ORDER BY MIN(Sequence), StyleID;
@@ -54,7 +54,7 @@ BEGIN
            ColorSequence, ColorSeriesID, CASE WHEN ColorID = DefaultColor THEN 'Y' ELSE 'N' END AS IsDefaultColor, IsNew, Place, 'N' AS IsBackOrder,
            StyleCreateDate, ColorCreateDate, OrignalPrice AS OriginalPrice, CurrentPrice, MemberPrice, BackOrderPrice, AlipayPrice, WWSPrice,
            Points, NoTransferCost, `Display`, FittingPhoto, Onhand, NoDiscount, MourseOver AS MouseOver,
-           CASE WHEN ROUND(CurrentPrice / OrignalPrice * 10, 1) < 10 THEN ROUND(CurrentPrice / OrignalPrice * 10, 1) END AS Discount,
+           CASE WHEN ROUND(CurrentPrice / OrignalPrice * 10, 1) < 10 THEN ROUND(CurrentPrice / OrignalPrice * 10, 1) ELSE 100 END AS Discount,
            OrignalPrice AS OriginalMaxPrice, CurrentPrice AS CurrentMaxPrice, MemberPrice AS MemberMaxPrice, AlipayPrice AS AlipayMaxPrice,
            BackOrderPrice AS BackOrderMaxPrice, WWSPrice AS WWSMaxPrice
     FROM tmpViewerSC t ORDER BY Sequence, StyleID, ColorSequence, ColorID;

@@ -53,9 +53,7 @@ CREATE TABLE MEPostIP (
     IP VARCHAR(50),
     CityID INT,
     MarketID VARCHAR(10),
-    CreateDate DATETIME,
-    ProveName VARCHAR(50),
-    CityName VARCHAR(50)
+    CreateDate DATETIME
 );
 
 CREATE TABLE METeeStyleCode (
@@ -104,6 +102,11 @@ CREATE TABLE ObjectSortIndex (
     `Index` INT,
     Value INT,
     AddDate INT                       -- days added to the object's sort date
+);
+
+CREATE TABLE ObjectSeries (           -- the series of an item of the everything list
+    ObjectID CHAR(36) NOT NULL PRIMARY KEY,
+    SeriesID CHAR(36) NOT NULL
 );
 
 CREATE TABLE RateOption (

@@ -789,10 +789,10 @@ namespace Tiger.EShop.Entity.CustomerDSTableAdapters
             return Convert.ToDecimal(Scalar("SELECT IFNULL(SUM(Value), 0) FROM AccountBalance WHERE CustomerGUID IN (@p0, @p1) AND Kind = @p2 AND Market = @p3", customerGUID, wwsCustomerGUID, kind, market));
         }
 
-        /// <summary>两个账户中与 (种类、类型、引用、市场) 相符的交易的合计</summary>
+        /// <summary>两个账户中与 (种类、类型、市场) 相符、引用以 reference 结尾的交易的合计</summary>
         public decimal GetValue(Guid customerGUID, Guid wwsCustomerGUID, string kind, short type, string reference, string market)
         {
-            return Convert.ToDecimal(Scalar("SELECT IFNULL(SUM(Value), 0) FROM AccountBalance WHERE CustomerGUID IN (@p0, @p1) AND Kind = @p2 AND Type = @p3 AND Reference = @p4 AND Market = @p5",
+            return Convert.ToDecimal(Scalar("SELECT IFNULL(SUM(Value), 0) FROM AccountBalance WHERE CustomerGUID IN (@p0, @p1) AND Kind = @p2 AND Type = @p3 AND Reference LIKE CONCAT('%', @p4) AND Market = @p5",
                 customerGUID, wwsCustomerGUID, kind, type, reference, market));
         }
 

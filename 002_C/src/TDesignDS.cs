@@ -740,13 +740,13 @@ namespace Tiger.EShop.Entity.TDesignDSTableAdapters
     public class EverythingListTableAdapter : EntityTableAdapter
     {
         private const string Select =
-            "SELECT i.*, '00000000-0000-0000-0000-000000000000' AS SeriesID, CAST(DATE(i.CreateDate) + INTERVAL IFNULL(s.AddDate, 0) DAY AS DATETIME) AS SortDate, IFNULL(s.`Index`, 0) AS SortIndex, IFNULL(s.Value, 0) AS SortValue, " +
+            "SELECT i.*, IFNULL(r.SeriesID, '00000000-0000-0000-0000-000000000000') AS SeriesID, CAST(DATE(i.CreateDate) + INTERVAL IFNULL(s.AddDate, 0) DAY AS DATETIME) AS SortDate, IFNULL(s.`Index`, 0) AS SortIndex, IFNULL(s.Value, 0) AS SortValue, " +
             "DATE_FORMAT(i.CreateDate, '%H:%i:%s') AS SortTime, (SELECT COUNT(*) FROM Watch w WHERE w.ReferenceObjectGuid = i.ItemID AND IFNULL(w.Cancel, '') <> 'Y') AS WatchCount FROM (" +
             "SELECT t.TopicPostGuid AS ItemID, 'B' AS ItemType, IFNULL(t.ReferenceStyle, '') AS StyleID, '' AS NewStyleID, '' AS Color, IFNULL(t.Subject, '') AS Title, IFNULL(t.Content, '') AS Content, IFNULL(t.Author, '00000000-0000-0000-0000-000000000000') AS AuthorGUID, t.CreateDate, IFNULL(t.Status, '') AS Status, IFNULL(t.Selected, 'N') AS Selected, IFNULL(t.TopicCategoryID, 0) AS TopicCategoryID FROM TopicPost t " +
             "UNION ALL SELECT p.LifePhotoGuid, 'P', IFNULL(p.StyleID, ''), IFNULL(p.NewStyleID, ''), IFNULL(p.ColorID, ''), IFNULL(p.Title, ''), IFNULL(p.Description, ''), IFNULL(p.AuthorGUID, '00000000-0000-0000-0000-000000000000'), p.CreateDate, IFNULL(p.Status, ''), IFNULL(p.Selected, 'N'), 0 FROM StyleLifePhoto p " +
             "UNION ALL SELECT d.DesignGuid, d.CritiqueOrDesign, '', '', '', IFNULL(d.Title, ''), IFNULL(d.Description, ''), IFNULL(d.AuthorGUID, '00000000-0000-0000-0000-000000000000'), d.CreateDate, IFNULL(d.Status, ''), 'N', 0 FROM Design d " +
             "UNION ALL SELECT h.ShopPhotoGuid, 'S', '', '', '', IFNULL(h.Title, ''), IFNULL(h.Description, ''), IFNULL(h.AuthorGUID, '00000000-0000-0000-0000-000000000000'), h.CreateDate, IFNULL(h.Status, ''), IFNULL(h.Selected, 'N'), 0 FROM ShopPhoto h" +
-            ") i LEFT JOIN ObjectSortIndex s ON s.ObjectID = i.ItemID WHERE ";
+            ") i LEFT JOIN ObjectSortIndex s ON s.ObjectID = i.ItemID LEFT JOIN ObjectSeries r ON r.ObjectID = i.ItemID WHERE ";
 
         private static string Where()
         {
@@ -780,7 +780,9 @@ namespace Tiger.EShop.Entity.TDesignDSTableAdapters
     /// <summary>投票的 IP</summary>
     public class MEPostIPTableAdapter : EntityTableAdapter
     {
-        private const string Select = "SELECT ObjectID, TypeID, CustID, MachineID, IP, CityID, MarketID, CreateDate, IFNULL(ProveName, '') AS ProveName, IFNULL(CityName, '') AS CityName FROM MEPostIP ";
+        /// <summary>投票 IP, 省名和市名取自所记的市</summary>
+        private const string Select = "SELECT * FROM (SELECT m.*, IFNULL(p.LocalName, '') AS ProveName, IFNULL(c.LocalName, '') AS CityName FROM MEPostIP m " +
+            "LEFT JOIN City c ON c.CityID = m.CityID LEFT JOIN Province p ON p.ProvinceID = c.ProvinceID) MEPostIP ";
 
         public TDesignDS.MEPostIPDataTable GetData(Guid objectID) { return Query<TDesignDS.MEPostIPDataTable>(Select + "WHERE ObjectID = @p0", objectID); }
 

@@ -324,7 +324,7 @@ namespace Tiger.EShop.Controller.NormalController
             string resultJson = "\"errorMessage\":\"{0}\",\"dealID\":\"{1}\",\"orderID\":\"{2}\",\"loginUser\":\"{3}\",\"passwords\":\"{4}\",\"wwscard\":\"{5}\"";
             string orderID = string.Empty;
             string dealID = txdt + " " + shop + " " + crid + " " + invoice;
-            string genedOrderID = OrderManager.Instance.GetGenedOrderID("TIGEPOS", dealID);
+            string genedOrderID = OrderManager.Instance.GetGenedOrderID("TIGERPOS", dealID);
             if (string.IsNullOrEmpty(genedOrderID))
             {
                 //生成Order ID
