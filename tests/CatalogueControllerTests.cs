@@ -754,11 +754,13 @@ namespace Tiger.EShop.Tests
         }
 
         [Fact]
-        public void UCAlsoViewProduct_NothingElseViewed()
+        public void UCAlsoViewProduct_OtherProductsOfTheBrowsersThatClickedThisOne_MostClickedFirst()
         {
-            Guid machine = Guid.NewGuid();
-            EventLogManager.Instance.LogBrows(machine, "STYLEA", "01");                   // this browser's click, as its page logs it
-            Assert.Equal((200, ""), Get("controller=UCAlsoViewProductController&method=GetAlsoViewProducts&machineGUID=" + machine));   // the manager keeps no also-viewed products
+            string a = Id("A"), b = Id("B"), c = Id("C");
+            Guid machine = Guid.NewGuid(), one = Guid.NewGuid(), two = Guid.NewGuid(), three = Guid.NewGuid();
+            Sql("INSERT INTO ClickProductLog VALUES (@p0,@p3,'01',NOW()), (@p0,@p4,'02',NOW()), (@p1,@p3,'01',NOW()), (@p1,@p5,'03',NOW()), (@p2,@p3,'01',NOW()), (@p2,@p5,'03',NOW())", one, two, three, a, b, c);
+            Get("controller=SCProductController&method=LogClickProduct&customer=" + Guid.Empty + "&machineGUID=" + machine + "&toobjid=" + a + "-01&torefid=11&fromobjid=&fromrefid=0&ip=127.0.0.1");   // this browser's click, as its page logs it
+            Assert.Equal((200, c + "03\n" + b + "02"), Get("controller=UCAlsoViewProductController&method=GetAlsoViewProducts&machineGUID=" + machine));
         }
     }
 }

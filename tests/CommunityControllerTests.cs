@@ -31,8 +31,8 @@ namespace Tiger.EShop.Tests
         /// <summary>Drops TDesignManager's cached tables.</summary>
         private static void Fresh() { Evict("TDesignManager"); Evict("TDesignManagerDS__"); }
 
-        /// <summary>Loads the everything list into the cache, as the site's pages do before the lists that only read it from there.</summary>
-        private static void Warm() { Fresh(); Ok("controller=UCTopicStyleController&method=GetBlogListByStyle&styleID=" + W()); }
+        /// <summary>The site's start (Global.asax and its preload), on the rows the test put in: the lists that only read the cache answer from them.</summary>
+        private static void SiteStart() { Fresh(); new Tiger.EShop.Web.Global().Application_Start(null, EventArgs.Empty); }
 
         private static void Pass(Guid id, string type = "C", string passed = "Y") =>
             Sql("INSERT INTO ObjectAudit (ReferenceObjectGuid, ReferenceObjectType, CreateDate, Passed, AuditDate) VALUES (@p0, @p1, NOW(), @p2, NOW())", id, type, passed);
@@ -115,7 +115,7 @@ namespace Tiger.EShop.Tests
             Guid author = G(), topic = G();
             Topic(topic, author, "mine");
             Comment(topic);
-            Warm();
+            SiteStart();
             TDesignDS ds = Ds("controller=FormMyTopicController&method=GetBlogList&init.authorID=" + author);
             Assert.Equal(topic, ds.TopicPost.Single().TopicPostGuid);
             Assert.Single(ds.ObjectComment);
@@ -857,7 +857,7 @@ namespace Tiger.EShop.Tests
             LifePhoto(G(), style, "01", author, status: "X");
             Pass(red, "G");
             Pass(blue, "G");
-            Warm();
+            SiteStart();
             string q = "controller=UCStyleLifePhotoListController&method=GetDSLifePhotos&";
             Assert.Equal(2, Ds(q + "styleID=" + style).StyleLifePhoto.Count);
             Assert.Equal(blue, Ds(q + "styleID=" + style + "&colorID=02").StyleLifePhoto.Single().LifePhotoGuid);

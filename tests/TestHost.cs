@@ -31,6 +31,20 @@ namespace Tiger.EShop.Tests
             System.Web.Caching.Cache cache = System.Web.HttpRuntime.Cache;
             System.Collections.Specialized.NameValueCollection settings = System.Web.Configuration.WebConfigurationManager.AppSettings;
             field.SetValue(null, clientConfig);
+            ApplyApplicationSettings();
+        }
+
+        /// <summary>
+        /// Mono's settings provider reads the applicationSettings of a site's Web.config, but not those of a test's App.config:
+        /// the BusinessLogic settings that App.config gives (Debug) are put in as the site gets them.
+        /// </summary>
+        private static void ApplyApplicationSettings()
+        {
+            ClientSettingsSection section = (ClientSettingsSection)ConfigurationManager.GetSection("applicationSettings/Tiger.EShop.BusinessLogic.Properties.Settings");
+            Type type = typeof(Tiger.EShop.BusinessLogic.LoadEntityManager).Assembly.GetType("Tiger.EShop.BusinessLogic.Properties.Settings");
+            ApplicationSettingsBase defaults = (ApplicationSettingsBase)type.GetProperty("Default").GetValue(null);
+            foreach (SettingElement setting in section.Settings)
+                defaults[setting.Name] = Convert.ChangeType(setting.Value.ValueXml.InnerText, defaults.Properties[setting.Name].PropertyType);
         }
     }
 }

@@ -222,6 +222,19 @@ namespace Tiger.EShop.Entity.BrowserEventLogDSTableAdapters
         }
     }
 
+    /// <summary>商品的"也点过": 由 ClickProductLog 算出</summary>
+    public class AlsoClickProductTableAdapter : EntityTableAdapter
+    {
+        /// <summary>每对不同的商品 (款+色) (A, B): 点过 A 又点过 B 的浏览器数</summary>
+        public BrowserEventLogDS.AlsoClickProductDataTable GetData()
+        {
+            return Query<BrowserEventLogDS.AlsoClickProductDataTable>(
+                "SELECT b.ColorID AS AlsoClickColorID, b.StyleID AS AlsoClickStyleID, a.ColorID AS ClickColorID, a.StyleID AS ClickStyleID, COUNT(DISTINCT a.BrowserGUID) AS Count " +
+                "FROM ClickProductLog a JOIN ClickProductLog b ON b.BrowserGUID = a.BrowserGUID AND (b.StyleID <> a.StyleID OR b.ColorID <> a.ColorID) " +
+                "GROUP BY a.StyleID, a.ColorID, b.StyleID, b.ColorID ORDER BY a.StyleID, a.ColorID, Count DESC");
+        }
+    }
+
     /// <summary>活动点击记录</summary>
     public class ClickCampaignLogTableAdapter : EntityTableAdapter
     {

@@ -528,7 +528,7 @@ namespace Tiger.EShop.BusinessLogic
             String key = ClassKey + ".GetDTAlsoClickProduct__" + marketID;
             //这里取消Cache，因为用户可能反复在同一款式中查看不同的颜色单品，那么显示的其他商品就应该是动态的。
           
-            BrowserEventLogDS.AlsoClickProductDataTable _alsoClickProduct = new BrowserEventLogDS.AlsoClickProductDataTable ()  ;
+            BrowserEventLogDS.AlsoClickProductDataTable _alsoClickProduct = new AlsoClickProductTableAdapter().GetData();
             return _alsoClickProduct;
         }
 

@@ -30,6 +30,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
         }
         public void LogViewPage(Guid browserGUID, string sessionID, string pageURL, DateTime viewTime)
         {
+            EventLogManager.Instance.LogViewPage(browserGUID, sessionID, pageURL, viewTime);
         }
 
         public void LogViewCampaign(Guid browserGUID, int campaignID, string ip)

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Tiger.EShop.Web.Global" Language="C#" %>
