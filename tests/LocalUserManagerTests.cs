@@ -70,6 +70,7 @@ namespace Tiger.EShop.Tests
             Assert.False(_users.ChangeUserName(uid, taken));
             Assert.True(_users.ChangeUserName(uid, renamed));
             Assert.Equal(renamed, _users.GetUser(uid));
+            Assert.Equal(Guid.Empty, _users.GetUserUID(name));   // the old name no longer finds the user
             Assert.True(_users.CheckUser(renamed, "pw"));
         }
 

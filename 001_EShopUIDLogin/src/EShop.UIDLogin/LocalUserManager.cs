@@ -262,6 +262,10 @@ namespace Tiger.UIDLogin
             {
                 System.Web.Caching.Cache cache = HttpRuntime.Cache;
                 string strCacheKey = "es_uid_global_GetUserByGUID__" + userGUID.ToString();
+                object oldName = cache[strCacheKey];
+                if (oldName != null)
+                    cache.Remove("es_uid_global_GetUserByName__" + oldName.ToString());
+                cache.Remove("es_uid_global_GetUserByName__" + newUserName);
                 cache.Remove(strCacheKey);
                 return true;
             }
