@@ -95,9 +95,11 @@ namespace Tiger.EShop.Tests
             Assert.Equal(key[0].KeyID, records.GetDataByGenKey(open, 0, machine.ToString())[0].KeyID);   // same ref, same key
             Assert.Equal(0, records.GetDataByGenKey(expired, 0, machine.ToString()).Count);
             Assert.Equal("0", records.CheckExistsFullFreeGet(user, machine, "").ToString());
+            Guid second = records.GetDataByGenKey(open, 0, Guid.NewGuid().ToString())[0].KeyID;   // a second key before any is submitted
 
             Assert.Equal(1, records.Submit(key[0].KeyID, "12345", user, open, "10.0.0.1"));
             Assert.Equal(0, records.Submit(key[0].KeyID, "54321", user, open, "10.0.0.1"));   // only once
+            Assert.Equal(0, records.Submit(second, "54321", Guid.NewGuid(), open, ""));   // its one diamond is taken
             Assert.Equal("12345", records.GetDataByGetByKey(key[0].KeyID)[0].QQID);
             Assert.Equal("1", records.CheckExistsFullFreeGet(Guid.NewGuid(), machine, "").ToString());
             Assert.Equal("1", records.CheckExistsFullFreeGet(user, Guid.NewGuid(), "").ToString());

@@ -108,8 +108,10 @@ namespace Tiger.EShop.Entity.QQDaimondDSTableAdapters
         /// <summary>提交领取 (只提交一次): 记下 QQ 号、客户、IP 与时间</summary>
         public int Submit(Guid keyID, string qqID, Guid eshopID, int diamondID, string ipAddress)
         {
-            return Execute("UPDATE GetDiamondRecord SET QQID = @p1, EShopID = @p2, IPAddress = @p4, SubmitDate = NOW() " +
-                "WHERE KeyID = @p0 AND DiamondID = @p3 AND SubmitDate IS NULL", keyID, qqID, eshopID, diamondID, ipAddress);
+            return Execute("UPDATE GetDiamondRecord g JOIN DiamondMaster d ON d.DiamondID = g.DiamondID " +
+                "JOIN (SELECT COUNT(*) AS n FROM GetDiamondRecord WHERE DiamondID = @p3 AND SubmitDate IS NOT NULL) c " +
+                "SET g.QQID = @p1, g.EShopID = @p2, g.IPAddress = @p4, g.SubmitDate = NOW() " +
+                "WHERE g.KeyID = @p0 AND g.DiamondID = @p3 AND g.SubmitDate IS NULL AND (d.Qty IS NULL OR d.Qty > c.n)", keyID, qqID, eshopID, diamondID, ipAddress);
         }
 
         /// <summary>客户、机器 (免费领取的 RefKey) 或 IP 是否已领过免费钻石: 1 是, 0 否</summary>
