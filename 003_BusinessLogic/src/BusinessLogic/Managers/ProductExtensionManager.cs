@@ -328,11 +328,13 @@ namespace Tiger.EShop.BusinessLogic
             foreach (ProductExtension.ExtensionPropertyRow row in dataset.ExtensionProperty)
             {
                 ProductExtension.PropertyDataTable dtPropery=GetProperty(row.PropertyID);
-                if (!dtPropery[0].Must.Equals("A", StringComparison.CurrentCultureIgnoreCase))
+                if (dtPropery != null && !dtPropery[0].Must.Equals("A", StringComparison.CurrentCultureIgnoreCase))
                 {
                     dataset.Property.Merge(dtPropery);
 
-                    dataset.PropertyOption.Merge(GetPropertyOption(row.PropertyID, row.OptionID));
+                    ProductExtension.PropertyOptionDataTable dtOption = GetPropertyOption(row.PropertyID, row.OptionID);
+                    if (dtOption != null)
+                        dataset.PropertyOption.Merge(dtOption);
                 }
             }
 
@@ -355,13 +357,19 @@ namespace Tiger.EShop.BusinessLogic
 
             foreach (ProductExtension.PropertyTypeRow ptRow in dataset.PropertyType)
             {
-                dataset.Relation.Merge(GetRelation(ptRow.PropertyTypeID));
+                ProductExtension.RelationDataTable dtRelation = GetRelation(ptRow.PropertyTypeID);
+                if (dtRelation != null)
+                    dataset.Relation.Merge(dtRelation);
             }
 
             foreach (ProductExtension.RelationRow rRow in dataset.Relation)
             {
-                dataset.Property.Merge(GetProperty(rRow.PropertyID));
-                dataset.PropertyOption.Merge(GetPropertyOption(rRow.PropertyID, rRow.OptionID));
+                ProductExtension.PropertyDataTable dtProperty = GetProperty(rRow.PropertyID);
+                if (dtProperty != null)
+                    dataset.Property.Merge(dtProperty);
+                ProductExtension.PropertyOptionDataTable dtOption = GetPropertyOption(rRow.PropertyID, rRow.OptionID);
+                if (dtOption != null)
+                    dataset.PropertyOption.Merge(dtOption);
             }
 
             return dataset;
@@ -382,13 +390,19 @@ namespace Tiger.EShop.BusinessLogic
 
             foreach (ProductExtension.PropertyTypeRow ptRow in dataset.PropertyType)
             {
-                dataset.Relation.Merge(GetRelation(propertyTypeID));
+                ProductExtension.RelationDataTable dtRelation = GetRelation(propertyTypeID);
+                if (dtRelation != null)
+                    dataset.Relation.Merge(dtRelation);
             }
 
             foreach (ProductExtension.RelationRow rRow in dataset.Relation)
             {
-                dataset.Property.Merge(GetProperty(rRow.PropertyID));
-                dataset.PropertyOption.Merge(GetPropertyOption(rRow.PropertyID, rRow.OptionID));
+                ProductExtension.PropertyDataTable dtProperty = GetProperty(rRow.PropertyID);
+                if (dtProperty != null)
+                    dataset.Property.Merge(dtProperty);
+                ProductExtension.PropertyOptionDataTable dtOption = GetPropertyOption(rRow.PropertyID, rRow.OptionID);
+                if (dtOption != null)
+                    dataset.PropertyOption.Merge(dtOption);
             }
 
             return dataset;
@@ -429,7 +443,9 @@ namespace Tiger.EShop.BusinessLogic
 
             for (int i = 0; i < dtTmp.Rows.Count; i++)
             {
-                dataset.Property.Merge(GetProperty(int.Parse(dtTmp.Rows[i][0].ToString())));
+                ProductExtension.PropertyDataTable dtProperty = GetProperty(int.Parse(dtTmp.Rows[i][0].ToString()));
+                if (dtProperty != null)
+                    dataset.Property.Merge(dtProperty);
             }
             return dataset;
         }
@@ -451,7 +467,10 @@ namespace Tiger.EShop.BusinessLogic
             foreach (ProductExtension.CategoryPropertyRow propertyRow in dataset.CategoryProperty)
             {
                 //perRows.So long as it isn't distinct, as opposed to the property focus is distinct.
-                ProductExtension.PropertyRow[] perRows = (ProductExtension.PropertyRow[])this.GetProperty(propertyRow.PropertyID).Select("Must <> 'A' or Must <> 'a'");
+                ProductExtension.PropertyDataTable dtProperty = this.GetProperty(propertyRow.PropertyID);
+                if (dtProperty == null)
+                    continue;
+                ProductExtension.PropertyRow[] perRows = (ProductExtension.PropertyRow[])dtProperty.Select("Must <> 'A' or Must <> 'a'");
 
                 for (int i = 0; i < perRows.Length; i++)
                 {
@@ -461,9 +480,10 @@ namespace Tiger.EShop.BusinessLogic
                     }
                 }
 
-                if (perRows.Length != 0)
+                ProductExtension.PropertyOptionDataTable dtOption = this.GetPropertyOption(propertyRow.PropertyID, propertyRow.OptionID);
+                if (perRows.Length != 0 && dtOption != null)
                 {
-                    optionTable.Merge(this.GetPropertyOption(propertyRow.PropertyID, propertyRow.OptionID));
+                    optionTable.Merge(dtOption);
                 }
             }
 
@@ -710,7 +730,7 @@ namespace Tiger.EShop.BusinessLogic
         /// </summary>
         public ProductExtension.ExtensionPropertyDataTable GetExtensionPropertyByOnhand(string marketID)
         {
-            string objKey = this.ClassKey + ".ExtensionPropertyByOnhand";
+            string objKey = this.ClassKey + ".ExtensionPropertyByOnhand__" + marketID;
             ProductExtension.ExtensionPropertyDataTable dtExtensionProperty = (ProductExtension.ExtensionPropertyDataTable)LoadObjFromCache(objKey);
 
             //如果dtExtensionProperty为空，说明缓冲中没有 或者超时
