@@ -41,8 +41,6 @@ namespace Tiger.EShop.BusinessLogic
                     {
                         if (instance == null)
                         {
-                            instance = new ProductManager();
-
                             if (_dtProductCate == null ||
                                 _dtProductPackageGroup == null ||
                                 _dtDefaultCategory == null ||
@@ -52,6 +50,8 @@ namespace Tiger.EShop.BusinessLogic
                             {
                                 ProductManager.LoadProductCategory();
                             }
+
+                            instance = new ProductManager();
                         }
                     }
                 }
@@ -330,7 +330,7 @@ namespace Tiger.EShop.BusinessLogic
         public ProductDS.TogetherPriceDataTable GetDTTogetherPriceByStyleLevel(string brand, string market, string primarystyl, string level)
         {
             ProductDS.TogetherPriceDataTable result = null;
-            string key = ClassKey + ".GetTogetherPriceByStyleLevel__" + primarystyl + "__" + level;
+            string key = ClassKey + ".GetTogetherPriceByStyleLevel__" + brand + "__" + market + "__" + primarystyl + "__" + level;
             result = (ProductDS.TogetherPriceDataTable)LoadObjFromCache(key);
             if (null == result)
             {
