@@ -303,6 +303,12 @@ namespace Tiger.EShop.Tests
             Assert.Equal(mobile, Sql("SELECT LinkNumber FROM CustomerWWSCardLinks WHERE WWSCardNo = @p0 AND LinkType = 1", card));
             Assert.Equal("13\nWWSCardNo=", Call("SCWWSController", "EnrollWWSMember", Guid.Empty, args));      // the invoice is used
             Assert.Equal("1\nWWSCardNo=", Call("SCWWSController", "EnrollWWSMember", Guid.Empty, args.Replace("shop=" + shop, "shop=S1")));
+
+            // another cashier's sale with the same invoice number gives the same card number: nothing of that enrolment stays
+            Sql("INSERT INTO SalesTransaction (TransactionDate, Shop, Crid, Invoice) VALUES ('2026-11-02', @p0, 'CR0002', @p1)", shop, invoice);
+            object customers = Sql("SELECT COUNT(*) FROM Customer");
+            Assert.Equal(500, EShopHandlerTests.Get("controller=SCWWSController&method=EnrollWWSMember&market=CN" + args.Replace("CR0001", "CR0002").Replace(mobile, "15" + mobile.Substring(2))).Status);
+            Assert.Equal(customers, Sql("SELECT COUNT(*) FROM Customer"));
         }
 
         [Fact]

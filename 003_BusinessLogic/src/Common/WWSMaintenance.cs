@@ -45,11 +45,13 @@ namespace Tiger.EShop.Entity.Common
 
             string cardNo = "W" + transactionDate.ToString("yyMMdd") + shop + invoiceNumber;
             Guid holder = Guid.NewGuid();
-            Scalar("INSERT INTO Customer (CustomerGUID, BirthDay) VALUES (@p0, @p1); " +
+            Scalar("START TRANSACTION; " +
+                "INSERT INTO Customer (CustomerGUID, BirthDay) VALUES (@p0, @p1); " +
                 "INSERT INTO WWSCard (WWSCardNo, CustomerGUID, WWSJoinShop, WWSJoinDate) VALUES (@p2, @p0, @p3, @p4); " +
                 "INSERT INTO Individuation (WWSCardNo, Password) VALUES (@p2, @p5); " +
                 "INSERT INTO CustomerWWSCardLinks (WWSCardNo, LinkType, LinkNumber) VALUES (@p2, 1, @p6); " +
-                "UPDATE SalesTransaction SET WWSCardID = @p2 WHERE DATE(TransactionDate) = @p7 AND Shop = @p3 AND Crid = @p8 AND Invoice = @p9",
+                "UPDATE SalesTransaction SET WWSCardID = @p2 WHERE DATE(TransactionDate) = @p7 AND Shop = @p3 AND Crid = @p8 AND Invoice = @p9; " +
+                "COMMIT",
                 holder, birthDay, cardNo, shop, transactionDate, password, mobile, transactionDate.Date, crid, invoiceNumber);
             WWSCardNo = cardNo;
             return 0;
