@@ -452,7 +452,7 @@ namespace Tiger.EShop.BusinessLogic
 
         public Entity.ProductDS.SizesInEshopDataTable GetDTSizesInEshopByStyleIDForEShopOffice(string languageID, string styleID)
         {
-            string key = ClassKey + ".GetDTSizesInEshopByStyleIDForEShopOffice__" + styleID;
+            string key = ClassKey + ".GetDTSizesInEshopByStyleIDForEShopOffice__" + styleID + "__" + languageID;
             Entity.ProductDS.SizesInEshopDataTable dt = (Entity.ProductDS.SizesInEshopDataTable)LoadObjFromCache(key);
             if (dt == null)
             {
@@ -481,7 +481,7 @@ namespace Tiger.EShop.BusinessLogic
         #endregion
         public Entity.ProductDS.ProductOnhandDataTable GetDTControllingInventory(string market, string skunCode)
         {
-            string key = ClassKey + "GetDTControllingInventory__" + skunCode;
+            string key = ClassKey + "GetDTControllingInventory__" + market + "__" + skunCode;
             Entity.ProductDS.ProductOnhandDataTable dt = (Entity.ProductDS.ProductOnhandDataTable)LoadObjFromCache(key);
             if (dt == null)
             {
@@ -622,6 +622,7 @@ namespace Tiger.EShop.BusinessLogic
         {
             Entity.ProductDSTableAdapters.PriceTableAdapter tableAdapter = new Entity.ProductDSTableAdapters.PriceTableAdapter();
             tableAdapter.UpdateLevelPrice(market, style, level, price);
+            RemoveObjFromCache(ClassKey + ".GetDTPriceByStyleIDAndUserLevelID2__" + style + "__" + level);
         }
         public void DelLevelPrice(string market, string style, string level, decimal price)
         {
