@@ -74,7 +74,7 @@ namespace Tiger.EShop.BusinessLogic
         {
             ProductDS ds = GetDSCategoryIgnoreInventory(brandID, marketID, langID);
 
-            ds.ProductMenuGroup.Merge(_dtProductMenu);
+            lock (ds) ds.ProductMenuGroup.Merge(_dtProductMenu);
 
             return ds;
         }
@@ -98,7 +98,7 @@ namespace Tiger.EShop.BusinessLogic
 
             ProductDS ds = GetDSCategory(brandID, marketID, langID);
 
-            ds.ProductMenuGroup.Merge(_dtProductMenu);
+            lock (ds) ds.ProductMenuGroup.Merge(_dtProductMenu);
 
             return ds;
         }
@@ -166,7 +166,7 @@ namespace Tiger.EShop.BusinessLogic
         #region Image: ItemImageExists
         public bool ItemImageExists(string marketID, string styleID, string colorID, string view)
         {
-            string cacheKey = ClassKey + ".ItemImageExists__" + styleID + "__" + colorID + "__" + view;
+            string cacheKey = ClassKey + ".ItemImageExists__" + marketID + "__" + styleID + "__" + colorID + "__" + view;
             object obj = LoadObjFromCache(cacheKey);
             if (obj == null)
             {
