@@ -613,27 +613,30 @@ namespace Tiger.EShop.BusinessLogic
         {
             string marketID = System.Configuration.ConfigurationSettings.AppSettings["RuningMakt"];
 
-            ConfiguationDS.HtmlContentRow html = _dtHtmlKey.FindByMarketIDKeyLevel(marketID, key, string.Empty);
-
-            if (html != null)
+            lock (padlock)
             {
-                html.Content = content;
-                html.CreateDate = DateTime.Now;
-                html.AcceptChanges();
-                _dtHtmlKey.AcceptChanges();
-            }
-            else
-            {
-                ConfiguationDS.HtmlContentRow newRow = _dtHtmlKey.NewHtmlContentRow();
-                newRow.MarketID = marketID;
-                newRow.Key = key;
-                newRow.Content = content;
-                newRow.Level = string.Empty;
-                newRow.Right = 0;
-                newRow.Title = string.Empty;
-                newRow.CreateDate = DateTime.Now;
+                ConfiguationDS.HtmlContentRow html = _dtHtmlKey.FindByMarketIDKeyLevel(marketID, key, string.Empty);
 
-                _dtHtmlKey.AddHtmlContentRow(newRow);
+                if (html != null)
+                {
+                    html.Content = content;
+                    html.CreateDate = DateTime.Now;
+                    html.AcceptChanges();
+                    _dtHtmlKey.AcceptChanges();
+                }
+                else
+                {
+                    ConfiguationDS.HtmlContentRow newRow = _dtHtmlKey.NewHtmlContentRow();
+                    newRow.MarketID = marketID;
+                    newRow.Key = key;
+                    newRow.Content = content;
+                    newRow.Level = string.Empty;
+                    newRow.Right = 0;
+                    newRow.Title = string.Empty;
+                    newRow.CreateDate = DateTime.Now;
+
+                    _dtHtmlKey.AddHtmlContentRow(newRow);
+                }
             }
 
             string strCacheKey = ClassKey + ".GetDTHtmlContentByKeywords" + "__" + key;
