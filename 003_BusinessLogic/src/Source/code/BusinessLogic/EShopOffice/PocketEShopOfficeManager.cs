@@ -307,6 +307,10 @@ namespace Tiger.EShop.BusinessLogic
         public void RefreshWareHouseTransferOut(string warehouseID, string transferID)
         {
             string key1 = ClassKey + ".GetDTWareHouseTransferOut__" + warehouseID + "__" + transferID;
+            if (transferID.ToUpper().StartsWith("A199"))
+                warehouseID = "CA199";
+            if (transferID.ToUpper().StartsWith("Q199"))
+                warehouseID = "TQ199";
             string key2 = ClassKey + ".GetDTWareHouseTransferOutDetails__" + warehouseID + "__" + transferID;
 
             RemoveObjFromCache(key1);
