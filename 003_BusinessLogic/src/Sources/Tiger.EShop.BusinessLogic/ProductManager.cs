@@ -222,7 +222,7 @@ namespace Tiger.EShop.BusinessLogic
         public ProductDS GetDSBySkun(string skunID, string marketID, string langID, string userLevelID, bool ignoreTigerInfo)
         {
             ProductDS ds = null;
-            string tempKey = ClassKey + ".GetDSBySkun__" + skunID + "__" + marketID + "__" + langID + "__" + userLevelID;
+            string tempKey = ClassKey + ".GetDSBySkun__" + skunID + "__" + marketID + "__" + langID + "__" + userLevelID + "__" + ignoreTigerInfo.ToString();
             ds = (ProductDS)LoadObjFromCache(tempKey);
             if (ds == null)
             {
