@@ -59,7 +59,7 @@ namespace Tiger.EShop.BusinessLogic
 			}
 			catch
 			{
-
+				throw;
 			}
 			Refresh(marketID, customerGuid, machineGUID);
 		}
@@ -239,11 +239,11 @@ namespace Tiger.EShop.BusinessLogic
 				{
 					adapter.Update(fittingOnDT);
 				}
-				catch
+				finally
 				{
-					
+					//缓存中的表已改, 保存失败时也要清掉
+					RemoveObjAllFromCache(ClassKey + ".GetFittingOn__" + customerGuid.ToString() + "__" + machineGuid.ToString());
 				}
-				RemoveObjAllFromCache(ClassKey + ".GetFittingOn__" + customerGuid.ToString() + "__" + machineGuid.ToString());
 			}
 			else//remove
 			{
