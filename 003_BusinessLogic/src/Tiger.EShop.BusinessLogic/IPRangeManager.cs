@@ -46,6 +46,10 @@ namespace Tiger.EShop.BusinessLogic
                     _ds.WebSiteMaster.Clear();
                     _ds.IPRang.Clear();
                 }
+                else
+                {
+                    _ds = new IPRangDS();
+                }
                 LoadIPData();
             }
         }
@@ -57,16 +61,19 @@ namespace Tiger.EShop.BusinessLogic
 
             long ipv = ConvertIP2Int(ip);
 
-            IPRangDS.IPRangRow[] rows = (IPRangDS.IPRangRow[]) _ds.IPRang.Select("FromValue<=" + ipv.ToString() + " and ToValue>=" + ipv.ToString());
-
-            if (rows != null && rows.Length != 0)
+            lock (padlock)
             {
-                int t = rows[0].Type;
+                IPRangDS.IPRangRow[] rows = (IPRangDS.IPRangRow[]) _ds.IPRang.Select("FromValue<=" + ipv.ToString() + " and ToValue>=" + ipv.ToString());
 
-                IPRangDS.WebSiteMasterRow[] rows2 = (IPRangDS.WebSiteMasterRow[])_ds.WebSiteMaster.Select("Type=" + t.ToString());
-                if (rows2 != null && rows2.Length != 0)
+                if (rows != null && rows.Length != 0)
                 {
-                    strsub = rows2[0].Address;
+                    int t = rows[0].Type;
+
+                    IPRangDS.WebSiteMasterRow[] rows2 = (IPRangDS.WebSiteMasterRow[])_ds.WebSiteMaster.Select("Type=" + t.ToString());
+                    if (rows2 != null && rows2.Length != 0)
+                    {
+                        strsub = rows2[0].Address;
+                    }
                 }
             }
 
