@@ -215,7 +215,7 @@ namespace Tiger.EShop.BusinessLogic
             string key = GetKey(languageID, resourceKey);
             if (_hResources.ContainsKey(key))
             {
-                value = _hResources[key].ToString();
+                value = Convert.ToString(_hResources[key]);
                 value = value.Replace("<p><b>overview</b></p>", "<p style=\"margin-top:0px;margin-bottom:0px;-webkit-margin-before:0em;-webkit-margin-after:0em;\"><b style=\"font-weight:bold; font-size:18px; line-height:28px ; font-family:Arial;\">Overview</b></p>");
                 value = value.Replace("<ul>", "<ul style=\"margin-top:0px;margin-bottom:0px;-webkit-margin-before:0em;-webkit-margin-after:0em;-webkit-padding-start:0px; margin-left:0px;\">");
                 value = value.Replace("<li>", "<li style=\"list-style-type:none; font-family:Arial; font-size:17px; line-height:24px;\">");
@@ -226,11 +226,14 @@ namespace Tiger.EShop.BusinessLogic
                 {
                     LanguageResourceDS.LanguageResourcesDataTable dt = GetDTLanguageResourcesByKey(languageID, resourceKey);
 
-                    if (dt != null && dt.Count > 0)
+                    if (dt != null && dt.Count > 0 && !dt[0].IsValueNull())
                         value = dt[0].Value;
                     try
                     {
-                        _hResources.Add(key, value);
+                        lock (padlock)
+                        {
+                            _hResources.Add(key, value);
+                        }
                     }
 
                     catch
