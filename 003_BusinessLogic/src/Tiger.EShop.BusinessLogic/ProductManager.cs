@@ -107,7 +107,7 @@ namespace Tiger.EShop.BusinessLogic {
             ProductDS.SizesInEshopDataTable dt = (ProductDS.SizesInEshopDataTable)LoadObjFromCache(cacheKey);
             if (dt == null) {
                 try {
-                    dt = GetDTSizesInEshopByStyleID(styleID);
+                    dt = (ProductDS.SizesInEshopDataTable)GetDTSizesInEshopByStyleID(styleID).Copy();
                     foreach (ProductDS.SizesInEshopRow dr in dt) {
                         dr.Name = LanguageResourceManager.Instance1.GetString(langID, dr.NameLKey);
                         if (dr.Name.Trim().Length == 0)
@@ -137,7 +137,7 @@ namespace Tiger.EShop.BusinessLogic {
             ProductDS.SizesInEshopDataTable dt = new ProductDS.SizesInEshopDataTable();
             //如果没有指定市场的库存，则返回所有尺码，翻译语言
             if (sizesinonhand == null || sizesinonhand.Length == 0) {
-                dt = GetDTSizesInEshopByStyleID(styleID);
+                dt = (ProductDS.SizesInEshopDataTable)GetDTSizesInEshopByStyleID(styleID).Copy();
                 //此处再次翻译语言
                 foreach (ProductDS.SizesInEshopRow dr in dt) {
                     dr.Name = LanguageResourceManager.Instance.GetString(langID, dr.NameLKey);
@@ -516,7 +516,7 @@ namespace Tiger.EShop.BusinessLogic {
         /// <param name="marketID"></param>
         /// <returns></returns>
         public ProductDS.ProductImageKeyDataTable GetDTProductFittingPhoto(string styleID, string colorID, string marketID) {
-            string cacheKey = ClassKey + ".GetDTProductFittingPhoto" + "__" + styleID + "__" + colorID;
+            string cacheKey = ClassKey + ".GetDTProductFittingPhoto" + "__" + styleID + "__" + colorID + "__" + marketID;
             ProductDS.ProductImageKeyDataTable dt = (ProductDS.ProductImageKeyDataTable)LoadObjFromCache(cacheKey);
 
             if (dt == null) {
@@ -545,6 +545,8 @@ namespace Tiger.EShop.BusinessLogic {
                 StyleThicknessTableAdapter adpt = new StyleThicknessTableAdapter();
                 adpt.Update(dt);
                 RemoveObjFromCache(cacheKey);
+                RemoveObjAllFromCache(ClassKey + ".GetDTStyleThickness__");
+                RemoveObjAllFromCache(ClassKey + ".GetDTStyleThicknessByOnhand__");
             }
         }
         /// <summary>
