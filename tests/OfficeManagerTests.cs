@@ -163,6 +163,13 @@ namespace Tiger.EShop.Tests
             Assert.Equal(new[] { 1 }, ds.QuestionnaireResultDetails.Select(d => d.Choice));
             manager.GetDSQuestionForm(form).Answers.Rows.Add(form, 0, 0, "none");   // callers add rows to their copy
             Assert.Equal(3, manager.GetDSQuestionForm(form).Answers.Count);
+
+            var failing = new QuestionnaireDS();   // a saving that fails part way keeps the answers saved before
+            failing.QuestionnaireResult.Rows.Add(g, form);
+            failing.QuestionnaireResultDetails.Rows.Add(g, 1, 2, null);
+            failing.QuestionnaireResultDetails.Rows.Add(g, 2, null, new string('x', 70000));
+            Assert.ThrowsAny<Exception>(() => manager.SaveQuestionnaireResult(failing));
+            Assert.Equal(new[] { 1 }, manager.GetDSQuestionFormAndResult(form, g).QuestionnaireResultDetails.Select(d => d.Choice));
         }
 
         // CommunicationManager

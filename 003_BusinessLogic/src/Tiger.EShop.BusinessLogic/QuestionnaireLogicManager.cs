@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Transactions;
 using Tiger.EShop.Entity;
 using Tiger.EShop.Entity.QuestionnaireDSTableAdapters;
 
@@ -97,22 +98,26 @@ namespace Tiger.EShop.BusinessLogic
             QuestionnaireDS.QuestionnaireResultDataTable results = new QuestionnaireDS.QuestionnaireResultDataTable();
             QuestionnaireDS.QuestionnaireResultDetailsDataTable details = new QuestionnaireDS.QuestionnaireResultDetailsDataTable();
 
-            foreach (DataRow row in questionnaireResult.QuestionnaireResult.Rows)
+            using (TransactionScope scope = new TransactionScope())
             {
-                if (row.RowState == DataRowState.Deleted)
-                    continue;
-                Guid resultGuid = (Guid)row["QuestionnaireResultGUID"];
-                detailsAdapter.Delete(resultGuid);
-                resultAdapter.Delete(resultGuid);
-                AddCopy(results, row);
+                foreach (DataRow row in questionnaireResult.QuestionnaireResult.Rows)
+                {
+                    if (row.RowState == DataRowState.Deleted)
+                        continue;
+                    Guid resultGuid = (Guid)row["QuestionnaireResultGUID"];
+                    detailsAdapter.Delete(resultGuid);
+                    resultAdapter.Delete(resultGuid);
+                    AddCopy(results, row);
+                }
+                foreach (DataRow row in questionnaireResult.QuestionnaireResultDetails.Rows)
+                {
+                    if (row.RowState != DataRowState.Deleted && results.Rows.Find(row["QuestionnaireResultGUID"]) != null)
+                        AddCopy(details, row);
+                }
+                resultAdapter.Update(results);
+                detailsAdapter.Update(details);
+                scope.Complete();
             }
-            foreach (DataRow row in questionnaireResult.QuestionnaireResultDetails.Rows)
-            {
-                if (row.RowState != DataRowState.Deleted && results.Rows.Find(row["QuestionnaireResultGUID"]) != null)
-                    AddCopy(details, row);
-            }
-            resultAdapter.Update(results);
-            detailsAdapter.Update(details);
         }
 
         /// <summary>把行按列名复制为目标表的新行</summary>
