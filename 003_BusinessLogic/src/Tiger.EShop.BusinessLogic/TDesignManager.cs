@@ -55,7 +55,7 @@ namespace Tiger.EShop.BusinessLogic
         /// <returns></returns>
         public TDesignDS GetBlogList(string marketID, string styleID)
         {
-            string key = ClassKeyDS + ".GetBlogList__" + styleID;
+            string key = ClassKeyDS + ".GetBlogList__" + marketID + "__" + styleID;
             TDesignDS ds = (TDesignDS)LoadObjFromCache(key);
             if (ds == null)
             {
@@ -96,7 +96,7 @@ namespace Tiger.EShop.BusinessLogic
         /// <returns></returns>
         public TDesignDS GetBlogListByStyle(string styleID, string marketID)
         {
-            string key = ClassKeyDS + ".GetBlogListByStyle__" + styleID;
+            string key = ClassKeyDS + ".GetBlogListByStyle__" + styleID + "__" + marketID;
             TDesignDS ds = (TDesignDS)LoadObjFromCache(key);
             if (ds == null)
             {
@@ -574,7 +574,7 @@ namespace Tiger.EShop.BusinessLogic
         /// <returns></returns>
         public TDesignDS GetDSPublishedLifePhoto(string styleID, string marketID)
         {
-            string key = ClassKeyDS + ".GetDSPublishedLifePhoto__" + styleID;
+            string key = ClassKeyDS + ".GetDSPublishedLifePhoto__" + marketID + "__" + styleID;
             TDesignDS ds = (TDesignDS)LoadObjFromCache(key);
             if (ds == null)
             {
@@ -594,7 +594,7 @@ namespace Tiger.EShop.BusinessLogic
         /// <returns></returns>
         public TDesignDS GetDSPublishedLifePhoto(string style, string color, string marketID)
         {
-            string key = ClassKeyDS + ".GetDSPublishedLifePhoto__" + style + "__" + color;
+            string key = ClassKeyDS + ".GetDSPublishedLifePhoto__" + marketID + "__" + style + "__" + color;
             TDesignDS ds = (TDesignDS)LoadObjFromCache(key);
             if (ds == null)
             {
