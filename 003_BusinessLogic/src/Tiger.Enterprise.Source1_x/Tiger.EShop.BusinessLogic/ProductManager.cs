@@ -230,7 +230,7 @@ namespace Tiger.EShop.BusinessLogic
 
         public ProductDS.ProductSkunDataTable GetSkun_new(string skun)
         {
-            string cacheKey = ClassKey + ".ProductSkun__" + skun;
+            string cacheKey = ClassKey + ".ProductSkunNew__" + skun;
             ProductDS.ProductSkunDataTable dt = (ProductDS.ProductSkunDataTable)LoadObjFromCache(cacheKey);
             if (dt == null)
             {
