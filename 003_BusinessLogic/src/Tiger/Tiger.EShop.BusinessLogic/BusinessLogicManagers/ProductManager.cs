@@ -58,7 +58,7 @@ namespace Tiger.EShop.BusinessLogic
         /// <param name="styleID">商品 Style。</param>
         public Tiger.EShop.Entity.ProductDS.ProductAttributeDataTable GetDTProductAttribute(String marketID, String styleID)
         {
-            String key = ClassKey + ".GetDTProductAttribute__" + styleID;
+            String key = ClassKey + ".GetDTProductAttribute__" + marketID + "__" + styleID;
             Tiger.EShop.Entity.ProductDS.ProductAttributeDataTable dt = (Tiger.EShop.Entity.ProductDS.ProductAttributeDataTable)LoadObjFromCache(key);
 
             if (dt == null)
@@ -470,7 +470,7 @@ namespace Tiger.EShop.BusinessLogic
         /// </summary>
         public Tiger.EShop.Entity.ProductDS.ProductImageKeyDataTable GetDTProductImageKey(String marketID)
         {
-            String key = ClassKey + ".GetDTProductImageKey";
+            String key = ClassKey + ".GetDTProductImageKey__" + marketID;
             Tiger.EShop.Entity.ProductDS.ProductImageKeyDataTable dt = (Tiger.EShop.Entity.ProductDS.ProductImageKeyDataTable)LoadObjFromCache(key);
             if (dt == null)
             {
@@ -794,7 +794,7 @@ namespace Tiger.EShop.BusinessLogic
             //delete cache.
             foreach (Tiger.EShop.Entity.ProductDS.StyleAttributeRow dr in dt)
             {
-                String key = ClassKey + ".GetDTStyleAttributeByStyleID__" + dr.StyleID;
+                String key = ClassKey + ".GetStyleAttribute__" + dr.StyleID;
                 RemoveObjFromCache(key);
             }
 
