@@ -146,6 +146,9 @@ namespace Tiger.EShop.Tests
             string q = "controller=SCProductController&method=LogClickProduct&customer=" + Guid.Empty + "&machineGUID=" + machine + "&toobjid=01ABC-02&torefid=13&fromobjid=x&fromrefid=1&ip=";
             Assert.Equal(200, EShopHandlerTests.Get(q + "1.2.3.4").Status);
             Assert.Equal("01ABC", EventLogManager.Instance.GetDTClickProductLog(machine).Single().StyleID);
+            for (int i = 10; i <= 20; i++)   // the clicks are written to ClickProductLog ten at a time
+                EShopHandlerTests.Get(q.Replace("-02", "-" + i) + "1.2.3.4");
+            Assert.NotEqual(0L, Sql("SELECT COUNT(*) FROM ClickProductLog WHERE BrowserGUID = @p0", machine.ToString()));
             Assert.Equal(200, EShopHandlerTests.Get(q.Replace(machine.ToString(), Guid.Empty.ToString()) + "bad").Status);
         }
 

@@ -241,6 +241,12 @@ namespace Tiger.EShop.Entity.BrowserEventLogDSTableAdapters
         public int Update(BrowserEventLogDS.ClickCampaignLogDataTable table) { return UpdateTable(table); }
     }
 
+    /// <summary>商品点击记录</summary>
+    public class ClickProductLogTableAdapter : EntityTableAdapter
+    {
+        public int Update(BrowserEventLogDS.ClickProductLogDataTable table) { return UpdateTable(table); }
+    }
+
     /// <summary>浏览器的事件统计: 由 EventLogDetail 算出</summary>
     public class EventLogSummerTableAdapter : EntityTableAdapter
     {

@@ -224,6 +224,18 @@ namespace Tiger.EShop.BusinessLogic
                 existRow.ColorID = colorID;
                 existRow.ClickDate = DateNow;
                 _clickProduct.AddClickProductLogRow(existRow);
+                if (_clickProduct.Count > LOGITEMSLITMIT)
+                {
+                    try
+                    {
+                        BrowserEventLogDSTableAdapters.ClickProductLogTableAdapter _clickProductTableAdapter = new ClickProductLogTableAdapter();
+                        _clickProductTableAdapter.Update(_clickProduct);
+                    }
+                    catch
+                    {
+                    }
+                    _clickProduct.Clear();
+                }
             }
         }
 
