@@ -544,7 +544,7 @@ namespace Tiger.EShop.BusinessLogic
             }
             if (row == null)
             {
-                result = GetDTStyleInEshopByStyleID(styleID);
+                result = (ProductDS.StyleInEshopDataTable)GetDTStyleInEshopByStyleID(styleID).Copy();
                 string description = string.Empty;
                 foreach (ProductDS.StyleInEshopRow row1 in result)
                 {
@@ -764,7 +764,7 @@ namespace Tiger.EShop.BusinessLogic
 
             if (rows == null || rows.Length == 0)
             {
-                rows = (ProductDS.ColorsInEshopRow[])GetDTColorsInEshopByStyleID(styleID, marketID).Select("MarketID='" + marketID + "'");
+                rows = (ProductDS.ColorsInEshopRow[])GetDTColorsInEshopByStyleID(styleID, marketID).Copy().Select("MarketID='" + marketID + "'");
                 if (langID != DefaultLanguageID)
                 {
                     foreach (ProductDS.ColorsInEshopRow row in rows)
