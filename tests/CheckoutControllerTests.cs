@@ -462,7 +462,7 @@ namespace Tiger.EShop.Tests
             Assert.Equal((200, "200.00"), EShopHandlerTests.Get(cart + "GetAmountInShoppingCart"));
             Assert.Equal((200, "30.00"), EShopHandlerTests.Get(cart + "GetAmountInShoppingCart&TempShoppingCartGuid=" + other));
             Assert.Equal((200, "160.00"), EShopHandlerTests.Get(cart + "GetAmountInShoppingCart&TempShoppingCartGuid=" + machine + "&exchangeOrderID=" + order));
-            Assert.Equal((200, "0"), EShopHandlerTests.Get(cart + "GetAmountInShoppingCart&paymethodID=PAY"));
+            Assert.Equal((200, "200.00"), EShopHandlerTests.Get(cart + "GetAmountInShoppingCart&paymethodID=PAY"));
         }
 
         [Fact]

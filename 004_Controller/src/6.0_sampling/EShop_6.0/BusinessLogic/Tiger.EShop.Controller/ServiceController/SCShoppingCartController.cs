@@ -144,8 +144,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
             {
                 if (sc.Type == "G" || sc.Type == "X" || sc.Type == "B")
                 {
-                    if (paymethodID == "GAL")
-                        dcTotalAmount += sc.SubTotalAmount;
+                    dcTotalAmount += sc.SubTotalAmount;
                 }
             }
             return dcTotalAmount;
