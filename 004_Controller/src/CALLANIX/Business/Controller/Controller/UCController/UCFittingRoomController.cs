@@ -340,6 +340,8 @@ namespace Tiger.EShop.Controller.NormalController.UCController
                 fileName = "S" + allitemstr;
             else
                 fileName = allitemstr;
+            if (photoSize != -1)
+                fileName += photoSize.ToString();
             string resultPath = GetPathInFolder(_fittingRoomPhotoPath, fileName + ImageType);
             string modelPath = GetPathInFolder(_fittingRoomPhotoPath, allitemstr + ".png");
             FileInfo fileInfo = new FileInfo(resultPath);
@@ -650,8 +652,9 @@ namespace Tiger.EShop.Controller.NormalController.UCController
                 }
                 else
                 {
-                    if (CheckExistsModelPhoto(style, color, model))
-                        return (Bitmap)Bitmap.FromFile(GetPathInFolder(_productPhotoPath, style + "\\" + string.Format("{0}{1}{2}{3}.png", "afit", color, model, dir)));
+                    string clothPath = GetPathInFolder(_productPhotoPath, style + "\\" + string.Format("{0}{1}{2}{3}.png", "afit", color, model, dir));
+                    if (File.Exists(clothPath))
+                        return (Bitmap)Bitmap.FromFile(clothPath);
                     else
                         return null;
                 }
