@@ -46,7 +46,11 @@ namespace Tiger.EShop.Controller
         public static string UploadFile(string fileName)
         {
             string folder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["UploadFolder"] ?? ""));
-            return Path.Combine(folder, fileName.TrimStart('/', '\\'));
+            string path = Path.GetFullPath(Path.Combine(folder, fileName.TrimStart('/', '\\')));
+            string root = folder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            if (!path.StartsWith(root, StringComparison.OrdinalIgnoreCase))
+                throw new ArgumentException("File is not inside the upload folder.", "fileName");
+            return path;
         }
 
         private static ImageFormat FormatOf(string fileName)
