@@ -87,7 +87,7 @@ namespace Tiger.EShop.Controller.NormalController
                 }
                 else
                 {
-                    if (pds.StyleDescripstionInTigerSystem.Rows.Count > 1)
+                    if (pds.StyleDescripstionInTigerSystem.Rows.Count > 0)
                     {
                         productName = pds.ProductSkun[0].StyleDescripstionInTigerSystemRow.LocalName;
                         colorName = pds.ProductSkun[0].ColorsInTigerSystemRowParent.LocalName;
