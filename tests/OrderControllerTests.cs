@@ -248,6 +248,12 @@ namespace Tiger.EShop.Tests
             Assert.Equal((200, "-3"), Get(uc + "&method=InputPromotionCode&promotionCode=" + code + "X"));
             Assert.Equal((200, "0"), Get(uc + "&method=InputPromotionCode&promotionCode=" + code));
             Assert.Equal((200, code), Get(uc + "&method=GetUsingPromotionCode"));
+
+            Guid customer = Guid.NewGuid();   // another code takes the cart's place; one used as often as issued is refused
+            Sql("INSERT INTO PromotionCodeLib VALUES ('GIO', 'CN', CONCAT(@p0, 'N'), '', '夏季', '', NOW() - INTERVAL 1 DAY, NOW() + INTERVAL 1 DAY, 1); INSERT INTO UsedPromotionCodeLog VALUES (@p1, CONCAT(@p0, 'N'), 'O1', NOW())", code, customer);
+            Assert.Equal((200, "0"), Get(uc + "&method=InputPromotionCode&promotionCode=" + code + "N"));
+            Assert.Equal((200, code + "N"), Get(uc + "&method=GetUsingPromotionCode"));
+            Assert.Equal((200, "-2"), Get(uc + "&customer=" + customer + "&method=InputPromotionCode&promotionCode=" + code + "N"));
         }
 
         [Fact]

@@ -63,7 +63,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
                     numberOfCouponsUsed++;
                 }
             }
-            if (numberOfCouponsUsed > NumberOfCouponsIssued)
+            if (numberOfCouponsUsed >= NumberOfCouponsIssued)
             {
                 return -2;
             }
@@ -83,8 +83,8 @@ namespace Tiger.EShop.Controller.NormalController.UCController
                 row.MachineGUID = _machineGUID;
                 row.CreateDate = DateTime.Now;
                 shoppingcartDS.PromotionCodeInShoppingCart.AddPromotionCodeInShoppingCartRow(row);
-                ShoppingCartManager.Instance.UpdateShoppingCart(shoppingcartDS, _machineGUID, CurrentMarketID);
             }
+            ShoppingCartManager.Instance.UpdateShoppingCart(shoppingcartDS, _machineGUID, CurrentMarketID);
             return 0;
         }
         
