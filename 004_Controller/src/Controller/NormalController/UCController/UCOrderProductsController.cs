@@ -246,6 +246,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
         }
 
         OrderDS cashBalanceDS;
+        string cashBalanceTxntID;
         /// <summary>
         /// 获取商品退货的信息
         /// </summary>
@@ -257,9 +258,10 @@ namespace Tiger.EShop.Controller.NormalController.UCController
         public void GetReturnProductInfo(string returnTxntID, string productID, ref bool isReturnProduct,
             ref string returnMoney, ref string returnRemark)
         {
-            if (cashBalanceDS == null)
+            if (cashBalanceDS == null || cashBalanceTxntID != returnTxntID)
             {
                 cashBalanceDS = OrderManager.Instance.GetDSCashBalanceByTxntID(returnTxntID);
+                cashBalanceTxntID = returnTxntID;
             }
             OrderDS.CashBalanceDetailRow[] cashBalanceDetailRowArr =
                 (OrderDS.CashBalanceDetailRow[])cashBalanceDS.CashBalanceDetail.Select("ProductID='" + EscapeFilterValue(productID) + "'");
