@@ -288,7 +288,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
                 }
                 else
                 {
-                    return Address.Address[0].CityRow.ProvinceRow.ProvinceID;
+                    return Address.Address[0].CityRow.ProvinceID;
                 }
 
             }
