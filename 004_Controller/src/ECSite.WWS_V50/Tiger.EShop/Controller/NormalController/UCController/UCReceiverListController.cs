@@ -79,7 +79,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
                                              + " " + (contactRow.IsMobileAreaPerfixNull() ? string.Empty : contactRow.MobileAreaPerfix)
                                              + " " + contactRow.Mobile;
 
-                        dr["Mobile"] = contactRow.Mobile;
+                        dr["Mobile"] = contactRow.IsMobileNull() ? string.Empty : contactRow.Mobile;
 
                         string primary = string.Empty;
                         if (!contactRow.IsPrimaryTelephoneNull() && contactRow.PrimaryTelephone.Trim().Length>0) primary = (contactRow.IsPrimaryTelephoneCountryPerfixNull() ? string.Empty : (contactRow.PrimaryTelephoneCountryPerfix.Equals("86") ? string.Empty : contactRow.PrimaryTelephoneCountryPerfix))
