@@ -583,7 +583,7 @@ namespace Tiger.EShop.Tests
             FormStylePropertyDS ds = Property("GetPropertyByItems&items=" + style + "01," + style + "02&selectedList=" + p[0] + ":1,bad&market=" + market);
             Assert.Equal(2, ds.StyleColor.Count);
             Assert.Equal(new[] { p[0] + " True", p[1] + " False" }, ds.Property.Where(r => p.Contains(r.PropertyID)).Select(r => r.PropertyID + " " + r.Selected).OrderBy(x => x));
-            Assert.Equal(new[] { "7/2/0", p[0] + "/1/1", p[0] + "/2/1", p[1] + "/1/1", p[1] + "/2/1" }.OrderBy(x => x),   // each row of the chosen style counts it; the fit is added after
+            Assert.Equal(new[] { "7/1/0", "7/2/0", p[0] + "/1/1", p[0] + "/2/1", p[1] + "/1/1", p[1] + "/2/1" }.OrderBy(x => x),   // each row of the chosen style counts it; each colour gets its style's fit after
                 ds.StyleProperty.Select(r => r.PropertyID + "/" + r.ColorID.Substring(1) + "/" + r.Selected).OrderBy(x => x));
             Assert.Equal(new[] { p[0] + ":1 True", p[1] + ":3 False", "7:0 False" }.OrderBy(x => x), ds.PropertyOption.Select(r => r.PropertyID + ":" + r.OptionID + " " + r.Selected).OrderBy(x => x));
         }

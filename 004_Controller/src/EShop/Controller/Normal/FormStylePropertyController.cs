@@ -202,19 +202,19 @@ namespace Tiger.EShop.Controller.NormalController
                     returnDs.AcceptChanges();
                 }
 
-                ProductDS.FitMasterRow fitRow = GetFit(styleID);
-                if (fitRow != null)
+                ProductDS.FitMasterRow fitRow = null;
+                foreach (FormStylePropertyDS.StyleColorRow scRow in returnDs.StyleColor)
                 {
+                    ProductDS.FitMasterRow styleFitRow = GetFit(scRow.StyleID);
+                    if (styleFitRow == null) continue;
+                    if (fitRow == null) fitRow = styleFitRow;
+                    styleID = scRow.StyleID;
+                    colorID = scRow.ColorID;
+
                     FormStylePropertyDS.StylePropertyRow[] tmpRows = (FormStylePropertyDS.StylePropertyRow[])returnDs.StyleProperty.Select("StyleID='" + styleID + "' AND ColorID='" + colorID + "' AND PropertyID=7");
                     foreach (FormStylePropertyDS.StylePropertyRow tmpRow in tmpRows)
                     {
                         returnDs.StyleProperty.RemoveStylePropertyRow(tmpRow);
-                    }
-
-                    FormStylePropertyDS.PropertyOptionRow[] tmpPORows = (FormStylePropertyDS.PropertyOptionRow[])returnDs.PropertyOption.Select("PropertyID=7");
-                    foreach (FormStylePropertyDS.PropertyOptionRow tmpPORow in tmpPORows)
-                    {
-                        returnDs.PropertyOption.RemovePropertyOptionRow(tmpPORow);
                     }
 
                     FormStylePropertyDS.StylePropertyRow newsRow = returnDs.StyleProperty.NewStylePropertyRow();
@@ -225,6 +225,15 @@ namespace Tiger.EShop.Controller.NormalController
                     newsRow.Selected = 0;
                     newsRow.Value = string.Empty;
                     returnDs.StyleProperty.AddStylePropertyRow(newsRow);
+                }
+
+                if (fitRow != null)
+                {
+                    FormStylePropertyDS.PropertyOptionRow[] tmpPORows = (FormStylePropertyDS.PropertyOptionRow[])returnDs.PropertyOption.Select("PropertyID=7");
+                    foreach (FormStylePropertyDS.PropertyOptionRow tmpPORow in tmpPORows)
+                    {
+                        returnDs.PropertyOption.RemovePropertyOptionRow(tmpPORow);
+                    }
 
                     FormStylePropertyDS.PropertyOptionRow newRow = returnDs.PropertyOption.NewPropertyOptionRow();
 
