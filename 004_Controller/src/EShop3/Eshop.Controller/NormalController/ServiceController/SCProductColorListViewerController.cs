@@ -374,7 +374,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
                         break;
                 }
 
-                ProductDS.BillBoardRow[] rows = (ProductDS.BillBoardRow[])ProductManager.Instance.GetDSBillBoard(CurrentMarketID, billBoardKey).BillBoard.Select("", "Sort");
+                ProductDS.BillBoardRow[] rows = (ProductDS.BillBoardRow[])dt.Select("", "Sort");
 
                 int maxCount = 9999;
 
@@ -656,7 +656,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
 
         public SCProductColorListViewerDS GetViewBySearchKeyWord(string keyword, string groupBy, int brandFilter, int promotionFilter, int photoFilter, string groupByFilter, int viewMode, int repeatColumn, int pageSize, int currentPageIndex, bool allowPage, out int pageCountOut)
         {
-            string viewKey = _cacheKey + ".GetViewBySearchKeyWord__" + keyword;
+            string viewKey = _cacheKey + ".GetViewBySearchKeyWord__" + keyword + "__" + this.CurrentMarketID + "__" + this.CustomerLevelID;
 
             SCProductColorListViewerDS view = (SCProductColorListViewerDS)Cache.LoadObjFromCache(viewKey);
             bool refreshInventory = this.CheckInventoryExpire(viewKey);
@@ -1681,7 +1681,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
                         }
                     }
 
-                    if (bSelectAdd && genderFilter != -1 && genderFilter != 2)
+                    if (bSelectAdd && genderFilter != -1)
                     {
                         ProductDS.StyleAttributeDataTable dt = ProductManager.Instance.GetStyleAttribute(row.StyleID, CurrentMarketID);
 
@@ -1881,9 +1881,10 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
             bool exist1 = true;
             bool exist2 = true;
 
-            string kStyle = "SCProductColorListViewerDS.ViewByStyleDataTable__" + parentCategoryID + "__" + nodeCategoryID + "__" + styleID;
-            string kSC = "SCProductColorListViewerDS.ViewByStyleColorDataTable__" + parentCategoryID + "__" + nodeCategoryID + "__" + styleID + colorID;
-            string kPP = "SCProductColorListViewerDS.PackagePriceDataTable__" + parentCategoryID + "__" + nodeCategoryID + "__" + styleID;
+            string kCustomer = "__" + this.CurrentMarketID + "__" + this.CustomerLevelID + "__" + this.discont + "__" + this.backOrderExtraDiscount;
+            string kStyle = "SCProductColorListViewerDS.ViewByStyleDataTable__" + parentCategoryID + "__" + nodeCategoryID + "__" + styleID + kCustomer;
+            string kSC = "SCProductColorListViewerDS.ViewByStyleColorDataTable__" + parentCategoryID + "__" + nodeCategoryID + "__" + styleID + colorID + kCustomer;
+            string kPP = "SCProductColorListViewerDS.PackagePriceDataTable__" + parentCategoryID + "__" + nodeCategoryID + "__" + styleID + kCustomer;
 
             SCProductColorListViewerDS.ViewByStyleDataTable cacheStyle = null;
             SCProductColorListViewerDS.ViewByStyleColorDataTable cacheSC = null;
@@ -2649,7 +2650,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
                     break;
                 case "KEYWORDSEARCH":
                     mainName = GetLangResource("SCProductColorListViewerController_SEARCH");
-                    subName = searchKeyWord.Substring(0, 10) + "...";
+                    subName = searchKeyWord.Length > 10 ? searchKeyWord.Substring(0, 10) + "..." : searchKeyWord;
                     break;
             }
         }
