@@ -838,6 +838,7 @@ namespace Tiger.EShop.Tests
         public void FormCheckOut_DefaultProvince()
         {
             Assert.Equal((200, "32"), EShopHandlerTests.Get("controller=FormCheckOutController&market=HK&method=DefaultProvince"));
+            Assert.Equal((200, "109"), EShopHandlerTests.Get("controller=FormCheckOutController&market=GB&method=DefaultProvince"));   // the UK's, as GetDefaultProvince gives it
         }
 
         [Fact]

@@ -113,7 +113,7 @@ namespace Tiger.EShop.Controller.NormalController {
 						result = 39;
 						break;
 					case "GB":
-						result = 110;
+						result = 109;
 						break;
                     case "HK":
                         result = 32;
@@ -270,8 +270,7 @@ namespace Tiger.EShop.Controller.NormalController {
 		public decimal GetMaximumPoints(string orderID) {
 			decimal maxEnablePoints = this.OrderController.MaxPointsCanBeUse(orderID);
 			decimal availablePoints = this.AvailablePoints(orderID);
-			decimal totalpoints = this.OrderController.GetPointsTotalOfOrderDetails(orderID);
-			return (maxEnablePoints + totalpoints) > availablePoints ? availablePoints : maxEnablePoints;
+			return maxEnablePoints > availablePoints ? availablePoints : maxEnablePoints;
 		}
 
 		public decimal GetMaximumPoints(OrderDS orderDS) {
