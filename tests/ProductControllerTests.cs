@@ -577,6 +577,11 @@ namespace Tiger.EShop.Tests
             Room(machine, "method=RemoveItem&styleID=01AAA&colorID=02");
             Assert.Equal("N,Y", string.Join(",", EShopHandlerTests.Xml<FittingRoomDS>(Room(machine, "method=FittingRoom").Text).StyleColorInFittingRoom.OrderBy(r => r.ColorID).Select(r => r.Cancel)));
             Assert.Equal("Y", Sql("SELECT Cancel FROM StyleColorInFittingRoom WHERE MachineGuid = @p0 AND ColorID = '02'", machine.ToString()));
+
+            string customer = "customer=" + Guid.NewGuid() + "&method=";   // a logged-in customer's item too
+            Room(machine, customer + "AddToFittingRoom&styleID=01AAA&colorID=03");
+            Room(machine, customer + "RemoveItem&styleID=01AAA&colorID=03");
+            Assert.Equal("Y", EShopHandlerTests.Xml<FittingRoomDS>(Room(machine, customer + "FittingRoom").Text).StyleColorInFittingRoom.Single(r => r.ColorID == "03").Cancel);
         }
 
         [Fact]

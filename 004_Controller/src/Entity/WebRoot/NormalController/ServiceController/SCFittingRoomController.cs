@@ -99,14 +99,14 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
 
             FittingRoomDS ds = this.FittingRoom;
             FittingRoomDS.StyleColorInFittingRoomRow row =
-                ds.StyleColorInFittingRoom.FindByCustomerGuidMachineGuidStyleIDColorID(Guid.Empty, this._machineGUID, styleID, colorID);
+                ds.StyleColorInFittingRoom.FindByCustomerGuidMachineGuidStyleIDColorID(this.CustomerGuid, this._machineGUID, styleID, colorID);
 
             if (row != null)
             {
                 row.Cancel = "Y";
             }
 
-            FittingRoomManager.Instance.UpdateFittingRoomDS(ds, this.CurrentMarketID, Guid.Empty, this._machineGUID);
+            FittingRoomManager.Instance.UpdateFittingRoomDS(ds, this.CurrentMarketID, this.CustomerGuid, this._machineGUID);
         }       
         
         public void AddFittingOn(string model, string styleID, string colorID)
@@ -139,7 +139,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
 
             try
             {
-                FittingRoomManager.Instance.UpdateFittingRoomDS(dsf, CurrentMarketID, System.Guid.Empty, this._machineGUID);
+                FittingRoomManager.Instance.UpdateFittingRoomDS(dsf, CurrentMarketID, this.CustomerGuid, this._machineGUID);
             }
             catch
             {
