@@ -48,10 +48,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
 
             SurveyDS.OnlineReceptionSurveyDataTable dtOnlineReceptionSurvey =
                 SurveyLogicManager.Instance.GetDTOnlineReceptionSurveyByOperatorID((int)operatorID);
-            if (dtOnlineReception == null)
-            {
-                dtOnlineReception = CommunicationManager.Instance.GetDTOnlineReception(userDefineFromDate, userDefineToDate);
-            }
+            dtOnlineReception = CommunicationManager.Instance.GetDTOnlineReception(userDefineFromDate, userDefineToDate);
 
             UCCommunicationQualityDS.CommunicationQualityDataTable dt = GetDTCommunicationQuality1(operatorID,
                 userDefineFromDate, userDefineToDate);
@@ -195,7 +192,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
                     drCommunicationQuality.LastMonth = WhereReceptionSurveys.Count(
                         o => o.Date > DateTime.Today.AddMonths(-1));
                     drCommunicationQuality.LastWeek = WhereReceptionSurveys.Count(
-                        o => o.Date > DateTime.Today.AddDays(-6));
+                        o => o.Date > DateTime.Today.AddDays(-7));
                 }
 
                 drCommunicationQuality.Total = drCommunicationQuality.SixMonthsAgo +
@@ -302,7 +299,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
                     drCommunicationQuality.LastMonth = WhereReceptionSurveys.Count(
                         o => o.Date > DateTime.Today.AddMonths(-1));
                     drCommunicationQuality.LastWeek = WhereReceptionSurveys.Count(
-                        o => o.Date > DateTime.Today.AddDays(-6));
+                        o => o.Date > DateTime.Today.AddDays(-7));
                 }
 
                 drCommunicationQuality.Total = drCommunicationQuality.SixMonthsAgo +
