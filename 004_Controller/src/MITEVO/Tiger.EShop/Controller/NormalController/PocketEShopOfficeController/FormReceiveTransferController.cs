@@ -221,7 +221,7 @@ namespace Tiger.EShop.Controller.NormalController.PocketEShopOfficeController
         public int CheckProdcutStatusInTransfer(string transferID, string productID, string newProductID)
         {
             int iChk = this.CheckTransferType(transferID);
-            if (iChk == -1)
+            if (iChk == -1 || iChk == 0)
             {
                 return -1;
             }
@@ -559,7 +559,7 @@ namespace Tiger.EShop.Controller.NormalController.PocketEShopOfficeController
             switch (itype)
             {
                 case 1://调出
-                    EShopOfficeDS.WareHouseTransferOutDetailsDataTable dt = PocketEShopOfficeManager.Instance.GetDTWareHouseTransferOutDetails(this._warehouseID, transferID);
+                    EShopOfficeDS.WareHouseTransferOutDetailsDataTable dt = PocketEShopOfficeManager.Instance.GetDTWareHouseTransferOutDetails(GetWarehouseID(transferID), transferID);
                     foreach (EShopOfficeDS.WareHouseTransferOutDetailsRow dr in dt)
                     {
                         newDRtransfernote = dstransfernote.TransferDetail.NewTransferDetailRow();
@@ -763,7 +763,7 @@ namespace Tiger.EShop.Controller.NormalController.PocketEShopOfficeController
             bool bFind;
             int iType = this.CheckTransferType(transferID);
             FormReceiveTransferDS ds = new FormReceiveTransferDS();
-            EShopOfficeDS.EShopOrderPickingLogDataTable dtEShopOrderPickingLog = null;
+            EShopOfficeDS.EShopOrderPickingLogDataTable dtEShopOrderPickingLog = new EShopOfficeDS.EShopOrderPickingLogDataTable();
             switch (iType)
             {
                 case 1://调出
@@ -960,6 +960,10 @@ namespace Tiger.EShop.Controller.NormalController.PocketEShopOfficeController
         public int ConfirmTransfer(string transferID, FormReceiveTransferDS transferConfirmDS)
         {
             int iType = this.CheckTransferType(transferID);
+            if (iType != 1 && iType != 2)
+            {
+                return -1;
+            }
             EShopOfficeDS.EShopOrderPickingLogDataTable dtEShopOrderPickingLog = null;
             EShopOfficeDS dsWareHouseTransferOut = null;
             EShopOfficeDS dsEShopTransferIn = null;
