@@ -203,7 +203,7 @@ namespace Tiger.EShop.Tests
         {
             Guid obj = G(), author = G();
             Guid id = new Guid(Ok("controller=UCCommentPostController&method=PostComment&objectID=" + obj + "&objectType=B&content=drop it&author=" + author));
-            Assert.Equal(" IT", Db("SELECT Content FROM ObjectComment WHERE CommentGuid = @p0 AND ReferenceObjectGuid = @p1", id, obj));
+            Assert.Equal(" it", Db("SELECT Content FROM ObjectComment WHERE CommentGuid = @p0 AND ReferenceObjectGuid = @p1", id, obj));
             Assert.Equal("D", Db("SELECT ReferenceObjectType FROM ObjectAudit WHERE ReferenceObjectGuid = @p0", id));
             Assert.Equal(Guid.Empty.ToString(), Ok("controller=UCCommentPostController&method=PostComment&objectID=" + obj + "&objectType=B&content=a>b&author=" + author));
         }

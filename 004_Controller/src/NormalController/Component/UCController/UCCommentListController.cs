@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 using Tiger.EShop.BusinessLogic;
 using Tiger.EShop.Entity;
@@ -33,12 +34,12 @@ namespace Tiger.EShop.Controller.NormalController.UCController
 
         public Guid PostComment(Guid objectID, string objectType, string content, Guid author)
         {
-            content = content.ToUpper().Replace("UPDATE", "");
-            content = content.ToUpper().Replace("DELETE", "");
-            content = content.ToUpper().Replace("INSERT", "");
-            content = content.ToUpper().Replace("SELECT", "");
-            content = content.ToUpper().Replace("DROP", "");
-            content = content.ToUpper().Replace("ALTER", "");
+            content = Regex.Replace(content, @"\bUPDATE\b", "", RegexOptions.IgnoreCase);
+            content = Regex.Replace(content, @"\bDELETE\b", "", RegexOptions.IgnoreCase);
+            content = Regex.Replace(content, @"\bINSERT\b", "", RegexOptions.IgnoreCase);
+            content = Regex.Replace(content, @"\bSELECT\b", "", RegexOptions.IgnoreCase);
+            content = Regex.Replace(content, @"\bDROP\b", "", RegexOptions.IgnoreCase);
+            content = Regex.Replace(content, @"\bALTER\b", "", RegexOptions.IgnoreCase);
             if ((content.IndexOf("<") >= 0) || (content.IndexOf(">") >= 0))
             {
                 return Guid.Empty;
