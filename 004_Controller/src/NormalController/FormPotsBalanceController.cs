@@ -58,7 +58,10 @@ namespace Tiger.EShop.Controller.NormalController
                         else
                         {
                             CustomerDS.PointsExchangeRateRow[] rates = (CustomerDS.PointsExchangeRateRow[]) customerStatus.PointsExchangeRate.Select("FromMarket='" + accountRow.Market + "' And ToMarket='" + base.CurrentMarketID + "' And TransactionDate <='" + DateTime.Now.ToShortDateString() + "'", "TransactionDate desc");
-                            existingRow.CurrentPoints += (accountRow.Value * ((decimal) Convert.ToDecimal(rates[0].ExchangeRate))) * ((decimal) Convert.ToDecimal(rates[0].Multiply));
+                            if (rates.Length > 0)
+                            {
+                                existingRow.CurrentPoints += (accountRow.Value * ((decimal) Convert.ToDecimal(rates[0].ExchangeRate))) * ((decimal) Convert.ToDecimal(rates[0].Multiply));
+                            }
                         }
                         found = true;
                     }
@@ -97,7 +100,7 @@ namespace Tiger.EShop.Controller.NormalController
                     else
                     {
                         CustomerDS.PointsExchangeRateRow[] newRowRates = (CustomerDS.PointsExchangeRateRow[]) customerStatus.PointsExchangeRate.Select("FromMarket='" + accountRow.Market + "' And ToMarket='" + base.CurrentMarketID + "' And TransactionDate <='" + DateTime.Now.ToShortDateString() + "'", "TransactionDate desc");
-                        newRow.CurrentPoints = (accountRow.Value * ((decimal) Convert.ToDecimal(newRowRates[0].ExchangeRate))) * ((decimal) Convert.ToDecimal(newRowRates[0].Multiply));
+                        newRow.CurrentPoints = (newRowRates.Length > 0) ? (accountRow.Value * ((decimal) Convert.ToDecimal(newRowRates[0].ExchangeRate))) * ((decimal) Convert.ToDecimal(newRowRates[0].Multiply)) : 0m;
                     }
                     balanceDS.Balance.AddBalanceRow(newRow);
                 }
