@@ -706,7 +706,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
                         case "ES_FIT_SIZECHART_ITEM_21":
                             break;
                         case "ES_FIT_SIZECHART_ITEM_23":
-                            sb.AppendFormat("<TD>{0}</TD>", string.Format("{0:#.0}", Convert.ToDecimal(sizeChart.Rows[i][j]) * 2.54m) + " - " + string.Format("{0:#.0}", Convert.ToDecimal(sizeChart.Rows[i][j + 1]) * 2.54m));
+                            sb.AppendFormat("<TD>{0}</TD>", string.Format("{0:#.0}", Convert.ToDecimal(sizeChart.Rows[i][j] is DBNull ? 0m : sizeChart.Rows[i][j]) * 2.54m) + " - " + string.Format("{0:#.0}", Convert.ToDecimal(sizeChart.Rows[i][j + 1] is DBNull ? 0m : sizeChart.Rows[i][j + 1]) * 2.54m));
                             break;
                         case "ES_FIT_SIZECHART_ITEM_24":
                             break;
@@ -772,8 +772,8 @@ namespace Tiger.EShop.Controller.NormalController.UCController
                                     decimal lastHipMax = Convert.ToDecimal(lastRow[KEY_PREFIX + KEY_HIP_MAX]) * 2.54m;//得到上一个尺码的最大臀围
                                     decimal lastHipMin = Convert.ToDecimal(lastRow[KEY_PREFIX + KEY_HIP_MIN]) * 2.54m;//得到上一个尺码的最小臀围
 
-                                    decimal lastWaistMax = Convert.ToDecimal(currentRow[KEY_PREFIX + KEY_MAX_ALLOW_WAIST]);
-                                    if (hip <= hipMax + KEY_HIP_MAX_SPACING_VALUE * 2.54m && hip >= hipMin && waist <= lastWaistMax)
+                                    decimal lastWaistMax = Convert.ToDecimal(lastRow[KEY_PREFIX + KEY_MAX_ALLOW_WAIST]);
+                                    if (hip <= lastHipMax + KEY_HIP_MAX_SPACING_VALUE * 2.54m && hip >= lastHipMin && waist <= lastWaistMax)
                                     {
                                         lastRow["Select"] = "Y";
                                         break;
@@ -856,8 +856,8 @@ namespace Tiger.EShop.Controller.NormalController.UCController
                                     decimal lastHipMax = Convert.ToDecimal(lastRow[KEY_PREFIX + KEY_HIP_MAX]) * 2.54m;//得到上一个尺码的最大臀围
                                     decimal lastHipMin = Convert.ToDecimal(lastRow[KEY_PREFIX + KEY_HIP_MIN]) * 2.54m;//得到上一个尺码的最小臀围
 
-                                    decimal lastWaistMax = Convert.ToDecimal(currentRow[KEY_PREFIX + KEY_MAX_ALLOW_WAIST]);
-                                    if (hip <= hipMax + KEY_HIP_MAX_SPACING_VALUE * 2.54m && hip >= hipMin && waist <= lastWaistMax)
+                                    decimal lastWaistMax = Convert.ToDecimal(lastRow[KEY_PREFIX + KEY_MAX_ALLOW_WAIST]);
+                                    if (hip <= lastHipMax + KEY_HIP_MAX_SPACING_VALUE * 2.54m && hip >= lastHipMin && waist <= lastWaistMax)
                                     {
                                         lastRow["Select"] = "Y";
                                         break;
