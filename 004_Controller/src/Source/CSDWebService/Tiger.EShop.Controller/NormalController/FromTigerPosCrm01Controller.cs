@@ -428,8 +428,8 @@ namespace Tiger.EShop.Controller.NormalController
                 string cityName = dtAddress[0].CityRow.LocalName;
                 string provinceID = dtAddress[0].CityRow.ProvinceRow.ProvinceID.ToString();
                 string provinceName = dtAddress[0].CityRow.ProvinceRow.LocalName;
-                string distID = (dtAddress[0].CityRow.GetDistrictRows().Length > 0 ? dtAddress[0].GetAddressDistrictRows()[0].DistrictRow.DistrictID.ToString() : "");
-                string distName = (dtAddress[0].CityRow.GetDistrictRows().Length > 0 ? dtAddress[0].GetAddressDistrictRows()[0].DistrictRow.LocalName.ToString() : "");
+                string distID = (dtAddress[0].GetAddressDistrictRows().Length > 0 ? dtAddress[0].GetAddressDistrictRows()[0].DistrictRow.DistrictID.ToString() : "");
+                string distName = (dtAddress[0].GetAddressDistrictRows().Length > 0 ? dtAddress[0].GetAddressDistrictRows()[0].DistrictRow.LocalName.ToString() : "");
                 string countryID = dtAddress[0].CityRow.ProvinceRow.CountryRow.CountryID.Trim();
                 string countryName = dtAddress[0].CityRow.ProvinceRow.CountryRow.LocalName;
                 string mobile = string.Empty;
