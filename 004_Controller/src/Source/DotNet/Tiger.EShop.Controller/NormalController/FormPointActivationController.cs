@@ -68,7 +68,8 @@ namespace Tiger.EShop.Controller.NormalController
                         else
                         {
                             CustomerDS.PointsExchangeRateRow[] rates = (CustomerDS.PointsExchangeRateRow[])DS.PointsExchangeRate.Select("FromMarket='" + dr.Market + "' And ToMarket='" + CurrentMarketID + "' And TransactionDate <='" + DateTime.Now.ToShortDateString() + "'", "TransactionDate desc");
-                            dr1.CurrentPoints += dr.Value * Convert.ToDecimal(rates[0].ExchangeRate) * Convert.ToDecimal(rates[0].Multiply);
+                            if (rates.Length > 0)
+                                dr1.CurrentPoints += dr.Value * Convert.ToDecimal(rates[0].ExchangeRate) * Convert.ToDecimal(rates[0].Multiply);
                         }
                         found = true;
                     }
@@ -98,7 +99,7 @@ namespace Tiger.EShop.Controller.NormalController
                     else
                     {
                         CustomerDS.PointsExchangeRateRow[] rates = (CustomerDS.PointsExchangeRateRow[])DS.PointsExchangeRate.Select("FromMarket='" + dr.Market + "' And ToMarket='" + CurrentMarketID + "' And TransactionDate <='" + DateTime.Now.ToShortDateString() + "'", "TransactionDate desc");
-                        r.CurrentPoints = dr.Value * Convert.ToDecimal(rates[0].ExchangeRate) * Convert.ToDecimal(rates[0].Multiply);
+                        r.CurrentPoints = rates.Length > 0 ? dr.Value * Convert.ToDecimal(rates[0].ExchangeRate) * Convert.ToDecimal(rates[0].Multiply) : 0;
                     }
                     r.CustomerGUID = dr.CustomerGUID;
                     r.TransactionDate = dr.TransactionDate;
@@ -149,7 +150,8 @@ namespace Tiger.EShop.Controller.NormalController
                         else
                         {
                             CustomerDS.PointsExchangeRateRow[] rates = (CustomerDS.PointsExchangeRateRow[])DS.PointsExchangeRate.Select("FromMarket='" + dr.Market + "' And ToMarket='" + CurrentMarketID + "' And TransactionDate <='" + DateTime.Now.ToShortDateString() + "'", "TransactionDate desc");
-                            dr1.CurrentPoints += dr.Value * Convert.ToDecimal(rates[0].ExchangeRate) * Convert.ToDecimal(rates[0].Multiply);
+                            if (rates.Length > 0)
+                                dr1.CurrentPoints += dr.Value * Convert.ToDecimal(rates[0].ExchangeRate) * Convert.ToDecimal(rates[0].Multiply);
                         }
                         found = true;
                     }
@@ -180,7 +182,7 @@ namespace Tiger.EShop.Controller.NormalController
                     else
                     {
                         CustomerDS.PointsExchangeRateRow[] rates = (CustomerDS.PointsExchangeRateRow[])DS.PointsExchangeRate.Select("FromMarket='" + dr.Market + "' And ToMarket='" + CurrentMarketID + "' And TransactionDate <='" + DateTime.Now.ToShortDateString() + "'", "TransactionDate desc");
-                        r.CurrentPoints = dr.Value * Convert.ToDecimal(rates[0].ExchangeRate) * Convert.ToDecimal(rates[0].Multiply);
+                        r.CurrentPoints = rates.Length > 0 ? dr.Value * Convert.ToDecimal(rates[0].ExchangeRate) * Convert.ToDecimal(rates[0].Multiply) : 0;
                     }
                     visibleDS.Balance.AddBalanceRow(r);
                 }
