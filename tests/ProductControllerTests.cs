@@ -416,7 +416,7 @@ namespace Tiger.EShop.Tests
             string text = Get("CN", "controller=SCProductController&method=GetRelaPackages&packageID=" + package).Text;
             Assert.Contains("PackageID=" + other, text);
             Assert.DoesNotContain(package, text);
-            Assert.Equal(500, Get("CN", "controller=SCProductController&method=GetRelaPackages&packageID=NONE").Status);
+            Assert.Equal((200, ""), Get("CN", "controller=SCProductController&method=GetRelaPackages&packageID=NONE"));
         }
 
         // ---- SCSearchProductController, UCSearchController

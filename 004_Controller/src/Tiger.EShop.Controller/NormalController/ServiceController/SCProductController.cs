@@ -510,6 +510,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
         {
             ProductDS ds = ProductManager.Instance.GetDSByStylePackage(CurrentMarketID, CurrentLanguage);
             ProductDS.ProductPackageRow row = ds.ProductPackage.FindByPackageID(packageID);
+            if (row == null) return new ProductDS.ProductPackageRow[0];
             ProductDS.ProductPackageRow[] rows = (ProductDS.ProductPackageRow[])ds.ProductPackage.Select("ProductPackageGroup='" + EscapeFilterValue(row.ProductPackageGroup) + "' And PackageID<>'" + EscapeFilterValue(row.PackageID) + "'");
             return rows;
         }
