@@ -59,7 +59,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
                     //昵称为空时使用登录名称
                     if (outByname == string.Empty)
                         outByname = EmployeeManager.Instance.GetLoginNameByOperatorID(dr.OperatorID);
-                    sb.AppendFormat("{1}({0}):", dr.Time.ToLongTimeString(), outByname);
+                    sb.AppendFormat("{1}({0}):", dr.Time.ToLongTimeString(), WebUtility.HtmlEncode(outByname));
                     sb.AppendLine();
                 }
                 sb.Append(WebUtility.HtmlEncode(dr.Words.Trim()));
