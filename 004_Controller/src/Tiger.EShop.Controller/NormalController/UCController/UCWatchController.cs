@@ -53,7 +53,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
                 return false;
 
             //先取得对象guid
-            TDesignDS.StyleWatchRefDataTable dt = TDesignManager.Instance.GetStyleWatchRefByStyle(style, "");
+            TDesignDS.StyleWatchRefDataTable dt = TDesignManager.Instance.GetStyleWatchRefByStyle(style, color);
             if (dt.Count != 0)
             {
                 Guid swRefGuid = dt[0].ReferenceObjectGuid;
