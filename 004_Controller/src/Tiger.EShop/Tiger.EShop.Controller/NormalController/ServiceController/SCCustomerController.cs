@@ -32,7 +32,8 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
                         CustomerDS.PointsExchangeRateRow[] exchangeRows = (CustomerDS.PointsExchangeRateRow[])ds.PointsExchangeRate.Select(
                                "FromMarket='" + row.Market + "' And ToMarket='" + CurrentMarketID+ "' And TransactionDate <='" + DateTime.Now.ToShortDateString() + "'",
                                "TransactionDate desc");
-                        result += row.Value * Convert.ToDecimal(exchangeRows[0].ExchangeRate) * Convert.ToDecimal(exchangeRows[0].Multiply);
+                        if (exchangeRows.Length > 0)
+                            result += row.Value * Convert.ToDecimal(exchangeRows[0].ExchangeRate) * Convert.ToDecimal(exchangeRows[0].Multiply);
                     }
                 }
                 #endregion
@@ -189,6 +190,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
                             CustomerDS.PointsExchangeRateRow[] exchangeRows = (CustomerDS.PointsExchangeRateRow[])ds.PointsExchangeRate.Select(
                                 "FromMarket='" + row.Market + "' And ToMarket='" + CurrentMarketID + "' And TransactionDate <='" + DateTime.Now.ToShortDateString() + "'",
                                 "TransactionDate desc");
+                            if (exchangeRows.Length == 0) continue;
                             result4 = 0;
                             result4=row.Value * Convert.ToDecimal(exchangeRows[0].ExchangeRate) * Convert.ToDecimal(exchangeRows[0].Multiply);
                             if (row.Type == 15 || row.Type == 14)
