@@ -46,7 +46,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
         public int GradeCountVistors(Guid customerGUID)
         {
             _customerGUID = customerGUID;
-            return EventLogManager.Instance.GradeCountVistors(this.CurrentBrandID, this.CurrentMarketID, this.CustomerController.SimpleID);
+            return EventLogManager.Instance.GradeCountVistors(this.CurrentBrandID, this.CurrentMarketID, NormalControllerFactory<SCCustomerController>.CreateController(this.CurrentMarketID, this.CurrentLanguage, customerGUID, this.PromotionCode).SimpleID);
         }
 
     }
