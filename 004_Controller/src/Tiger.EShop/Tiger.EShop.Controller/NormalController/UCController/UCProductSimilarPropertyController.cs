@@ -54,7 +54,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
         #region Business logic methods
         public UCProductSimilarPropertyDS GetStyleSimilarProperty(List<string> items)
         {
-            string Key = this.ClassKey + ".UCProductSimilarPropertyController.GetStyleSimilarProperty__" + string.Join("|", items.ToArray());
+            string Key = this.ClassKey + ".UCProductSimilarPropertyController.GetStyleSimilarProperty__" + this.CurrentMarketID + "__" + this.CurrentLanguage + "__" + string.Join("|", items.ToArray());
             UCProductSimilarPropertyDS ds = (UCProductSimilarPropertyDS)Cache.LoadObjFromCache(Key);
             if (ds == null)
             {
