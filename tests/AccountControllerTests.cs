@@ -6,7 +6,7 @@ using static Tiger.EShop.Tests.TestDb;
 
 namespace Tiger.EShop.Tests
 {
-    /// <summary>The jobs of the account controllers (issue 15, part two), through EShop.ashx.</summary>
+    /// <summary>The jobs of the account controllers, through EShop.ashx.</summary>
     public class AccountControllerTests
     {
         private static string NewID(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }

@@ -9,7 +9,7 @@ using static Tiger.EShop.Tests.TestDb;
 
 namespace Tiger.EShop.Tests
 {
-    /// <summary>The jobs of the catalogue's controllers (issue 13, second half), through EShop.ashx.</summary>
+    /// <summary>The jobs of the catalogue's controllers, through EShop.ashx.</summary>
     public class CatalogueControllerTests
     {
         /// <summary>A unique id: the prefix, then hex digits up to the length (11 for a style).</summary>

@@ -14,7 +14,7 @@ using static Tiger.EShop.Tests.TestDb;
 
 namespace Tiger.EShop.Tests
 {
-    /// <summary>The jobs of the order and checkout controllers (issue 16), through EShop.ashx.</summary>
+    /// <summary>The jobs of the order and checkout controllers, through EShop.ashx.</summary>
     public class CheckoutControllerTests
     {
         private static (int Status, string Text) Get(string controller, string query)

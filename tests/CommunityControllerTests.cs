@@ -10,7 +10,7 @@ using static Tiger.EShop.Tests.TestDb;
 
 namespace Tiger.EShop.Tests
 {
-    /// <summary>The jobs of the community controllers (issue 14), through EShop.ashx.</summary>
+    /// <summary>The jobs of the community controllers, through EShop.ashx.</summary>
     public class CommunityControllerTests
     {
         private static Guid G() => Guid.NewGuid();

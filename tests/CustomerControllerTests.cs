@@ -13,7 +13,7 @@ using static Tiger.EShop.Tests.TestDb;
 
 namespace Tiger.EShop.Tests
 {
-    /// <summary>The jobs of the member's account controllers (issue 15), through EShop.ashx.</summary>
+    /// <summary>The jobs of the member's account controllers, through EShop.ashx.</summary>
     public class CustomerControllerTests
     {
         private static string Uid(int length = 8) { return Guid.NewGuid().ToString("N").Substring(0, length).ToUpper(); }

@@ -8,7 +8,7 @@ using static Tiger.EShop.Tests.TestDb;
 
 namespace Tiger.EShop.Tests
 {
-    /// <summary>The jobs of the order, comparing cart, cash balance, invoice and shop office controllers (issue 16), through EShop.ashx.</summary>
+    /// <summary>The jobs of the order, comparing cart, cash balance, invoice and shop office controllers, through EShop.ashx.</summary>
     public class OrderControllerTests
     {
         private static (int Status, string Text) Get(string query) { return EShopHandlerTests.Get(query); }

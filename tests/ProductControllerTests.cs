@@ -11,7 +11,7 @@ using static Tiger.EShop.Tests.TestDb;
 
 namespace Tiger.EShop.Tests
 {
-    /// <summary>The catalogue's jobs (issue 13, part): products, search, colour lists, favourites, the fitting room; through EShop.ashx.</summary>
+    /// <summary>The catalogue's jobs: products, search, colour lists, favourites, the fitting room; through EShop.ashx.</summary>
     public class ProductControllerTests
     {
         private static string NewID(int length)
