@@ -60,7 +60,7 @@ namespace Tiger.EShop.Controller.NormalController
                             CustomerDS.PointsExchangeRateRow[] rates = (CustomerDS.PointsExchangeRateRow[]) customerStatus.PointsExchangeRate.Select("FromMarket='" + accountRow.Market + "' And ToMarket='" + base.CurrentMarketID + "' And TransactionDate <='" + DateTime.Now.ToShortDateString() + "'", "TransactionDate desc");
                             if (rates.Length > 0)
                             {
-                                existingRow.CurrentPoints += (accountRow.Value * ((decimal) Convert.ToDecimal(rates[0].ExchangeRate))) * ((decimal) Convert.ToDecimal(rates[0].Multiply));
+                                existingRow.CurrentPoints += accountRow.Value * Convert.ToDecimal(rates[0].ExchangeRate) * Convert.ToDecimal(rates[0].Multiply);
                             }
                         }
                         found = true;
@@ -100,7 +100,7 @@ namespace Tiger.EShop.Controller.NormalController
                     else
                     {
                         CustomerDS.PointsExchangeRateRow[] newRowRates = (CustomerDS.PointsExchangeRateRow[]) customerStatus.PointsExchangeRate.Select("FromMarket='" + accountRow.Market + "' And ToMarket='" + base.CurrentMarketID + "' And TransactionDate <='" + DateTime.Now.ToShortDateString() + "'", "TransactionDate desc");
-                        newRow.CurrentPoints = (newRowRates.Length > 0) ? (accountRow.Value * ((decimal) Convert.ToDecimal(newRowRates[0].ExchangeRate))) * ((decimal) Convert.ToDecimal(newRowRates[0].Multiply)) : 0m;
+                        newRow.CurrentPoints = newRowRates.Length > 0 ? accountRow.Value * Convert.ToDecimal(newRowRates[0].ExchangeRate) * Convert.ToDecimal(newRowRates[0].Multiply) : 0m;
                     }
                     balanceDS.Balance.AddBalanceRow(newRow);
                 }
