@@ -328,13 +328,11 @@ namespace Tiger.EShop.BusinessLogic
             foreach (ProductExtension.ExtensionPropertyRow row in dataset.ExtensionProperty)
             {
                 ProductExtension.PropertyDataTable dtPropery=GetProperty(row.PropertyID);
-                if (dtPropery != null && !dtPropery[0].Must.Equals("A", StringComparison.CurrentCultureIgnoreCase))
+                if (dtPropery.Count > 0 && !dtPropery[0].Must.Equals("A", StringComparison.CurrentCultureIgnoreCase))
                 {
                     dataset.Property.Merge(dtPropery);
 
-                    ProductExtension.PropertyOptionDataTable dtOption = GetPropertyOption(row.PropertyID, row.OptionID);
-                    if (dtOption != null)
-                        dataset.PropertyOption.Merge(dtOption);
+                    dataset.PropertyOption.Merge(GetPropertyOption(row.PropertyID, row.OptionID));
                 }
             }
 
@@ -357,19 +355,13 @@ namespace Tiger.EShop.BusinessLogic
 
             foreach (ProductExtension.PropertyTypeRow ptRow in dataset.PropertyType)
             {
-                ProductExtension.RelationDataTable dtRelation = GetRelation(ptRow.PropertyTypeID);
-                if (dtRelation != null)
-                    dataset.Relation.Merge(dtRelation);
+                dataset.Relation.Merge(GetRelation(ptRow.PropertyTypeID));
             }
 
             foreach (ProductExtension.RelationRow rRow in dataset.Relation)
             {
-                ProductExtension.PropertyDataTable dtProperty = GetProperty(rRow.PropertyID);
-                if (dtProperty != null)
-                    dataset.Property.Merge(dtProperty);
-                ProductExtension.PropertyOptionDataTable dtOption = GetPropertyOption(rRow.PropertyID, rRow.OptionID);
-                if (dtOption != null)
-                    dataset.PropertyOption.Merge(dtOption);
+                dataset.Property.Merge(GetProperty(rRow.PropertyID));
+                dataset.PropertyOption.Merge(GetPropertyOption(rRow.PropertyID, rRow.OptionID));
             }
 
             return dataset;
@@ -390,19 +382,13 @@ namespace Tiger.EShop.BusinessLogic
 
             foreach (ProductExtension.PropertyTypeRow ptRow in dataset.PropertyType)
             {
-                ProductExtension.RelationDataTable dtRelation = GetRelation(propertyTypeID);
-                if (dtRelation != null)
-                    dataset.Relation.Merge(dtRelation);
+                dataset.Relation.Merge(GetRelation(propertyTypeID));
             }
 
             foreach (ProductExtension.RelationRow rRow in dataset.Relation)
             {
-                ProductExtension.PropertyDataTable dtProperty = GetProperty(rRow.PropertyID);
-                if (dtProperty != null)
-                    dataset.Property.Merge(dtProperty);
-                ProductExtension.PropertyOptionDataTable dtOption = GetPropertyOption(rRow.PropertyID, rRow.OptionID);
-                if (dtOption != null)
-                    dataset.PropertyOption.Merge(dtOption);
+                dataset.Property.Merge(GetProperty(rRow.PropertyID));
+                dataset.PropertyOption.Merge(GetPropertyOption(rRow.PropertyID, rRow.OptionID));
             }
 
             return dataset;
@@ -443,9 +429,7 @@ namespace Tiger.EShop.BusinessLogic
 
             for (int i = 0; i < dtTmp.Rows.Count; i++)
             {
-                ProductExtension.PropertyDataTable dtProperty = GetProperty(int.Parse(dtTmp.Rows[i][0].ToString()));
-                if (dtProperty != null)
-                    dataset.Property.Merge(dtProperty);
+                dataset.Property.Merge(GetProperty(int.Parse(dtTmp.Rows[i][0].ToString())));
             }
             return dataset;
         }
@@ -467,10 +451,7 @@ namespace Tiger.EShop.BusinessLogic
             foreach (ProductExtension.CategoryPropertyRow propertyRow in dataset.CategoryProperty)
             {
                 //perRows.So long as it isn't distinct, as opposed to the property focus is distinct.
-                ProductExtension.PropertyDataTable dtProperty = this.GetProperty(propertyRow.PropertyID);
-                if (dtProperty == null)
-                    continue;
-                ProductExtension.PropertyRow[] perRows = (ProductExtension.PropertyRow[])dtProperty.Select("Must <> 'A' or Must <> 'a'");
+                ProductExtension.PropertyRow[] perRows = (ProductExtension.PropertyRow[])this.GetProperty(propertyRow.PropertyID).Select("Must <> 'A' or Must <> 'a'");
 
                 for (int i = 0; i < perRows.Length; i++)
                 {
@@ -480,10 +461,9 @@ namespace Tiger.EShop.BusinessLogic
                     }
                 }
 
-                ProductExtension.PropertyOptionDataTable dtOption = this.GetPropertyOption(propertyRow.PropertyID, propertyRow.OptionID);
-                if (perRows.Length != 0 && dtOption != null)
+                if (perRows.Length != 0)
                 {
-                    optionTable.Merge(dtOption);
+                    optionTable.Merge(this.GetPropertyOption(propertyRow.PropertyID, propertyRow.OptionID));
                 }
             }
 
@@ -621,7 +601,7 @@ namespace Tiger.EShop.BusinessLogic
         protected ProductExtension.PropertyDataTable GetProperty(int propertyID)
         {
             ProductExtension.PropertyRow[] perRows = null;
-            ProductExtension.PropertyDataTable dt = null;
+            ProductExtension.PropertyDataTable dt = new ProductExtension.PropertyDataTable();
             try
             {
                 //先从轻量DS中查找
@@ -636,7 +616,6 @@ namespace Tiger.EShop.BusinessLogic
             catch { }
             if (perRows != null && perRows.Length != 0)                      //添加判断方式，解决Select为Null时的问题
             {
-                dt = new ProductExtension.PropertyDataTable();
                 foreach (ProductExtension.PropertyRow row in perRows)
                 {
                     dt.ImportRow(row);
@@ -655,7 +634,7 @@ namespace Tiger.EShop.BusinessLogic
         protected ProductExtension.PropertyOptionDataTable GetPropertyOption(int propertyID, int OptionID)
         {
             ProductExtension.PropertyOptionRow[] poRows = null;
-            ProductExtension.PropertyOptionDataTable dt = null;
+            ProductExtension.PropertyOptionDataTable dt = new ProductExtension.PropertyOptionDataTable();
             try
             {
                 poRows = (ProductExtension.PropertyOptionRow[])this.GetPropertyOptionLight().Select("PropertyID=" + propertyID.ToString() + "AND OptionID=" + OptionID.ToString());
@@ -668,7 +647,6 @@ namespace Tiger.EShop.BusinessLogic
             catch { }
             if (poRows != null && poRows.Length != 0)                        //添加判断方式，解决Select为Null时的问题
             {
-                dt = new ProductExtension.PropertyOptionDataTable();
                 foreach (ProductExtension.PropertyOptionRow row in poRows)
                 {
                     dt.ImportRow(row);
@@ -687,7 +665,7 @@ namespace Tiger.EShop.BusinessLogic
         protected ProductExtension.RelationDataTable GetRelation(byte propertyTypeID)
         {
             ProductExtension.RelationRow[] relRows = null;
-            ProductExtension.RelationDataTable dt = null;
+            ProductExtension.RelationDataTable dt = new ProductExtension.RelationDataTable();
             try
             {
                 relRows = (ProductExtension.RelationRow[])this.GetRelation().Select("PropertyTypeID='" + propertyTypeID.ToString() + "'");
@@ -695,7 +673,6 @@ namespace Tiger.EShop.BusinessLogic
             catch { }
             if (relRows != null && relRows.Length != 0)              //添加判断方式，解决Select为Null时的问题
             {
-                dt = new ProductExtension.RelationDataTable();
                 foreach (ProductExtension.RelationRow row in relRows)
                 {
                     dt.ImportRow(row);
