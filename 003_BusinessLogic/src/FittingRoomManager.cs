@@ -53,14 +53,7 @@ namespace Tiger.EShop.BusinessLogic
 		public void UpdateFittingRoomDS(FittingRoomDS fittingRoomDS, string marketID, Guid customerGuid, Guid machineGUID)
 		{
 			FittingRoomDSTableAdapters.StyleColorInFittingRoomTableAdapter ad = new FittingRoomDSTableAdapters.StyleColorInFittingRoomTableAdapter();
-			try
-			{
-				ad.Update(fittingRoomDS.StyleColorInFittingRoom);
-			}
-			catch
-			{
-				throw;
-			}
+			ad.Update(fittingRoomDS.StyleColorInFittingRoom);
 			Refresh(marketID, customerGuid, machineGUID);
 		}
 		public void Refresh(string marketID, Guid customerGuid, Guid machineGuid)
