@@ -34,12 +34,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
 
         public Guid PostComment(Guid objectID, string objectType, string content, Guid author)
         {
-            content = Regex.Replace(content, @"\bUPDATE\b", "", RegexOptions.IgnoreCase);
-            content = Regex.Replace(content, @"\bDELETE\b", "", RegexOptions.IgnoreCase);
-            content = Regex.Replace(content, @"\bINSERT\b", "", RegexOptions.IgnoreCase);
-            content = Regex.Replace(content, @"\bSELECT\b", "", RegexOptions.IgnoreCase);
-            content = Regex.Replace(content, @"\bDROP\b", "", RegexOptions.IgnoreCase);
-            content = Regex.Replace(content, @"\bALTER\b", "", RegexOptions.IgnoreCase);
+            content = Regex.Replace(content, @"\b(UPDATE|DELETE|INSERT|SELECT|DROP|ALTER)\b", "", RegexOptions.IgnoreCase);
             if ((content.IndexOf("<") >= 0) || (content.IndexOf(">") >= 0))
             {
                 return Guid.Empty;
