@@ -945,7 +945,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
             keyValue = keyValue + v_url;
 
             ClassHmac2003.ClassHmac myHmac = new ClassHmac2003.ClassHmac();
-            sign = myHmac.hex_hmac_md5(keyValue, "YOUR_CAPINFO_HMAC_KEY");
+            sign = myHmac.hex_hmac_md5(keyValue, System.Configuration.ConfigurationManager.AppSettings["CapinfoHmacKey"]);
             ReceiverDS ds = ReceiverManager.Instance.GetDSByReceiver(orderDS.OrderHeader[0].GoodsReceiverGUID);
             ContactDS cds = ContactLogicManager.Instance.GetContactDSByContactGUID(ds.Receiver[0].ContactGUID);
             AddressDS ads = AddressLogicManager.Instance.GetAddressDSByAddressGUID(ds.Receiver[0].AddressGUID);
@@ -1068,7 +1068,7 @@ namespace Tiger.EShop.Controller.NormalController.ServiceController
             string getAc = "subject" + orderDS.OrderHeader[0].OrderID + "bodyE-STORE.EXAMPLE"
             + "order_no" + order_no + "price"
             + price.ToString("#.00") + "type1number1" + "sellerseller@store.example"
-            + "YOUR_ALIPAY_SECRET_KEY";
+            + System.Configuration.ConfigurationManager.AppSettings["AlipaySecretKey"];
             string url = "https://mapi.alipay.com/payto:seller@store.example?subject="
             + orderDS.OrderHeader[0].OrderID + "&body="
             + HttpUtility.UrlEncode("STORE.EXAMPLE") + "&order_no=" + order_no
