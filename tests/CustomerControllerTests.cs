@@ -698,6 +698,9 @@ namespace Tiger.EShop.Tests
             Assert.Equal("N", rows[1]["IsAddressbook"]);
             Assert.Single(EShopHandlerTests.Xml<System.Data.DataSet>(Call("UCReceiverListController", "GetReceiversByCustomer", Guid.Empty, "&customerGUID=" + c + "&ordernumber=" + o, "HK")).Tables[0].Rows.Cast<System.Data.DataRow>(), x => (string)x["ID"] == r2.ToString());
             Assert.Equal("<DocumentElement />", Call("UCReceiverListController", "GetReceiversByCustomer", Guid.Empty, "&customerGUID=" + Guid.Empty));
+            Sql("UPDATE Country SET LocalName = NULL WHERE CountryID = @p0", region.Country);
+            Evict("AddressLogicManager");
+            Assert.Equal(500, EShopHandlerTests.Get("controller=UCReceiverListController&method=GetReceiversByCustomer&market=CN&customerGUID=" + c).Status);   // a receiver that can't be shown: an error, not a shorter list
         }
 
         [Fact]

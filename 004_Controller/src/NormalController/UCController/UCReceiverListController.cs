@@ -142,6 +142,7 @@ namespace Tiger.EShop.Controller.NormalController.UCController
             }
             catch
             {
+                throw;
             }
 
             return dt;
