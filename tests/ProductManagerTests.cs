@@ -40,6 +40,26 @@ namespace Tiger.EShop.Tests
         }
 
         [Fact]
+        public void SavedCategoriesAndFitDetails_AreReadAnew()
+        {
+            string market = NewID(8), category = NewID(10);
+            int fit = new Random().Next(1000000, int.MaxValue);
+            Sql("INSERT INTO Category (CategoryID, MarketID, NameLKey, OrderBy) VALUES (@p0, @p1, 'old', 1)", category, market);
+            Sql("INSERT INTO FitDetail VALUES (@p0, @p0, 'K', 'S', 'old', 1)", fit);
+            Assert.Equal("old", ProductManager.Instance.GetDTCategory(market, "en").Single().Name);
+            Assert.Equal("old", ProductManager.Instance.GetDTFitDetail(fit).Single().Value);
+
+            ProductDS.CategoryDataTable categories = new Tiger.EShop.Entity.ProductDSTableAdapters.CategoryTableAdapter().GetDataByMarketIDWithLang(market);
+            categories[0].NameLKey = "new";
+            Assert.True(ProductManager.Instance.SaveDTCategory(categories, "zh"));
+            Assert.Equal("new", ProductManager.Instance.GetDTCategory(market, "en").Single().Name);   // the market's list in another language too
+            ProductDS.FitDetailDataTable details = new Tiger.EShop.Entity.ProductDSTableAdapters.FitDetailTableAdapter().GetDataByFitID(fit);
+            details[0].Value = "new";
+            ProductManager.Instance.UpdateFitDetail(details, "");
+            Assert.Equal("new", ProductManager.Instance.GetDTFitDetail(fit).Single().Value);
+        }
+
+        [Fact]
         public void LevelPrice_SetFromBasePriceFallsBackToBaseAndIsDeleted()
         {
             string market = NewID(8), level = NewID(4), a = NewID(11), b = NewID(11);

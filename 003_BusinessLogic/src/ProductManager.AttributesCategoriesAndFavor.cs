@@ -188,8 +188,8 @@ namespace Tiger.EShop.BusinessLogic
             dt.AcceptChanges();
             if (updatedRows > 0)
             {
-                String key = ClassKey + ".GetDTCategory__" + langID;
-                RemoveObjFromCache(key);
+                String key = ClassKey + ".GetDTCategory__";
+                RemoveObjAllFromCache(key);
 
                 return true;
             }

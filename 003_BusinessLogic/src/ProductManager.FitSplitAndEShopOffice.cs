@@ -86,6 +86,7 @@ namespace Tiger.EShop.BusinessLogic
             {
                 tableAdapter.UpdateFitDetail(dr.ID, dr.Key, dr.SizeID, dr.Value, dr.DetailKey);
             }
+            RemoveObjAllFromCache(ClassKey + ".GetDTFitDetail__");
         }
 
         public Entity.ProductDS.StyleFitDataTable GetDTStyleFitByStyleID(string styleID, string marketID)
