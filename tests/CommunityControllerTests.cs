@@ -162,7 +162,7 @@ namespace Tiger.EShop.Tests
         {
             Guid author = G(), style = G();
             Guid id = new Guid(Ok("controller=UCBlogPostController&method=PostStyleTopic&subject=s&content=fits well&category=3&styleID=S1&author=" + author));
-            Assert.Equal("S1", Db("SELECT ReferenceStyle FROM TopicPost WHERE TopicPostGuid = @p0 AND Content = 'FITS WELL'", id));
+            Assert.Equal("S1", Db("SELECT ReferenceStyle FROM TopicPost WHERE TopicPostGuid = @p0 AND Content = 'fits well'", id));
             Assert.Equal("C", Db("SELECT ReferenceObjectType FROM ObjectAudit WHERE ReferenceObjectGuid = @p0", id));
             Assert.Equal(Guid.Empty.ToString(), Ok("controller=UCBlogPostController&method=PostStyleTopic&subject=s&content=a>b&category=3&styleID=S1&author=" + author));
         }
@@ -930,7 +930,7 @@ namespace Tiger.EShop.Tests
             Guid photo = G();
             LifePhoto(photo, "S1", "01", G());
             Ok("controller=UCStyleLifePhotoUploadController&method=ModifyStyleLifePhoto&lifePhotoGuid=" + photo + "&title=new&desc=select more");
-            Assert.Equal("Y|new|SELECT MORE".Replace("SELECT ", " "), Db("SELECT CONCAT(Status, '|', Title, '|', Description) FROM StyleLifePhoto WHERE LifePhotoGuid = @p0", photo));
+            Assert.Equal("Y|new| more", Db("SELECT CONCAT(Status, '|', Title, '|', Description) FROM StyleLifePhoto WHERE LifePhotoGuid = @p0", photo));
         }
 
         // ---- UCTopicStyleController, UCWatchController ----

@@ -144,9 +144,9 @@ namespace Tiger.EShop.Tests
             topics.AddTopicPostRow(topic);
             Assert.False(M.PostStyleTopic(topics));                               // markup refused
             Assert.Null(Audit(topic.TopicPostGuid));
-            topic.Content = "please select drop this";
-            Assert.True(M.PostStyleTopic(topics));
-            Assert.Equal("PLEASE   THIS", new TopicPostTableAdapter().GetDataPublishedByTopicID(topic.TopicPostGuid).Single().Content);
+            topic.Content = "please select drop this selection";
+            Assert.True(M.PostStyleTopic(topics));                                // the words go where they stand alone, the case stays
+            Assert.Equal("please   this selection", new TopicPostTableAdapter().GetDataPublishedByTopicID(topic.TopicPostGuid).Single().Content);
             Assert.Equal("C/Y", Audit(topic.TopicPostGuid).ReferenceObjectType + "/" + Audit(topic.TopicPostGuid).Passed);
             topic.Status = "X";
             Assert.True(M.PostStyleTopic(topics));                                // deleted topic: its audit cancelled

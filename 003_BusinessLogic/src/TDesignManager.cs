@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Text.RegularExpressions;
 using System.Web;
 using Tiger.EShop.BusinessLogic.Properties;
 using Tiger.EShop.Entity;
@@ -229,12 +230,7 @@ namespace Tiger.EShop.BusinessLogic
             bool deleteTopic = false;
             if (TopicPost[0].Status == "X") deleteTopic = true;
             String desc = TopicPost[0].Content;
-            desc = desc.ToUpper().Replace("UPDATE", "");
-            desc = desc.ToUpper().Replace("DELETE", "");
-            desc = desc.ToUpper().Replace("INSERT", "");
-            desc = desc.ToUpper().Replace("SELECT", "");
-            desc = desc.ToUpper().Replace("DROP", "");
-            desc = desc.ToUpper().Replace("ALTER", "");
+            desc = Regex.Replace(desc, @"\b(UPDATE|DELETE|INSERT|SELECT|DROP|ALTER)\b", "", RegexOptions.IgnoreCase);
             if (desc.IndexOf("<") >= 0 || desc.IndexOf(">") >= 0)
             {
                 return flag;
@@ -268,12 +264,7 @@ namespace Tiger.EShop.BusinessLogic
             for (int i = 0; i < dtTopicPost.Rows.Count; i++)
             {
                 String desc = dtTopicPost[i].Content;
-                desc = desc.ToUpper().Replace("UPDATE", "");
-                desc = desc.ToUpper().Replace("DELETE", "");
-                desc = desc.ToUpper().Replace("INSERT", "");
-                desc = desc.ToUpper().Replace("SELECT", "");
-                desc = desc.ToUpper().Replace("DROP", "");
-                desc = desc.ToUpper().Replace("ALTER", "");
+                desc = Regex.Replace(desc, @"\b(UPDATE|DELETE|INSERT|SELECT|DROP|ALTER)\b", "", RegexOptions.IgnoreCase);
                 if (desc.IndexOf("<") >= 0 || desc.IndexOf(">") >= 0)
                 {
                     return flag;
@@ -1856,12 +1847,7 @@ namespace Tiger.EShop.BusinessLogic
                 for (int i = 0; i < lifePhoto.Rows.Count; i++)
                 {
                 string description = lifePhoto[i].Description;
-                description = description.ToUpper().Replace("UPDATE", "");
-                description = description.ToUpper().Replace("DELETE", "");
-                description = description.ToUpper().Replace("INSERT", "");
-                description = description.ToUpper().Replace("SELECT", "");
-                description = description.ToUpper().Replace("DROP", "");
-                description = description.ToUpper().Replace("ALTER", "");
+                description = Regex.Replace(description, @"\b(UPDATE|DELETE|INSERT|SELECT|DROP|ALTER)\b", "", RegexOptions.IgnoreCase);
                 if (description.IndexOf("<") >= 0 || description.IndexOf(">") >= 0)
                 {
                     return false;
