@@ -42,6 +42,8 @@ namespace Tiger.EShop.Tests
             Assert.Equal("other market", manager.GetHtmlContent(brand, other, key, "VIP", 8));   // another market: from the database
             Assert.Equal("", manager.GetHtmlContent(brand, other, key, "", 1));
             Assert.Equal("", manager.GetHtmlContent(brand, market, NewID("K_")));
+            Sql(insert, "Z" + brand, market, key, "", "z", "another brand", 0);
+            Assert.Equal("base", manager.GetDTHtmlContentByKeywords(key).FindByMarketIDKeyLevel(market, key, "").Title);   // keyword search: the running brand's
 
             Assert.True(Convert.ToInt32(Sql("SELECT COUNT(*) FROM syilog WHERE func = 'End Load Domain' AND hostname <> '' AND cdate >= NOW() - INTERVAL 5 MINUTE")) > 0);
         }

@@ -467,11 +467,11 @@ namespace Tiger.EShop.Entity.ConfiguationDSTableAdapters
             return Query<ConfiguationDS.HtmlContentDataTable>("SELECT * FROM HtmlContent WHERE BrandID = @p0 AND MarketID = @p1 AND `Key` = @p2", brandID, marketID, key);
         }
 
-        /// <summary>键或标题含有关键字的 HTML 资源</summary>
-        public ConfiguationDS.HtmlContentDataTable GetDataByKeyWords(string keywords)
+        /// <summary>品牌的键或标题含有关键字的 HTML 资源</summary>
+        public ConfiguationDS.HtmlContentDataTable GetDataByKeyWords(string brandID, string keywords)
         {
             return Query<ConfiguationDS.HtmlContentDataTable>(
-                "SELECT * FROM HtmlContent WHERE `Key` LIKE CONCAT('%', @p0, '%') OR Title LIKE CONCAT('%', @p0, '%') ORDER BY MarketID, `Key`, `Level`", keywords);
+                "SELECT * FROM HtmlContent WHERE BrandID = @p0 AND (`Key` LIKE CONCAT('%', @p1, '%') OR Title LIKE CONCAT('%', @p1, '%')) ORDER BY MarketID, `Key`, `Level`", brandID, keywords);
         }
 
         /// <summary>保存一条 HTML 资源 (没有就新增); cancel 为 "Y" 时取消 (删除) 这条资源</summary>

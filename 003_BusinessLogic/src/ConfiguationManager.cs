@@ -1134,7 +1134,7 @@ namespace Tiger.EShop.BusinessLogic
             if (table == null)
             {
                 TableAdapters.HtmlContentTableAdapter adapter = new TableAdapters.HtmlContentTableAdapter();
-                table = adapter.GetDataByKeyWords(keywords);
+                table = adapter.GetDataByKeyWords(ConfigurationSettings.AppSettings["RuningBrand"], keywords);
                 SaveObjToCache(cacheKey, table);
             }
             return table;
