@@ -69,6 +69,8 @@ namespace Tiger.EShop.Tests
             Assert.Equal(3, saved.OrderDetail.Count);
             Assert.Equal("COD", saved.Bill[0].PayMethodID);
             Assert.Equal(640m, saved.Bill[0].BillTotalAmount);
+            OrderManager.Instance.GetDSNewOrderDetail(machine, Guid.Empty, 0, "CN", code, "COD", false, orderID);
+            Assert.Equal(new Tiger.EShop.Entity.OrderDSTableAdapters.OrderDetailTableAdapter().GetDataByOrderID(orderID).Count, OrderManager.Instance.GetDSOrder(orderID, Guid.Empty, code).OrderDetail.Count);   // not saved: the order read is the database's
         }
 
         [Fact]
