@@ -11,7 +11,7 @@ CREATE TABLE ClickProductLog (
     BrowserGUID CHAR(36) NOT NULL,
     StyleID VARCHAR(50) NOT NULL,
     ColorID VARCHAR(20) NOT NULL,
-    ClickDate DATETIME(3) NOT NULL,   -- to the millisecond, as the clicks are told apart in memory
+    ClickDate DATETIME(6) NOT NULL,   -- to the microsecond, as the clicks are told apart in memory
     PRIMARY KEY (BrowserGUID, StyleID, ColorID, ClickDate)
 );
 
