@@ -369,8 +369,8 @@ namespace Tiger.EShop.BusinessLogic
 
             foreach (OrderDS.OrderDetailRow old in ds.OrderDetail.Select())
                 old.Delete();
-            new OrderDSTableAdapters.OrderDetailTableAdapter().Update(ds.OrderDetail);   // 旧明细随即删去: 调用方遍历明细时不会碰到已删的行
-            RemoveOrderCache(orderID);
+            if (new OrderDSTableAdapters.OrderDetailTableAdapter().Update(ds.OrderDetail) > 0)   // 旧明细随即删去: 调用方遍历明细时不会碰到已删的行
+                RemoveOrderCache(orderID);
 
             ShoppingCartDS cart = ShoppingCartManager.Instance.GetDSByBrowsingMachineGUID(machineGUID, marketID, wholeSale, customerGuid,
                 wholeSale ? string.Empty : promotionCode, useBirthDayDiscount);
